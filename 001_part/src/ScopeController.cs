@@ -1,0 +1,9 @@
+/*
+ * Declares a PanelController subtype that adds no members of its own.
+ */
+using UnityEngine;
+
+public class ScopeController : PanelController
+{
+
+}
