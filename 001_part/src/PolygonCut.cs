@@ -25,14 +25,14 @@ public class UnityTriangulate
     /// </summary>
     static float scale = 10000;
 
-    public static Poly2Triangle.PolygonPoint ConvertToPolygonPoint(Vector3 v)
+    public static Poly2Tri.PolygonPoint ConvertToPolygonPoint(Vector3 v)
     {
-        return new Poly2Triangle.PolygonPoint(v.x * scale, v.y * scale);
+        return new Poly2Tri.PolygonPoint(v.x * scale, v.y * scale);
     }
 
-    public static List<Poly2Triangle.PolygonPoint> ConvertToPolygonPoints(List<Vector3> vs)
+    public static List<Poly2Tri.PolygonPoint> ConvertToPolygonPoints(List<Vector3> vs)
     {
-        List<Poly2Triangle.PolygonPoint> tmp = new List<Poly2Triangle.PolygonPoint>();
+        List<Poly2Tri.PolygonPoint> tmp = new List<Poly2Tri.PolygonPoint>();
         foreach (Vector3 o in vs)
         {
             tmp.Add(ConvertToPolygonPoint(o));
@@ -121,18 +121,18 @@ public class UnityTriangulate
         return res;
     }
 
-    public static void Print(List<Poly2Triangle.PolygonPoint> pp)
+    public static void Print(List<Poly2Tri.PolygonPoint> pp)
     {
-        foreach (Poly2Triangle.PolygonPoint p in pp)
+        foreach (Poly2Tri.PolygonPoint p in pp)
         {
             Debug.LogError(p.X+","+p.Y);
         }
     }
 
-    public static void Print(List<Poly2Triangle.PolygonPoint> pp, string pre)
+    public static void Print(List<Poly2Tri.PolygonPoint> pp, string pre)
     {
         string res = string.Empty;
-        foreach (Poly2Triangle.PolygonPoint p in pp)
+        foreach (Poly2Tri.PolygonPoint p in pp)
         {
             res += pre+ ".Add(new Vector3(" + p.Xf + "f," + p.Yf + "f," + 0 + "f));" + System.Environment.NewLine;
         }
@@ -144,11 +144,11 @@ public class UnityTriangulate
         meshvs = CombineHoles(vs, vs2s);
 
         List<Vector3> meshvs0 = ChangePlane(meshvs);
-        List<Poly2Triangle.PolygonPoint> pp = ConvertToPolygonPoints(meshvs0);
+        List<Poly2Tri.PolygonPoint> pp = ConvertToPolygonPoints(meshvs0);
         // The outline fills the first vs.Count slots. For example, an outline of 4 and holes of 3
         // and 5 points give hole slices 4–6 and 7–11.
-        List<Poly2Triangle.PolygonPoint> pp1 = pp.GetRange(0, vs.Count);
-        Poly2Triangle.Polygon del = new Poly2Triangle.Polygon(pp1);
+        List<Poly2Tri.PolygonPoint> pp1 = pp.GetRange(0, vs.Count);
+        Poly2Tri.Polygon del = new Poly2Tri.Polygon(pp1);
 
         List<List<Vector3>> holes = new List<List<Vector3>>();
         if (vs2s != null && vs2s.Count > 0)
@@ -156,9 +156,9 @@ public class UnityTriangulate
             int tmplen = vs.Count;
             foreach (List<Vector3> hole in vs2s)
             {
-                List<Poly2Triangle.PolygonPoint> pp2 = pp.GetRange(tmplen, hole.Count);
+                List<Poly2Tri.PolygonPoint> pp2 = pp.GetRange(tmplen, hole.Count);
                 
-                Poly2Triangle.Polygon pss2 = new Poly2Triangle.Polygon(pp2);
+                Poly2Tri.Polygon pss2 = new Poly2Tri.Polygon(pp2);
                 del.AddHole(pss2);
                 tmplen += hole.Count;
             }
@@ -168,7 +168,7 @@ public class UnityTriangulate
         {
             // An exception is only logged; the loop below still reads whatever triangles del
             // holds.
-            Poly2Triangle.P2T.Triangulate(del);
+            Poly2Tri.P2T.Triangulate(del);
         }
         catch(System.Exception ex)
         {
@@ -179,9 +179,9 @@ public class UnityTriangulate
         try
         {
             
-            foreach (Poly2Triangle.DelaunayTriangle o in del.Triangles)
+            foreach (Poly2Tri.DelaunayTriangle o in del.Triangles)
             {
-                foreach (Poly2Triangle.PolygonPoint p in o.Points)
+                foreach (Poly2Tri.PolygonPoint p in o.Points)
                 {
                     bool flag = false;
                     // Any corner not found in pp stops the method with trs null.

@@ -77,7 +77,7 @@ public class TouchRenderUI : MonoBehaviour {
     private bool CheckAllow()
     {
         // Runs the same three checks that ShowInfo repeats in the same order to pick its message.
-        if (!Belridex.Common.Utility.HasContent() || Database.userInfo.curSaveRoomId == string.Empty || Database.userRenderCameras == null || Database.userRenderCameras.Count == 0)
+        if (!Utility.HasContent() || Database.userInfo.curSaveRoomId == string.Empty || Database.userRenderCameras == null || Database.userRenderCameras.Count == 0)
         {
             return false;
         }
@@ -89,7 +89,7 @@ public class TouchRenderUI : MonoBehaviour {
         // The message waits until the end of the frame, after the toggle change has been handled.
         yield return new WaitForEndOfFrame();
         //没有打开户型
-        if (!Belridex.Common.Utility.HasContent())
+        if (!Utility.HasContent())
         {
             // Normal is always set before the target state, in each branch.
             controller.SetState(NGUICommUIController.UIState.Normal);

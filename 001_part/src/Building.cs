@@ -1,0 +1,5 @@
+// The maker's namespace Building: TouchElementController imports it and uses none of its types, so it
+// is declared empty.
+namespace Building
+{
+}
