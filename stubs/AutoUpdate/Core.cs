@@ -10,7 +10,7 @@ namespace AutoUpdate
     public static class Core
     {
         //升级包(zip)的解压密码; 服务端替身用同一个值加密升级包
-        public static string zipPassword = "diy3d-update";
+        public static string zipPassword = "home-update";
 
         //本程序是否已有另一个实例在运行
         public static bool IsRunning()

@@ -44,8 +44,8 @@ public class StartupInfoTests : IDisposable
     [Fact]
     public void ArgsListKeepsOtherArgumentsOut()
     {
-        // Player options ("-name value") are not updater arguments.
-        Assert.Null(StartupInfo.ParseArgs(new string[] { "diy.exe", "-host", "http://127.0.0.1:8080", "-batchmode" }));
+        // Player options ("-name", "-name value", "-name=value") are not updater arguments.
+        Assert.Null(StartupInfo.ParseArgs(new string[] { "diy.exe", "-host", "http://127.0.0.1:8080", "-logFile=log.txt", "-batchmode" }));
     }
 
     [Fact]
