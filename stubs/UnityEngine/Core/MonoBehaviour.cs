@@ -1,0 +1,104 @@
+// Part of the stand-in for the Unity engine: MonoBehaviour, the base of the scripts (coroutines, Invoke).
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool started;
+
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return PlayerLoop.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine_Auto(IEnumerator routine)
+        {
+            return PlayerLoop.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo mi = Messages.Pick(GetType(), methodName, value);
+            if (mi == null || !typeof(IEnumerator).IsAssignableFrom(mi.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this);
+                return null;
+            }
+            IEnumerator routine;
+            try
+            {
+                routine = (IEnumerator)mi.Invoke(this, Messages.Args(mi, value));
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e, this);
+                return null;
+            }
+            return PlayerLoop.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            PlayerLoop.StopCoroutines(this, methodName, null, null);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            PlayerLoop.StopCoroutines(this, null, routine, null);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            PlayerLoop.StopCoroutines(this, null, null, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            PlayerLoop.StopCoroutines(this, null, null, null);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            PlayerLoop.AddInvoke(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke()
+        {
+            PlayerLoop.CancelInvoke(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            PlayerLoop.CancelInvoke(this, methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return PlayerLoop.IsInvoking(this, null);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return PlayerLoop.IsInvoking(this, methodName);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}

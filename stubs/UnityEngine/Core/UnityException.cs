@@ -1,0 +1,16 @@
+// Part of the stand-in for the Unity engine: the exception the engine throws for misuse.
+using System;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+}
