@@ -115,6 +115,20 @@ namespace UnityEngine
             return got;
         }
 
+        // A message to the enabled scripts of an active object only (OnPostRender, OnMouseDown...).
+        internal static bool SendToEnabled(GameObject go, string name, object value)
+        {
+            if (!go.IsLive) return false;
+            bool got = false;
+            foreach (Component c in go.components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb == null || mb.destroyed || !mb.isOn) continue;
+                got |= Call(mb, name, value);
+            }
+            return got;
+        }
+
         internal static void CheckReceiver(bool got, string name, SendMessageOptions options)
         {
             if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
