@@ -85,9 +85,11 @@ namespace UnityEngine
 
         static void Emit(string text, string stack, LogType type)
         {
-            if (!PlayerLoop.logToConsole) { }
-            else if (type == LogType.Log) Console.WriteLine(text);
-            else Console.WriteLine("[" + type + "] " + text + (type == LogType.Exception ? "\n" + stack : ""));
+            if (PlayerLoop.logToConsole)
+            {
+                if (type == LogType.Log) Console.WriteLine(text);
+                else Console.WriteLine("[" + type + "] " + text + (type == LogType.Exception ? "\n" + stack : ""));
+            }
             Application.LogCallback cb = Application.logCallback;
             Application.LogCallback hook = PlayerLoop.onLog;
             try

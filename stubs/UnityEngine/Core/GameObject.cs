@@ -112,9 +112,9 @@ namespace UnityEngine
             if (name == null) return null;
             bool rooted = name.StartsWith("/");
             string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in PlayerLoop.SceneObjects())
+            foreach (GameObject go in PlayerLoop.objects)
             {
-                if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+                if (go.destroyed || go.isAsset || go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
                 Transform t = go.transform;
                 bool ok = true;
                 for (int i = parts.Length - 2; i >= 0 && ok; i--)
@@ -135,9 +135,9 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in PlayerLoop.SceneObjects())
+            foreach (GameObject go in PlayerLoop.objects)
             {
-                if (go.m_tag == tag && go.activeInHierarchy) return go;
+                if (!go.destroyed && !go.isAsset && go.m_tag == tag && go.activeInHierarchy) return go;
             }
             return null;
         }

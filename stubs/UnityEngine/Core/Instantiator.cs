@@ -1,7 +1,9 @@
-// Part of the stand-in for the Unity engine: the copy made by Object.Instantiate. A GameObject tree is
-// copied with its components; a script's serialized fields (public or [SerializeField]) are copied
-// as Unity's serializer would (arrays, lists and [Serializable] classes deep), the engine components'
-// fields all; references to objects and components of the source tree point to their copies.
+// Part of the stand-in for the Unity engine: the copy made by Object.Instantiate.
+// A GameObject tree is copied with its components. A script's serialized fields (public or
+// [SerializeField], and the fields behind public auto-properties, where stand-ins of plug-ins keep
+// their state) are copied as Unity's serializer would: arrays, lists and [Serializable] classes deep.
+// The engine's own components get all their fields copied. References to objects and components of
+// the source tree point to their copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -113,8 +115,16 @@ namespace UnityEngine
         static bool IsSerialized(FieldInfo f)
         {
             if (f.IsInitOnly || f.IsNotSerialized) return false;
-            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
+            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true) && !IsPublicAutoProperty(f)) return false;
             return IsSerializable(f.FieldType);
+        }
+
+        // The hidden field of a public auto-property (as stand-ins of plug-ins keep their state in them).
+        static bool IsPublicAutoProperty(FieldInfo f)
+        {
+            if (!f.Name.StartsWith("<") || !f.Name.EndsWith(">k__BackingField")) return false;
+            PropertyInfo p = f.DeclaringType.GetProperty(f.Name.Substring(1, f.Name.Length - 17), BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            return p != null && p.GetGetMethod() != null;
         }
 
         static bool IsSerializable(Type t)

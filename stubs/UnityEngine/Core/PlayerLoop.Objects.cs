@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static partial class PlayerLoop
     {
-        static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
