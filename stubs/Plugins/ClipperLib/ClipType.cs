@@ -1,0 +1,5 @@
+// Stand-in for ClipperLib.ClipType of Clipper 6.
+namespace ClipperLib
+{
+    public enum ClipType { ctIntersection, ctUnion, ctDifference, ctXor };
+}
