@@ -1,0 +1,15 @@
+// Stand-in for PUN's Extensions (Photon PUN classic 1.x): GetPhotonView on a GameObject or Component.
+using UnityEngine;
+
+public static class Extensions
+{
+    public static PhotonView GetPhotonView(this GameObject go)
+    {
+        return go.GetComponent<PhotonView>();
+    }
+
+    public static PhotonView GetPhotonView(this Component component)
+    {
+        return component.GetComponent<PhotonView>();
+    }
+}
