@@ -9,9 +9,9 @@ internal class PhotonHandler : MonoBehaviour
     void Update()
     {
         PhotonNetwork.DispatchCallbacks();
-        if (Time.realtimeSinceStartup >= nextSerialize)
+        if (Time.time >= nextSerialize)
         {
-            nextSerialize = Time.realtimeSinceStartup + 1.0f / Mathf.Max(1, PhotonNetwork.sendRateOnSerialize);
+            nextSerialize = Time.time + 1.0f / Mathf.Max(1, PhotonNetwork.sendRateOnSerialize);
             PhotonNetwork.RunViewUpdate();
         }
     }

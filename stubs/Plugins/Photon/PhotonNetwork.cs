@@ -433,7 +433,7 @@ public static class PhotonNetwork
         foreach (object a in mi.GetCustomAttributes(true))
         {
             string n = a.GetType().Name;
-            if (n == "RPCAttribute" || n == "PunRPC") return true;
+            if (n == "RPC" || n == "RPCAttribute" || n == "PunRPC") return true;
         }
         return false;
     }
