@@ -1,0 +1,9 @@
+// Part of the stand-in for the Unity engine: AnimationCullingType.
+namespace UnityEngine
+{
+    public enum AnimationCullingType
+    {
+        AlwaysAnimate = 0,
+        BasedOnRenderers = 1
+    }
+}

@@ -1,0 +1,10 @@
+// Part of the stand-in for the Unity engine: CollisionDetectionMode.
+namespace UnityEngine
+{
+    public enum CollisionDetectionMode
+    {
+        Discrete = 0,
+        Continuous = 1,
+        ContinuousDynamic = 2
+    }
+}

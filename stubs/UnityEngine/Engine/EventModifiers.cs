@@ -1,0 +1,16 @@
+// Part of the stand-in for the Unity engine: EventModifiers.
+namespace UnityEngine
+{
+    [System.Flags]
+    public enum EventModifiers
+    {
+        None = 0,
+        Shift = 1,
+        Control = 2,
+        Alt = 4,
+        Command = 8,
+        Numeric = 16,
+        CapsLock = 32,
+        FunctionKey = 64
+    }
+}

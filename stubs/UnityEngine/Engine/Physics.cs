@@ -1,0 +1,241 @@
+// Part of the stand-in for the Unity engine: Physics raycasts against the enabled colliders of active
+// objects on the layers in the mask (triggers included, as Unity 4's raycastsHitTriggers default).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+
+        private static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
+        private static bool s_RaycastsHitTriggers = true;
+
+        public static Vector3 gravity
+        {
+            get { return s_Gravity; }
+            set { s_Gravity = value; }
+        }
+
+        public static bool raycastsHitTriggers
+        {
+            get { return s_RaycastsHitTriggers; }
+            set { s_RaycastsHitTriggers = value; }
+        }
+
+        // ---- Raycast(origin, direction ...) ----
+
+        public static bool Raycast(Vector3 origin, Vector3 direction)
+        {
+            RaycastHit hit;
+            return Raycast(new Ray(origin, direction), out hit, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
+        {
+            RaycastHit hit;
+            return Raycast(new Ray(origin, direction), out hit, distance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
+            RaycastHit hit;
+            return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
+        }
+
+        // ---- Raycast(ray ...) ----
+
+        public static bool Raycast(Ray ray)
+        {
+            RaycastHit hit;
+            return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, float distance)
+        {
+            RaycastHit hit;
+            return Raycast(ray, out hit, distance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, float distance, int layerMask)
+        {
+            RaycastHit hit;
+            return Raycast(ray, out hit, distance, layerMask);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
+        }
+
+        /// The nearest hit within distance on the layers of layerMask.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            return Cast(ray, out hitInfo, distance, layerMask, s_RaycastsHitTriggers, null);
+        }
+
+        /// The mouse messages: triggers are hit whatever raycastsHitTriggers says.
+        internal static bool RaycastIncludingTriggers(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            return Cast(ray, out hitInfo, distance, layerMask, true, null);
+        }
+
+        internal static bool Cast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask, bool triggers, Collider ignore)
+        {
+            hitInfo = new RaycastHit();
+            bool found = false;
+            float best = float.PositiveInfinity;
+            foreach (Collider c in Candidates(ray, layerMask, triggers))
+            {
+                if (c == ignore)
+                    continue;
+                RaycastHit hit;
+                if (c.RaycastShape(NormalRay(ray), distance, out hit) && hit.distance <= distance && hit.distance < best)
+                {
+                    best = hit.distance;
+                    hitInfo = hit;
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        // ---- RaycastAll ----
+
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance)
+        {
+            return RaycastAll(ray, distance, DefaultRaycastLayers);
+        }
+
+        /// Every collider the ray meets within distance (one hit each, in no particular order, as Unity).
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in Candidates(ray, layerMask, s_RaycastsHitTriggers))
+            {
+                RaycastHit hit;
+                if (c.RaycastShape(NormalRay(ray), distance, out hit) && hit.distance <= distance)
+                    hits.Add(hit);
+            }
+            return hits.ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
+        {
+            return RaycastAll(new Ray(origin, direction), float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+        {
+            return RaycastAll(new Ray(origin, direction), distance, DefaultRaycastLayers);
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
+            return RaycastAll(new Ray(origin, direction), distance, layerMask);
+        }
+
+        // ---- Linecast ----
+
+        public static bool Linecast(Vector3 start, Vector3 end)
+        {
+            RaycastHit hit;
+            return Linecast(start, end, out hit, DefaultRaycastLayers);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
+        {
+            RaycastHit hit;
+            return Linecast(start, end, out hit, layerMask);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
+        {
+            return Linecast(start, end, out hitInfo, DefaultRaycastLayers);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            Vector3 d = end - start;
+            return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask);
+        }
+
+        // ---- colliders ----
+
+        private static Ray NormalRay(Ray ray)
+        {
+            return new Ray(ray.origin, ray.direction.normalized);
+        }
+
+        /// Enabled colliders of active objects whose layer is in the mask (bit layer & 31, see LayerMask).
+        internal static List<Collider> Candidates(Ray ray, int layerMask, bool triggers)
+        {
+            List<Collider> list = new List<Collider>();
+            Object[] all = Object.FindObjectsOfType(typeof(Collider));
+            if (all == null)
+                return list;
+            if (Vector3.Dot(ray.direction, ray.direction) == 0f)
+                return list;
+            foreach (Object o in all)
+            {
+                Collider c = o as Collider;
+                if (c == null || !c.enabled)
+                    continue;
+                GameObject go = c.gameObject;
+                if (go == null || !go.activeInHierarchy)
+                    continue;
+                if (!triggers && c.isTrigger)
+                    continue;
+                if (!LayerMask.Contains(layerMask, go.layer))
+                    continue;
+                list.Add(c);
+            }
+            return list;
+        }
+
+        /// Kept for scripts that switch collisions between layers; raycasts do not read it.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Part of the stand-in for the Unity engine: Texture, the base of the texture types (size and sampling state).
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        private int m_Width;
+        private int m_Height;
+        private TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
+        private FilterMode m_FilterMode = FilterMode.Bilinear;
+        private int m_AnisoLevel = 1;
+
+        protected Texture()
+        {
+            name = "";
+        }
+
+        public virtual int width
+        {
+            get { return m_Width; }
+            set { m_Width = value; }
+        }
+
+        public virtual int height
+        {
+            get { return m_Height; }
+            set { m_Height = value; }
+        }
+
+        public TextureWrapMode wrapMode
+        {
+            get { return m_WrapMode; }
+            set { m_WrapMode = value; }
+        }
+
+        public FilterMode filterMode
+        {
+            get { return m_FilterMode; }
+            set { m_FilterMode = value; }
+        }
+
+        public int anisoLevel
+        {
+            get { return m_AnisoLevel; }
+            set { m_AnisoLevel = value; }
+        }
+
+        public float mipMapBias { get; set; }
+
+        public Vector2 texelSize
+        {
+            get { return new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f); }
+        }
+
+        internal void SetSize(int w, int h)
+        {
+            m_Width = w;
+            m_Height = h;
+        }
+    }
+}
