@@ -60,6 +60,12 @@ namespace HomeTypeCore {
             floatPointer++;
             undoStack.RemoveRange(pointer, Length - pointer);
             undoStack.Add(sp);
+            // 超过步数上限时丢弃最早的一步，两个游标随之前移
+            if (undoLimit > 0 && Length > undoLimit) {
+                undoStack.RemoveAt(0);
+                pointer--;
+                floatPointer--;
+            }
         }
         public static T Undo() {
             var _sp = Move(-1);
