@@ -1,5 +1,7 @@
-// The maker's namespace HomeTypes: SystemUndoBase imports it and uses none of its types, so it is
-// declared empty.
+/*
+ * The namespace HomeTypes is imported by SystemUndoBase but holds no type that is used; declaring
+ * it here keeps that using directive valid inside this library.
+ */
 namespace HomeTypes
 {
 }
