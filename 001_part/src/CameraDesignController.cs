@@ -1480,7 +1480,7 @@ public class CameraDesignController : MonoBehaviour
 
     private void OnSelectHome()
     {
-        CommUIController commUIController = (CommUIController)FindObjectOfType(typeof(CommUIController));
+        NGUICommUIController commUIController = (NGUICommUIController)FindObjectOfType(typeof(NGUICommUIController));
         commUIController.fileListController.SetType(OpenFileType.Exist);
     }
 

@@ -1,24 +1,19 @@
 /*
- * Runs the base camera update each frame, then refreshes the selection outline, and toggles a blue
- * outline around the limit area. SHOW_LIMIT_AREA sets showLimit, which GetState saves under
- * limitArea and SetState passes back through SHOW_LIMIT_AREA.
+ * The second part of CameraViewController: the main Update refreshes the selection outline through
+ * UpdateOutline each frame, and SHOW_LIMIT_AREA toggles a blue outline around the limit area.
+ * SHOW_LIMIT_AREA sets showLimit, which GetState saves under limitArea and SetState passes back
+ * through SHOW_LIMIT_AREA.
  */
 using System;
 using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 
-public class CameraViewController : CameraBase
+public partial class CameraViewController
 {
 	private Outline outLimit;
 	private int showLimit;
 	public GameObject limitPoints;
-		
-	public override void Update ()
-	{
-		base.Update();
-		UpdateOutline();
-	}
 	
 	private void UpdateOutline()
 	{
@@ -28,6 +23,23 @@ public class CameraViewController : CameraBase
 			BootstrapOutline(Database.state.outlineLaunch && (Database.state.lastSceneInstanceMouseDownObject == null || Database.state.isMouseDownInView == false));
 	}
 	
+	/// <summary>
+	/// 选中物体描边：shows or hides an Outline on each selected model, adding one where needed.
+	/// </summary>
+	private void BootstrapOutline(bool show)
+	{
+		foreach (SelectedObject so in Database.selectedObjects)
+		{
+			if (so == null || so.model == null)
+				continue;
+			Outline outline = so.model.GetComponent<Outline>();
+			if (outline == null && show)
+				outline = so.model.AddComponent<Outline>();
+			if (outline != null)
+				outline.enabled = show;
+		}
+	}
+
 	public void SHOW_LIMIT_AREA(object obj)
 	{
 		SHOW_LIMIT_AREA(obj, false);

@@ -23,7 +23,7 @@ using System.IO;
 /// Must sit on a GameObject that has a Camera component, because Awake, CameraSwitch and the
 /// LateUpdate easing handlers read and move base.camera directly.
 /// </summary>
-public class CameraViewController : MonoBehaviour {
+public partial class CameraViewController : MonoBehaviour {
 	/// <summary>
 	/// Point that the orbiting BirdView and RealityView camera looks at. Start first adds face
 	/// centres into it but then overwrites it with allRenderBounds.center, and the easing handlers
@@ -1156,6 +1156,7 @@ public class CameraViewController : MonoBehaviour {
     /// mode.
     /// </summary>
     void Update () {
+		UpdateOutline();
 
 		if (Database.isTouch == "T" || Database.isTouch == "W")
 		{

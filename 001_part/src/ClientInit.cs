@@ -8,6 +8,7 @@ using UnityEngine;
 using Diy3DPlugIn.SignalMessage;
 using HomeTypeCore;
 using EngineRoom;
+using Debug = UnityEngine.Debug;
 
 //用于版本检测是否加载所有配置数据文件，如果没有加载所有配置数据文件，则会提示进行下载。
 public class ClientInit : MonoBehaviour

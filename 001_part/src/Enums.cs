@@ -53,6 +53,7 @@ public enum CompanyName
     Mellevia = 1,
     ZendeZa = 2,
     ELBEVIA = 3,
+    ZTL = 4,
 }
 
 public enum ConnectionState
@@ -122,6 +123,8 @@ public enum HomeTypeDataState
     NoFace = 1,
     Error = 2,
     Success = 3,
+    NoRoom = 4,
+    IsNull = NoRoom,
 }
 
 /// <summary>
@@ -197,6 +200,7 @@ public enum OpenFileType
     Empty = 0,
     Exist = 1,
     Myself = 2,
+    None = Empty,
 }
 
 public enum PeerState
@@ -266,6 +270,7 @@ public enum RenderButtonType
     Ogg = 1,
     Static = 2,
     Pano = 3,
+    none = Empty,
 }
 
 public enum RoleType

@@ -114,7 +114,7 @@ public class LeftPanelController : MonoBehaviour
 	{
 		// The closed position is x = -240 and the open position is x = 0.
 		OpenCloseAnim (new Vector3 (-240f, 0f, 0f), "close");
-        GetComponent<ClassShowController>().DropList_Class.Close();
+        GetComponentInChildren<DorpListController>().Close();
 		topMenu.SetActive(false);
 	}
 

@@ -488,7 +488,7 @@ public class LoadController : MonoBehaviour
 
                 // Remaps the stored package model ID from the old ID to this clone's instance ID.
                 if (lp.oldId != 0)
-                    StatePackageModel.ModifyId(lp.oldId, newObj.GetInstanceID());
+                    SystemUndoModel.ModifyId(lp.oldId, newObj.GetInstanceID());
 
                 // Only manual copies (createType 1) get an undo record; the undo entry stores no
                 // bounds.

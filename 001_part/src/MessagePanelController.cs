@@ -37,7 +37,7 @@ public class MessagePanelController : MonoBehaviour
         // seconds have passed.
         if (time == "0")
         {
-            transform.parent.GetComponent<CommUIController>().OnCloseWindow();
+            transform.parent.GetComponent<NGUICommUIController>().OnCloseWindow();
         }
     }
 

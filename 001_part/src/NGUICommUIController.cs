@@ -226,6 +226,7 @@ public class NGUICommUIController : MonoBehaviour
         NetShare = 21,
         OnlyBg = 22,
         SystemSet = 23,
+        Null = 24,
     }
 
     /// <summary>

@@ -24,6 +24,14 @@ public class NGUIDescribeController : MonoBehaviour
 
     private Vector3 currentpos;
 
+    /// <summary>
+    /// 最近一次 Open 的位置
+    /// </summary>
+    public Vector3 pos
+    {
+        get { return currentpos; }
+    }
+
     private string gotoURL;
 
     public void Stop()

@@ -713,7 +713,7 @@ public class NGUIObjectTransform : MonoBehaviour
 
             NGUIRightMenuController script = nguiRightMenu.GetComponent<NGUIRightMenuController>();
             if (hit.collider != null && script != null)
-                if (script.GetType(hit.collider) != SelectType.None) {
+                if (script.GetType(hit.collider) != NGUIRightMenuController.PopType.Empty) {
                     // In bird view, a hit the right menu recognises clears the selection and opens
                     // the menu. mouseEvent is set to None so UserAction__ does not treat the same
                     // click as a deselect or view exit.

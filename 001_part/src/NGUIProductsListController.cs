@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using HomeTypeCore;
 
 using Object = UnityEngine.Object;
-using Utility = HomeTypeCore.Utility;
 
 public class NGUIProductsListController : MonoBehaviour
 {

@@ -41,6 +41,11 @@ public class NGUIRenderViewList : NGUIListMaker
         }
         ConditionSearch(pageController.curPage);
     }
+    // 页码按钮回调：按钮名即页码
+    public void OnPageClick(GameObject obj)
+    {
+        ConditionSearch(int.Parse(obj.name));
+    }
     private void ConditionSearch(int page, params string[] list)
     {
         ClearContainer();

@@ -108,11 +108,11 @@ public class NGUISubmitRenderController : MonoBehaviour {
         //设置渲染类型
         Database.renderTypes = 0;
         if (staticFrame)
-            Database.renderTypes |= RenderTypes.Static;
+            Database.renderTypes |= RenderTypes.StaticFrame;
         if (video)
-            Database.renderTypes |= RenderTypes.Video;
+            Database.renderTypes |= RenderTypes.Animation;
         if (panorama)
-            Database.renderTypes |= RenderTypes.Pano;
+            Database.renderTypes |= RenderTypes.Panorama;
         if (stereo)
             Database.renderTypes |= RenderTypes.Stereo;
 

@@ -24,6 +24,11 @@ public class NGUISystemNoticeController : NGUIListMaker {
         ConditionSearch(pageController.curPage, null);
     }
 
+    // 页码按钮回调：按钮名即页码
+    public void OnPageClick(GameObject obj) {
+        ConditionSearch(int.Parse(obj.name), null);
+    }
+
     void ConditionSearch(int page, params string[] list) {
         // Old rows and page buttons are cleared and the loading indicator shown before sending, so
         // rows from the previous page never mix with new ones.

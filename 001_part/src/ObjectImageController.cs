@@ -173,7 +173,7 @@ public class ObjectImageController : MonoBehaviour
         {
             // Shifting the description 10 units along -z and onto the Normal layer shows it.
             // OnMouseExit restores pos and the NoImage layer unless enterDescribe is set.
-            describe.transform.localPosition = describe.GetComponent<DescribeController>().pos - Vector3.forward * 10;
+            describe.transform.localPosition = describe.GetComponent<NGUIDescribeController>().pos - Vector3.forward * 10;
             HomeTypeCore.Utility.FindChildSetLayer(describe.transform, LayerMask.NameToLayer(LayerName.Normal.ToString()));
         }
         sprite.color = overColor;
@@ -188,7 +188,7 @@ public class ObjectImageController : MonoBehaviour
 
         if (describe != null && !enterDescribe)
         {
-            describe.transform.localPosition = describe.GetComponent<DescribeController>().pos;
+            describe.transform.localPosition = describe.GetComponent<NGUIDescribeController>().pos;
             HomeTypeCore.Utility.FindChildSetLayer(describe.transform, LayerMask.NameToLayer(LayerName.NoImage.ToString()));
         }
         sprite.color = exitColor;

@@ -433,6 +433,12 @@ public class Polygon
         CreatePostObj();
     }
 
+    //无参数重建，同 PointEnd 的调用
+    public bool ReBuild()
+    {
+        return ReBuild(null, ElementType.None);
+    }
+
     public bool ReBuild(VectorIndex[] changed, ElementType type)
     {
         // Shortest overload: checks shared borders, passes no other polygons and holds no

@@ -97,6 +97,14 @@ public class PolygonMeasureObject : HomeTypeCore.PolygonMeasure
 	/// 测量长度 取路径参数
 	/// </summary>
 	/// <param name="vls"></param>
+	/// <summary>
+	/// 画线过程中的折线标注，不闭合
+	/// </summary>
+	public void MeasureLineLength(List<Vector3[]> pvls, List<Vector3> pvs)
+	{
+		MeasureLineLength(pvls, pvs, false);
+	}
+
 	public void MeasureLineLength(List<Vector3[]> pvls, List<Vector3> pvs, bool isLoop)
 	{
 

@@ -88,7 +88,7 @@ public class SaveAsWindow : MonoBehaviour
 		if(startSaveTimer && Time.time - saveTime > saveDelay)
 		{
 			startSaveTimer = false;
-			transform.parent.GetComponent<CommUIController>().OnCloseWindowButOpen_SaveAsFail("未知异常。");
+			transform.parent.GetComponent<NGUICommUIController>().OnCloseWindowButOpen_SaveAsFail("未知异常。");
 		}
 	}
 	
@@ -310,7 +310,7 @@ public class SaveAsWindow : MonoBehaviour
 
 	IEnumerator StartSave()
 	{
-		transform.parent.GetComponent<CommUIController>().OnCloseWindowButOpen_SaveAsing();
+		transform.parent.GetComponent<NGUICommUIController>().OnCloseWindowButOpen_SaveAsing();
 		
 		// Waits until the end of the frame so the saving window change is drawn before the form is
 		// built.
@@ -330,7 +330,7 @@ public class SaveAsWindow : MonoBehaviour
 
 				form.AddField("roomName",roomName);
 				
-				ProvinceCityAreaController pcac = GetComponent<ProvinceCityAreaController>();
+				NGUIProvinceCityAreaController pcac = GetComponent<NGUIProvinceCityAreaController>();
 				form.AddField("province",pcac.curProvinceKey);
 				form.AddField("city",pcac.curCityKey);
 				form.AddField("area",pcac.curAreaKey);
@@ -442,11 +442,11 @@ public class SaveAsWindow : MonoBehaviour
 			// savedAndNew picks the next step: open a new layout, or show the success window.
 			if(Database.savedAndNew)
 			{
-				transform.parent.GetComponent<CommUIController>().OnNewCancelSave();
+				transform.parent.GetComponent<NGUICommUIController>().OnNewCancelSave();
 			}
 			else
 			{
-				transform.parent.GetComponent<CommUIController>().OnCloseWindowButOpen_SaveAsSuccess();
+				transform.parent.GetComponent<NGUICommUIController>().OnCloseWindowButOpen_SaveAsSuccess();
 			}
 
 		}
@@ -454,7 +454,7 @@ public class SaveAsWindow : MonoBehaviour
 		{
 			// The server's retMsg is shown, or a fixed message when no JSON was parsed.
 			string msg = jsonManager.jsonData != null ? jsonManager.jsonData[Database.retMsg].ToString():"网络故障。";
-			transform.parent.GetComponent<CommUIController>().OnCloseWindowButOpen_SaveAsFail(msg);
+			transform.parent.GetComponent<NGUICommUIController>().OnCloseWindowButOpen_SaveAsFail(msg);
 
 		}
 	}

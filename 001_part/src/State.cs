@@ -13,6 +13,11 @@ public class State {
 
 	public bool busy;
 
+	// 选中物体的描边：是否开启，场景中最近一次按下的物体，鼠标是否在视图中按下
+	public bool outlineLaunch;
+	public object lastSceneInstanceMouseDownObject;
+	public bool isMouseDownInView;
+
 	public Camera[] cs;
 
 	public Camera GetCurrentCamera()

@@ -1888,8 +1888,8 @@ public class XMLManager
                         sd.baseModelurl = stairsData.SelectSingleNode("baseModelurl").InnerText;
                         sd.baseRise = Utility.ParseFloat(stairsData.SelectSingleNode("baseRise").InnerText);
                         sd.baseWidth = Utility.ParseFloat(stairsData.SelectSingleNode("baseWidth").InnerText);
-                        sd.ceilingHole = Utility.ParseVectorList(stairsData.SelectSingleNode("ceilingHole").InnerText);
-                        sd.floorHole = Utility.ParseVectorList(stairsData.SelectSingleNode("floorHole").InnerText);
+                        sd.ceilingHole = Utility.GetVector3List(stairsData.SelectSingleNode("ceilingHole").InnerText).ToArray();
+                        sd.floorHole = Utility.GetVector3List(stairsData.SelectSingleNode("floorHole").InnerText).ToArray();
                         sd.floorRect = Utility.ParseRect(stairsData.SelectSingleNode("floorRect").InnerText);
                         sd.iconMatResource = stairsData.SelectSingleNode("iconMatResource").InnerText;
                         sd.rectRotation = Utility.ParseFloat(stairsData.SelectSingleNode("rectRotation").InnerText);
