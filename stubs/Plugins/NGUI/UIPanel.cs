@@ -1,0 +1,34 @@
+// Stand-in for NGUI's UIPanel: groups widgets and may clip them to a rectangle.
+using UnityEngine;
+
+/// <summary>
+/// Alpha, depth and the clip rectangle used by UIScrollView: baseClipRegion is (centre x, centre y,
+/// width, height) in the panel's local space, moved by clipOffset.
+/// </summary>
+public class UIPanel : UIRect
+{
+    public enum Clipping
+    {
+        None,
+        SoftClip,
+    }
+
+    public Clipping clipping = Clipping.None;
+    public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
+    public Vector2 clipOffset = Vector2.zero;
+
+    [SerializeField] float mAlpha = 1f;
+    [SerializeField] int mDepth = 0;
+
+    public override float alpha
+    {
+        get { return mAlpha; }
+        set { mAlpha = Mathf.Clamp01(value); }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+}
