@@ -171,6 +171,22 @@ public class UICamera : MonoBehaviour
             {
                 continue;
             }
+            // NGUI's components get these events as messages, so an exception is logged as
+            // Unity logs one thrown by a message, and the other receivers still run.
+            try
+            {
+                ReactOne(c, funcName, obj);
+            }
+            catch (System.Exception ex)
+            {
+                Debug.LogException(ex);
+            }
+        }
+    }
+
+    static void ReactOne(Component c, string funcName, object obj)
+    {
+        {
             if (c is UIButton) ((UIButton)c).HandleEvent(funcName, obj);
             else if (c is UIToggle) ((UIToggle)c).HandleEvent(funcName, obj);
             else if (c is UIEventListener) ((UIEventListener)c).HandleEvent(funcName, obj);

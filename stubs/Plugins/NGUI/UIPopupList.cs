@@ -15,6 +15,7 @@ using UnityEngine;
 /// - "OnScroll" (float), on an item or the popup: with isScroll, ScrollDelta takes the delta and onScroll runs.
 /// On the popup itself, "OnClick" opens the list or closes it when open, and "OnSelect" false (losing the
 /// selection) closes it unless NoAutoClose, NoClose or press is set.
+/// Open() also makes the popup UICamera.selectedObject (the previous one receives OnSelect false).
 /// Close() removes the open list, clears press and runs onCloseList. With isAddCloseListMono, Open()
 /// also puts the program's ClosePopupList on the popup, with this list as its parent.
 /// Every callback runs with UIPopupList.current set.
@@ -133,6 +134,12 @@ public class UIPopupList : MonoBehaviour
         if (!mOpenLists.Contains(this))
         {
             mOpenLists.Add(this);
+        }
+
+        // The open list holds the selection, so that losing it can close the list.
+        if (UICamera.selectedObject != gameObject)
+        {
+            UICamera.selectedObject = gameObject;
         }
     }
 
