@@ -54,19 +54,19 @@ public class EventDelegate
                 {
                     return null;
                 }
-                if (string.IsNullOrEmpty(field))
+                if (string.IsNullOrEmpty(this.field))
                 {
                     return obj;
                 }
 
                 Type t = obj.GetType();
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                PropertyInfo p = t.GetProperty(field, flags);
+                PropertyInfo p = t.GetProperty(this.field, flags);
                 if (p != null)
                 {
                     return p.GetValue(obj, null);
                 }
-                FieldInfo f = t.GetField(field, flags);
+                FieldInfo f = t.GetField(this.field, flags);
                 if (f != null)
                 {
                     return f.GetValue(obj);
