@@ -83,7 +83,7 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    Parameter[] mParameters;
+    [SerializeField] Parameter[] mParameters;
     Callback mCachedCallback;
 
     /// <summary>

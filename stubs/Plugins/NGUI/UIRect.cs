@@ -32,11 +32,6 @@ public abstract class UIRect : MonoBehaviour
         }
     }
 
-    public GameObject cachedGameObject
-    {
-        get { return gameObject; }
-    }
-
     /// <summary>
     /// Local alpha of this rectangle.
     /// </summary>

@@ -42,12 +42,6 @@ public class UIToggle : MonoBehaviour
         }
     }
 
-    public bool isChecked
-    {
-        get { return value; }
-        set { this.value = value; }
-    }
-
     protected virtual void OnEnable()
     {
         if (!list.Contains(this))

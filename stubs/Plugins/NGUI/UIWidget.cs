@@ -97,14 +97,6 @@ public class UIWidget : UIRect
     }
 
     /// <summary>
-    /// True until the widget is drawn; the stand-in never draws, so it only records changes.
-    /// </summary>
-    public bool hasChanged
-    {
-        get { return mChanged; }
-    }
-
-    /// <summary>
     /// Pivot as a fraction of the size: (0,0) is bottom-left, (1,1) top-right.
     /// </summary>
     public Vector2 pivotOffset
