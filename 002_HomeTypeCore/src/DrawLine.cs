@@ -15,11 +15,6 @@ namespace HomeTypeCore
             gl.Set(s, e, color);
         }
 
-        public static int GetLength()
-        {
-            return gl.GetLength();
-        }
-
         /// <summary>
         /// 在相机的 OnPostRender 中调用。
         /// </summary>

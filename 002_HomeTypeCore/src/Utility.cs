@@ -646,6 +646,262 @@ namespace HomeTypeCore
             return Mathf.Sqrt(dx * dx + dy * dy);
         }
 
+        /// <summary>
+        /// 从 t 看向 target 的旋转；两点重合时保持 t 的旋转。
+        /// </summary>
+        public static Quaternion LookAtRotation(Transform t, Vector3 target)
+        {
+            Vector3 dir = target - t.position;
+            if (dir.sqrMagnitude < 1e-10f)
+                return t.rotation;
+            return Quaternion.LookRotation(dir);
+        }
+
+        /// <summary>
+        /// 包围盒八个角在相机屏幕上的外接矩形（像素）。
+        /// </summary>
+        public static Rect GetRenderInSceneRect(Camera cam, Bounds b)
+        {
+            Vector3[] vs = GetBoundsVertices(b);
+            float xmin = float.MaxValue, ymin = float.MaxValue, xmax = float.MinValue, ymax = float.MinValue;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 sp = cam.WorldToScreenPoint(vs[i]);
+                xmin = Mathf.Min(xmin, sp.x);
+                ymin = Mathf.Min(ymin, sp.y);
+                xmax = Mathf.Max(xmax, sp.x);
+                ymax = Mathf.Max(ymax, sp.y);
+            }
+            return Rect.MinMaxRect(xmin, ymin, xmax, ymax);
+        }
+
+        //--------------------------场景-------------------------//
+
+        /// <summary>
+        /// InstanceID 为 id 的 GameObject，找不到时为 null。
+        /// </summary>
+        public static GameObject FindWithID(int id)
+        {
+            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+            {
+                if (o.GetInstanceID() == id)
+                    return (GameObject)o;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 文本先当作 InstanceID 查找，找不到再按物体名（GameObject.Find）查找。
+        /// </summary>
+        public static GameObject FindWithID(string id)
+        {
+            if (string.IsNullOrEmpty(id))
+                return null;
+
+            int i;
+            if (int.TryParse(id.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+            {
+                GameObject go = FindWithID(i);
+                if (go != null)
+                    return go;
+            }
+            return GameObject.Find(id);
+        }
+
+        /// <summary>
+        /// 由射线击中的子网格找出相关物体：obj 为击中的子物体，model 为向上第一个带 ModelData 的物体
+        /// （没有时取根下的那一层），group 为 model 下包含 obj 的那一层（obj 直接在 model 下时就是 obj）；
+        /// subIndex 为击中三角形所在的子网格（材质槽），subName 为子物体名。没有击中时全部为空。
+        /// </summary>
+        public static void FindRelevanceObjects(RaycastHit hit, out GameObject obj, out GameObject group, out GameObject model, out int subIndex, out string subName)
+        {
+            Collider c = hit.collider;
+            FindRelevanceObjects(c, hit.triangleIndex, out obj, out group, out model, out subIndex, out subName);
+        }
+
+        public static void FindRelevanceObjects(MeshCollider mc, out GameObject obj, out GameObject group, out GameObject model, out int subIndex, out string subName)
+        {
+            FindRelevanceObjects(mc, -1, out obj, out group, out model, out subIndex, out subName);
+        }
+
+        static void FindRelevanceObjects(Collider c, int triangleIndex, out GameObject obj, out GameObject group, out GameObject model, out int subIndex, out string subName)
+        {
+            obj = null;
+            group = null;
+            model = null;
+            subIndex = -1;
+            subName = null;
+            if (c == null)
+                return;
+
+            obj = c.gameObject;
+            subName = obj.name;
+            subIndex = SubMeshOfTriangle(c as MeshCollider, triangleIndex);
+
+            //向上找带 ModelData 的物体
+            Transform t = obj.transform;
+            Transform m = null;
+            for (Transform p = t; p != null; p = p.parent)
+            {
+                if (p.GetComponent("ModelData") != null)
+                {
+                    m = p;
+                    break;
+                }
+            }
+            if (m == null)
+            {
+                m = t;
+                while (m.parent != null && m.parent.parent != null)
+                    m = m.parent;
+            }
+            model = m.gameObject;
+
+            Transform g = t;
+            while (g.parent != null && g.parent != m)
+                g = g.parent;
+            group = g == m || g.parent == null ? obj : g.gameObject;
+        }
+
+        //三角形所在子网格；没有三角形信息时为 0
+        static int SubMeshOfTriangle(MeshCollider mc, int triangleIndex)
+        {
+            if (mc == null || mc.sharedMesh == null || triangleIndex < 0)
+                return 0;
+
+            Mesh mesh = mc.sharedMesh;
+            int start = 0;
+            for (int i = 0; i < mesh.subMeshCount; i++)
+            {
+                int count = mesh.GetTriangles(i).Length / 3;
+                if (triangleIndex < start + count)
+                    return i;
+                start += count;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// 按名字在整个子树中查找（深度优先，含自身），找不到为 null。
+        /// </summary>
+        public static Transform TransformFind(Transform t, string name)
+        {
+            if (t == null)
+                return null;
+            if (t.name == name)
+                return t;
+            foreach (Transform child in t)
+            {
+                Transform r = TransformFind(child, name);
+                if (r != null)
+                    return r;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 整个子树设为 layer。
+        /// </summary>
+        public static void FindChildSetLayer(Transform t, int layer)
+        {
+            if (t == null)
+                return;
+            t.gameObject.layer = layer;
+            foreach (Transform child in t)
+            {
+                FindChildSetLayer(child, layer);
+            }
+        }
+
+        /// <summary>
+        /// 材质有该通道时设置反射立方体贴图。
+        /// </summary>
+        public static void SetCubemap(Cubemap cube, string channel, Material mat)
+        {
+            if (mat != null && !string.IsNullOrEmpty(channel) && mat.HasProperty(channel))
+                mat.SetTexture(channel, cube);
+        }
+
+        /// <summary>
+        /// 把包围盒的 12 条棱排入 DrawLine（点序同 GetBoundsVertices）。
+        /// </summary>
+        public static void DrawBoundLine(Vector3[] vs)
+        {
+            if (vs == null || vs.Length < 8)
+                return;
+
+            Color c = Color.white;
+            for (int i = 0; i < 4; i++)
+            {
+                int n = (i + 1) % 4;
+                DrawLine.Set(vs[i], vs[n], c);
+                DrawLine.Set(vs[i + 4], vs[n + 4], c);
+                DrawLine.Set(vs[i], vs[i + 4], c);
+            }
+        }
+
+        /// <summary>
+        /// 排入三根变换轴（中心 vs[8] 到 vs[9]/vs[10]/vs[11]，红绿蓝）。World 时轴端点改为沿世界轴、
+        /// 长度不变，写回 vs 供拖动使用。
+        /// </summary>
+        public static void DrawAxisLine(ref Vector3[] vs, Space space)
+        {
+            if (vs == null || vs.Length < 12)
+                return;
+
+            Vector3 c = vs[8];
+            if (space == Space.World)
+            {
+                vs[9] = c + Vector3.right * (vs[9] - c).magnitude;
+                vs[10] = c + Vector3.up * (vs[10] - c).magnitude;
+                vs[11] = c + Vector3.forward * (vs[11] - c).magnitude;
+            }
+            DrawLine.Set(c, vs[9], Color.red);
+            DrawLine.Set(c, vs[10], Color.green);
+            DrawLine.Set(c, vs[11], Color.blue);
+        }
+
+        /// <summary>
+        /// 当前屏幕的 PNG 截图，按屏幕宽高比缩放到 width 宽（须在一帧渲染结束后调用）。
+        /// </summary>
+        public static byte[] ReadScreen(int width)
+        {
+            int sw = Screen.width;
+            int sh = Screen.height;
+            Texture2D tex = new Texture2D(sw, sh, TextureFormat.RGB24, false);
+            tex.ReadPixels(new Rect(0, 0, sw, sh), 0, 0);
+            tex.Apply();
+
+            int height = Mathf.Max(1, (int)((float)width * sh / sw));
+            Texture2D scaled = ScaleTex(tex, width, height);
+            byte[] png = scaled.EncodeToPNG();
+            UnityEngine.Object.Destroy(tex);
+            if (scaled != tex)
+                UnityEngine.Object.Destroy(scaled);
+            return png;
+        }
+
+        /// <summary>
+        /// 双线性缩放成 width x height 的新贴图。
+        /// </summary>
+        public static Texture2D ScaleTex(Texture2D src, int width, int height)
+        {
+            Texture2D dst = new Texture2D(width, height, TextureFormat.RGB24, false);
+            Color[] pixels = new Color[width * height];
+            for (int y = 0; y < height; y++)
+            {
+                float v = height > 1 ? (float)y / (height - 1) : 0.5f;
+                for (int x = 0; x < width; x++)
+                {
+                    float u = width > 1 ? (float)x / (width - 1) : 0.5f;
+                    pixels[y * width + x] = src.GetPixelBilinear(u, v);
+                }
+            }
+            dst.SetPixels(pixels);
+            dst.Apply();
+            return dst;
+        }
+
         //--------------------------界面布局-------------------------//
 
         /// <summary>
