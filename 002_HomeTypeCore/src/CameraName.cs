@@ -1,6 +1,7 @@
 /*
  * Which camera (and which state of the 3D view) is current. ToString() is compared with camera
- * GameObject names, so every value keeps its own name: no aliases.
+ * GameObject names, so the camera names keep their own values; the two view states that the code
+ * sets under one name and tests under another are aliases.
  */
 namespace HomeTypeCore
 {
@@ -16,9 +17,9 @@ namespace HomeTypeCore
 
         //三维视图的状态
         NORMAL,
-        MainCamera,
+        MainCamera = NORMAL,
         GOODSEDIT,
-        AloneCamera,
+        AloneCamera = GOODSEDIT,
         TopViewCamera,
         RoamCamera
     }
