@@ -1,0 +1,31 @@
+// Part of the small working replacement of the program's web service: the table tradeId -> handler.
+// Each handler is one small static method taking the Call and returning the reply object.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace Server
+{
+    public static class Trades
+    {
+        public static Dictionary<string, Func<Call, JsonData>> Table()
+        {
+            return new Dictionary<string, Func<Call, JsonData>>
+            {
+                // start-up and sign-in (ClientInit)
+                { "diy3d_queryClientVersion", Startup.QueryClientVersion },
+                { "diy3d_clientLogin", Startup.ClientLogin },
+                { "diy3d_clientRegister", Startup.ClientRegister },
+                { "diy3d_newClientRegister", Startup.NewClientRegister },
+                { "diy3d_userLogout", Startup.UserLogout },
+                // reference data (Config)
+                { "diy3d_queryAreaList", Reference.QueryAreaList },
+                { "diy3d_queryAllClass", Reference.QueryAllClass },
+                { "diy3d_queryClientMessageList", Reference.QueryClientMessageList },
+                { "diy3d_queryCityWeather", Reference.QueryCityWeather },
+                // renders
+                { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
+            };
+        }
+    }
+}

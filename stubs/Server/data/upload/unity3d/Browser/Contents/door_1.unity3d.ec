@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=door_1
+mainAsset=GameObject

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=light_1
+mainAsset=GameObject

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=post_1
+mainAsset=GameObject

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=stairs_base_1
+mainAsset=GameObject

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=stairs_step_1
+mainAsset=GameObject

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=window_2
+mainAsset=GameObject
