@@ -1,0 +1,114 @@
+// Scene "<isTouch>HomeDesign", the 2D plan editor: the plan camera "CameraDesign" with
+// CameraDesignController (the scene's main camera; ElementController, StencilManager and
+// StencilImagePlaneController find it by name), the stencil picture plane, the template-room preview
+// (HomeTempletsCreater), "CommScript" handing host commands to the editor, and the editor's UI
+// "UI_Design_Root" with its camera "Camera" (the scene UI camera NGUICommUIController looks for on
+// Layer_18), the measure labels' container, the ruler (NGUIRule), the area labels, the wall length and
+// floor step menus, the accurate zoom input, the select/move toggles and the storey list.
+// The plan's own objects (Polygon_<id>, HomeRoot_<id>) are made by the scripts at run time.
+using HomeTypeCore;
+using UnityEngine;
+
+namespace Player.Scenes
+{
+    public static class HomeDesignScene
+    {
+        public const string Name = "HomeDesign";
+
+        public static void Build()
+        {
+            // The plan camera looks along +z at the XY plane (the grid lies at z 100).
+            GameObject camGo = SceneKit.Root("CameraDesign");
+            camGo.tag = "MainCamera";
+            camGo.transform.position = new Vector3(0f, 0f, -10f);
+            Camera cam = SceneKit.Add<Camera>(camGo);
+            cam.orthographic = true;
+            cam.orthographicSize = 5f;
+            cam.nearClipPlane = 0.3f;
+            cam.farClipPlane = 1000f;
+            cam.cullingMask = ~(SceneKit.Mask(LayerName.Layer_15, LayerName.Layer_16, LayerName.Layer_17, LayerName.Layer_18,
+                LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp) | (1 << SceneKit.LayerOf(LayerName.UI)));
+            CameraDesignController cdc = SceneKit.Add<CameraDesignController>(camGo);
+
+            // The editor's UI.
+            int uiLayer = SceneKit.LayerOf(LayerName.Layer_18);
+            GameObject ui = SceneKit.UIRootObject("UI_Design_Root", uiLayer, 1 << uiLayer, out UICamera uiCamera);
+            cdc.measureContainer = SceneKit.Child(ui, "MeasureContainer");
+            GameObject rule = SceneKit.Child(ui, "Rule");
+            SceneKit.Add<NGUIRule>(rule);
+            SceneKit.Sprite(rule, "Sprite", 100, 8);
+            cdc.sendUICamera = new SignalSends();
+            cdc.sendUICamera.receives = new ReceiverItem[] { new ReceiverItem { receiver = rule, action = "OnScale" } };
+
+            GameObject area = SceneKit.Child(ui, "Area");
+            cdc.nguiAreaNote = SceneKit.Label(area, "Note", "");
+            cdc.nguiAreaText = SceneKit.Label(area, "Area", "");
+            cdc.nguiTotalAreaText = SceneKit.Label(area, "TotalArea", "");
+
+            cdc.nguiLengthMenu = SceneKit.Hidden(ui, "LengthMenu");
+            SceneKit.InputField(cdc.nguiLengthMenu, "Control_Input");
+            cdc.nguiStaggeredMenu = SceneKit.Hidden(ui, "StaggeredMenu");
+            SceneKit.InputField(cdc.nguiStaggeredMenu, "Control_Input");
+            SceneKit.Toggle(cdc.nguiStaggeredMenu, "Control_Toggle");
+
+            cdc.accurateZoomUI = SceneKit.Hidden(ui, "AccurateZoom");
+            cdc.fixValue = SceneKit.InputField(cdc.accurateZoomUI, "Control_Input");
+            cdc.accurateZoomIconContainer = SceneKit.Child(ui, "AccurateZoomIcons");
+
+            GameObject toolbar = SceneKit.Child(ui, "Toolbar");
+            SceneKit.Add<NGUIDesign>(toolbar);
+            NGUISelectAndMovePanelController selectMove = SceneKit.Add<NGUISelectAndMovePanelController>(SceneKit.Child(toolbar, "SelectAndMove"));
+            selectMove.selectToggle = SceneKit.Toggle(selectMove.gameObject, "Select");
+            selectMove.moveToggle = SceneKit.Toggle(selectMove.gameObject, "Move");
+            NGUIBuildController build = SceneKit.Add<NGUIBuildController>(SceneKit.Child(toolbar, "Build"));
+            build.list = SceneKit.Add<UIPopupList>(SceneKit.Child(build.gameObject, "List"));
+            build.uiAdd = SceneKit.Button(build.gameObject, "Add", build, "Add").gameObject;
+            build.uiDelete = SceneKit.Button(build.gameObject, "Delete", build, "Delete").gameObject;
+            build.input = SceneKit.InputField(build.gameObject, "Height");
+            build.label = SceneKit.Label(build.gameObject, "Label", "");
+            SceneKit.Layer(ui, uiLayer);
+
+            // Measure texts of the plan (tk2d) and the mouse pointer.
+            cdc.measureValueText = SceneKit.Add<tk2dTextMesh>(SceneKit.Child(camGo, "MeasureValueText"));
+            cdc.measureValueTextAngle = SceneKit.Add<tk2dTextMesh>(SceneKit.Child(camGo, "MeasureValueTextAngle"));
+            GameObject pointer = SceneKit.Root("MousePointer");
+            cdc.mousePointer = SceneKit.Add<GUITexture>(pointer);
+
+            // The stencil picture plane: shown once a picture loads.
+            GameObject stencil = SceneKit.Root("StencilPlane");
+            stencil.transform.position = new Vector3(0f, 0f, 99f);
+            SceneKit.Add<MeshFilter>(stencil).mesh = Quad();
+            SceneKit.Add<MeshRenderer>(stencil).sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+            SceneKit.Add<BoxCollider>(stencil);
+            SceneKit.Add<StencilImagePlaneController>(stencil);
+            cdc.sentcilPlane = stencil.transform;
+            GameObject stencilManager = SceneKit.Root("StencilManager");
+            SceneKit.Add<StencilManager>(stencilManager).stencil = stencil;
+
+            // The template room preview, shown while a template is placed.
+            GameObject templets = SceneKit.Root("HomeTemplets");
+            SceneKit.Add<MeshFilter>(templets);
+            SceneKit.Add<MeshRenderer>(templets).sharedMaterial = new Material(Shader.Find("Diffuse"));
+            cdc.htc = SceneKit.Add<HomeTempletsCreater>(templets);
+
+            // Host commands ("command=PRELOADHOMETYPE;...") go to the editor.
+            GameObject comm = SceneKit.Root("CommScript");
+            CommScript cs = SceneKit.Add<CommScript>(comm);
+            cs.sendManager = new SignalSends();
+            cs.sendManager.receives = new ReceiverItem[] { new ReceiverItem { receiver = camGo, action = "" } };
+
+            SceneKit.Activate(comm, stencilManager, pointer, ui, camGo);
+        }
+
+        static Mesh Quad()
+        {
+            Mesh m = new Mesh();
+            m.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f) };
+            m.uv = new Vector2[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) };
+            m.triangles = new int[] { 0, 2, 1, 0, 3, 2 };
+            m.RecalculateNormals();
+            m.RecalculateBounds();
+            return m;
+        }
+    }
+}

@@ -1,0 +1,124 @@
+// Scene "<isTouch>UI_Comm": the UI hub NGUICommUIController on "UI_Comm_Root" (kept across scenes with
+// the JSonManager beside it), its UI camera "Camera", the top menu ("Topmenu", or "T_Topmenu" in touch
+// builds) with the log-in/log-out buttons and the version label, the loading bar that becomes
+// Database.commLoading, and the popup windows SetState shows. Root objects it keeps as well:
+// "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
+using UnityEngine;
+using HomeTypeCore;
+
+namespace Player.Scenes
+{
+    public static class UICommScene
+    {
+        public const string Name = "UI_Comm";
+
+        public static void Build()
+        {
+            int normal = SceneKit.LayerOf(LayerName.Layer_15);
+            int mask = SceneKit.Mask(LayerName.Layer_15, LayerName.Layer_16, LayerName.Layer_17);
+            GameObject root = SceneKit.UIRootObject("UI_Comm_Root", normal, mask, out UICamera uiCamera);
+            // CameraDesignController.Awake switches this camera on.
+            uiCamera.camera.enabled = false;
+            SceneKit.Add<JSonManager>(root);
+            NGUICommUIController c = SceneKit.Add<NGUICommUIController>(root);
+            c.uiCamera = uiCamera;
+
+            GameObject top = SceneKit.Child(root, Database.isTouch == "T" || Database.isTouch == "W" ? "T_Topmenu" : "Topmenu");
+            c.top = top;
+            c.loginButton = SceneKit.Button(top, "Login", c, "OnLogin").gameObject;
+            c.exitLoginButton = SceneKit.Button(top, "ExitLogin", c, "OnExitLogin").gameObject;
+            c.ngui_logo = SceneKit.Sprite(top, "Logo", 200, 60).gameObject;
+            c.logoVersionInfo = SceneKit.Label(top, "Version", "");
+            c.openBackground = SceneKit.Hidden(top, "OpenBackground");
+            c.popRenderQueryWindow = SceneKit.Hidden(top, "RenderQuery");
+            c.fileListController = SceneKit.Add<FileListController>(SceneKit.Child(top, "FileList"));
+            c.undoContainerMat = SceneKit.Child(top, "MaterialUndoContainer");
+
+            c.loading = SceneKit.Loading(root, "UI_Loading");
+
+            // The frame and backgrounds of the popups.
+            c.ngui_bgWindow = SceneKit.Hidden(root, "BgWindow");
+            c.ngui_background = SceneKit.Hidden(root, "Background");
+            c.ngui_smallBackground = SceneKit.Hidden(root, "SmallBackground");
+            SceneKit.Label(c.ngui_smallBackground, "Title", "");
+
+            // The popup windows (SetState): hidden until shown.
+            c.ngui_newHint = SceneKit.Hidden(root, "NewHint");
+            c.ngui_saveAs = Region(SceneKit.Hidden(root, "SaveAs"));
+            c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
+            c.ngui_filePanel = SceneKit.Child(c.ngui_importPicture, "FilePanel");
+            SceneKit.Add<UIGrid>(c.ngui_filePanel);
+            c.ngui_Preview = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
+            c.ngui_open = Region(SceneKit.Hidden(root, "Open"));
+            c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
+            c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
+            c.ngui_renderStatic = SceneKit.Hidden(root, "RenderStatic");
+            c.ngui_renderPano = SceneKit.Hidden(root, "RenderPano");
+            c.ngui_renderOgg = SceneKit.Hidden(root, "RenderOgg");
+            c.ngui_renderSubmit = SceneKit.Hidden(root, "RenderSubmit");
+            c.ngui_feedback = SceneKit.Hidden(root, "Feedback");
+            c.ngui_SystemNotice = SceneKit.Hidden(root, "SystemNotice");
+            c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
+            c.ngui_about = SceneKit.Hidden(root, "About");
+            c.ngui_aboutLogo = SceneKit.Sprite(c.ngui_about, "Logo", 300, 100).gameObject;
+            c.ngui_versatileMessage = SceneKit.Hidden(root, "VersatileMessage");
+            c.ngui_quitApp = SceneKit.Hidden(root, "QuitApp");
+            c.ngui_quitAppBg = SceneKit.Sprite(c.ngui_quitApp, "Background", 800, 500).gameObject;
+            c.ngui_sweepInfo = SceneKit.Hidden(root, "SweepInfo");
+            NGUISweepInfoController sweep = SceneKit.Add<NGUISweepInfoController>(c.ngui_sweepInfo);
+            sweep.scale = SceneKit.Add<TweenScale>(c.ngui_sweepInfo);
+            sweep.label = SceneKit.Label(c.ngui_sweepInfo, "Label", "");
+            c.ngui_buy = SceneKit.Hidden(root, "Buy");
+            c.ngui_render = SceneKit.Hidden(root, "Render");
+            c.ngui_netShare = SceneKit.Hidden(root, "NetShare");
+            c.ngui_onlyBg = SceneKit.Hidden(root, "OnlyBg");
+            c.ngui_systemSet = SceneKit.Hidden(root, "SystemSet");
+
+            // Count-down messages: MessagePanelController closes its parent's window.
+            c.message_Feedback = Message(root, "Message_Feedback");
+            c.message_SaveAsing = Message(root, "Message_SaveAsing");
+            c.message_SaveAsSuccess = Message(root, "Message_SaveAsSuccess");
+            c.message_SaveAsFail = Message(root, "Message_SaveAsFail");
+            c.message_DeleteFile = Message(root, "Message_DeleteFile");
+            c.message_ExitLogin = Message(root, "Message_ExitLogin");
+
+            SceneKit.Layer(root, normal);
+
+            // The render view pivot with the pano camera, and the pano cube with its six faces.
+            GameObject pivot = SceneKit.Root("ViewRenderPivot");
+            SceneKit.Add<SysMouseLook>(pivot).enabled = false;
+            SceneKit.Add<NetMouseLook>(pivot).enabled = false;
+            GameObject panoCam = SceneKit.Child(pivot, "PanoCamera");
+            c.panoCamera = SceneKit.Add<Camera>(panoCam);
+            SceneKit.Add<SysMouseLook>(panoCam).enabled = false;
+            SceneKit.Add<NetMouseLook>(panoCam).enabled = false;
+            c.viewRenderPivot = pivot;
+            GameObject pano = SceneKit.Root("PanoContainer");
+            for (int i = 1; i <= 6; i++)
+            {
+                GameObject face = SceneKit.Child(pano, i.ToString());
+                SceneKit.Add<MeshFilter>(face);
+                SceneKit.Add<MeshRenderer>(face).material = new Material(Shader.Find("Unlit/Texture"));
+            }
+            c.panoContainer = pano;
+
+            SceneKit.Activate(root);
+        }
+
+        static GameObject Region(GameObject window)
+        {
+            NGUIProvinceCityAreaController r = SceneKit.Add<NGUIProvinceCityAreaController>(window);
+            r.pList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Province"));
+            r.cList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "City"));
+            r.aList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Area"));
+            return window;
+        }
+
+        static GameObject Message(GameObject root, string name)
+        {
+            GameObject go = SceneKit.Hidden(root, name);
+            SceneKit.Add<MessagePanelController>(go);
+            return go;
+        }
+    }
+}
