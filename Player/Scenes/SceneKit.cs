@@ -47,10 +47,11 @@ namespace Player.Scenes
             return c;
         }
 
-        /// The root objects come alive in the given order (Awake, OnEnable).
+        /// The root objects come alive together, as a loaded scene does: all are active before the first
+        /// Awake; then Awake and OnEnable run root by root in the given order.
         public static void Activate(params GameObject[] roots)
         {
-            foreach (GameObject go in roots) go.SetActive(true);
+            PlayerLoop.ActivateTogether(roots);
         }
 
         /// Sets the layer on the object and all below it.

@@ -155,6 +155,18 @@ namespace UnityEngine
             SendAll("OnLevelWasLoaded", index);
         }
 
+        // For the host's scene builders: the root objects of a scene come up together, as when Unity loads
+        // a scene: all are active before the first Awake, so an Awake finds the objects of every root
+        // (FindObjectOfType, GameObject.Find); then Awake and OnEnable run root by root.
+        public static void ActivateTogether(params GameObject[] roots)
+        {
+            foreach (GameObject go in roots)
+            {
+                if (!go.destroyed) go.m_activeSelf = true;
+            }
+            foreach (GameObject go in roots) Refresh(go);
+        }
+
         // For tests: destroys every object at once and forgets all pending work, coroutines, timers,
         // Input, the quit flag, Time, the loaded level and the log callback; keeps the scene table,
         // the tags and what Resources holds.
