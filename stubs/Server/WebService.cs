@@ -21,8 +21,14 @@ namespace Server
         public string DataDir;
         /// Writable folder: what the program sends (renders, ...), served under /store/.
         public string StoreDir;
-        /// Upgrade packages, <UpgradeDir>/<type>/<version>.zip (type "1" main program, "2" updater), served under /upgrade/.
-        public string UpgradeDir;
+        /// Upgrade packages, <UpgradeDir>/<type>/<version>.zip (type "1" main program, "2" updater), served
+        /// under /upgrade/. Unset, it is <DataDir>/upgrade.
+        public string UpgradeDir
+        {
+            get { return string.IsNullOrEmpty(upgradeDir) ? Path.Combine(DataDir, "upgrade") : upgradeDir; }
+            set { upgradeDir = value; }
+        }
+        string upgradeDir;
 
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
@@ -51,10 +57,6 @@ namespace Server
             if (listener != null)
             {
                 throw new InvalidOperationException("already started");
-            }
-            if (string.IsNullOrEmpty(UpgradeDir))
-            {
-                UpgradeDir = Path.Combine(DataDir, "upgrade");
             }
             Directory.CreateDirectory(StoreDir);
             Data = new DataFiles(DataDir);
