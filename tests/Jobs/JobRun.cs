@@ -1,0 +1,149 @@
+// The set-up the job tests share: a fresh install folder in a temp dir laid out by the Player
+// (PlayerSetup.Prepare), a fresh scene (PlayerLoop.Reset), the web service replacement in-process on a
+// free loopback port with a fresh store and upgrade folder, ClientInit.host pointed at it, the calls to
+// the host page, and run-until helpers with bounded frame counts. Dispose stops and removes it all.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public sealed class JobRun : IDisposable
+{
+    public readonly string Temp;
+    public readonly string Install;
+    public readonly Server.WebService Server;
+    /// Every Application.ExternalCall as "function(arg, ...)".
+    public readonly List<string> HostCalls = new List<string>();
+    /// Every message the scripts logged.
+    public readonly List<string> Log = new List<string>();
+    readonly string oldDirectory;
+
+    public JobRun()
+    {
+        oldDirectory = Environment.CurrentDirectory;
+        Temp = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        Directory.CreateDirectory(Temp);
+        PlayerLoop.Reset();
+        PlayerLoop.realTime = false;
+        Server = new Server.WebService();
+        Server.StoreDir = Path.Combine(Temp, "store");
+        Server.UpgradeDir = Path.Combine(Temp, "upgrade");
+        Server.Start(0);
+        Install = Player.PlayerSetup.Prepare(new Player.Options { Host = Server.BaseUrl.TrimEnd('/'), Install = Path.Combine(Temp, "install") });
+        Application.onExternalCall = delegate (string f, object[] args) { HostCalls.Add(f + "(" + string.Join(", ", args) + ")"); };
+        PlayerLoop.onLog = delegate (string message, string stack, LogType type) { lock (Log) Log.Add(message); };
+    }
+
+    /// Steps frames until cond holds (false after maxFrames). Each frame gives the network and the
+    /// helper programs a little real time; game time goes on by PlayerLoop.frameStep.
+    public bool Until(Func<bool> cond, int maxFrames = 2500)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (cond()) return true;
+            if (PlayerLoop.hasQuit) return false;
+            PlayerLoop.Step();
+            Thread.Sleep(2);
+        }
+        return cond();
+    }
+
+    /// Runs `frames` more frames (with the same real-time pauses).
+    public void Frames(int frames)
+    {
+        Until(() => false, frames);
+    }
+
+    /// The "Update" scene (ClientInit) up to the Register screen, where the licence check leaves it.
+    public ClientInit ToRegister()
+    {
+        PlayerLoop.LoadLevelNow("Update");
+        Assert(Until(() => Shows("Register")), "the Register screen never showed: " + string.Join(", ", Showing()));
+        return UnityEngine.Object.FindObjectOfType<ClientInit>();
+    }
+
+    /// Behind the licence check: Update up to Register, then "Config" loaded as a passed check would.
+    public Config ToConfig()
+    {
+        ToRegister();
+        PlayerLoop.LoadLevelNow("Config");
+        return UnityEngine.Object.FindObjectOfType<Config>();
+    }
+
+    /// The active screens of the UI root (its children other than the UI camera).
+    public static List<string> Showing()
+    {
+        List<string> active = new List<string>();
+        if (UIRoot.list.Count == 0 || UIRoot.list[0] == null) return active;
+        foreach (Transform child in UIRoot.list[0].transform)
+        {
+            if (child.gameObject.activeSelf && child.GetComponent<Camera>() == null) active.Add(child.name);
+        }
+        return active;
+    }
+
+    /// The active screens among ClientInit's (Empty, Update, Login, ... Timeout).
+    public static string[] ClientScreens()
+    {
+        return Showing().FindAll(s => Array.IndexOf(Player.Scenes.UpdateScene.Screens, s) >= 0).ToArray();
+    }
+
+    public static bool Shows(string screen)
+    {
+        return Showing().Contains(screen);
+    }
+
+    /// True once a logged message starts with `start`.
+    public bool Logged(string start)
+    {
+        lock (Log) return Log.Exists(m => m.StartsWith(start, StringComparison.Ordinal));
+    }
+
+    /// Counts the calls of a tradeId that reach the server (and answers them as before); the forms in
+    /// the list it returns.
+    public List<global::Server.Form> Watch(string tradeId)
+    {
+        List<global::Server.Form> calls = new List<global::Server.Form>();
+        Func<global::Server.Call, LitJson.JsonData> before;
+        global::Server.Trades.Table().TryGetValue(tradeId, out before);
+        Server.Register(tradeId, delegate (global::Server.Call c)
+        {
+            lock (calls) calls.Add(c.Form);
+            return before(c);
+        });
+        return calls;
+    }
+
+    /// A file of the install folder.
+    public string File(string relative)
+    {
+        return Path.Combine(Install, relative);
+    }
+
+    static void Assert(bool ok, string message)
+    {
+        if (!ok) throw new Xunit.Sdk.XunitException(message);
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+        PlayerLoop.Reset();
+        Application.onExternalCall = null;
+        PlayerLoop.onLog = null;
+        Environment.CurrentDirectory = oldDirectory;
+        for (int tries = 0; tries < 5 && Directory.Exists(Temp); tries++)
+        {
+            try
+            {
+                Directory.Delete(Temp, true);
+            }
+            catch (IOException)
+            {
+                // a helper program of the test may still be writing its file
+                Thread.Sleep(100);
+            }
+        }
+    }
+}
