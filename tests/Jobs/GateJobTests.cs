@@ -101,7 +101,10 @@ public class GateJobTests
             init.OnLogin("designer", "secret", true);
             run.Frames(60);
 
+            // OnLogin acts on the Login screen only, which a refused licence never shows: no request,
+            // no message, nothing stored
             Assert.Empty(logins);
+            Assert.Equal("", init.msg);
             Assert.False(Database.userInfo.isLogin);
             Assert.False(PlayerPrefs.HasKey("Account"));
             Assert.Equal("Update", Application.loadedLevelName);
