@@ -83,7 +83,8 @@ public class GateJobTests
             Object.FindObjectOfType<ClientInit>().OnMianUpdate();
 
             string args = run.File("Update/Update.args.txt");
-            Assert.True(run.Until(() => File.Exists(args)));
+            // Update.exe appends one line: wait until it is whole
+            Assert.True(run.Until(() => File.Exists(args) && File.ReadAllText(args).EndsWith("\n")));
             // VersionInfo.CreateParam: the package url and its time as yyMMddhhmmss (JSonManager.ParseUpgradeInfo)
             string expected = "-url" + run.Server.BaseUrl + "upgrade/1/4.5.2.160101.zip -time" + File.GetLastWriteTime(zip).ToString("yyMMddhhmmss");
             Assert.Equal(expected, File.ReadAllLines(args)[0]);

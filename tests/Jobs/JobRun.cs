@@ -29,8 +29,16 @@ public sealed class JobRun : IDisposable
         Server = new Server.WebService();
         Server.StoreDir = Path.Combine(Temp, "store");
         Server.UpgradeDir = Path.Combine(Temp, "upgrade");
-        Server.Start(0);
-        Install = Player.PlayerSetup.Prepare(new Player.Options { Host = Server.BaseUrl.TrimEnd('/'), Install = Path.Combine(Temp, "install") });
+        try
+        {
+            Server.Start(0);
+            Install = Player.PlayerSetup.Prepare(new Player.Options { Host = Server.BaseUrl.TrimEnd('/'), Install = Path.Combine(Temp, "install") });
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
         Application.onExternalCall = delegate (string f, object[] args) { HostCalls.Add(f + "(" + string.Join(", ", args) + ")"); };
         PlayerLoop.onLog = delegate (string message, string stack, LogType type) { lock (Log) Log.Add(message); };
     }
