@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using AutoUpdate;
@@ -25,6 +27,40 @@ public class CoreTests
         }
         finally
         {
+            Directory.Delete(folder, true);
+        }
+    }
+}
+
+public class CoreIsRunningTests
+{
+    [Fact]
+    public void AnotherInstanceIsOneOfThisNameInThisFolder()
+    {
+        // Copies of sleep under this program's name: one in another folder, then one in this folder.
+        string name = Process.GetCurrentProcess().ProcessName;
+        string folder = Path.Combine(Path.GetTempPath(), "ir" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        Directory.CreateDirectory(folder);
+        string exe = Path.Combine(folder, name);
+        File.Copy("/bin/sleep", exe);
+        List<Process> started = new List<Process>();
+        try
+        {
+            started.Add(Process.Start(new ProcessStartInfo(exe, "3") { UseShellExecute = false, WorkingDirectory = folder }));
+            Thread.Sleep(300);
+            Assert.False(Core.IsRunning());
+
+            started.Add(Process.Start(new ProcessStartInfo(exe, "3") { UseShellExecute = false, WorkingDirectory = Environment.CurrentDirectory }));
+            Thread.Sleep(300);
+            Assert.True(Core.IsRunning());
+        }
+        finally
+        {
+            foreach (Process p in started)
+            {
+                p.Kill();
+                p.Dispose();
+            }
             Directory.Delete(folder, true);
         }
     }
