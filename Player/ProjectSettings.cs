@@ -9,8 +9,6 @@ namespace Player
 {
     public static class ProjectSettings
     {
-        public const string CompanyName = "nordezo";
-
         /// Layers that a raycast, culling or event mask names: they need a mask bit of their own, so
         /// they sit below 32 (beside Unity's built-in Default 0, TransparentFX 1, Ignore Raycast 2,
         /// Water 4 and UI 5).
@@ -69,7 +67,6 @@ namespace Player
         public static void Apply()
         {
             Application.productName = Database.appName;
-            Application.companyName = CompanyName;
             Application.platform = RuntimePlatform.WindowsPlayer;
             Application.runInBackground = true;
             LayerMask.SetLayerNames(LayerTable());

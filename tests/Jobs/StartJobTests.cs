@@ -20,7 +20,7 @@ public class StartJobTests
             Assert.True(run.Until(() => Application.loadedLevelName == "Update", 10));
             System.Windows.Forms.Application.DoEvents();
             Core.RECT r = new Core.RECT();
-            Core.GetWindowRect(Core.FindWindowHandle("nordezoDIY"), ref r);
+            Core.GetWindowRect(Core.FindWindowHandle(Database.appName), ref r);
             System.Drawing.Rectangle screen = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             // AdjustWindow: the title bar and borders outside the screen, the client area on it
             Assert.Equal(new[] { -3, -26, screen.Width + 3, screen.Height + 3 }, new[] { r.Left, r.Top, r.Right, r.Bottom });
