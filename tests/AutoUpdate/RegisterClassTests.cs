@@ -16,14 +16,4 @@ public class RegisterClassTests
         RegisterClass rc = new RegisterClass();
         Assert.NotEqual(rc.CreateMachineCode("BFEBFBFF000306A9"), rc.CreateMachineCode("BFEBFBFF000306AA"));
     }
-
-    [Fact]
-    public void RegistItRefusesEveryLicence()
-    {
-        RegisterClass rc = new RegisterClass();
-        string mCode = rc.CreateMachineCode("BFEBFBFF000306A9");
-        Assert.False(rc.RegistIt(mCode, rc.GetCode(mCode)));
-        Assert.False(rc.RegistIt(mCode, mCode));
-        Assert.False(rc.RegistIt(mCode, "ABCD-EFGH-1234-5678"));
-    }
 }

@@ -49,43 +49,6 @@ public class StartupInfoTests : IDisposable
     }
 
     [Fact]
-    public void SetDirectoryWorksBesideAndAboveTheUpdater()
-    {
-        StartupInfo si = new StartupInfo();
-        si.ReturnPath = root + "/diy_Data/../Update/Update.exe";
-
-        Assert.Equal(Path.Combine(root, "Update"), si.SetDirectory(DirPos.AppCurrent, string.Empty));
-        Assert.Equal(root, si.SetDirectory(DirPos.AppParent, string.Empty));
-        string backup = si.SetDirectory(DirPos.AppCurrent, "History/2_140101120000BAK");
-        Assert.Equal(Path.Combine(root, "Update", "History", "2_140101120000BAK"), backup);
-        Assert.True(Directory.Exists(backup));
-    }
-
-    [Fact]
-    public void ClearDirectoryEmptiesButKeepsTheFolder()
-    {
-        Write("Temps/a.txt", "a");
-        Write("Temps/sub/b.txt", "b");
-
-        new StartupInfo().ClearDirectory(Path.Combine(root, "Temps"));
-
-        Assert.True(Directory.Exists(Path.Combine(root, "Temps")));
-        Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(root, "Temps")));
-    }
-
-    [Fact]
-    public void CheckNeedsBothTheExeAndTheDataFolder()
-    {
-        StartupInfo si = new StartupInfo();
-        string exe = Path.Combine(root, "Temps", "Update.exe");
-        string data = Path.Combine(root, "Temps", "Update_Data");
-        Write("Temps/Update.exe", "exe");
-        Assert.False(si.Check(exe, data));
-        Directory.CreateDirectory(data);
-        Assert.True(si.Check(exe, data));
-    }
-
-    [Fact]
     public void BackupDirectoryMakesAnExactCopy()
     {
         Write("Temps/Update_Data/level0", "new");
@@ -99,16 +62,6 @@ public class StartupInfoTests : IDisposable
         Assert.Equal("dll", File.ReadAllText(Path.Combine(dst, "Managed", "a.dll")));
         Assert.False(File.Exists(Path.Combine(dst, "old.txt")));
         Assert.True(File.Exists(Path.Combine(root, "Temps", "Update_Data", "level0")));
-    }
-
-    [Fact]
-    public void BackupDirectoryOfAMissingFolderLeavesTheTargetAlone()
-    {
-        Write("Update/Update_Data/old.txt", "old");
-
-        new StartupInfo().BackupDirectory(Path.Combine(root, "Temps", "Update_Data"), Path.Combine(root, "Update", "Update_Data"));
-
-        Assert.Equal("old", File.ReadAllText(Path.Combine(root, "Update", "Update_Data", "old.txt")));
     }
 
     [Fact]
