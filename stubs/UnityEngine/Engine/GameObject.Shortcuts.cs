@@ -39,10 +39,6 @@ namespace UnityEngine
             get { return GetComponent<GUITexture>(); }
         }
 
-        public GUIText guiText
-        {
-            get { return GetComponent<GUIText>(); }
-        }
 
         public AudioSource audio
         {
