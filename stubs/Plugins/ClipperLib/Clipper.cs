@@ -41,13 +41,6 @@ namespace ClipperLib
             return result;
         }
 
-        public void Clear()
-        {
-            subjects.Clear();
-            openSubjects.Clear();
-            clips.Clear();
-        }
-
         public bool Execute(ClipType clipType, List<List<IntPoint>> solution,
             PolyFillType subjFillType = PolyFillType.pftEvenOdd, PolyFillType clipFillType = PolyFillType.pftEvenOdd)
         {

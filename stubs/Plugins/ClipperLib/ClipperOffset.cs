@@ -20,13 +20,6 @@ namespace ClipperLib
             ArcTolerance = arcTolerance;
         }
 
-        public void Clear()
-        {
-            paths.Clear();
-            joinTypes.Clear();
-            endTypes.Clear();
-        }
-
         public void AddPath(List<IntPoint> path, JoinType joinType, EndType endType)
         {
             if (path == null || path.Count == 0) return;

@@ -23,24 +23,11 @@ public class EventDelegate
     {
         public UnityEngine.Object obj;
         public string field;
-        public Type expectedType = typeof(void);
 
         object mValue;
         bool mHasValue;
 
         public Parameter() { }
-
-        public Parameter(UnityEngine.Object obj, string field)
-        {
-            this.obj = obj;
-            this.field = field;
-        }
-
-        public Parameter(object val)
-        {
-            mValue = val;
-            mHasValue = true;
-        }
 
         public object value
         {
@@ -329,21 +316,6 @@ public class EventDelegate
         }
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list != null)
-        {
-            foreach (EventDelegate del in list)
-            {
-                if (del != null && del.isValid)
-                {
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
-
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         if (list == null)
@@ -414,37 +386,5 @@ public class EventDelegate
         copy.mParameters = ev.mParameters;
         copy.oneShot = oneShot;
         list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                if (list[i] != null && list[i].Equals(callback))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                if (list[i] != null && list[i].Equals(ev))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
     }
 }

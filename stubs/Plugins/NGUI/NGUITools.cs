@@ -4,14 +4,6 @@ using UnityEngine;
 public static class NGUITools
 {
     /// <summary>
-    /// Screen size in pixels.
-    /// </summary>
-    public static Vector2 screenSize
-    {
-        get { return new Vector2(Screen.width, Screen.height); }
-    }
-
-    /// <summary>
     /// A new empty child of parent, on the parent's layer, at the parent's origin.
     /// </summary>
     public static GameObject AddChild(GameObject parent)
@@ -36,16 +28,6 @@ public static class NGUITools
             Attach(go, parent);
         }
         return go;
-    }
-
-    /// <summary>
-    /// A new child of parent named after T, carrying a new T.
-    /// </summary>
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
     }
 
     static void Attach(GameObject go, GameObject parent)
@@ -146,52 +128,6 @@ public static class NGUITools
             go.transform.parent = null;
         }
         Object.Destroy(obj);
-    }
-
-    public static void DestroyImmediate(Object obj)
-    {
-        if (obj != null)
-        {
-            Object.DestroyImmediate(obj);
-        }
-    }
-
-    /// <summary>
-    /// The topmost ancestor of go (go itself when it has no parent).
-    /// </summary>
-    public static GameObject GetRoot(GameObject go)
-    {
-        Transform t = go.transform;
-        while (t.parent != null)
-        {
-            t = t.parent;
-        }
-        return t.gameObject;
-    }
-
-    /// <summary>
-    /// The first T on go or one of its ancestors.
-    /// </summary>
-    public static T FindInParents<T>(GameObject go) where T : Component
-    {
-        if (go == null)
-        {
-            return null;
-        }
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            T comp = t.GetComponent<T>();
-            if (comp != null)
-            {
-                return comp;
-            }
-        }
-        return null;
-    }
-
-    public static T FindInParents<T>(Transform trans) where T : Component
-    {
-        return trans == null ? null : FindInParents<T>(trans.gameObject);
     }
 
     /// <summary>

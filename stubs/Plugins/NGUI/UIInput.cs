@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the typed text. Setting value shows it on label (defaultText when empty) and runs onChange
+/// Holds the typed text. Setting value shows it on label (the default text when empty) and runs onChange
 /// with UIInput.current set when the text changes. UICamera.Notify(go, "OnSubmit", null) runs
-/// onSubmit; "OnSelect" sets isSelected.
+/// onSubmit.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
@@ -31,39 +31,6 @@ public class UIInput : MonoBehaviour
                 UpdateLabel();
                 ExecuteOnChange();
             }
-        }
-    }
-
-    /// <summary>
-    /// Text shown on the label while value is empty.
-    /// </summary>
-    public string defaultText
-    {
-        get { return mDefaultText; }
-        set
-        {
-            mDefaultText = value ?? string.Empty;
-            UpdateLabel();
-        }
-    }
-
-    /// <summary>
-    /// Whether the field has the focus; setting it moves UICamera.selectedObject.
-    /// </summary>
-    public bool isSelected
-    {
-        get { return mSelected; }
-        set
-        {
-            if (value)
-            {
-                UICamera.selectedObject = gameObject;
-            }
-            else if (UICamera.selectedObject == gameObject)
-            {
-                UICamera.selectedObject = null;
-            }
-            mSelected = value;
         }
     }
 

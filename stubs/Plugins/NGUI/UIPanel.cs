@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Alpha, depth and the clip rectangle used by UIScrollView: baseClipRegion is (centre x, centre y,
+/// Alpha and the clip rectangle used by UIScrollView: baseClipRegion is (centre x, centre y,
 /// width, height) in the panel's local space, moved by clipOffset.
 /// </summary>
 public class UIPanel : UIRect
@@ -18,17 +18,10 @@ public class UIPanel : UIRect
     public Vector2 clipOffset = Vector2.zero;
 
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth = 0;
 
     public override float alpha
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 }

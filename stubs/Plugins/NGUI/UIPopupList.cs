@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// A drop-down list of strings.
 ///
-/// Open() builds the open list as a GameObject "Drop-down List" (listObject) beside the popup (under
+/// Open() builds the open list as a GameObject "Drop-down List" beside the popup (under
 /// its parent), with one child per item, named after the item and holding a UILabel with its text.
 /// The host clicks items like any widget: UICamera.Notify(item, "OnClick", null). On an item:
 /// - "OnHover" true: value becomes the item (onChange runs if it changed), then onHover runs;
@@ -66,32 +66,6 @@ public class UIPopupList : MonoBehaviour
 
     [SerializeField] string mSelectedItem;
     GameObject mChild;
-
-    /// <summary>
-    /// True while any popup list is open.
-    /// </summary>
-    public static bool isOpen
-    {
-        get
-        {
-            for (int i = mOpenLists.Count - 1; i >= 0; i--)
-            {
-                if (mOpenLists[i] == null || mOpenLists[i].mChild == null)
-                {
-                    mOpenLists.RemoveAt(i);
-                }
-            }
-            return mOpenLists.Count > 0;
-        }
-    }
-
-    /// <summary>
-    /// The open list object, or null while closed.
-    /// </summary>
-    public GameObject listObject
-    {
-        get { return mChild; }
-    }
 
     public string value
     {

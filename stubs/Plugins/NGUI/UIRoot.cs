@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Enabled roots are in list. manualHeight is the virtual screen height the UI is laid out for.
+/// Enabled roots are in list.
 /// </summary>
 public class UIRoot : MonoBehaviour
 {
     public static List<UIRoot> list = new List<UIRoot>();
-
-    public int manualHeight = 720;
-    public int minimumHeight = 320;
-    public int maximumHeight = 1536;
 
     protected virtual void OnEnable()
     {

@@ -94,15 +94,6 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the top-left of the content.
-    /// </summary>
-    public void ResetPosition()
-    {
-        SetDragAmount(0f, 0f, false);
-        UpdateScrollbars(true);
-    }
-
-    /// <summary>
     /// Moves the view so that the given fractions (0..1) of the content's free travel are scrolled.
     /// </summary>
     public void SetDragAmount(float x, float y, bool updateScrollbars)

@@ -55,23 +55,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Progress from 0 (from) to 1 (to).
-    /// </summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
-    /// <summary>
-    /// +1 while playing forward, -1 in reverse.
-    /// </summary>
-    public int direction
-    {
-        get { return amountPerDelta < 0f ? -1 : 1; }
-    }
-
     protected virtual void Update()
     {
         float delta = Time.deltaTime;
@@ -158,11 +141,6 @@ public abstract class UITweener : MonoBehaviour
     public void PlayForward()
     {
         Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: a rectangle of a given size, pivot, colour and depth.
+// Stand-in for NGUI's UIWidget: a rectangle of a given size, pivot and colour.
 using UnityEngine;
 
 /// <summary>
@@ -24,7 +24,6 @@ public class UIWidget : UIRect
     [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth = 0;
 
     protected bool mChanged = true;
 
@@ -55,19 +54,6 @@ public class UIWidget : UIRect
             Color c = mColor;
             c.a = value;
             color = c;
-        }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set
-        {
-            if (mDepth != value)
-            {
-                mDepth = value;
-                MarkAsChanged();
-            }
         }
     }
 

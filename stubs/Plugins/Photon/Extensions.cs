@@ -1,4 +1,4 @@
-// Stand-in for PUN's Extensions (Photon PUN classic 1.x): GetPhotonView on a GameObject or Component.
+// Stand-in for PUN's Extensions (Photon PUN classic 1.x): GetPhotonView on a GameObject.
 using UnityEngine;
 
 public static class Extensions
@@ -6,10 +6,5 @@ public static class Extensions
     public static PhotonView GetPhotonView(this GameObject go)
     {
         return go.GetComponent<PhotonView>();
-    }
-
-    public static PhotonView GetPhotonView(this Component component)
-    {
-        return component.GetComponent<PhotonView>();
     }
 }

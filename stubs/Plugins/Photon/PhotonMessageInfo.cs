@@ -11,9 +11,4 @@ public class PhotonMessageInfo
         time = timestamp;
         photonView = view;
     }
-
-    public double timestamp
-    {
-        get { return time; }
-    }
 }

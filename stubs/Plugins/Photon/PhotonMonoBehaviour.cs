@@ -3,9 +3,5 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        public PhotonView photonView
-        {
-            get { return PhotonView.Get(this); }
-        }
     }
 }

@@ -32,16 +32,6 @@ public class PhotonPlayer
         set { nameField = value; }
     }
 
-    public bool isMasterClient
-    {
-        get { return PhotonNetwork.room != null && PhotonNetwork.room.masterClientId == actorId; }
-    }
-
-    public Hashtable customProperties
-    {
-        get { return properties; }
-    }
-
     //合并属性, 值为 null 的键被删除
     public void SetCustomProperties(Hashtable propertiesToSet)
     {

@@ -17,11 +17,6 @@ public class PhotonStream
         get { return write; }
     }
 
-    public bool isReading
-    {
-        get { return !write; }
-    }
-
     public int Count
     {
         get { return data.Count; }
@@ -45,10 +40,5 @@ public class PhotonStream
             return null;
         }
         return data.Dequeue();
-    }
-
-    public object[] ToArray()
-    {
-        return data.ToArray();
     }
 }

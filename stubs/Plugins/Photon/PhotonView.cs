@@ -57,21 +57,6 @@ public class PhotonView : MonoBehaviour
         PhotonNetwork.UnregisterView(this);
     }
 
-    public static PhotonView Get(Component component)
-    {
-        return component.GetComponent<PhotonView>();
-    }
-
-    public static PhotonView Get(GameObject gameObj)
-    {
-        return gameObj.GetComponent<PhotonView>();
-    }
-
-    public static PhotonView Find(int viewID)
-    {
-        return PhotonNetwork.GetView(viewID);
-    }
-
     public override string ToString()
     {
         return string.Format("View ({0}) {1} on {2}", viewIdField, isSceneView ? "scene" : "player " + ownerId, gameObject != null ? gameObject.name : "GO==null");

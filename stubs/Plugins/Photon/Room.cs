@@ -40,14 +40,6 @@ public class Room : RoomInfo
 
     public string[] propertiesListedInLobby { get; private set; }
 
-    //合并房间属性, 值为 null 的键被删除; 大厅列表随之更新
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        if (propertiesToSet == null) return;
-        PhotonNetwork.Merge(customPropertiesField, propertiesToSet);
-        PhotonNetwork.Post("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
-    }
-
     internal PhotonPlayer AddPlayer(PhotonPlayer player)
     {
         player.SetId(nextActorId++);
