@@ -22,19 +22,7 @@ namespace UnityEngine
             set { m_Clip = value; }
         }
 
-        public bool playAutomatically
-        {
-            get { return m_PlayAutomatically; }
-            set { m_PlayAutomatically = value; }
-        }
-
         public WrapMode wrapMode { get; set; }
-
-        public bool animatePhysics { get; set; }
-
-        public bool animateOnlyIfVisible { get; set; }
-
-        public AnimationCullingType cullingType { get; set; }
 
         /// True while any state plays.
         public bool isPlaying
@@ -70,11 +58,6 @@ namespace UnityEngine
             return new List<AnimationState>(m_States).GetEnumerator();
         }
 
-        public int GetClipCount()
-        {
-            return m_States.Count;
-        }
-
         /// Adds the clip under the name (a clip added under another name than its own is copied).
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -101,20 +84,6 @@ namespace UnityEngine
             AddClip(clip, newName);
         }
 
-        public void RemoveClip(string clipName)
-        {
-            List<AnimationState> list = new List<AnimationState>(m_States);
-            list.RemoveAll(delegate (AnimationState s) { return s.name == clipName; });
-            m_States = list;
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            List<AnimationState> list = new List<AnimationState>(m_States);
-            list.RemoveAll(delegate (AnimationState s) { return s.clip == clip; });
-            m_States = list;
-        }
-
         public AnimationClip GetClip(string name)
         {
             AnimationState s = Find(name);
@@ -129,11 +98,6 @@ namespace UnityEngine
             if (Find(m_Clip.name) == null)
                 AddClip(m_Clip, m_Clip.name);
             return Play(m_Clip.name);
-        }
-
-        public bool Play(PlayMode mode)
-        {
-            return Play();
         }
 
         /// Plays the named state and stops the others; a state already playing is not rewound.
@@ -158,29 +122,8 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(string animation, PlayMode mode)
-        {
-            return Play(animation);
-        }
-
         // The state just started: events at its start time fire on its first step.
         private AnimationState m_FreshStart;
-
-        /// Blends are not computed: plays the state at once.
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation);
-        }
 
         public void Blend(string animation)
         {
@@ -190,12 +133,6 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight, float fadeLength)
         {
             Play(animation);
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = Find(name);
-            return s != null && s.enabled;
         }
 
         /// Stops every state and rewinds it.
@@ -216,29 +153,6 @@ namespace UnityEngine
         {
             s.enabled = false;
             s.time = 0f;
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States)
-                s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null)
-                s.time = 0f;
-        }
-
-        /// Applies the pose of the playing states at their current times.
-        public void Sample()
-        {
-            foreach (AnimationState s in m_States)
-            {
-                if (s.enabled)
-                    Apply(s);
-            }
         }
 
         // ---- the frame step ----

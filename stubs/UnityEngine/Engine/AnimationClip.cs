@@ -25,12 +25,6 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        public float frameRate
-        {
-            get { return m_FrameRate; }
-            set { m_FrameRate = value; }
-        }
-
         /// The time of the last key of all curves.
         public float length
         {
@@ -142,26 +136,6 @@ namespace UnityEngine
             list.Add(evt);
             list.Sort(delegate (AnimationEvent a, AnimationEvent b) { return a.time.CompareTo(b.time); });
             m_Events = list;
-        }
-
-        /// A copy of the events, sorted by time.
-        public AnimationEvent[] events
-        {
-            get { return m_Events.ToArray(); }
-            set
-            {
-                List<AnimationEvent> list = new List<AnimationEvent>();
-                if (value != null)
-                {
-                    foreach (AnimationEvent e in value)
-                    {
-                        if (e != null)
-                            list.Add(e.Copy());
-                    }
-                }
-                list.Sort(delegate (AnimationEvent a, AnimationEvent b) { return a.time.CompareTo(b.time); });
-                m_Events = list;
-            }
         }
 
         internal List<Binding> Bindings

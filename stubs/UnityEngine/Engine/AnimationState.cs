@@ -8,7 +8,6 @@ namespace UnityEngine
         private readonly Animation m_Animation;
         private AnimationClip m_Clip;
         private float m_Speed = 1f;
-        private float m_Weight = 1f;
         private WrapMode m_WrapMode;
 
         internal AnimationState(Animation animation, AnimationClip clip, string name)
@@ -49,36 +48,12 @@ namespace UnityEngine
             set { time = value * length; }
         }
 
-        public float normalizedSpeed
-        {
-            get
-            {
-                float len = length;
-                return len > 0f ? m_Speed / len : 0f;
-            }
-            set { m_Speed = value * length; }
-        }
-
         public float length
         {
             get { return m_Clip != null ? m_Clip.length : 0f; }
         }
 
-        public float weight
-        {
-            get { return m_Weight; }
-            set { m_Weight = value; }
-        }
-
         public int layer { get; set; }
-
-        public WrapMode wrapMode
-        {
-            get { return m_WrapMode; }
-            set { m_WrapMode = value; }
-        }
-
-        public AnimationBlendMode blendMode { get; set; }
 
         internal Animation animation
         {

@@ -103,22 +103,6 @@ namespace UnityEngine
             return r;
         }
 
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
-        {
-            return binary != null ? FromBytes(binary, null) : null;
-        }
-
-        /// The bundle of the file (null when there is no such file).
-        public static AssetBundle CreateFromFile(string path)
-        {
-            if (string.IsNullOrEmpty(path) || !File.Exists(path))
-            {
-                Debug.LogError("Couldn't open file " + path);
-                return null;
-            }
-            return FromBytes(File.ReadAllBytes(path), WWW.FileName(path));
-        }
-
         /// The main asset: a blank placeholder (a GameObject asset unless the bundle says otherwise).
         public Object mainAsset
         {
@@ -144,11 +128,6 @@ namespace UnityEngine
                     return true;
             }
             return false;
-        }
-
-        public Object Load(string name)
-        {
-            return Load(name, typeof(Object));
         }
 
         /// The named asset as a blank of its type (or, when the bundle does not type it, of the asked
@@ -181,24 +160,6 @@ namespace UnityEngine
                 return o;
             }
             return null;
-        }
-
-        public T Load<T>(string name) where T : Object
-        {
-            return (T)Load(name, typeof(T));
-        }
-
-        public AssetBundleRequest LoadAsync(string name, Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            r.loaded = Load(name, type);
-            r.done = true;
-            return r;
-        }
-
-        public Object[] LoadAll()
-        {
-            return LoadAll(typeof(Object));
         }
 
         /// The assets of the type that the bundle names (the main asset included).

@@ -9,17 +9,5 @@ namespace UnityEngine
         }
 
         public float length { get; set; }
-
-        public int samples { get; set; }
-
-        public int channels { get; set; }
-
-        public int frequency { get; set; }
-
-        /// Nothing streams: a clip is ready at once.
-        public bool isReadyToPlay
-        {
-            get { return true; }
-        }
     }
 }

@@ -1,11 +1,9 @@
-// Part of the stand-in for the Unity engine: AudioSource (state only; plays no sound). isPlaying stays
-// true from Play until Stop or Pause, or for the clip's length when the clip has one and does not loop.
+// Part of the stand-in for the Unity engine: AudioSource (state only; plays no sound). time runs from
+// Play until Stop or Pause.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
-        private float m_Volume = 1f;
-        private float m_Pitch = 1f;
         private bool m_Playing;
         private float m_StartTime;
         private float m_PausedAt;
@@ -13,22 +11,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
 
         public bool loop { get; set; }
-
-        public bool mute { get; set; }
-
-        public bool playOnAwake { get; set; }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = value; }
-        }
-
-        public float pitch
-        {
-            get { return m_Pitch; }
-            set { m_Pitch = value; }
-        }
 
         public float time
         {
@@ -40,27 +22,10 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                if (!m_Playing)
-                    return false;
-                if (!loop && clip != null && clip.length > 0f && Time.time - m_StartTime >= clip.length)
-                    m_Playing = false;
-                return m_Playing;
-            }
-        }
-
         public void Play()
         {
             m_StartTime = Time.time - m_PausedAt;
             m_Playing = true;
-        }
-
-        public void Play(ulong delay)
-        {
-            Play();
         }
 
         public void Pause()
@@ -74,14 +39,6 @@ namespace UnityEngine
         {
             m_Playing = false;
             m_PausedAt = 0f;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
         }
     }
 }

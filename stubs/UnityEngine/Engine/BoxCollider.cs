@@ -18,13 +18,6 @@ namespace UnityEngine
             set { m_Size = value; }
         }
 
-        /// Unity 3 name of size / 2.
-        public Vector3 extents
-        {
-            get { return m_Size * 0.5f; }
-            set { m_Size = value * 2f; }
-        }
-
         internal override bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = new RaycastHit();

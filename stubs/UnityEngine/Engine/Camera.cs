@@ -16,7 +16,6 @@ namespace UnityEngine
         private int m_CullingMask = -1;
         private float m_Depth;
         private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
         private RenderTexture m_TargetTexture;
 
         /// The camera whose OnPostRender messages are being sent, as Unity's Camera.current.
@@ -42,11 +41,6 @@ namespace UnityEngine
         public static Camera[] allCameras
         {
             get { return EnabledCameras().ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return EnabledCameras().Count; }
         }
 
         /// Enabled cameras on active objects, in the order the scene holds them.
@@ -103,19 +97,7 @@ namespace UnityEngine
             set { m_NearClipPlane = value; }
         }
 
-        public float near
-        {
-            get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
-        }
-
         public float farClipPlane
-        {
-            get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
-        }
-
-        public float far
         {
             get { return m_FarClipPlane; }
             set { m_FarClipPlane = value; }
@@ -155,7 +137,7 @@ namespace UnityEngine
             get { return pixelRect.height; }
         }
 
-        /// Width / height of the pixel rectangle unless set; ResetAspect goes back to that.
+        /// Width / height of the pixel rectangle unless set.
         public float aspect
         {
             get
@@ -166,11 +148,6 @@ namespace UnityEngine
                 return r.height > 0f ? r.width / r.height : 1f;
             }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         public int cullingMask
@@ -191,18 +168,6 @@ namespace UnityEngine
             set { m_ClearFlags = value; }
         }
 
-        public Color backgroundColor
-        {
-            get { return m_BackgroundColor; }
-            set { m_BackgroundColor = value; }
-        }
-
-        public RenderTexture targetTexture
-        {
-            get { return m_TargetTexture; }
-            set { m_TargetTexture = value; }
-        }
-
         private float TargetWidth()
         {
             if (m_TargetTexture != null)
@@ -215,76 +180,6 @@ namespace UnityEngine
             if (m_TargetTexture != null)
                 return m_TargetTexture.height;
             return Screen.height > 0 ? Screen.height : 1;
-        }
-
-        // ---- matrices ----
-
-        /// World to camera space: the camera's position and rotation (scale ignored), with z negated
-        /// so that the camera looks down -z as in OpenGL.
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Vector3 p = transform.position;
-                Vector3 right = transform.rotation * new Vector3(1f, 0f, 0f);
-                Vector3 up = transform.rotation * new Vector3(0f, 1f, 0f);
-                Vector3 fwd = transform.rotation * new Vector3(0f, 0f, 1f);
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = right.x; m.m01 = right.y; m.m02 = right.z; m.m03 = -Vector3.Dot(right, p);
-                m.m10 = up.x; m.m11 = up.y; m.m12 = up.z; m.m13 = -Vector3.Dot(up, p);
-                m.m20 = -fwd.x; m.m21 = -fwd.y; m.m22 = -fwd.z; m.m23 = Vector3.Dot(fwd, p);
-                m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
-                return m;
-            }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix
-        {
-            get
-            {
-                Vector3 p = transform.position;
-                Vector3 right = transform.rotation * new Vector3(1f, 0f, 0f);
-                Vector3 up = transform.rotation * new Vector3(0f, 1f, 0f);
-                Vector3 fwd = transform.rotation * new Vector3(0f, 0f, 1f);
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = right.x; m.m01 = up.x; m.m02 = -fwd.x; m.m03 = p.x;
-                m.m10 = right.y; m.m11 = up.y; m.m12 = -fwd.y; m.m13 = p.y;
-                m.m20 = right.z; m.m21 = up.z; m.m22 = -fwd.z; m.m23 = p.z;
-                m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
-                return m;
-            }
-        }
-
-        /// OpenGL-style projection from fieldOfView (or orthographicSize), aspect and the clip planes.
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                float n = m_NearClipPlane;
-                float f = m_FarClipPlane;
-                float a = aspect;
-                Matrix4x4 m = new Matrix4x4();
-                if (m_Orthographic)
-                {
-                    float h = m_OrthographicSize;
-                    float w = h * a;
-                    m.m00 = 1f / w;
-                    m.m11 = 1f / h;
-                    m.m22 = -2f / (f - n);
-                    m.m23 = -(f + n) / (f - n);
-                    m.m33 = 1f;
-                }
-                else
-                {
-                    float t = 1f / (float)Math.Tan(m_FieldOfView * 0.5f * Math.PI / 180.0);
-                    m.m00 = t / a;
-                    m.m11 = t;
-                    m.m22 = -(f + n) / (f - n);
-                    m.m23 = -2f * f * n / (f - n);
-                    m.m32 = -1f;
-                }
-                return m;
-            }
         }
 
         // ---- conversions between world, screen and viewport ----
@@ -369,12 +264,6 @@ namespace UnityEngine
             return new Vector3((position.x - r.x) / w, (position.y - r.y) / h, position.z);
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-
         /// A ray from the near clip plane through the screen point.
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -398,44 +287,6 @@ namespace UnityEngine
         public void Render()
         {
             PlayerLoop.SendPostRender(this);
-        }
-
-        public void RenderWithShader(Shader shader, string replacementTag)
-        {
-            Render();
-        }
-
-        public void SetReplacementShader(Shader shader, string replacementTag)
-        {
-        }
-
-        public void ResetReplacementShader()
-        {
-        }
-
-        public bool RenderToCubemap(Cubemap cubemap)
-        {
-            return true;
-        }
-
-        public void CopyFrom(Camera other)
-        {
-            if (other == null)
-                return;
-            m_FieldOfView = other.m_FieldOfView;
-            m_Orthographic = other.m_Orthographic;
-            m_OrthographicSize = other.m_OrthographicSize;
-            m_NearClipPlane = other.m_NearClipPlane;
-            m_FarClipPlane = other.m_FarClipPlane;
-            m_Rect = other.m_Rect;
-            m_Aspect = other.m_Aspect;
-            m_CullingMask = other.m_CullingMask;
-            m_Depth = other.m_Depth;
-            m_ClearFlags = other.m_ClearFlags;
-            m_BackgroundColor = other.m_BackgroundColor;
-            m_TargetTexture = other.m_TargetTexture;
-            transform.position = other.transform.position;
-            transform.rotation = other.transform.rotation;
         }
     }
 }

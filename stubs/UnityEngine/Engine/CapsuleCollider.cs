@@ -1,49 +1,6 @@
-// Part of the stand-in for the Unity engine: CapsuleCollider (center, radius, height, direction).
+// Part of the stand-in for the Unity engine: the capsule shape of CharacterController.
 namespace UnityEngine
 {
-    public class CapsuleCollider : Collider
-    {
-        private Vector3 m_Center = Vector3.zero;
-        private float m_Radius = 0.5f;
-        private float m_Height = 2f;
-        private int m_Direction = 1;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        public float height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
-
-        /// The axis of the capsule: 0 x, 1 y, 2 z.
-        public int direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
-
-        internal override bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
-        {
-            return CapsuleShape.Raycast(this, m_Center, m_Radius, m_Height, m_Direction, ray, maxDistance, out hit);
-        }
-
-        internal override Bounds WorldBounds()
-        {
-            return CapsuleShape.Bounds(this, m_Center, m_Radius, m_Height, m_Direction);
-        }
-    }
-
     /// The world segment and radius of a capsule given in an object's space (shared with CharacterController).
     internal static class CapsuleShape
     {

@@ -11,7 +11,6 @@ namespace UnityEngine
         private Vector3 m_Center = Vector3.zero;
         private float m_Radius = 0.5f;
         private float m_Height = 2f;
-        private float m_SlopeLimit = 45f;
         private float m_StepOffset = 0.3f;
         private float m_SkinWidth = 0.08f;
         private CollisionFlags m_Flags;
@@ -33,43 +32,6 @@ namespace UnityEngine
         {
             get { return m_Height; }
             set { m_Height = value; }
-        }
-
-        public float slopeLimit
-        {
-            get { return m_SlopeLimit; }
-            set { m_SlopeLimit = value; }
-        }
-
-        public float stepOffset
-        {
-            get { return m_StepOffset; }
-            set { m_StepOffset = value; }
-        }
-
-        public float skinWidth
-        {
-            get { return m_SkinWidth; }
-            set { m_SkinWidth = value; }
-        }
-
-        public bool detectCollisions { get; set; }
-
-        public CollisionFlags collisionFlags
-        {
-            get { return m_Flags; }
-        }
-
-        /// True when the last Move touched something below.
-        public bool isGrounded
-        {
-            get { return (m_Flags & CollisionFlags.Below) != 0; }
-        }
-
-        /// The motion of the last Move divided by its frame time.
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
         }
 
         /// Moves the transform by motion unless colliders block the way; returns what was touched.
@@ -131,16 +93,6 @@ namespace UnityEngine
             foreach (ControllerColliderHit contact in contacts)
                 EngineMessage.Send(gameObject, "OnControllerColliderHit", contact);
             return flags;
-        }
-
-        /// Moves at speed (units per second) over the frame, with gravity pulling down; y of speed is ignored.
-        public bool SimpleMove(Vector3 speed)
-        {
-            float dt = Time.deltaTime;
-            Vector3 motion = new Vector3(speed.x, 0f, speed.z) * dt;
-            motion.y = Physics.gravity.y * dt;
-            Move(motion);
-            return isGrounded;
         }
 
         private float Radius()

@@ -57,15 +57,6 @@ namespace UnityEngine
             return false;
         }
 
-        /// The point of the bounds nearest to the position.
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Bounds b = bounds;
-            Vector3 min = b.min;
-            Vector3 max = b.max;
-            return new Vector3(Math.Max(min.x, Math.Min(max.x, position.x)), Math.Max(min.y, Math.Min(max.y, position.y)), Math.Max(min.z, Math.Min(max.z, position.z)));
-        }
-
         /// Shape test, ray direction normalized, in world space.
         internal virtual bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
         {

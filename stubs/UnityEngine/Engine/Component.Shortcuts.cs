@@ -38,11 +38,5 @@ namespace UnityEngine
         {
             get { return GetComponent<GUITexture>(); }
         }
-
-
-        public AudioSource audio
-        {
-            get { return GetComponent<AudioSource>(); }
-        }
     }
 }

@@ -21,42 +21,12 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public void SetPixel(CubemapFace face, int x, int y, Color color)
-        {
-            int f = (int)face;
-            if (f < 0 || f >= 6 || x < 0 || y < 0 || x >= width || y >= height)
-                return;
-            m_Faces[f][y * width + x] = color;
-        }
-
-        public Color GetPixel(CubemapFace face, int x, int y)
-        {
-            int f = (int)face;
-            if (f < 0 || f >= 6 || x < 0 || y < 0 || x >= width || y >= height)
-                return new Color(0f, 0f, 0f, 0f);
-            return m_Faces[f][y * width + x];
-        }
-
-        public Color[] GetPixels(CubemapFace face)
-        {
-            int f = (int)face;
-            return f >= 0 && f < 6 ? (Color[])m_Faces[f].Clone() : new Color[0];
-        }
-
         public void SetPixels(Color[] colors, CubemapFace face)
         {
             int f = (int)face;
             if (f < 0 || f >= 6 || colors == null)
                 return;
             System.Array.Copy(colors, m_Faces[f], System.Math.Min(colors.Length, m_Faces[f].Length));
-        }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
         }
 
         /// Instantiate's copy: its own faces.

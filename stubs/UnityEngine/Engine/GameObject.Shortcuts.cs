@@ -14,16 +14,6 @@ namespace UnityEngine
             get { return GetComponent<Renderer>(); }
         }
 
-        public Collider collider
-        {
-            get { return GetComponent<Collider>(); }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return GetComponent<Rigidbody>(); }
-        }
-
         public Animation animation
         {
             get { return GetComponent<Animation>(); }
@@ -32,17 +22,6 @@ namespace UnityEngine
         public Light light
         {
             get { return GetComponent<Light>(); }
-        }
-
-        public GUITexture guiTexture
-        {
-            get { return GetComponent<GUITexture>(); }
-        }
-
-
-        public AudioSource audio
-        {
-            get { return GetComponent<AudioSource>(); }
         }
     }
 }

@@ -7,43 +7,7 @@ namespace UnityEngine
         {
         }
 
-        public static void Blit(Texture source, RenderTexture dest)
-        {
-        }
-
         public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-        }
-
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-        {
-        }
-
-        public static void Blit(Texture source, Material mat)
-        {
-        }
-
-        public static void DrawTexture(Rect screenRect, Texture texture)
-        {
-        }
-
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
-        {
-        }
-
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer)
-        {
-        }
-
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer)
-        {
-        }
-
-        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation)
-        {
-        }
-
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix)
         {
         }
     }

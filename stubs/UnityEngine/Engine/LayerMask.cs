@@ -1,6 +1,6 @@
 // Part of the stand-in for the Unity engine: LayerMask and the project's layer table.
 //
-// The table is filled by the host (the Player's project settings) with SetLayerNames or SetLayerName;
+// The table is filled by the host (the Player's project settings) with SetLayerNames;
 // it starts with Unity's built-in layers (0 Default, 1 TransparentFX, 2 Ignore Raycast, 4 Water, 5 UI).
 // The table may hold more than 32 names: layer numbers 32 and up are valid layer values, but an int mask
 // has 32 bits, so in a mask layer n stands on bit (n & 31), as C#'s `1 << n` puts it. A mask test of a
@@ -66,21 +66,6 @@ namespace UnityEngine
             }
         }
 
-        /// The mask of the named layers (names not in the table are skipped).
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            if (layerNames == null)
-                return 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                    mask |= 1 << l;
-            }
-            return mask;
-        }
-
         /// True when the mask includes the layer (bit layer & 31, see above).
         internal static bool Contains(int mask, int layer)
         {
@@ -110,29 +95,6 @@ namespace UnityEngine
                 {
                     if (!string.IsNullOrEmpty(names[i]))
                         SetLayerNameLocked(i, names[i]);
-                }
-            }
-        }
-
-        /// Names one layer of the table (any number from 0 up).
-        public static void SetLayerName(int layer, string layerName)
-        {
-            if (layer < 0)
-                throw new ArgumentOutOfRangeException("layer");
-            lock (s_Names)
-            {
-                SetLayerNameLocked(layer, layerName);
-            }
-        }
-
-        /// The number of entries of the table (the highest named layer + 1).
-        public static int LayerCount
-        {
-            get
-            {
-                lock (s_Names)
-                {
-                    return s_Names.Count;
                 }
             }
         }

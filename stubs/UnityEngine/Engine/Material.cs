@@ -83,36 +83,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        /// The queue set on the material, else the shader's.
-        public int renderQueue
-        {
-            get { return m_RenderQueue >= 0 ? m_RenderQueue : (m_Shader != null ? m_Shader.renderQueue : 2000); }
-            set { m_RenderQueue = value; }
-        }
-
-        public int passCount
-        {
-            get { return 1; }
-        }
-
-        public string[] shaderKeywords
-        {
-            get { return m_Keywords.ToArray(); }
-            set { m_Keywords = value != null ? new List<string>(value) : new List<string>(); }
-        }
-
         // The tables are replaced on write, never changed in place: a copied component may share them.
         private static Dictionary<string, T> With<T>(Dictionary<string, T> table, string key, T value)
         {
@@ -143,38 +113,6 @@ namespace UnityEngine
             m_Floats = With(m_Floats, propertyName, value);
         }
 
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetInt(string propertyName, int value)
-        {
-            SetFloat(propertyName, value);
-        }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
-        }
-
-        public void SetVector(string propertyName, Vector4 vector)
-        {
-            m_Vectors = With(m_Vectors, propertyName, vector);
-        }
-
-        public Vector4 GetVector(string propertyName)
-        {
-            Vector4 v;
-            if (m_Vectors.TryGetValue(propertyName, out v))
-                return v;
-            Color c;
-            if (m_Colors.TryGetValue(propertyName, out c))
-                return new Vector4(c.r, c.g, c.b, c.a);
-            return Vector4.zero;
-        }
-
         public void SetTexture(string propertyName, Texture texture)
         {
             m_Textures = With(m_Textures, propertyName, texture);
@@ -189,24 +127,6 @@ namespace UnityEngine
         public void SetTextureScale(string propertyName, Vector2 scale)
         {
             m_Scales = With(m_Scales, propertyName, scale);
-        }
-
-        /// (1, 1) unless set.
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector2 v;
-            return m_Scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f);
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset)
-        {
-            m_Offsets = With(m_Offsets, propertyName, offset);
-        }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 v;
-            return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
         }
 
         /// True for a property set on the material (or given to it by its shader: _Color, _MainTex).
@@ -230,43 +150,10 @@ namespace UnityEngine
             m_RenderQueue = queue;
         }
 
-        public void EnableKeyword(string keyword)
-        {
-            if (!m_Keywords.Contains(keyword))
-            {
-                List<string> k = new List<string>(m_Keywords);
-                k.Add(keyword);
-                m_Keywords = k;
-            }
-        }
-
-        public void DisableKeyword(string keyword)
-        {
-            List<string> k = new List<string>(m_Keywords);
-            k.Remove(keyword);
-            m_Keywords = k;
-        }
-
         /// Nothing is drawn: the pass is "set" and the call succeeds.
         public bool SetPass(int pass)
         {
             return true;
-        }
-
-        public void Lerp(Material start, Material end, float t)
-        {
-            foreach (KeyValuePair<string, Color> c in start.m_Colors)
-            {
-                Color e;
-                if (end.m_Colors.TryGetValue(c.Key, out e))
-                    SetColor(c.Key, Color.Lerp(c.Value, e, t));
-            }
-            foreach (KeyValuePair<string, float> f in start.m_Floats)
-            {
-                float e;
-                if (end.m_Floats.TryGetValue(f.Key, out e))
-                    SetFloat(f.Key, f.Value + (e - f.Value) * t);
-            }
         }
 
         /// Instantiate's copy: its own property tables.

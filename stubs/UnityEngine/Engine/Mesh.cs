@@ -34,11 +34,6 @@ namespace UnityEngine
             set { m_Vertices = Copy(value); }
         }
 
-        public int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
         public Vector3[] normals
         {
             get { return Copy(m_Normals); }
@@ -61,41 +56,6 @@ namespace UnityEngine
         {
             get { return Copy(m_Uv2); }
             set { m_Uv2 = Copy(value); }
-        }
-
-        /// Unity 4 name of uv2.
-        public Vector2[] uv1
-        {
-            get { return uv2; }
-            set { uv2 = value; }
-        }
-
-        public Color[] colors
-        {
-            get { return Copy(m_Colors); }
-            set { m_Colors = Copy(value); }
-        }
-
-        public Color32[] colors32
-        {
-            get
-            {
-                Color32[] c = new Color32[m_Colors.Length];
-                for (int i = 0; i < c.Length; i++)
-                    c[i] = m_Colors[i];
-                return c;
-            }
-            set
-            {
-                if (value == null)
-                {
-                    m_Colors = new Color[0];
-                    return;
-                }
-                m_Colors = new Color[value.Length];
-                for (int i = 0; i < value.Length; i++)
-                    m_Colors[i] = value[i];
-            }
         }
 
         /// Every submesh's triangles, one after the other. Setting it leaves one submesh and
@@ -140,22 +100,6 @@ namespace UnityEngine
                 return new int[0];
             }
             return Copy(m_SubMeshes[submesh]);
-        }
-
-        public int[] GetIndices(int submesh)
-        {
-            return GetTriangles(submesh);
-        }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count)
-            {
-                Debug.LogError("Failed setting triangles. Submesh index is out of bounds.");
-                return;
-            }
-            m_SubMeshes[submesh] = Copy(triangles);
-            RecalculateBounds();
         }
 
         public Bounds bounds
@@ -205,29 +149,8 @@ namespace UnityEngine
             m_Normals = n;
         }
 
-        public void Clear()
-        {
-            Clear(true);
-        }
-
-        public void Clear(bool keepVertexLayout)
-        {
-            m_Vertices = new Vector3[0];
-            m_Normals = new Vector3[0];
-            m_Tangents = new Vector4[0];
-            m_Uv = new Vector2[0];
-            m_Uv2 = new Vector2[0];
-            m_Colors = new Color[0];
-            m_SubMeshes = new List<int[]> { new int[0] };
-            m_Bounds = new Bounds(Vector3.zero, Vector3.zero);
-        }
-
         /// Nothing to optimize here.
         public void Optimize()
-        {
-        }
-
-        public void MarkDynamic()
         {
         }
 

@@ -23,11 +23,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public float duration
-        {
-            get { return 0f; }
-        }
-
         public AudioClip audioClip
         {
             get

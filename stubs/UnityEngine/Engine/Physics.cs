@@ -7,24 +7,8 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
-        private static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
         private static bool s_RaycastsHitTriggers = true;
-
-        public static Vector3 gravity
-        {
-            get { return s_Gravity; }
-            set { s_Gravity = value; }
-        }
-
-        public static bool raycastsHitTriggers
-        {
-            get { return s_RaycastsHitTriggers; }
-            set { s_RaycastsHitTriggers = value; }
-        }
 
         // ---- Raycast(origin, direction ...) ----
 
@@ -123,71 +107,6 @@ namespace UnityEngine
             return found;
         }
 
-        // ---- RaycastAll ----
-
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float distance)
-        {
-            return RaycastAll(ray, distance, DefaultRaycastLayers);
-        }
-
-        /// Every collider the ray meets within distance (one hit each, in no particular order, as Unity).
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
-        {
-            List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in Candidates(ray, layerMask, s_RaycastsHitTriggers))
-            {
-                RaycastHit hit;
-                if (c.RaycastShape(NormalRay(ray), distance, out hit) && hit.distance <= distance)
-                    hits.Add(hit);
-            }
-            return hits.ToArray();
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
-        {
-            return RaycastAll(new Ray(origin, direction), float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
-        {
-            return RaycastAll(new Ray(origin, direction), distance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
-        {
-            return RaycastAll(new Ray(origin, direction), distance, layerMask);
-        }
-
-        // ---- Linecast ----
-
-        public static bool Linecast(Vector3 start, Vector3 end)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, DefaultRaycastLayers);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
-        {
-            return Linecast(start, end, out hitInfo, DefaultRaycastLayers);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-        {
-            Vector3 d = end - start;
-            return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask);
-        }
-
         // ---- colliders ----
 
         private static Ray NormalRay(Ray ray)
@@ -219,23 +138,6 @@ namespace UnityEngine
                 list.Add(c);
             }
             return list;
-        }
-
-        /// Kept for scripts that switch collisions between layers; raycasts do not read it.
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2)
-        {
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-        {
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2)
-        {
         }
     }
 }

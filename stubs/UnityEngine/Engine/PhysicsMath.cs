@@ -195,10 +195,5 @@ namespace UnityEngine
         {
             return !(float.IsNaN(v.x) || float.IsNaN(v.y) || float.IsNaN(v.z) || float.IsInfinity(v.x) || float.IsInfinity(v.y) || float.IsInfinity(v.z));
         }
-
-        internal static float Get(Vector3 v, int axis)
-        {
-            return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
-        }
     }
 }

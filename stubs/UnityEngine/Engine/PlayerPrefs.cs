@@ -155,41 +155,6 @@ namespace UnityEngine
             return Get(key, "");
         }
 
-        public static string GetString(string key, string defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Set(key, value);
-        }
-
-        public static int GetInt(string key)
-        {
-            return Get(key, 0);
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
-        public static float GetFloat(string key)
-        {
-            return Get(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
         public static bool HasKey(string key)
         {
             if (key == null)
@@ -208,15 +173,6 @@ namespace UnityEngine
             {
                 if (Values().Remove(key))
                     Write();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values().Clear();
-                Write();
             }
         }
 

@@ -30,12 +30,6 @@ namespace UnityEngine
             set { m_Distance = value; }
         }
 
-        public Vector3 barycentricCoordinate
-        {
-            get { return m_Barycentric; }
-            set { m_Barycentric = value; }
-        }
-
         /// The index of the hit triangle of a MeshCollider's mesh, else -1.
         public int triangleIndex
         {
@@ -46,16 +40,6 @@ namespace UnityEngine
         public Vector2 textureCoord
         {
             get { return m_TextureCoord; }
-        }
-
-        public Vector2 textureCoord2
-        {
-            get { return m_TextureCoord2; }
-        }
-
-        public Vector2 lightmapCoord
-        {
-            get { return m_TextureCoord2; }
         }
 
         public Collider collider

@@ -4,19 +4,12 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        private bool m_Enabled = true;
         private Material[] m_Materials = new Material[0];
         private bool[] m_Instanced = new bool[0];
         private bool m_CastShadows = true;
         private bool m_ReceiveShadows = true;
         private int m_LightmapIndex = -1;
         private Vector4 m_LightmapTilingOffset = new Vector4(1f, 1f, 0f, 0f);
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         /// The first shared material.
         public Material sharedMaterial
@@ -54,18 +47,6 @@ namespace UnityEngine
                 else
                     SetSlot(0, value, true);
             }
-        }
-
-        /// Every material, each copied for this renderer on first use.
-        public Material[] materials
-        {
-            get
-            {
-                for (int i = 0; i < m_Materials.Length; i++)
-                    Instance(i);
-                return (Material[])m_Materials.Clone();
-            }
-            set { SetMaterials(value, true); }
         }
 
         private void SetMaterials(Material[] value, bool instanced)
@@ -137,26 +118,6 @@ namespace UnityEngine
         {
             get { return m_LightmapTilingOffset; }
             set { m_LightmapTilingOffset = value; }
-        }
-
-        public bool useLightProbes { get; set; }
-
-        public int sortingOrder { get; set; }
-
-        /// True while enabled on an active object: nothing is culled here.
-        public bool isVisible
-        {
-            get { return m_Enabled && gameObject.activeInHierarchy; }
-        }
-
-        public Matrix4x4 localToWorldMatrix
-        {
-            get { return transform.localToWorldMatrix; }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return transform.worldToLocalMatrix; }
         }
     }
 }

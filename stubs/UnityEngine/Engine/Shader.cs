@@ -28,32 +28,5 @@ namespace UnityEngine
                 return s;
             }
         }
-
-        public bool isSupported
-        {
-            get { return true; }
-        }
-
-        public int renderQueue
-        {
-            get { return 2000; }
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name == null ? 0 : name.GetHashCode();
-        }
-
-        public static void SetGlobalColor(string propertyName, Color color)
-        {
-        }
-
-        public static void SetGlobalFloat(string propertyName, float value)
-        {
-        }
-
-        public static void SetGlobalTexture(string propertyName, Texture tex)
-        {
-        }
     }
 }

@@ -44,13 +44,6 @@ namespace UnityEngine
             set { m_AnisoLevel = value; }
         }
 
-        public float mipMapBias { get; set; }
-
-        public Vector2 texelSize
-        {
-            get { return new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f); }
-        }
-
         internal void SetSize(int w, int h)
         {
             m_Width = w;

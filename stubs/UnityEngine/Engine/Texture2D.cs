@@ -14,9 +14,6 @@ namespace UnityEngine
         private TextureFormat m_Format;
         private bool m_MipMap;
 
-        private static Texture2D s_White;
-        private static Texture2D s_Black;
-
         public Texture2D(int width, int height)
             : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -27,11 +24,6 @@ namespace UnityEngine
             Allocate(width, height);
             m_Format = format;
             m_MipMap = mipmap;
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
-            : this(width, height, format, mipmap)
-        {
         }
 
         private void Allocate(int w, int h)
@@ -45,50 +37,6 @@ namespace UnityEngine
         public TextureFormat format
         {
             get { return m_Format; }
-        }
-
-        public int mipmapCount
-        {
-            get
-            {
-                if (!m_MipMap)
-                    return 1;
-                int n = 1;
-                for (int s = Math.Max(width, height); s > 1; s >>= 1)
-                    n++;
-                return n;
-            }
-        }
-
-        /// 4x4 opaque white.
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                if (s_White == null)
-                    s_White = Filled(Color.white, "UnityWhite");
-                return s_White;
-            }
-        }
-
-        /// 4x4 opaque black.
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                if (s_Black == null)
-                    s_Black = Filled(Color.black, "UnityBlack");
-                return s_Black;
-            }
-        }
-
-        private static Texture2D Filled(Color c, string n)
-        {
-            Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-            for (int i = 0; i < t.m_Pixels.Length; i++)
-                t.m_Pixels[i] = c;
-            t.name = n;
-            return t;
         }
 
         // ---- pixels ----
@@ -108,13 +56,6 @@ namespace UnityEngine
             if (m_Pixels.Length == 0)
                 return new Color(0f, 0f, 0f, 0f);
             return m_Pixels[Wrap(y, height) * width + Wrap(x, width)];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height)
-                return;
-            m_Pixels[y * width + x] = color;
         }
 
         /// Bilinear sample at normalized coordinates (texel centres at (i + 0.5) / size).
@@ -204,19 +145,6 @@ namespace UnityEngine
             }
         }
 
-        public Color32[] GetPixels32()
-        {
-            return GetPixels32(0);
-        }
-
-        public Color32[] GetPixels32(int miplevel)
-        {
-            Color32[] c = new Color32[m_Pixels.Length];
-            for (int i = 0; i < c.Length; i++)
-                c[i] = m_Pixels[i];
-            return c;
-        }
-
         public void SetPixels32(Color32[] colors)
         {
             SetPixels32(colors, 0);
@@ -238,10 +166,6 @@ namespace UnityEngine
         {
         }
 
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
@@ -250,14 +174,6 @@ namespace UnityEngine
         public bool Resize(int width, int height)
         {
             Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            Allocate(width, height);
-            m_Format = format;
-            m_MipMap = hasMipMap;
             return true;
         }
 
@@ -392,43 +308,6 @@ namespace UnityEngine
             using (MemoryStream ms = new MemoryStream())
             {
                 bmp.Save(ms, ImageFormat.Png);
-                return ms.ToArray();
-            }
-        }
-
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToJPG(75);
-        }
-
-        /// JPG bytes of the pixels at the quality (1..100).
-        public byte[] EncodeToJPG(int quality)
-        {
-            quality = Math.Max(1, Math.Min(100, quality));
-            using (Bitmap bmp = ToBitmap())
-            using (Bitmap rgb = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb))
-            using (MemoryStream ms = new MemoryStream())
-            {
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(rgb))
-                    g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
-                ImageCodecInfo codec = null;
-                foreach (ImageCodecInfo c in ImageCodecInfo.GetImageEncoders())
-                {
-                    if (c.FormatID == ImageFormat.Jpeg.Guid)
-                        codec = c;
-                }
-                if (codec == null)
-                {
-                    rgb.Save(ms, ImageFormat.Jpeg);
-                }
-                else
-                {
-                    using (EncoderParameters ps = new EncoderParameters(1))
-                    {
-                        ps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
-                        rgb.Save(ms, codec, ps);
-                    }
-                }
                 return ms.ToArray();
             }
         }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the Unity engine: WWW. The request runs on a background thread: http(s)
 // through System.Net (GET, or POST of the form or the bytes with their headers), file:// read from disk.
-// A coroutine that yields it resumes once isDone (through IYieldWait). error is null on success, the HTTP
+// A coroutine that yields it resumes once done (through IYieldWait). error is null on success, the HTTP
 // status ("404 Not Found") or the exception's message on failure. texture, assetBundle and the rest are
 // made on the main thread when read.
 using System;
@@ -27,7 +27,6 @@ namespace UnityEngine
         private bool m_Disposed;
         private AssetBundle m_AssetBundle;
         private MovieTexture m_Movie;
-        private AudioClip m_AudioClip;
 
         /// GET the url.
         public WWW(string url)
@@ -41,20 +40,9 @@ namespace UnityEngine
         {
         }
 
-        /// POST the bytes (GET when null).
-        public WWW(string url, byte[] postData)
-            : this(url, postData, (IDictionary)null)
-        {
-        }
-
         /// POST the bytes with the headers (a Cookie, say); Content-Type defaults to
         /// application/x-www-form-urlencoded.
         public WWW(string url, byte[] postData, Hashtable headers)
-            : this(url, postData, (IDictionary)headers)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
             : this(url, postData, (IDictionary)headers)
         {
         }
@@ -246,11 +234,6 @@ namespace UnityEngine
             get { return m_Url; }
         }
 
-        public bool isDone
-        {
-            get { return m_Done; }
-        }
-
         bool IYieldWait.IsDone
         {
             get { return m_Done; }
@@ -260,18 +243,6 @@ namespace UnityEngine
         {
             get { return m_Done ? 1f : m_Progress; }
         }
-
-        public float uploadProgress
-        {
-            get { return m_Done ? 1f : m_UploadProgress; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return m_Done ? bytes.Length : 0; }
-        }
-
-        public ThreadPriority threadPriority { get; set; }
 
         /// Null on success (and while the request runs).
         public string error
@@ -311,19 +282,6 @@ namespace UnityEngine
             }
         }
 
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                if (!m_Done)
-                    return new Dictionary<string, string>();
-                lock (m_Lock)
-                {
-                    return new Dictionary<string, string>(m_ResponseHeaders);
-                }
-            }
-        }
-
         /// A new texture of the downloaded image on each read (8x8 blank when the bytes are no image).
         public Texture2D texture
         {
@@ -334,18 +292,6 @@ namespace UnityEngine
                     t.Resize(8, 8);
                 return t;
             }
-        }
-
-        public Texture2D textureNonReadable
-        {
-            get { return texture; }
-        }
-
-        /// Decodes the downloaded image into the texture (left unchanged when the bytes are no image).
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            if (tex != null)
-                tex.LoadImage(bytes);
         }
 
         /// The bundle of the downloaded bytes (made once; null when the request failed).
@@ -370,26 +316,6 @@ namespace UnityEngine
                     m_Movie = new MovieTexture();
                 return m_Movie;
             }
-        }
-
-        public AudioClip audioClip
-        {
-            get
-            {
-                if (m_AudioClip == null)
-                    m_AudioClip = new AudioClip();
-                return m_AudioClip;
-            }
-        }
-
-        public AudioClip GetAudioClip(bool threeD)
-        {
-            return audioClip;
-        }
-
-        public AudioClip GetAudioClip(bool threeD, bool stream)
-        {
-            return audioClip;
         }
 
         /// Stops the request if it still runs.
@@ -456,46 +382,6 @@ namespace UnityEngine
                     sb.Append('%').Append(((int)b).ToString("x2"));
             }
             return sb.ToString();
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return UnEscapeURL(s, Encoding.UTF8);
-        }
-
-        public static string UnEscapeURL(string s, Encoding e)
-        {
-            if (s == null)
-                return null;
-            if (s.IndexOf('%') < 0 && s.IndexOf('+') < 0)
-                return s;
-            List<byte> bytes = new List<byte>();
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '+')
-                    bytes.Add((byte)' ');
-                else if (c == '%' && i + 2 < s.Length && IsHex(s[i + 1]) && IsHex(s[i + 2]))
-                {
-                    bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16));
-                    i += 2;
-                }
-                else
-                    bytes.AddRange(e.GetBytes(c.ToString()));
-            }
-            return e.GetString(bytes.ToArray());
-        }
-
-        private static bool IsHex(char c)
-        {
-            return (c >= '0' && c <= '9') || (c >= 'a' && c <= 'f') || (c >= 'A' && c <= 'F');
-        }
-
-        // ---- caching loads ----
-
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
         }
     }
 }

@@ -41,27 +41,6 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        /// Binary data turns the form multipart; the file name defaults to the field's name
-        /// (with .dat), the type to application/octet-stream.
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_Multipart = true;
-            m_Names.Add(fieldName);
-            m_Values.Add(contents ?? new byte[0]);
-            m_FileNames.Add(string.IsNullOrEmpty(fileName) ? fieldName + ".dat" : fileName);
-            m_Types.Add(string.IsNullOrEmpty(mimeType) ? "application/octet-stream" : mimeType);
-        }
-
         /// Content-Type of the data.
         public Hashtable headers
         {
