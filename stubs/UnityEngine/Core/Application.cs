@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static int loadedLevelValue;
         static string m_dataPath;
         static string m_persistentDataPath;
-        static string m_temporaryCachePath;
 
         public static Action<string, object[]> onExternalCall;
         public static Action<string> onExternalEval;
@@ -37,40 +36,17 @@ namespace UnityEngine
             set { m_persistentDataPath = value; }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return dataPath + "/StreamingAssets"; }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return m_temporaryCachePath ?? Path.Combine(Path.GetTempPath(), productName.Length > 0 ? productName : "Unity").Replace('\\', '/'); }
-            set { m_temporaryCachePath = value; }
-        }
-
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
 
         public static bool isWebPlayer
         {
             get { return platform == RuntimePlatform.WindowsWebPlayer || platform == RuntimePlatform.OSXWebPlayer; }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static string absoluteURL { get; set; } = "";
         public static bool runInBackground { get; set; }
         public static string productName { get; set; } = "";
-        public static string companyName { get; set; } = "";
         public static string version { get; set; } = "";
-        public static int targetFrameRate { get; set; } = -1;
 
         public static int loadedLevel
         {
@@ -82,24 +58,8 @@ namespace UnityEngine
             get { return loadedLevelNameValue; }
         }
 
-        public static int levelCount
-        {
-            get { return PlayerLoop.sceneList.Length; }
-        }
-
         public static void LoadLevel(string name)
         {
-            PlayerLoop.RequestLoadLevel(name);
-        }
-
-        public static void LoadLevel(int index)
-        {
-            string name = PlayerLoop.SceneName(index);
-            if (name == null)
-            {
-                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
             PlayerLoop.RequestLoadLevel(name);
         }
 

@@ -16,10 +16,5 @@ namespace UnityEngine
                 if (!destroyed && (object)m_gameObject != null) PlayerLoop.RefreshComponent(this, m_gameObject.IsLive);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isOn; }
-        }
     }
 }

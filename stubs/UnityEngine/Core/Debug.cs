@@ -6,29 +6,14 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return false; }
-        }
-
         public static void Log(object message)
         {
             Write(message, null, LogType.Log);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write(message, context, LogType.Log);
-        }
-
         public static void LogWarning(object message)
         {
             Write(message, null, LogType.Warning);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            Write(message, context, LogType.Warning);
         }
 
         public static void LogError(object message)
@@ -50,30 +35,6 @@ namespace UnityEngine
         {
             string text = exception.GetType().FullName + ": " + exception.Message;
             Emit(text, exception.StackTrace ?? "", LogType.Exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
         }
 
         static void Write(object message, Object context, LogType type)

@@ -65,12 +65,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value || destroyed) return;
@@ -102,11 +96,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_tag == tag;
-        }
-
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -124,20 +113,6 @@ namespace UnityEngine
                 }
                 if (ok && rooted && (object)t.parentInternal != null) ok = false;
                 if (ok) return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.objects)
-            {
-                if (!go.destroyed && !go.isAsset && go.m_tag == tag && go.activeInHierarchy) return go;
             }
             return null;
         }
@@ -239,32 +214,11 @@ namespace UnityEngine
             return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
             Collect(type, list, true, includeInactive);
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>() where T : Component
-        {
-            return (T)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; (object)t != null; t = t.parentInternal)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
         }
 
         void Collect(Type type, List<Component> list, bool deep, bool includeInactive)
@@ -303,63 +257,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool got = Messages.SendToObject(this, methodName, value);
-            Messages.CheckReceiver(got, methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool got = Broadcast(methodName, parameter);
-            Messages.CheckReceiver(got, methodName, options);
-        }
-
-        bool Broadcast(string methodName, object parameter)
-        {
-            if (!activeInHierarchy) return false;
-            bool got = Messages.SendToObject(this, methodName, parameter);
-            foreach (Transform child in m_transform.children.ToArray())
-            {
-                if (!child.destroyed) got |= child.gameObject.Broadcast(methodName, parameter);
-            }
-            return got;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool got = false;
-            for (Transform t = m_transform; (object)t != null && !t.destroyed; t = t.parentInternal)
-            {
-                got |= Messages.SendToObject(t.gameObject, methodName, value);
-            }
             Messages.CheckReceiver(got, methodName, options);
         }
     }

@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: Input. The host (the Player's window or a test) sets its
-// state between frames with SetKey, SetMouseButton, mousePosition, SetAxis, SetTouches and
+// state between frames with SetKey, SetMouseButton, mousePosition, SetAxis and
 // inputString; the "down" and "up" flags of a frame, the scroll wheel and inputString clear at its end.
 // Axes come from the axis table (DefineAxis; the standard ones and the project's QE, ZC, AD, WS are
 // there) or from a value set with SetAxis; "Mouse X"/"Mouse Y" follow mousePosition unless set.
@@ -74,11 +74,6 @@ namespace UnityEngine
             axisValues[name] = value;
         }
 
-        public static void SetTouches(params Touch[] touches)
-        {
-            m_touches = touches ?? new Touch[0];
-        }
-
         internal static void EndFrame()
         {
             down.Clear();
@@ -104,29 +99,9 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static string inputString { get; set; }
 
-        public static bool anyKey
-        {
-            get { return held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return down.Count > 0; }
-        }
-
         public static Touch[] touches
         {
             get { return (Touch[])m_touches.Clone(); }
-        }
-
-        public static int touchCount
-        {
-            get { return m_touches.Length; }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return m_touches[index];
         }
 
         public static bool GetKey(KeyCode key)
@@ -142,21 +117,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             return up.Contains(key);
-        }
-
-        public static bool GetKey(string name)
-        {
-            return held.Contains(KeyNamed(name));
-        }
-
-        public static bool GetKeyDown(string name)
-        {
-            return down.Contains(KeyNamed(name));
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return up.Contains(KeyNamed(name));
         }
 
         public static bool GetMouseButton(int button)
@@ -201,16 +161,6 @@ namespace UnityEngine
             return Any(FindAxis(buttonName, "Button"), held);
         }
 
-        public static bool GetButtonDown(string buttonName)
-        {
-            return Any(FindAxis(buttonName, "Button"), down);
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return Any(FindAxis(buttonName, "Button"), up);
-        }
-
         static bool Held(KeyCode k)
         {
             return k != KeyCode.None && held.Contains(k);
@@ -230,35 +180,6 @@ namespace UnityEngine
             Axis a;
             if (name == null || !axes.TryGetValue(name, out a)) throw new ArgumentException("Input " + kind + " " + name + " is not setup.\n To change the input settings use: Edit -> Project Settings -> Input");
             return a;
-        }
-
-        static readonly Dictionary<string, KeyCode> keyNames = new Dictionary<string, KeyCode>
-        {
-            { "backspace", KeyCode.Backspace }, { "tab", KeyCode.Tab }, { "clear", KeyCode.Clear }, { "return", KeyCode.Return },
-            { "pause", KeyCode.Pause }, { "escape", KeyCode.Escape }, { "space", KeyCode.Space }, { "delete", KeyCode.Delete },
-            { "enter", KeyCode.KeypadEnter }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "right", KeyCode.RightArrow },
-            { "left", KeyCode.LeftArrow }, { "insert", KeyCode.Insert }, { "home", KeyCode.Home }, { "end", KeyCode.End },
-            { "page up", KeyCode.PageUp }, { "page down", KeyCode.PageDown }, { "numlock", KeyCode.Numlock }, { "caps lock", KeyCode.CapsLock },
-            { "scroll lock", KeyCode.ScrollLock }, { "right shift", KeyCode.RightShift }, { "left shift", KeyCode.LeftShift },
-            { "right ctrl", KeyCode.RightControl }, { "left ctrl", KeyCode.LeftControl }, { "right alt", KeyCode.RightAlt },
-            { "left alt", KeyCode.LeftAlt }, { "right cmd", KeyCode.RightCommand }, { "left cmd", KeyCode.LeftCommand },
-            { "left super", KeyCode.LeftWindows }, { "right super", KeyCode.RightWindows }, { "alt gr", KeyCode.AltGr },
-            { "help", KeyCode.Help }, { "print screen", KeyCode.Print }, { "sys req", KeyCode.SysReq }, { "break", KeyCode.Break },
-            { "menu", KeyCode.Menu }, { "[.]", KeyCode.KeypadPeriod }, { "[/]", KeyCode.KeypadDivide }, { "[*]", KeyCode.KeypadMultiply },
-            { "[-]", KeyCode.KeypadMinus }, { "[+]", KeyCode.KeypadPlus }, { "equals", KeyCode.KeypadEquals }
-        };
-
-        static KeyCode KeyNamed(string name)
-        {
-            string n = name == null ? "" : name.ToLowerInvariant();
-            KeyCode k;
-            if (keyNames.TryGetValue(n, out k)) return k;
-            if (n.Length == 1 && Enum.IsDefined(typeof(KeyCode), (int)n[0])) return (KeyCode)n[0];
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            int i;
-            if (n.StartsWith("f") && int.TryParse(n.Substring(1), out i) && i >= 1 && i <= 15) return KeyCode.F1 + (i - 1);
-            if (n.StartsWith("mouse ") && int.TryParse(n.Substring(6), out i) && i >= 0 && i <= 6) return KeyCode.Mouse0 + i;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
     }
 }

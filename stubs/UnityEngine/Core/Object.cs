@@ -149,12 +149,5 @@ namespace UnityEngine
         {
             return new List<Object>(PlayerLoop.FindObjects(type, false)).ToArray();
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in PlayerLoop.FindObjects(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
-        }
     }
 }

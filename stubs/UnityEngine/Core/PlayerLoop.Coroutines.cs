@@ -169,14 +169,5 @@ namespace UnityEngine
                 if ((object)item.owner == owner && (method == null || item.method == method)) item.cancelled = true;
             }
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeItem item in invokes)
-            {
-                if (!item.cancelled && (object)item.owner == owner && (method == null || item.method == method)) return true;
-            }
-            return false;
-        }
     }
 }

@@ -37,11 +37,6 @@ namespace UnityEngine
             scenes[name] = builder;
         }
 
-        public static string[] sceneList
-        {
-            get { return sceneNames.ToArray(); }
-        }
-
         public static void DefineTag(string tag)
         {
             tags.Add(tag);
@@ -93,13 +88,6 @@ namespace UnityEngine
             Compact();
         }
 
-        public static int Run(int frames)
-        {
-            int i = 0;
-            for (; i < frames && !quitRequested; i++) Step();
-            return i;
-        }
-
         public static bool RunUntil(Func<bool> cond, int maxFrames)
         {
             for (int i = 0; i < maxFrames; i++)
@@ -119,11 +107,6 @@ namespace UnityEngine
         internal static void RequestLoadLevel(string name)
         {
             pendingLevel = name;
-        }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < sceneNames.Count ? sceneNames[index] : null;
         }
 
         // Switches the scene at once (LoadLevel does it at the end of the frame): destroys every root

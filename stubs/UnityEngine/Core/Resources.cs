@@ -19,11 +19,6 @@ namespace UnityEngine
             if ((object)go != null && !go.isAsset) MakeAsset(go);
         }
 
-        public static void Unregister(string path)
-        {
-            assets.Remove(Clean(path));
-        }
-
         static string Clean(string path)
         {
             return path.Replace('\\', '/').Trim('/');
@@ -57,16 +52,6 @@ namespace UnityEngine
                 placeholders[key] = go;
             }
             return go;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)

@@ -6,9 +6,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1024;
         public static int height { get; set; } = 768;
         public static bool fullScreen { get; set; }
-        public static bool showCursor { get; set; } = true;
-        public static bool lockCursor { get; set; }
-        public static float dpi { get; set; } = 96f;
         static Resolution[] m_resolutions;
 
         public static Resolution[] resolutions
@@ -27,11 +24,6 @@ namespace UnityEngine
                 r.refreshRate = 60;
                 return r;
             }
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            SetResolution(width, height, fullscreen, 0);
         }
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)

@@ -18,11 +18,6 @@ namespace UnityEngine
             get { return PlayerLoop.RealTime; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time - levelLoadTime; }
-        }
-
         internal static void Reset()
         {
             time = 0f;
