@@ -44,18 +44,6 @@ namespace UnityEngine
             get { return m_Keys.Count; }
         }
 
-        public WrapMode preWrapMode
-        {
-            get { return m_PreWrapMode; }
-            set { m_PreWrapMode = value; }
-        }
-
-        public WrapMode postWrapMode
-        {
-            get { return m_PostWrapMode; }
-            set { m_PostWrapMode = value; }
-        }
-
         void Sort()
         {
             List<Keyframe> sorted = new List<Keyframe>(m_Keys);
@@ -99,31 +87,6 @@ namespace UnityEngine
             int i = Insert(new Keyframe(time, value));
             SmoothTangents(i, 0f);
             return i;
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            if (IndexOfTime(key.time) >= 0)
-            {
-                return -1;
-            }
-            return Insert(key);
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            int other = IndexOfTime(key.time);
-            if (other >= 0)
-            {
-                m_Keys.RemoveAt(other);
-            }
-            return Insert(key);
-        }
-
-        public void RemoveKey(int index)
-        {
-            m_Keys.RemoveAt(index);
         }
 
         public void SmoothTangents(int index, float weight)
@@ -227,16 +190,6 @@ namespace UnityEngine
             float h01 = -2f * t3 + 3f * t2;
             float h11 = t3 - t2;
             return h00 * k0.value + h10 * dt * m0 + h01 * k1.value + h11 * dt * m1;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
 
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -73,75 +73,11 @@ namespace UnityEngine
             m_Extents += amount * 0.5f;
         }
 
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 a0 = min;
-            Vector3 a1 = max;
-            Vector3 b0 = bounds.min;
-            Vector3 b1 = bounds.max;
-            return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-        }
-
         public bool Contains(Vector3 point)
         {
             Vector3 a0 = min;
             Vector3 a1 = max;
             return point.x >= a0.x && point.x <= a1.x && point.y >= a0.y && point.y <= a1.y && point.z >= a0.z && point.z <= a1.z;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            return Vector3.Max(min, Vector3.Min(max, point));
-        }
-
-        public float SqrDistance(Vector3 point)
-        {
-            return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
-
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 o = ray.origin;
-            Vector3 d = ray.direction;
-            Vector3 a0 = min;
-            Vector3 a1 = max;
-            double tmin = double.NegativeInfinity;
-            double tmax = double.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1E-12f)
-                {
-                    if (o[i] < a0[i] || o[i] > a1[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                double t1 = (a0[i] - o[i]) / (double)d[i];
-                double t2 = (a1[i] - o[i]) / (double)d[i];
-                if (t1 > t2)
-                {
-                    double t = t1;
-                    t1 = t2;
-                    t2 = t;
-                }
-                if (t1 > tmin) tmin = t1;
-                if (t2 < tmax) tmax = t2;
-            }
-            if (tmax < tmin || tmax < 0.0)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = (float)tmin;
-            return true;
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs)
@@ -172,11 +108,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return "Center: " + m_Center + ", Extents: " + m_Extents;
-        }
-
-        public string ToString(string format)
-        {
-            return "Center: " + m_Center.ToString(format) + ", Extents: " + m_Extents.ToString(format);
         }
     }
 }

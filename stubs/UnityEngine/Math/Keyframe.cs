@@ -53,11 +53,5 @@ namespace UnityEngine
             get { return m_OutTangent; }
             set { m_OutTangent = value; }
         }
-
-        public int tangentMode
-        {
-            get { return m_TangentMode; }
-            set { m_TangentMode = value; }
-        }
     }
 }

@@ -36,10 +36,5 @@ namespace UnityEngine
         {
             return "Origin: " + m_Origin + ", Dir: " + m_Direction;
         }
-
-        public string ToString(string format)
-        {
-            return "Origin: " + m_Origin.ToString(format) + ", Dir: " + m_Direction.ToString(format);
-        }
     }
 }
