@@ -39,6 +39,11 @@ public static class PhotonNetwork
         get { return offline || isConnected; }
     }
 
+    public static bool insideLobby
+    {
+        get { return inLobby; }
+    }
+
     public static Room room
     {
         get { return currentRoom; }
@@ -47,6 +52,11 @@ public static class PhotonNetwork
     public static PhotonPlayer player
     {
         get { return localPlayer; }
+    }
+
+    public static PhotonPlayer[] playerList
+    {
+        get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.ToArray(); }
     }
 
     public static bool isMasterClient
@@ -127,6 +137,19 @@ public static class PhotonNetwork
             if (wasInRoom) Send("OnLeftRoom");
             Send("OnDisconnectedFromPhoton");
         });
+    }
+
+    public static bool JoinLobby()
+    {
+        if (!isConnected || connecting || currentRoom != null || inLobby) return false;
+        Enqueue(delegate
+        {
+            if (!isConnected || currentRoom != null || inLobby) return;
+            inLobby = true;
+            Send("OnJoinedLobby");
+            Send("OnReceivedRoomListUpdate");
+        });
+        return true;
     }
 
     public static RoomInfo[] GetRoomList()
@@ -426,7 +449,8 @@ public static class PhotonNetwork
     }
 
     // Every 1/sendRateOnSerialize seconds: the views of the local player send their observed component. As in PUN
-    // nothing is written while the local player is alone in the room; what is written to other players goes nowhere.
+    // nothing is written while the local player is alone in the room; what is written goes to the placeholder players
+    // of a room added by PhotonLobby.AddRoom, that is, nowhere.
     internal static void RunViewUpdate()
     {
         if (offline || currentRoom == null || currentRoom.playerCount <= 1) return;
@@ -481,6 +505,11 @@ public static class PhotonNetwork
         PhotonView view;
         views.TryGetValue(viewID, out view);
         return view;
+    }
+
+    internal static void RoomListChanged()
+    {
+        if (inLobby) Post("OnReceivedRoomListUpdate");
     }
 
     internal static void Merge(Hashtable target, Hashtable source)

@@ -9,6 +9,7 @@ namespace TouchScript
     {
         List<TouchLayer> layers = new List<TouchLayer>();
         List<TouchPoint> activeTouches = new List<TouchPoint>();
+        int nextTouchId;
 
         public IList<TouchLayer> Layers
         {
@@ -31,6 +32,19 @@ namespace TouchScript
         public bool RemoveLayer(TouchLayer layer)
         {
             return layers.Remove(layer);
+        }
+
+        // Host or test side: a finger (or the mouse) goes down at position and stays active until EndTouch.
+        public TouchPoint BeginTouch(Vector2 position)
+        {
+            TouchPoint touch = new TouchPoint(nextTouchId++, position);
+            activeTouches.Add(touch);
+            return touch;
+        }
+
+        public void EndTouch(TouchPoint touch)
+        {
+            activeTouches.Remove(touch);
         }
 
         // Host or test side: forget every touch and layer, as a fresh player start would.

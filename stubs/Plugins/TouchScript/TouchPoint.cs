@@ -6,5 +6,12 @@ namespace TouchScript
     public sealed class TouchPoint
     {
         public int Id { get; private set; }
+        public Vector2 Position { get; set; }
+
+        public TouchPoint(int id, Vector2 position)
+        {
+            Id = id;
+            Position = position;
+        }
     }
 }

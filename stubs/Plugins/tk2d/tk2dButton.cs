@@ -1,5 +1,5 @@
-// Stand-in for tk2dButton (2D Toolkit): a button with its ButtonUpEvent.
-// Nothing hit-tests here, so nothing raises the event.
+// Stand-in for tk2dButton (2D Toolkit): a button that raises ButtonUpEvent when released over it.
+// Nothing hit-tests here: the host or a test releases the button with RaiseButtonUp.
 using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
@@ -9,4 +9,10 @@ public class tk2dButton : MonoBehaviour
     public Camera viewCamera;
 
     public event ButtonHandlerDelegate ButtonUpEvent;
+
+    public void RaiseButtonUp()
+    {
+        if (!enabled || !gameObject.activeInHierarchy) return;
+        if (ButtonUpEvent != null) ButtonUpEvent(this);
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for TouchScript.Gestures.FlickGesture (TouchScript): the Flicked event (nothing raises it here).
+// Stand-in for TouchScript.Gestures.FlickGesture (TouchScript): raises Flicked when the host or a test calls RaiseFlicked.
 using System;
 using UnityEngine;
 
@@ -7,5 +7,12 @@ namespace TouchScript.Gestures
     public class FlickGesture : Gesture
     {
         public event EventHandler<EventArgs> Flicked;
+
+        public bool RaiseFlicked(Vector2 screenPosition)
+        {
+            if (!Track(screenPosition, true)) return false;
+            Raise(Flicked);
+            return true;
+        }
     }
 }

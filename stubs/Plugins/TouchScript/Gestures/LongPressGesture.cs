@@ -1,4 +1,4 @@
-// Stand-in for TouchScript.Gestures.LongPressGesture (TouchScript): the LongPressed event (nothing raises it here).
+// Stand-in for TouchScript.Gestures.LongPressGesture (TouchScript): raises LongPressed when the host or a test calls RaiseLongPressed.
 using System;
 using UnityEngine;
 
@@ -7,5 +7,12 @@ namespace TouchScript.Gestures
     public class LongPressGesture : Gesture
     {
         public event EventHandler<EventArgs> LongPressed;
+
+        public bool RaiseLongPressed(Vector2 screenPosition)
+        {
+            if (!Track(screenPosition, true)) return false;
+            Raise(LongPressed);
+            return true;
+        }
     }
 }

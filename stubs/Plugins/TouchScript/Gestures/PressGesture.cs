@@ -1,4 +1,4 @@
-// Stand-in for TouchScript.Gestures.PressGesture (TouchScript): the Pressed event (nothing raises it here).
+// Stand-in for TouchScript.Gestures.PressGesture (TouchScript): raises Pressed when the host or a test calls RaisePressed.
 using System;
 using UnityEngine;
 
@@ -7,5 +7,12 @@ namespace TouchScript.Gestures
     public class PressGesture : Gesture
     {
         public event EventHandler<EventArgs> Pressed;
+
+        public bool RaisePressed(Vector2 screenPosition)
+        {
+            if (!Track(screenPosition, true)) return false;
+            Raise(Pressed);
+            return true;
+        }
     }
 }
