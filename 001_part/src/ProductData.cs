@@ -78,7 +78,7 @@ public class ProductData
             return param;
         }
         List<string> kept = new List<string>();
-        foreach (string entry in SplitTopLevel(param))
+        foreach (string entry in HomeTypeCore.Utility.SplitTopLevel(param, ';'))
         {
             int id;
             if (TryGetAdhereId(entry, out id))
@@ -92,38 +92,6 @@ public class ProductData
             kept.Add(entry);
         }
         return string.Join(";", kept.ToArray());
-    }
-
-    /// <summary>
-    /// 按最外层的分号拆分
-    /// </summary>
-    static List<string> SplitTopLevel(string text)
-    {
-        List<string> parts = new List<string>();
-        int depth = 0;
-        int start = 0;
-        for (int i = 0; i < text.Length; i++)
-        {
-            char c = text[i];
-            if (c == '(')
-            {
-                depth++;
-            }
-            else if (c == ')')
-            {
-                if (depth > 0)
-                {
-                    depth--;
-                }
-            }
-            else if (c == ';' && depth == 0)
-            {
-                parts.Add(text.Substring(start, i - start));
-                start = i + 1;
-            }
-        }
-        parts.Add(text.Substring(start));
-        return parts;
     }
 
     /// <summary>
@@ -142,7 +110,7 @@ public class ProductData
         {
             body = body.Substring(1, body.Length - 2);
         }
-        foreach (string kv in SplitTopLevel(body))
+        foreach (string kv in HomeTypeCore.Utility.SplitTopLevel(body, ';'))
         {
             int e = kv.IndexOf('=');
             if (e < 0 || kv.Substring(0, e).Trim() != "adhere")

@@ -53,7 +53,7 @@ namespace HomeTypeCore
         }
 
         //按分隔符切分，括号内的分隔符不算
-        static List<string> SplitTopLevel(string text, char separator)
+        public static List<string> SplitTopLevel(string text, char separator)
         {
             List<string> parts = new List<string>();
             int depth = 0;
