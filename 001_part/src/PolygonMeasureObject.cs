@@ -94,10 +94,6 @@ public class PolygonMeasureObject : HomeTypeCore.PolygonMeasure
 	#region 长度测量
 
 	/// <summary>
-	/// 测量长度 取路径参数
-	/// </summary>
-	/// <param name="vls"></param>
-	/// <summary>
 	/// 画线过程中的折线标注，不闭合
 	/// </summary>
 	public void MeasureLineLength(List<Vector3[]> pvls, List<Vector3> pvs)
@@ -105,6 +101,10 @@ public class PolygonMeasureObject : HomeTypeCore.PolygonMeasure
 		MeasureLineLength(pvls, pvs, false);
 	}
 
+	/// <summary>
+	/// 测量长度 取路径参数
+	/// </summary>
+	/// <param name="vls"></param>
 	public void MeasureLineLength(List<Vector3[]> pvls, List<Vector3> pvs, bool isLoop)
 	{
 
