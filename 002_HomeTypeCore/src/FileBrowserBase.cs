@@ -24,8 +24,6 @@ namespace HomeTypeCore
         }
 
         FBBFinishedCallback callback;
-        Rect windowRect;
-        string title;
 
         string pattern = "*.*";
         string currentDirectory = string.Empty;
@@ -39,12 +37,10 @@ namespace HomeTypeCore
             Refresh();
         }
 
+        //rect 与 title 不保存：没有读取它们的地方
         public FileBrowserBase(Rect rect, string title, FBBFinishedCallback cb)
+            : this(cb)
         {
-            windowRect = rect;
-            this.title = title;
-            callback = cb;
-            Refresh();
         }
 
         /// <summary>
