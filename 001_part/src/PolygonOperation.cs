@@ -183,7 +183,7 @@ public static class PolygonOperation
         }
         foreach (List<Vector3> vs in vss)
         {
-            if (vs.Count >= 3 && Mathf.Abs(PL_Polygon.GetArea(vs)) > Database.lenDeviation * Database.lenDeviation)
+            if (IsArea(vs))
             {
                 return true;
             }
@@ -199,11 +199,19 @@ public static class PolygonOperation
         }
         foreach (List<Vector3> vs in from)
         {
-            if (vs.Count >= 3 && Mathf.Abs(PL_Polygon.GetArea(vs)) > Database.lenDeviation * Database.lenDeviation)
+            if (IsArea(vs))
             {
                 to.Add(Specification(SetZ(vs, z)));
             }
         }
+    }
+
+    /// <summary>
+    /// 是否有面积: at least three points and an area above Database.lenDeviation squared.
+    /// </summary>
+    static bool IsArea(List<Vector3> vs)
+    {
+        return vs.Count >= 3 && Mathf.Abs(PL_Polygon.GetArea(vs)) > Database.lenDeviation * Database.lenDeviation;
     }
 
     /// <summary>
