@@ -167,12 +167,7 @@ public static class PolygonOperation
 
     static List<Vector3> SetZ(List<Vector3> vs, float z)
     {
-        List<Vector3> result = new List<Vector3>();
-        foreach (Vector3 v in vs)
-        {
-            result.Add(new Vector3(v.x, v.y, z));
-        }
-        return result;
+        return new List<Vector3>(Utility.UnifiedZ(z, vs.ToArray()));
     }
 
     static bool HasArea(List<List<Vector3>> vss)
