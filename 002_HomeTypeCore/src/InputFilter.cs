@@ -36,9 +36,6 @@ namespace HomeTypeCore
         public static float clickDistance = 4f;
         public static float doubleClickTime = 0.3f;
 
-        MouseEvent _mouseEvent = MouseEvent.None;
-        KeyCode _keyCodeUp = KeyCode.None;
-
         int pressedButton = -1;
         float pressTime;
         MouseEvent pendingClick = MouseEvent.None;
@@ -46,17 +43,9 @@ namespace HomeTypeCore
 
         static readonly KeyCode[] allKeys = (KeyCode[])Enum.GetValues(typeof(KeyCode));
 
-        public MouseEvent mouseEvent
-        {
-            get { return _mouseEvent; }
-            set { _mouseEvent = value; }
-        }
+        public MouseEvent mouseEvent { get; set; }
 
-        public KeyCode keyCodeUp
-        {
-            get { return _keyCodeUp; }
-            set { _keyCodeUp = value; }
-        }
+        public KeyCode keyCodeUp { get; set; }
 
         public void SetHit(RaycastHit hit)
         {
@@ -72,8 +61,8 @@ namespace HomeTypeCore
             mouseDownValue = 0;
             mouseUpValue = 0;
             mouseDragValue = 0;
-            _mouseEvent = MouseEvent.None;
-            _keyCodeUp = KeyCode.None;
+            mouseEvent = MouseEvent.None;
+            keyCodeUp = KeyCode.None;
             keyCodes.Clear();
             mx = my = scrollWheel = moveH = moveV = 0;
             deltaTime = Time.deltaTime;
@@ -90,7 +79,7 @@ namespace HomeTypeCore
             //上一帧松开的单击在本帧报告
             if (pendingClick != MouseEvent.None)
             {
-                _mouseEvent = pendingClick;
+                mouseEvent = pendingClick;
                 pendingClick = MouseEvent.None;
             }
 
@@ -145,8 +134,8 @@ namespace HomeTypeCore
                     continue;
                 if (Input.GetKey(k) && !keyCodes.Contains(k))
                     keyCodes.Add(k);
-                if (_keyCodeUp == KeyCode.None && Input.GetKeyUp(k))
-                    _keyCodeUp = k;
+                if (keyCodeUp == KeyCode.None && Input.GetKeyUp(k))
+                    keyCodeUp = k;
             }
         }
 
