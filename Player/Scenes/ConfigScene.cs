@@ -21,7 +21,6 @@ namespace Player.Scenes
             config.timeoutBg = SceneKit.Sprite(timeout, "Background", 800, 500).gameObject;
             config.exitButtonBg = SceneKit.Button(timeout, "Exit", config, "Exit").gameObject;
 
-            SceneKit.Layer(root, ui);
             SceneKit.Activate(root);
         }
     }

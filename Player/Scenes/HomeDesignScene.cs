@@ -66,7 +66,6 @@ namespace Player.Scenes
             build.uiDelete = SceneKit.Button(build.gameObject, "Delete", build, "Delete").gameObject;
             build.input = SceneKit.InputField(build.gameObject, "Height");
             build.label = SceneKit.Label(build.gameObject, "Label", "");
-            SceneKit.Layer(ui, uiLayer);
 
             // Measure texts of the plan (tk2d) and the mouse pointer.
             cdc.measureValueText = SceneKit.Add<tk2dTextMesh>(SceneKit.Child(camGo, "MeasureValueText"));

@@ -21,6 +21,7 @@ namespace Player.Scenes
             return go;
         }
 
+        /// A child on its parent's layer (so a tree made from a UI root is on the root's layer).
         public static GameObject Child(GameObject parent, string name)
         {
             GameObject go = new GameObject(name);
@@ -52,12 +53,6 @@ namespace Player.Scenes
         public static void Activate(params GameObject[] roots)
         {
             PlayerLoop.ActivateTogether(roots);
-        }
-
-        /// Sets the layer on the object and all below it.
-        public static void Layer(GameObject go, int layer)
-        {
-            NGUITools.SetLayer(go, layer);
         }
 
         public static int LayerOf(HomeTypeCore.LayerName name)

@@ -82,8 +82,6 @@ namespace Player.Scenes
             c.message_DeleteFile = Message(root, "Message_DeleteFile");
             c.message_ExitLogin = Message(root, "Message_ExitLogin");
 
-            SceneKit.Layer(root, normal);
-
             // The render view pivot with the pano camera, and the pano cube with its six faces.
             GameObject pivot = SceneKit.Root("ViewRenderPivot");
             SceneKit.Add<SysMouseLook>(pivot).enabled = false;

@@ -40,7 +40,6 @@ namespace Player.Scenes
             init.progressBg = SceneKit.Sprite(running, "ProgressBg", 528, 20);
             init.progress = SceneKit.Sprite(running, "Progress", 12, 20);
 
-            SceneKit.Layer(root, ui);
             SceneKit.Activate(root);
         }
     }
