@@ -16,17 +16,30 @@ namespace Player
             this.log = log;
         }
 
-        public void Check()
+        /// The screens the first UI root shows: its active children other than the UI camera (none
+        /// without a root).
+        public static List<string> Showing()
         {
-            if (UIRoot.list.Count == 0) return;
-            UIRoot root = UIRoot.list[0];
-            if (root == null) return;
             List<string> active = new List<string>();
+            UIRoot root = FirstRoot();
+            if (root == null) return active;
             foreach (Transform child in root.transform)
             {
                 if (child.gameObject.activeSelf && child.GetComponent<Camera>() == null) active.Add(child.name);
             }
-            string now = Application.loadedLevelName + ": " + root.name + " shows " + string.Join(", ", active.ToArray());
+            return active;
+        }
+
+        static UIRoot FirstRoot()
+        {
+            return UIRoot.list.Count > 0 ? UIRoot.list[0] : null;
+        }
+
+        public void Check()
+        {
+            UIRoot root = FirstRoot();
+            if (root == null) return;
+            string now = Application.loadedLevelName + ": " + root.name + " shows " + string.Join(", ", Showing().ToArray());
             if (now == last) return;
             last = now;
             log.Write("Player: " + now);

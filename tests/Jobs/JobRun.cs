@@ -67,7 +67,7 @@ public sealed class JobRun : IDisposable
     public ClientInit ToRegister()
     {
         PlayerLoop.LoadLevelNow("Update");
-        Assert(Until(() => Shows("Register")), "the Register screen never showed: " + string.Join(", ", Showing()));
+        Assert(Until(() => Shows("Register")), "the Register screen never showed: " + string.Join(", ", Player.ScreenWatch.Showing()));
         return UnityEngine.Object.FindObjectOfType<ClientInit>();
     }
 
@@ -79,27 +79,15 @@ public sealed class JobRun : IDisposable
         return UnityEngine.Object.FindObjectOfType<Config>();
     }
 
-    /// The active screens of the UI root (its children other than the UI camera).
-    public static List<string> Showing()
-    {
-        List<string> active = new List<string>();
-        if (UIRoot.list.Count == 0 || UIRoot.list[0] == null) return active;
-        foreach (Transform child in UIRoot.list[0].transform)
-        {
-            if (child.gameObject.activeSelf && child.GetComponent<Camera>() == null) active.Add(child.name);
-        }
-        return active;
-    }
-
     /// The active screens among ClientInit's (Empty, Update, Login, ... Timeout).
     public static string[] ClientScreens()
     {
-        return Showing().FindAll(s => Array.IndexOf(Player.Scenes.UpdateScene.Screens, s) >= 0).ToArray();
+        return Player.ScreenWatch.Showing().FindAll(s => Array.IndexOf(Player.Scenes.UpdateScene.Screens, s) >= 0).ToArray();
     }
 
     public static bool Shows(string screen)
     {
-        return Showing().Contains(screen);
+        return Player.ScreenWatch.Showing().Contains(screen);
     }
 
     /// True once a logged message starts with `start`.
