@@ -2,16 +2,12 @@ using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
 
 namespace Tests.HomeTypeCoreTests
 {
     public class GeometryLibTests
     {
-        static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected.ToString("f4") + " got " + actual.ToString("f4"));
-        }
-
         static readonly Vector3[] LShape = { new Vector3(0, 0, 0), new Vector3(2, 0, 0), new Vector3(2, 1, 0), new Vector3(1, 1, 0), new Vector3(1, 2, 0), new Vector3(0, 2, 0) };
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
 
 namespace Tests.HomeTypeCoreTests
 {
@@ -52,8 +53,8 @@ namespace Tests.HomeTypeCoreTests
             List<Vector3> outline = HoleData.GetHolePointsShape(hd, new Vector3(0, 0, 0), new Vector3(4, 0, 0), 4);
 
             Assert.Equal(2 + 5, outline.Count);
-            Assert.True((outline[2] - new Vector3(3, 0, -2)).magnitude < 1e-4f);
-            Assert.True((outline[6] - new Vector3(1, 0, -2)).magnitude < 1e-4f);
+            Near(new Vector3(3, 0, -2), outline[2]);
+            Near(new Vector3(1, 0, -2), outline[6]);
             // The middle of the arc is the highest point, radius sqrt(2) above the centre.
             Assert.Equal(-1 - Mathf.Sqrt(2), outline[4].z, 3);
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
 
 namespace Tests.HomeTypeCoreTests
 {
@@ -28,9 +29,9 @@ namespace Tests.HomeTypeCoreTests
             pm.MeasureLineLength(PolygonMeasure.CreateMeasureData(Room, true), Room, true, out outline, out overall);
 
             Assert.Equal("4.00", outline[0].text);
-            Assert.True((outline[0].position - new Vector3(2, -0.5f, 0)).magnitude < 1e-4f);
+            Near(new Vector3(2, -0.5f, 0), outline[0].position);
             Assert.Equal("3.00", outline[1].text);
-            Assert.True((outline[1].position - new Vector3(4.5f, 1.5f, 0)).magnitude < 1e-4f);
+            Near(new Vector3(4.5f, 1.5f, 0), outline[1].position);
             Assert.Equal(new[] { "4.00", "3.00" }, overall.ConvertAll(r => r.text));
         }
 

@@ -2,16 +2,12 @@ using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
 
 namespace Tests.HomeTypeCoreTests
 {
     public class ProfileLineTests
     {
-        static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected.ToString("f4") + " got " + actual.ToString("f4"));
-        }
-
         [Fact]
         public void ExpandOfAClockwiseSquareGrowsEverySideByTheDistance()
         {
