@@ -1,5 +1,6 @@
 // Part of the small working replacement of the program's web service: the fields of a request, read as
-// application/x-www-form-urlencoded whatever the Content-Type says. A name may repeat (modelId x n).
+// application/x-www-form-urlencoded whatever the Content-Type says. A name that repeats keeps its
+// first value.
 using System.Collections.Generic;
 using System.Net;
 
@@ -7,7 +8,7 @@ namespace Server
 {
     public class Form
     {
-        readonly Dictionary<string, List<string>> fields = new Dictionary<string, List<string>>();
+        readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 
         public void AddUrlEncoded(string text)
         {
@@ -24,19 +25,11 @@ namespace Server
                 int eq = pair.IndexOf('=');
                 string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
                 string value = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-                Add(name, value);
+                if (!fields.ContainsKey(name))
+                {
+                    fields.Add(name, value);
+                }
             }
-        }
-
-        public void Add(string name, string value)
-        {
-            List<string> list;
-            if (!fields.TryGetValue(name, out list))
-            {
-                list = new List<string>();
-                fields.Add(name, list);
-            }
-            list.Add(value);
         }
 
         public bool Has(string name)
@@ -47,15 +40,8 @@ namespace Server
         /// The first value of the field, or "" when it is absent.
         public string Get(string name)
         {
-            List<string> list;
-            return fields.TryGetValue(name, out list) && list.Count > 0 ? list[0] : "";
-        }
-
-        /// Every value of a repeated field, in order.
-        public List<string> GetAll(string name)
-        {
-            List<string> list;
-            return fields.TryGetValue(name, out list) ? new List<string>(list) : new List<string>();
+            string value;
+            return fields.TryGetValue(name, out value) ? value : "";
         }
 
         /// The field as an int, or def when it is absent or no number.

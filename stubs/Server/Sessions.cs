@@ -38,14 +38,6 @@ namespace Server
             }
         }
 
-        public bool IsOpen(string id)
-        {
-            lock (users)
-            {
-                return id != null && users.ContainsKey(id);
-            }
-        }
-
         public string UserOf(string id)
         {
             string user;

@@ -19,7 +19,7 @@ namespace Server
 
         /// Read-only data: config_Client.xml, pictures, bundles, and the data files of the handlers (service/).
         public string DataDir;
-        /// Writable folder: what the program sends (renders, ...), served under /store/.
+        /// The store folder (Store: the render jobs), served under /store/.
         public string StoreDir;
         /// Upgrade packages, <UpgradeDir>/<type>/<version>.zip (type "1" main program, "2" updater), served
         /// under /upgrade/. Unset, it is <DataDir>/upgrade.
@@ -33,7 +33,6 @@ namespace Server
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
         public string JsonUrl { get { return BaseUrl + JsonPath; } }
-        public bool IsRunning { get { return listener != null; } }
 
         public DataFiles Data { get; private set; }
         public Store Store { get; private set; }
@@ -58,7 +57,6 @@ namespace Server
             {
                 throw new InvalidOperationException("already started");
             }
-            Directory.CreateDirectory(StoreDir);
             Data = new DataFiles(DataDir);
             Store = new Store(StoreDir, Data);
             Sessions = new Sessions(Data.User.userName);
