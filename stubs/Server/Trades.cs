@@ -15,8 +15,8 @@ namespace Server
                 // start-up and sign-in (ClientInit)
                 { "diy3d_queryClientVersion", Startup.QueryClientVersion },
                 { "diy3d_clientLogin", Startup.ClientLogin },
-                { "diy3d_clientRegister", Startup.ClientRegister },
-                { "diy3d_newClientRegister", Startup.NewClientRegister },
+                { "diy3d_clientRegister", Startup.Register },
+                { "diy3d_newClientRegister", Startup.Register },
                 { "diy3d_userLogout", Startup.UserLogout },
                 // reference data (Config)
                 { "diy3d_queryAreaList", Reference.QueryAreaList },

@@ -39,12 +39,8 @@ namespace Server
             return Session(Reply.Ok(), id, c);
         }
 
-        public static JsonData ClientRegister(Call c)
-        {
-            return Session(Reply.Fail(Reply.Refused, RegisterRefused), "", c);
-        }
-
-        public static JsonData NewClientRegister(Call c)
+        /// Registration with a key and quick registration alike: refused.
+        public static JsonData Register(Call c)
         {
             return Session(Reply.Fail(Reply.Refused, RegisterRefused), "", c);
         }
