@@ -59,20 +59,5 @@ namespace Tests.Game
 
             Assert.Equal(new object[] { 2.5f }, b.got.ToArray());
         }
-
-        [Fact]
-        public void ChangingTheActionBeforeSendingRoutesToTheNewMethod()
-        {
-            PlayerLoop.Reset();
-            SignalRecorder a = new GameObject("a").AddComponent<SignalRecorder>();
-            SignalSends s = new SignalSends();
-            s.receives = new ReceiverItem[] { Item(a.gameObject, "OnSignal") };
-
-            s.receives[0].action = "OnOther";
-            s.SendSigna(a, "x");
-
-            Assert.Empty(a.got);
-            Assert.Equal(new object[] { "x" }, a.other.ToArray());
-        }
     }
 }

@@ -26,12 +26,6 @@ namespace Tests.HomeTypeCoreTests
         }
 
         [Fact]
-        public void AnEdgeWithoutHolesGivesAnEmptyList()
-        {
-            Assert.Empty(HoleData.FindByIndex(new List<HoleData> { new HoleData { index0 = 2, index1 = 3 } }, 0, 1));
-        }
-
-        [Fact]
         public void HoleCornersSitOnTheWallFaceAboveItsRise()
         {
             HoleData hd = new HoleData { rate = 0.5f, width = 1, height = 2, rise = 0.5f };

@@ -27,19 +27,12 @@ namespace Tests.HomeTypeCoreTests
         }
 
         [Fact]
-        public void KeysAndValuesAreTrimmed()
+        public void KeysAndValuesAreTrimmedAndAValueKeepsEverythingAfterTheFirstEqualsSign()
         {
-            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("adhere =HomeRoot_1@True_wall_inner_0,1 ; objLayer = up");
+            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("adhere =HomeRoot_1@True_wall_inner_0,1 ; objLayer = up;url=http://h/a.php?x=1&y=2");
 
             Assert.Equal("HomeRoot_1@True_wall_inner_0,1", kv["adhere"][0]);
             Assert.Equal("up", kv["objLayer"][0]);
-        }
-
-        [Fact]
-        public void ValueKeepsEverythingAfterTheFirstEqualsSign()
-        {
-            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("url=http://h/a.php?x=1&y=2");
-
             Assert.Equal("http://h/a.php?x=1&y=2", kv["url"][0]);
         }
 
