@@ -7,17 +7,23 @@ using System.IO;
 
 namespace SystemInfo
 {
-    static class Program
+    public static class Program
     {
         static int Main()
         {
-            string id = Read("/etc/machine-id") ?? Read("/var/lib/dbus/machine-id") ?? Environment.MachineName;
+            string id = MachineId();
             string dat = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "localInfo.dat");
             string tmp = dat + ".tmp";
             File.WriteAllText(tmp, id);     // written whole, then moved in place: the reader never sees half a file
             if (File.Exists(dat)) File.Delete(dat);
             File.Move(tmp, dat);
             return 0;
+        }
+
+        /// This machine's id, as written to localInfo.dat.
+        public static string MachineId()
+        {
+            return Read("/etc/machine-id") ?? Read("/var/lib/dbus/machine-id") ?? Environment.MachineName;
         }
 
         static string Read(string path)

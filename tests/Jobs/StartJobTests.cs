@@ -1,5 +1,4 @@
 // J1, J2: the launcher scene and the start of the "Update" scene, before the licence gate.
-using System;
 using System.IO;
 using HomeTypeCore;
 using UnityEngine;
@@ -35,22 +34,12 @@ public class StartJobTests
             PlayerPrefs.SetString("s_Code", "AAAA-BBBB-CCCC");
             ClientInit init = run.ToRegister();
 
-            Assert.Equal(new AutoUpdate.RegisterClass().CreateMachineCode(MachineId()), Database.userInfo.mCode);
+            Assert.Equal(new AutoUpdate.RegisterClass().CreateMachineCode(SystemInfo.Program.MachineId()), Database.userInfo.mCode);
             Assert.False(PlayerPrefs.HasKey("s_Code"));
             Assert.True(string.IsNullOrEmpty(Database.userInfo.sCode));
             Assert.False(File.Exists(run.File("localInfo.dat")));
             Assert.True(File.Exists(run.File("ClientDatabase.db3")));
             Assert.Equal(new[] { "Register" }, JobRun.ClientScreens());
         }
-    }
-
-    // What the machine-id helper (stubs/systemInfo) writes for this machine.
-    static string MachineId()
-    {
-        foreach (string f in new[] { "/etc/machine-id", "/var/lib/dbus/machine-id" })
-        {
-            if (File.Exists(f) && File.ReadAllText(f).Trim().Length > 0) return File.ReadAllText(f).Trim();
-        }
-        return Environment.MachineName;
     }
 }
