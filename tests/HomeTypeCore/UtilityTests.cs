@@ -2,16 +2,12 @@ using System.Collections.Generic;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
 
 namespace Tests.HomeTypeCoreTests
 {
     public class UtilityTests
     {
-        static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected.ToString("f4") + " got " + actual.ToString("f4"));
-        }
-
         [Fact]
         public void ParenthesisedValueIsOneValueWithoutItsParentheses()
         {
@@ -31,19 +27,12 @@ namespace Tests.HomeTypeCoreTests
         }
 
         [Fact]
-        public void KeysAndValuesAreTrimmed()
+        public void KeysAndValuesAreTrimmedAndAValueKeepsEverythingAfterTheFirstEqualsSign()
         {
-            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("adhere =HomeRoot_1@True_wall_inner_0,1 ; objLayer = up");
+            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("adhere =HomeRoot_1@True_wall_inner_0,1 ; objLayer = up;url=http://h/a.php?x=1&y=2");
 
             Assert.Equal("HomeRoot_1@True_wall_inner_0,1", kv["adhere"][0]);
             Assert.Equal("up", kv["objLayer"][0]);
-        }
-
-        [Fact]
-        public void ValueKeepsEverythingAfterTheFirstEqualsSign()
-        {
-            Dictionary<string, List<string>> kv = HomeTypeCore.Utility.ParseKeyValueRegex("url=http://h/a.php?x=1&y=2");
-
             Assert.Equal("http://h/a.php?x=1&y=2", kv["url"][0]);
         }
 
