@@ -24,8 +24,11 @@ public class ProductData
     /// </summary>
     public string modelAndMatsLoadParam = string.Empty;
 
-    public Vector3 DesignCameraPos;
-    public float DesignCameraSize;
+    /// <summary>
+    /// 设计视图相机; a new plan opens at the origin, 5 units tall each way (CameraDesignController.Start)
+    /// </summary>
+    public Vector3 DesignCameraPos = new Vector3(0f, 0f, -10f);
+    public float DesignCameraSize = 5f;
     public Vector3 viewCameraPos;
 
     /// <summary>

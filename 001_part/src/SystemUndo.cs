@@ -443,13 +443,7 @@ public class SystemUndo : SystemUndoBase<StatePackage>
         }
     }
 
-    // DeletePolygon 记录的回放方法，与 HandlerDeleteFace 相同
     public static void HandlerDeletePolygon(StatePackage sp, StatePackage last, int dir)
-    {
-        HandlerDeleteFace(sp, last, dir);
-    }
-
-    public static void HandlerDeleteFace(StatePackage sp, StatePackage last, int dir)
     {
         Polygon targetPolygon = FindPolygonById(sp.id);
         if (dir == -1)

@@ -30,16 +30,21 @@ namespace HomeTypeCore
         BrushAutoRectangle = 5,
         DOPDrawBrush = BrushAutoRectangle,
 
+        //门窗、楼梯、标签跟随鼠标所在的墙或面（ElementController.OnMouseOver 选中它）
         CreateDoorWidth = 6,
         Door = CreateDoorWidth,
+        Door_Window = CreateDoorWidth,
 
         CreateWindowWidth = 7,
         Window = CreateWindowWidth,
         window = CreateWindowWidth,
+        Window_Form = CreateWindowWidth,
 
         AddTempletHome = 8,
         CreateStairs = 9,
+        Setting_Staris = CreateStairs,
         CreateLabel = 10,
+        Edit_Face = CreateLabel,
         CreatePost = 11,
         AccurateZoom = 12,
 
@@ -47,10 +52,6 @@ namespace HomeTypeCore
         Stencil = 13,
 
         Edit_Length = 14,
-        Edit_Face = 15,
-        Door_Window = 16,
-        Window_Form = 17,
-        Setting_Staris = 18,
         Structure = 19,
         FlowerStanding = 20
     }

@@ -79,6 +79,42 @@ public sealed class JobRun : IDisposable
         return UnityEngine.Object.FindObjectOfType<Config>();
     }
 
+    /// The plan editor as a user meets it: behind the licence check UI_Comm loads "HomeDesign", and the
+    /// start-up notice it pops is closed with its close button.
+    public CameraDesignController ToPlan()
+    {
+        ToConfig();
+        Assert(Until(() => Application.loadedLevelName == "HomeDesign" && Database.isScreenWindowPop, 4000), "no plan editor: " + Application.loadedLevelName);
+        UnityEngine.Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();
+        Frames(1);
+        return GameObject.Find("CameraDesign").GetComponent<CameraDesignController>();
+    }
+
+    /// The mouse over a point of the plan, as the plan camera shows it.
+    public void MouseAt(Vector3 world)
+    {
+        Input.mousePosition = GameObject.Find("CameraDesign").camera.WorldToScreenPoint(world);
+        Frames(1);
+    }
+
+    /// A press of `button` at `from`, a move to `to` and the release there, a frame each.
+    public void Drag(Vector3 from, Vector3 to, int button = 0)
+    {
+        MouseAt(from);
+        Input.SetMouseButton(button, true);
+        Frames(1);
+        MouseAt(to);
+        if (from != to) Frames(8);
+        Input.SetMouseButton(button, false);
+        Frames(1);
+    }
+
+    /// Clicks of `button` at points of the plan, one after another.
+    public void Click(int button, params Vector3[] world)
+    {
+        foreach (Vector3 p in world) Drag(p, p, button);
+    }
+
     /// The active screens among ClientInit's (Empty, Update, Login, ... Timeout).
     public static string[] ClientScreens()
     {
