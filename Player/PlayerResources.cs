@@ -33,6 +33,16 @@ namespace Player
             GameObject text = new GameObject("UI_MeasureText");
             text.AddComponent<UILabel>();
             Resources.Register("UI_MeasureText", text);
+            // An item of the picture import window's file list (NGUIImportPictureController): its icon,
+            // its name and the listener of its clicks.
+            GameObject item = new GameObject("Icon_Directory");
+            item.AddComponent<BoxCollider>();
+            item.AddComponent<UIEventListener>();
+            item.AddComponent<UISprite>();
+            GameObject name = new GameObject("Label");
+            name.transform.parent = item.transform;
+            name.AddComponent<UILabel>();
+            Resources.Register("Icon_Directory", item);
         }
     }
 }

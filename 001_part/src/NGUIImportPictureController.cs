@@ -188,7 +188,7 @@ public class NGUIImportPictureController : MonoBehaviour {
         // opened instead.
         if (info.icon == 2)
         {
-			currentPreivew = GetTargetPath(info.path);
+			currentPreivew = GetTargetPath(filebase.CurrentDirectory + "\\" + info.path);
 
             OnSelectPicture();
         }

@@ -4,7 +4,8 @@
 // (HomeTempletsCreater), "CommScript" handing host commands to the editor, and the editor's UI
 // "UI_Design_Root" with its camera "Camera" (the scene UI camera NGUICommUIController looks for on
 // Layer_18), the measure labels' container, the ruler (NGUIRule), the area labels, the wall length and
-// floor step menus, the accurate zoom input, the select/move toggles and the storey list.
+// floor step menus, the accurate zoom input, the select/move toggles, the storey list and the buttons
+// of the plan aids (grid, measures, centring) and of the stencil picture.
 // The plan's own objects (Polygon_<id>, HomeRoot_<id>) are made by the scripts at run time.
 using HomeTypeCore;
 using UnityEngine;
@@ -79,6 +80,13 @@ namespace Player.Scenes
             build.uiDelete = SceneKit.Button(build.gameObject, "Delete", build, "Delete").gameObject;
             build.input = SceneKit.InputField(build.gameObject, "Height");
             build.label = SceneKit.Label(build.gameObject, "Label", "");
+            // The storey list offers every storey the plan may have; picking one, typing a height and
+            // leaving the height field (NGUIHeightInput) reach the controller.
+            foreach (string n in Database.layerNumers) build.list.items.Add("第" + n + "层");
+            EventDelegate.Add(build.list.onChange, new EventDelegate(build, "ListChange"));
+            EventDelegate.Add(build.input.onChange, new EventDelegate(build, "OnInputChange"));
+            EventDelegate.Add(build.input.onSubmit, new EventDelegate(build, "OnInputSubmit"));
+            SceneKit.Add<NGUIHeightInput>(build.input.gameObject);
 
             // Measure texts of the plan (tk2d) and the mouse pointer.
             cdc.measureValueText = SceneKit.Add<tk2dTextMesh>(SceneKit.Child(camGo, "MeasureValueText"));
@@ -86,12 +94,15 @@ namespace Player.Scenes
             GameObject pointer = SceneKit.Root("MousePointer");
             cdc.mousePointer = SceneKit.Add<GUITexture>(pointer);
 
-            // The stencil picture plane: shown once a picture loads.
+            // The stencil picture plane: shown once a picture loads. A 10 x 10 plane in its x-z, turned to
+            // face the plan camera (StencilManager scales its x and z to the picture, 1 pixel a centimetre).
             GameObject stencil = SceneKit.Root("StencilPlane");
             stencil.transform.position = new Vector3(0f, 0f, 99f);
-            SceneKit.Add<MeshFilter>(stencil).mesh = Quad();
+            stencil.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+            Mesh plane = Plane();
+            SceneKit.Add<MeshFilter>(stencil).mesh = plane;
             SceneKit.Add<MeshRenderer>(stencil).sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
-            SceneKit.Add<BoxCollider>(stencil);
+            SceneKit.Add<MeshCollider>(stencil).sharedMesh = plane;
             SceneKit.Add<StencilImagePlaneController>(stencil);
             cdc.sentcilPlane = stencil.transform;
             GameObject stencilManager = SceneKit.Root("StencilManager");
@@ -109,13 +120,29 @@ namespace Player.Scenes
             cs.sendManager = new SignalSends();
             cs.sendManager.receives = new ReceiverItem[] { new ReceiverItem { receiver = camGo, action = "" } };
 
+            PlanAids(toolbar, cdc);
+
             SceneKit.Activate(comm, stencilManager, pointer, ui, camGo);
         }
 
-        static Mesh Quad()
+        /// The toolbar buttons of the plan aids and the stencil picture, and the start of the stencil's
+        /// accurate zoom beside its length input.
+        static void PlanAids(GameObject toolbar, CameraDesignController cdc)
+        {
+            foreach (string aid in new string[] { "OnShowGrid", "OnShowMeasure", "OnSetAlignCenter" })
+            {
+                SceneKit.Button(toolbar, aid, cdc, aid);
+            }
+            NGUIDesign design = toolbar.GetComponent<NGUIDesign>();
+            SceneKit.Button(toolbar, "ImportPicture", design, "ImportPicture");
+            SceneKit.Button(toolbar, "OnShowHideStencil", design, "OnShowHideStencil");
+            SceneKit.Button(cdc.accurateZoomUI, "SetAccurateZoom", cdc, "SetAccurateZoom");
+        }
+
+        static Mesh Plane()
         {
             Mesh m = new Mesh();
-            m.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f) };
+            m.vertices = new Vector3[] { new Vector3(-5f, 0f, -5f), new Vector3(5f, 0f, -5f), new Vector3(5f, 0f, 5f), new Vector3(-5f, 0f, 5f) };
             m.uv = new Vector2[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) };
             m.triangles = new int[] { 0, 2, 1, 0, 3, 2 };
             m.RecalculateNormals();

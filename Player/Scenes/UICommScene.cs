@@ -45,10 +45,7 @@ namespace Player.Scenes
             // The popup windows (SetState): hidden until shown.
             c.ngui_newHint = SceneKit.Hidden(root, "NewHint");
             c.ngui_saveAs = Region(SceneKit.Hidden(root, "SaveAs"));
-            c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
-            c.ngui_filePanel = SceneKit.Child(c.ngui_importPicture, "FilePanel");
-            SceneKit.Add<UIGrid>(c.ngui_filePanel);
-            c.ngui_Preview = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
+            ImportPictureWindow(c, root);
             c.ngui_open = Region(SceneKit.Hidden(root, "Open"));
             c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
             c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
@@ -101,6 +98,23 @@ namespace Player.Scenes
             c.panoContainer = pano;
 
             SceneKit.Activate(root);
+        }
+
+        /// The picture import window (NGUIImportPictureController): the file list in a scroll view with its
+        /// bar, the preview, and the buttons that go up a folder and take the previewed picture.
+        static void ImportPictureWindow(NGUICommUIController c, GameObject root)
+        {
+            c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
+            NGUIImportPictureController ip = SceneKit.Add<NGUIImportPictureController>(c.ngui_importPicture);
+            GameObject view = SceneKit.Child(c.ngui_importPicture, "ScrollView");
+            SceneKit.Add<UIPanel>(view);
+            ip.scrollView = SceneKit.Add<UIScrollView>(view);
+            c.ngui_filePanel = ip.listContainer = SceneKit.Child(view, "FilePanel");
+            SceneKit.Add<UIGrid>(c.ngui_filePanel);
+            ip.bar = SceneKit.Add<UIScrollBar>(SceneKit.Child(c.ngui_importPicture, "ScrollBar"));
+            c.ngui_Preview = ip.previewTexture = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
+            SceneKit.Button(c.ngui_importPicture, "Return", ip, "OnReturnDirectories");
+            SceneKit.Button(c.ngui_importPicture, "OK", ip, "OnSelectPicture");
         }
 
         static GameObject Region(GameObject window)

@@ -83,6 +83,8 @@ public sealed class JobRun : IDisposable
     /// start-up notice it pops is closed with its close button.
     public CameraDesignController ToPlan()
     {
+        // The notice is awaited by the flag it sets, which a window of an earlier test may have left set.
+        Database.isScreenWindowPop = false;
         ToConfig();
         Assert(Until(() => Application.loadedLevelName == "HomeDesign" && Database.isScreenWindowPop, 4000), "no plan editor: " + Application.loadedLevelName);
         UnityEngine.Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();
