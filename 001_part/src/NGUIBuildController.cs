@@ -139,7 +139,7 @@ public class NGUIBuildController : MonoBehaviour
     {
         cameraDesignController.CancelSelectElement();
         AddPolyonsLayer();
-        Database.totalBuilder++;
+        Database.totalBuilder = lData.Count;
         Debug.LogError("XXXX");
         Database.userInfo.isSaved = false;
     }
@@ -151,7 +151,7 @@ public class NGUIBuildController : MonoBehaviour
     {
         cameraDesignController.CancelSelectElement();
         DeletePolyonsLayer();
-        Database.totalBuilder--;
+        Database.totalBuilder = lData.Count;
         Debug.LogError("XXXX");
         Database.userInfo.isSaved = false;
     }

@@ -324,9 +324,8 @@ public class NGUICommUIController : MonoBehaviour
         }
 		else
 		{
-            // Set even for states with no target (RenderStaticAndPano, Wait), so those calls still
-            // mark a window as open without showing one.
-            Database.isScreenWindowPop = true;
+            // Only a state with a window marks a window as open (below), so the scene keeps taking
+            // input under the sweep info.
             GameObject target = null;
             switch (s)
             {

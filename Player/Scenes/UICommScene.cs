@@ -64,6 +64,7 @@ namespace Player.Scenes
             c.ngui_sweepInfo = SceneKit.Hidden(root, "SweepInfo");
             NGUISweepInfoController sweep = SceneKit.Add<NGUISweepInfoController>(c.ngui_sweepInfo);
             sweep.scale = SceneKit.Add<TweenScale>(c.ngui_sweepInfo);
+            EventDelegate.Add(sweep.scale.onFinished, new EventDelegate(sweep, "OnFinished"));
             sweep.label = SceneKit.Label(c.ngui_sweepInfo, "Label", "");
             c.ngui_buy = SceneKit.Hidden(root, "Buy");
             c.ngui_render = SceneKit.Hidden(root, "Render");

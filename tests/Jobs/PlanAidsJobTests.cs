@@ -55,6 +55,7 @@ public class PlanAidsJobTests
     {
         using (JobRun run = new JobRun())
         {
+            Database.showMeasure = false;
             CameraDesignController cdc = run.ToPlan();
             Room(cdc, Vector3.zero, new Vector3(4f, 3f, 0f));
             Polygon second = Room(cdc, new Vector3(5f, 0f, 0f), new Vector3(7f, 1f, 0f));
@@ -72,7 +73,9 @@ public class PlanAidsJobTests
             Assert.True(Database.showMeasure);
             Assert.True(cdc.measureContainer.transform.childCount > shown);
 
-            CameraDesignController.selected = new SelectedElement(null, null, second, ElementType.Face);
+            Button("OnSelectObject");
+            run.Click(0, new Vector3(6f, 0.5f, 0f));
+            Assert.Equal(second, CameraDesignController.selected.controller);
             Button("OnSetAlignCenter");
             Assert.Equal(new Vector3(6f, 0.5f, -10f), cdc.transform.position);
 
@@ -173,6 +176,15 @@ public class PlanAidsJobTests
             Near(new Vector3(0.44f, 1.1f, 0.33f), Database.stencilScale);
             Assert.Equal(Database.stencilScale, stencil.transform.localScale);
 
+            PlayerLoop.LoadLevelNow("HomeDesign");
+            cdc = Object.FindObjectOfType<CameraDesignController>();
+            stencil = Object.FindObjectOfType<StencilManager>().stencil;
+            plane = stencil.GetComponent<StencilImagePlaneController>();
+            Assert.True(run.Until(() => stencil.activeSelf, 200));
+            run.Frames(1);
+            Near(new Vector3(0.44f, 1.1f, 0.33f), stencil.transform.localScale);
+            Near(new Vector3(1f, 0.5f, 99f), stencil.transform.position);
+
             CameraDesignController.currentOperate = DesginOps.Stencil;
             run.Click(0, new Vector3(1f, 0.5f, 0f));
             Input.SetKey(KeyCode.Delete, true);
@@ -183,6 +195,47 @@ public class PlanAidsJobTests
             Assert.Null(plane.mat.mainTexture);
             Assert.Equal(string.Empty, Database.stencilFileName);
             Assert.True(cdc.showGrid);
+        }
+    }
+
+    [Fact]
+    public void StoreyCountFollowsTheStoreysWhenAddOrDeleteIsRefused()
+    {
+        using (JobRun run = new JobRun())
+        {
+            run.ToPlan();
+            NGUIBuildController build = Object.FindObjectOfType<NGUIBuildController>();
+            NGUICommUIController comm = Object.FindObjectOfType<NGUICommUIController>();
+            UICamera.Notify(build.uiDelete, "OnClick", null);
+            Assert.True(comm.ngui_versatileMessage.activeSelf);
+            Assert.Equal(1, Database.totalBuilder);
+            comm.OnCloseWindow();
+
+            PlayerLoop.LoadLevelNow("HomeDesign");
+            run.Frames(1);
+            build = Object.FindObjectOfType<NGUIBuildController>();
+            for (int i = 0; i < 10; i++) UICamera.Notify(build.uiAdd, "OnClick", null);
+            Assert.Equal(10, Database.layerHeights.Count);
+            Assert.Equal(10, Database.totalBuilder);
+            Assert.Equal("共十层", build.label.text);
+        }
+    }
+
+    [Fact]
+    public void AfterAStoreyIsAddedItsMessageGoesAndThePlanTakesTheMouse()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = run.ToPlan();
+            UICamera.Notify(Object.FindObjectOfType<NGUIBuildController>().uiAdd, "OnClick", null);
+            NGUISweepInfoController sweep = Object.FindObjectOfType<NGUICommUIController>().ngui_sweepInfo.GetComponent<NGUISweepInfoController>();
+            Assert.Equal("创建第二层", sweep.label.text);
+            Assert.True(run.Until(() => !sweep.gameObject.activeSelf, 300));
+
+            run.MouseAt(Vector3.zero);
+            Input.SetAxis("Mouse ScrollWheel", 1f);
+            run.Frames(1);
+            Assert.Equal(4f, cdc.camera.orthographicSize);
         }
     }
 
