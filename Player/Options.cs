@@ -2,7 +2,8 @@
 //   --host URL      the web service the program talks to (ClientInit.host); default http://127.0.0.1:8123,
 //                   the web service replacement (stubs/Server) on this machine
 //   --install DIR   the install folder to lay out and run in (default: the folder of Player.exe)
-//   --log FILE      the log file (default <install>/log.txt)
+//   --log FILE      the Player's log (default <install>/diy_Data/output_log.txt; <install>/log.txt is the
+//                   program's error log, NGUILogManager's)
 // Anything else is left to the program (ClientInit reads `key=value` arguments as its updater's).
 using System;
 

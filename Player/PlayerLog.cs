@@ -1,7 +1,8 @@
-// The player's log: every message the scripts log (Debug, uncaught script exceptions) and every call
-// the program makes to its host page (Application.ExternalCall: the Player is the host, there is no
-// page) go to the log file, one line each (stack traces of errors and exceptions below them). The engine
-// stand-in prints the same messages to the console.
+// The player's log: every message the scripts log (Debug, uncaught script exceptions), every call the
+// program makes to its host page (Application.ExternalCall: the Player is the host, there is no page)
+// and every URL it opens (Application.OpenURL: there is no browser) go to the log file, one line each
+// (stack traces of errors and exceptions below them). The engine stand-in prints the same messages to
+// the console. The file is not the program's own error log (NGUILogManager's dataPath/../log.txt).
 using System;
 using System.IO;
 using System.Text;
@@ -23,6 +24,7 @@ namespace Player
             writer.AutoFlush = true;
             PlayerLoop.onLog = OnLog;
             UnityEngine.Application.onExternalCall = OnExternalCall;
+            UnityEngine.Application.onOpenURL = OnOpenURL;
         }
 
         public void Write(string line)
@@ -46,10 +48,16 @@ namespace Player
             Write("host <- " + functionName + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => a == null ? "null" : a.ToString())) + ")");
         }
 
+        void OnOpenURL(string url)
+        {
+            Write("host <- OpenURL " + url);
+        }
+
         public void Dispose()
         {
             if (PlayerLoop.onLog == (Application.LogCallback)OnLog) PlayerLoop.onLog = null;
             UnityEngine.Application.onExternalCall = null;
+            UnityEngine.Application.onOpenURL = null;
             lock (writer)
             {
                 writer.Dispose();

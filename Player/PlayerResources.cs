@@ -1,6 +1,6 @@
 // What the build's Resources folders give Resources.Load, where the engine stand-in's default (a blank
 // GameObject named after the path) would break the script that loads it: materials (a GameObject is not
-// a Material, so the scripts would get null) and prefabs whose components the scripts read.
+// a Material, so the scripts would get null) and prefabs whose components and children the scripts read.
 using UnityEngine;
 
 namespace Player
@@ -33,6 +33,21 @@ namespace Player
             GameObject text = new GameObject("UI_MeasureText");
             text.AddComponent<UILabel>();
             Resources.Register("UI_MeasureText", text);
+            // A row of the notice list (NGUISystemNoticeController): the row is the button, its
+            // title holds the [url=...] link, and the icon marks a new notice.
+            GameObject notice = new GameObject("UI_ProclamationItem");
+            notice.AddComponent<BoxCollider>();
+            notice.AddComponent<UIButton>();
+            foreach (string label in new[] { "Title", "Time", "Id" })
+            {
+                GameObject go = new GameObject(label);
+                go.transform.parent = notice.transform;
+                go.AddComponent<UILabel>().SetDimensions(400, 20);
+            }
+            GameObject icon = new GameObject("Icon");
+            icon.transform.parent = notice.transform;
+            icon.AddComponent<UISprite>().spriteName = "公告";
+            Resources.Register("UI_ProclamationItem", notice);
         }
     }
 }

@@ -1,12 +1,16 @@
 // Player.exe: the Unity player's part and no more. It applies the project settings, lays out the install
 // folder, opens the blank player window, loads the first scene of the build and runs the frame loop on
 // the window's thread (one PlayerLoop.Step, then the window's events) until Application.Quit or the
-// window closes. See Options for the command line.
+// window closes. See Options for the command line. Its product version has the form ClientInit compares
+// (the first 12 characters of ProductVersion against the version an update offers).
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
+
+[assembly: AssemblyInformationalVersion("4.5.1.151201")]
 
 namespace Player
 {
@@ -29,7 +33,7 @@ namespace Player
             }
 
             string install = PlayerSetup.Prepare(options);
-            using (PlayerLog log = new PlayerLog(options.LogFile ?? Path.Combine(install, "log.txt")))
+            using (PlayerLog log = new PlayerLog(options.LogFile ?? Path.Combine(Install.DataPath(install), "output_log.txt")))
             {
                 log.Write("Player: " + UnityEngine.Application.productName + ", install " + install + ", dataPath " + UnityEngine.Application.dataPath + ", host " + ClientInit.host);
                 Console.WriteLine("Player: log " + log.Path);

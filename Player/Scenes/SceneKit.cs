@@ -120,14 +120,19 @@ namespace Player.Scenes
             return Add<UIToggle>(go);
         }
 
-        /// A button whose click calls `method` on `target` (NGUI's On Click list).
-        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)
+        /// A button whose click calls `method` on `target` (NGUI's On Click list), passing the current
+        /// value of each input given.
+        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params UIInput[] values)
         {
             GameObject go = Child(parent, name);
             Add<BoxCollider>(go);
             Add<UISprite>(go);
             UIButton b = Add<UIButton>(go);
-            if (target != null) EventDelegate.Add(b.onClick, new EventDelegate(target, method));
+            if (target == null) return b;
+            EventDelegate d = new EventDelegate(target, method);
+            if (values.Length > 0)
+                d.parameters = Array.ConvertAll(values, v => new EventDelegate.Parameter { obj = v, field = "value" });
+            EventDelegate.Add(b.onClick, d);
             return b;
         }
 

@@ -1,8 +1,10 @@
 // Scene "<isTouch>UI_Comm": the UI hub NGUICommUIController on "UI_Comm_Root" (kept across scenes with
-// the JSonManager beside it), its UI camera "Camera", the top menu ("Topmenu", or "T_Topmenu" in touch
-// builds) with the log-in/log-out buttons and the version label, the loading bar that becomes
-// Database.commLoading, and the popup windows SetState shows. Root objects it keeps as well:
-// "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
+// the JSonManager and the error log NGUILogManager beside it), its UI camera "Camera", the top menu
+// ("Topmenu", or "T_Topmenu" in touch builds) with the log-in/log-out buttons (a signed-in user sees
+// log-out), the toolbar buttons and the version label, the loading bar that becomes
+// Database.commLoading, and the popup windows SetState shows: notices, feedback, about, settings, the
+// message with its countdown and the quit window. Root objects it keeps as well: "ViewRenderPivot" (with
+// the pano camera) and the pano cube "PanoContainer".
 using UnityEngine;
 using HomeTypeCore;
 
@@ -20,13 +22,21 @@ namespace Player.Scenes
             // CameraDesignController.Awake switches this camera on.
             uiCamera.camera.enabled = false;
             SceneKit.Add<JSonManager>(root);
+            SceneKit.Add<NGUILogManager>(root);
             NGUICommUIController c = SceneKit.Add<NGUICommUIController>(root);
             c.uiCamera = uiCamera;
 
             GameObject top = SceneKit.Child(root, Database.isTouch == "T" || Database.isTouch == "W" ? "T_Topmenu" : "Topmenu");
             c.top = top;
             c.loginButton = SceneKit.Button(top, "Login", c, "OnLogin").gameObject;
+            c.loginButton.SetActive(false);
             c.exitLoginButton = SceneKit.Button(top, "ExitLogin", c, "OnExitLogin").gameObject;
+            SceneKit.Button(top, "SystemNotice", c, "OnSystemNotice");
+            SceneKit.Button(top, "Feedback", c, "OnUser");
+            SceneKit.Button(top, "About", c, "OnAbout");
+            SceneKit.Button(top, "SystemSet", c, "SetSystem");
+            SceneKit.Button(top, "Help", c, "OnHelp");
+            SceneKit.Button(top, "Exit", c, "OnExitApplication");
             c.ngui_logo = SceneKit.Sprite(top, "Logo", 200, 60).gameObject;
             c.logoVersionInfo = SceneKit.Label(top, "Version", "");
             c.openBackground = SceneKit.Hidden(top, "OpenBackground");
@@ -56,13 +66,22 @@ namespace Player.Scenes
             c.ngui_renderPano = SceneKit.Hidden(root, "RenderPano");
             c.ngui_renderOgg = SceneKit.Hidden(root, "RenderOgg");
             c.ngui_renderSubmit = SceneKit.Hidden(root, "RenderSubmit");
-            c.ngui_feedback = SceneKit.Hidden(root, "Feedback");
+            c.ngui_feedback = Feedback(root);
             c.ngui_SystemNotice = SceneKit.Hidden(root, "SystemNotice");
+            NGUISystemNoticeController notices = SceneKit.Add<NGUISystemNoticeController>(c.ngui_SystemNotice);
+            notices.listContainer = SceneKit.Child(c.ngui_SystemNotice, "List");
+            SceneKit.Add<UIGrid>(notices.listContainer);
+            notices.pageContainer = SceneKit.Child(c.ngui_SystemNotice, "Pages");
+            SceneKit.Add<UITable>(notices.pageContainer);
             c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
-            c.ngui_about = SceneKit.Hidden(root, "About");
+            c.ngui_about = About(root);
             c.ngui_aboutLogo = SceneKit.Sprite(c.ngui_about, "Logo", 300, 100).gameObject;
             c.ngui_versatileMessage = SceneKit.Hidden(root, "VersatileMessage");
+            NGUIVMController vm = SceneKit.Add<NGUIVMController>(c.ngui_versatileMessage);
+            SceneKit.Button(c.ngui_versatileMessage, "OK", vm, "OnReturn");
+            SceneKit.Button(c.ngui_versatileMessage, "Cancel", vm, "OnCancel");
             c.ngui_quitApp = SceneKit.Hidden(root, "QuitApp");
+            SceneKit.Add<NGUIQuitApp>(c.ngui_quitApp);
             c.ngui_quitAppBg = SceneKit.Sprite(c.ngui_quitApp, "Background", 800, 500).gameObject;
             c.ngui_sweepInfo = SceneKit.Hidden(root, "SweepInfo");
             NGUISweepInfoController sweep = SceneKit.Add<NGUISweepInfoController>(c.ngui_sweepInfo);
@@ -72,7 +91,7 @@ namespace Player.Scenes
             c.ngui_render = SceneKit.Hidden(root, "Render");
             c.ngui_netShare = SceneKit.Hidden(root, "NetShare");
             c.ngui_onlyBg = SceneKit.Hidden(root, "OnlyBg");
-            c.ngui_systemSet = SceneKit.Hidden(root, "SystemSet");
+            c.ngui_systemSet = SystemSet(root);
 
             // Count-down messages: MessagePanelController closes its parent's window.
             c.message_Feedback = Message(root, "Message_Feedback");
@@ -81,6 +100,8 @@ namespace Player.Scenes
             c.message_SaveAsFail = Message(root, "Message_SaveAsFail");
             c.message_DeleteFile = Message(root, "Message_DeleteFile");
             c.message_ExitLogin = Message(root, "Message_ExitLogin");
+            SceneKit.Button(c.message_ExitLogin, "OK", c, "OnConfirmExitLogin");
+            SceneKit.Button(c.message_ExitLogin, "Cancel", c, "OnCancelExitLogin");
 
             // The render view pivot with the pano camera, and the pano cube with its six faces.
             GameObject pivot = SceneKit.Root("ViewRenderPivot");
@@ -101,6 +122,45 @@ namespace Player.Scenes
             c.panoContainer = pano;
 
             SceneKit.Activate(root);
+        }
+
+        /// The feedback form: its submit button sends the three fields' values (OnSubmitFeedback).
+        static GameObject Feedback(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "Feedback");
+            NGUIFeedbackController f = SceneKit.Add<NGUIFeedbackController>(window);
+            SceneKit.Button(window, "Submit", f, "OnSubmitFeedback",
+                SceneKit.InputField(window, "Content"), SceneKit.InputField(window, "Name"), SceneKit.InputField(window, "Contact"));
+            return window;
+        }
+
+        /// The about window's labels; their scene text is the prefix NGUIAboutController appends to.
+        static GameObject About(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "About");
+            NGUIAboutController a = SceneKit.Add<NGUIAboutController>(window);
+            a.version_main = SceneKit.Label(window, "VersionMain", "");
+            a.version_help = SceneKit.Label(window, "VersionHelp", "");
+            a.mCode = SceneKit.Label(window, "MachineCode", "");
+            a.sCode = SceneKit.Label(window, "LicenceCode", "");
+            a.validTime = SceneKit.Label(window, "ValidTime", "");
+            a.server = SceneKit.Label(window, "Server", "");
+            return window;
+        }
+
+        /// The admin settings: four toggles, the password, and the buttons that submit them or exit.
+        static GameObject SystemSet(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "SystemSet");
+            NGUISystemSetController s = SceneKit.Add<NGUISystemSetController>(window);
+            s.notSaveOpenFile = SceneKit.Toggle(window, "NotSaveOpenFile");
+            s.closeUsePassword = SceneKit.Toggle(window, "CloseUsePassword");
+            s.hideRenderCameraIcon = SceneKit.Toggle(window, "HideRenderCameraIcon");
+            s.notEditRenderCamera = SceneKit.Toggle(window, "NotEditRenderCamera");
+            s.pass = SceneKit.InputField(window, "Password");
+            SceneKit.Button(window, "OK", s, "OnSubmit", s.pass);
+            SceneKit.Button(window, "Exit", s, "OnExit", s.pass);
+            return window;
         }
 
         static GameObject Region(GameObject window)

@@ -1,7 +1,8 @@
 // Part of the small working replacement of the program's web service: the plain data files of the
 // handlers, in <data>/service/: areas.txt (one "code name" a line; 6-digit codes, province "xx0000",
 // city "xxyy00", district "xxyyzz"), classes.json (the class tree as queryAllClass answers it),
-// notices.json, weather.json, renders.json (seed of the store's render jobs) and user.json (the local user).
+// notices.json, weather.json, renders.json (seed of the store's render jobs), products.json (the product
+// sold for a model: modelId, productId, productName, brand, caizhi, image, price) and user.json (the local user).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -29,6 +30,7 @@ namespace Server
         public readonly JsonData Notices;
         public readonly JsonData Weather;
         public readonly JsonData Renders;
+        public readonly JsonData Products;
         public readonly LocalUser User;
 
         public DataFiles(string dataDir)
@@ -52,6 +54,7 @@ namespace Server
             Notices = Load("notices.json", true);
             Weather = Load("weather.json", false);
             Renders = Load("renders.json", true);
+            Products = Load("products.json", true);
             string user = Path.Combine(Dir, "user.json");
             User = File.Exists(user) ? JsonMapper.ToObject<LocalUser>(File.ReadAllText(user, Encoding.UTF8)) : new LocalUser();
         }

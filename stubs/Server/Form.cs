@@ -1,6 +1,6 @@
 // Part of the small working replacement of the program's web service: the fields of a request, read as
-// application/x-www-form-urlencoded whatever the Content-Type says. A name that repeats keeps its
-// first value.
+// application/x-www-form-urlencoded whatever the Content-Type says. A name may repeat (modelId x n,
+// productId x n): every value is kept, in order.
 using System.Collections.Generic;
 using System.Net;
 
@@ -8,7 +8,7 @@ namespace Server
 {
     public class Form
     {
-        readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+        readonly Dictionary<string, List<string>> fields = new Dictionary<string, List<string>>();
 
         public void AddUrlEncoded(string text)
         {
@@ -25,10 +25,13 @@ namespace Server
                 int eq = pair.IndexOf('=');
                 string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
                 string value = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-                if (!fields.ContainsKey(name))
+                List<string> values;
+                if (!fields.TryGetValue(name, out values))
                 {
-                    fields.Add(name, value);
+                    values = new List<string>();
+                    fields.Add(name, values);
                 }
+                values.Add(value);
             }
         }
 
@@ -40,8 +43,15 @@ namespace Server
         /// The first value of the field, or "" when it is absent.
         public string Get(string name)
         {
-            string value;
-            return fields.TryGetValue(name, out value) ? value : "";
+            List<string> values;
+            return fields.TryGetValue(name, out values) ? values[0] : "";
+        }
+
+        /// Every value of the field in the order sent (none when it is absent).
+        public List<string> GetAll(string name)
+        {
+            List<string> values;
+            return fields.TryGetValue(name, out values) ? new List<string>(values) : new List<string>();
         }
 
         /// The field as an int, or def when it is absent or no number.

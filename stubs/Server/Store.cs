@@ -1,8 +1,11 @@
 // Part of the small working replacement of the program's web service: the store folder (served under
 // /store/). The render jobs are read from renders.json there, else from the data folder's
-// service/renders.json.
+// service/renders.json. The feedback sent is kept in feedback.json, and each user's shop cart (product
+// id -> quantity) in cart/<user>.html, a plain page.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Text;
 using LitJson;
 
@@ -11,9 +14,13 @@ namespace Server
     public class Store
     {
         readonly List<JsonData> renders = new List<JsonData>();
+        readonly List<JsonData> feedback = new List<JsonData>();
+        readonly Dictionary<string, SortedDictionary<string, int>> carts = new Dictionary<string, SortedDictionary<string, int>>();
+        readonly string dir;
 
         public Store(string dir, DataFiles data)
         {
+            this.dir = dir;
             Directory.CreateDirectory(dir);
             string f = Path.Combine(dir, "renders.json");
             JsonData list = File.Exists(f) ? Reply.Strings(JsonMapper.ToObject(File.ReadAllText(f, Encoding.UTF8))) : data.Renders;
@@ -27,6 +34,46 @@ namespace Server
         public List<JsonData> RendersOf(string user)
         {
             return renders.FindAll(j => Field(j, "owner") == user);
+        }
+
+        /// Keeps one feedback (with its user and time) and writes every one kept to feedback.json.
+        public void AddFeedback(JsonData entry)
+        {
+            lock (feedback)
+            {
+                feedback.Add(entry);
+                JsonData all = Reply.Array();
+                feedback.ForEach(e => all.Add(e));
+                File.WriteAllText(Path.Combine(dir, "feedback.json"), Reply.ToJson(all), Encoding.UTF8);
+            }
+        }
+
+        /// Adds the quantities to the user's cart and writes its page; returns the page's path on the server.
+        public string AddToCart(string user, Dictionary<string, int> quantities, Func<string, string> nameOf)
+        {
+            lock (carts)
+            {
+                SortedDictionary<string, int> cart;
+                if (!carts.TryGetValue(user, out cart))
+                {
+                    cart = new SortedDictionary<string, int>();
+                    carts.Add(user, cart);
+                }
+                StringBuilder page = new StringBuilder("<html><body><h1>" + WebUtility.HtmlEncode(user) + "</h1><table>\n");
+                foreach (KeyValuePair<string, int> q in quantities)
+                {
+                    int had;
+                    cart.TryGetValue(q.Key, out had);
+                    cart[q.Key] = had + q.Value;
+                }
+                foreach (KeyValuePair<string, int> item in cart)
+                {
+                    page.Append("<tr><td>" + WebUtility.HtmlEncode(item.Key) + "</td><td>" + WebUtility.HtmlEncode(nameOf(item.Key)) + "</td><td>" + item.Value + "</td></tr>\n");
+                }
+                Directory.CreateDirectory(Path.Combine(dir, "cart"));
+                File.WriteAllText(Path.Combine(dir, "cart", user + ".html"), page.Append("</table></body></html>\n").ToString(), Encoding.UTF8);
+                return "/store/cart/" + Uri.EscapeDataString(user) + ".html";
+            }
         }
 
         public static string Field(JsonData o, string key)

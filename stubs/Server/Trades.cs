@@ -23,6 +23,10 @@ namespace Server
                 { "diy3d_queryAllClass", Reference.QueryAllClass },
                 { "diy3d_queryClientMessageList", Reference.QueryClientMessageList },
                 { "diy3d_queryCityWeather", Reference.QueryCityWeather },
+                // the hub's windows (NGUICommUIController)
+                { "diy3d_saveFeedback", Hub.SaveFeedback },
+                { "diy3d_queryProductList", Hub.QueryProductList },
+                { "diy3d_addToShopCart", Hub.AddToShopCart },
                 // renders
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
             };

@@ -1,6 +1,7 @@
 // J3-J8: the "Update" scene's version checks and the licence gate (ClientInit). The gate's buttons
 // are not in the repo (UI-unwired): a test calls the public handler as the missing button would.
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using Ionic.Zip;
@@ -13,26 +14,37 @@ public class GateJobTests
 
     // An upgrade package as the server offers it: <upgrade>/<type>/<version>.zip, zipped with the
     // updater's password.
-    static string Package(JobRun run, string type)
+    static string Package(JobRun run, string type, string version = "4.5.2.160101")
     {
         string dir = Path.Combine(run.Server.UpgradeDir, type);
         Directory.CreateDirectory(dir);
-        string path = Path.Combine(dir, "4.5.2.160101.zip");
+        string path = Path.Combine(dir, version + ".zip");
         using (ZipFile zip = new ZipFile())
         {
             zip.Password = AutoUpdate.Core.zipPassword;
             zip.AddEntry("Update.exe", NewUpdater);
-            zip.AddEntry("Update_Data/Managed/version.txt", "4.5.2.160101");
+            zip.AddEntry("Update_Data/Managed/version.txt", version);
             zip.Save(path);
         }
         return path;
     }
 
+    static string Installed(JobRun run, string exe)
+    {
+        return FileVersionInfo.GetVersionInfo(run.File(exe)).ProductVersion.Substring(0, 12);
+    }
+
     [Fact]
-    public void J3_UpgraderPackageIsDownloadedCheckedAndInstalled()
+    public void J3_OnlyANewerUpgraderIsDownloadedCheckedAndInstalled()
     {
         using (JobRun run = new JobRun())
         {
+            // the installed versions offered again are not taken: the start goes on to the licence check
+            Package(run, "2", Installed(run, "Update/Update.exe"));
+            Package(run, "1", Installed(run, "diy.exe"));
+            run.ToRegister();
+            Assert.Equal(Installed(run, "Update/Update.exe"), Database.version_help);
+
             Package(run, "2");
             PlayerLoop.LoadLevelNow("Update");
             Assert.True(run.Until(() => JobRun.Shows("Upgrader")));

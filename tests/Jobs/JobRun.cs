@@ -1,7 +1,7 @@
 // The set-up the job tests share: a fresh install folder in a temp dir laid out by the Player
 // (PlayerSetup.Prepare), a fresh scene (PlayerLoop.Reset), the web service replacement in-process on a
 // free loopback port with a fresh store and upgrade folder, ClientInit.host pointed at it, the calls to
-// the host page, and run-until helpers with bounded frame counts. Dispose stops and removes it all.
+// the host page and the URLs opened, and run-until helpers with bounded frame counts. Dispose stops and removes it all.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +15,8 @@ public sealed class JobRun : IDisposable
     public readonly Server.WebService Server;
     /// Every Application.ExternalCall as "function(arg, ...)".
     public readonly List<string> HostCalls = new List<string>();
+    /// Every URL the program opened (Application.OpenURL).
+    public readonly List<string> Urls = new List<string>();
     /// Every message the scripts logged.
     public readonly List<string> Log = new List<string>();
     readonly string oldDirectory;
@@ -40,6 +42,7 @@ public sealed class JobRun : IDisposable
             throw;
         }
         Application.onExternalCall = delegate (string f, object[] args) { HostCalls.Add(f + "(" + string.Join(", ", args) + ")"); };
+        Application.onOpenURL = Urls.Add;
         PlayerLoop.onLog = delegate (string message, string stack, LogType type) { lock (Log) Log.Add(message); };
     }
 
@@ -127,6 +130,7 @@ public sealed class JobRun : IDisposable
         Server.Stop();
         PlayerLoop.Reset();
         Application.onExternalCall = null;
+        Application.onOpenURL = null;
         PlayerLoop.onLog = null;
         Environment.CurrentDirectory = oldDirectory;
         for (int tries = 0; tries < 5 && Directory.Exists(Temp); tries++)
