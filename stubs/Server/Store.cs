@@ -5,7 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
+using System.Security;
 using System.Text;
 using LitJson;
 
@@ -59,16 +59,16 @@ namespace Server
                     cart = new SortedDictionary<string, int>();
                     carts.Add(user, cart);
                 }
-                StringBuilder page = new StringBuilder("<html><body><h1>" + WebUtility.HtmlEncode(user) + "</h1><table>\n");
                 foreach (KeyValuePair<string, int> q in quantities)
                 {
                     int had;
                     cart.TryGetValue(q.Key, out had);
                     cart[q.Key] = had + q.Value;
                 }
+                StringBuilder page = new StringBuilder("<html><body><h1>" + SecurityElement.Escape(user) + "</h1><table>\n");
                 foreach (KeyValuePair<string, int> item in cart)
                 {
-                    page.Append("<tr><td>" + WebUtility.HtmlEncode(item.Key) + "</td><td>" + WebUtility.HtmlEncode(nameOf(item.Key)) + "</td><td>" + item.Value + "</td></tr>\n");
+                    page.Append("<tr><td>" + SecurityElement.Escape(item.Key) + "</td><td>" + SecurityElement.Escape(nameOf(item.Key)) + "</td><td>" + item.Value + "</td></tr>\n");
                 }
                 Directory.CreateDirectory(Path.Combine(dir, "cart"));
                 File.WriteAllText(Path.Combine(dir, "cart", user + ".html"), page.Append("</table></body></html>\n").ToString(), Encoding.UTF8);
