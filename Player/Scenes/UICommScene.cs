@@ -67,12 +67,7 @@ namespace Player.Scenes
             c.ngui_renderOgg = SceneKit.Hidden(root, "RenderOgg");
             c.ngui_renderSubmit = SceneKit.Hidden(root, "RenderSubmit");
             c.ngui_feedback = Feedback(root);
-            c.ngui_SystemNotice = SceneKit.Hidden(root, "SystemNotice");
-            NGUISystemNoticeController notices = SceneKit.Add<NGUISystemNoticeController>(c.ngui_SystemNotice);
-            notices.listContainer = SceneKit.Child(c.ngui_SystemNotice, "List");
-            SceneKit.Add<UIGrid>(notices.listContainer);
-            notices.pageContainer = SceneKit.Child(c.ngui_SystemNotice, "Pages");
-            SceneKit.Add<UITable>(notices.pageContainer);
+            c.ngui_SystemNotice = Notices(root);
             c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
             c.ngui_about = About(root);
             c.ngui_aboutLogo = SceneKit.Sprite(c.ngui_about, "Logo", 300, 100).gameObject;
@@ -122,6 +117,18 @@ namespace Player.Scenes
             c.panoContainer = pano;
 
             SceneKit.Activate(root);
+        }
+
+        /// The notice list: its rows (UI_ProclamationItem) and page buttons.
+        static GameObject Notices(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "SystemNotice");
+            NGUISystemNoticeController n = SceneKit.Add<NGUISystemNoticeController>(window);
+            n.listContainer = SceneKit.Child(window, "List");
+            SceneKit.Add<UIGrid>(n.listContainer);
+            n.pageContainer = SceneKit.Child(window, "Pages");
+            SceneKit.Add<UITable>(n.pageContainer);
+            return window;
         }
 
         /// The feedback form: its submit button sends the three fields' values (OnSubmitFeedback).
