@@ -1,8 +1,10 @@
 // Scene "<isTouch>UI_Comm": the UI hub NGUICommUIController on "UI_Comm_Root" (kept across scenes with
-// the JSonManager beside it), its UI camera "Camera", the top menu ("Topmenu", or "T_Topmenu" in touch
-// builds) with the log-in/log-out buttons and the version label, the loading bar that becomes
-// Database.commLoading, and the popup windows SetState shows. Root objects it keeps as well:
-// "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
+// the JSonManager and the error log NGUILogManager beside it), its UI camera "Camera", the top menu
+// ("Topmenu", or "T_Topmenu" in touch builds) with the log-in/log-out buttons (a signed-in user sees
+// log-out), the toolbar buttons and the version label, the loading bar that becomes
+// Database.commLoading, and the popup windows SetState shows: notices, feedback, about, settings, the
+// message with its countdown and the quit window. Root objects it keeps as well: "ViewRenderPivot" (with
+// the pano camera) and the pano cube "PanoContainer".
 using UnityEngine;
 using HomeTypeCore;
 
@@ -20,13 +22,21 @@ namespace Player.Scenes
             // CameraDesignController.Awake switches this camera on.
             uiCamera.camera.enabled = false;
             SceneKit.Add<JSonManager>(root);
+            SceneKit.Add<NGUILogManager>(root);
             NGUICommUIController c = SceneKit.Add<NGUICommUIController>(root);
             c.uiCamera = uiCamera;
 
             GameObject top = SceneKit.Child(root, Database.isTouch == "T" || Database.isTouch == "W" ? "T_Topmenu" : "Topmenu");
             c.top = top;
             c.loginButton = SceneKit.Button(top, "Login", c, "OnLogin").gameObject;
+            c.loginButton.SetActive(false);
             c.exitLoginButton = SceneKit.Button(top, "ExitLogin", c, "OnExitLogin").gameObject;
+            SceneKit.Button(top, "SystemNotice", c, "OnSystemNotice");
+            SceneKit.Button(top, "Feedback", c, "OnUser");
+            SceneKit.Button(top, "About", c, "OnAbout");
+            SceneKit.Button(top, "SystemSet", c, "SetSystem");
+            SceneKit.Button(top, "Help", c, "OnHelp");
+            SceneKit.Button(top, "Exit", c, "OnExitApplication");
             c.ngui_logo = SceneKit.Sprite(top, "Logo", 200, 60).gameObject;
             c.logoVersionInfo = SceneKit.Label(top, "Version", "");
             c.openBackground = SceneKit.Hidden(top, "OpenBackground");
@@ -45,7 +55,7 @@ namespace Player.Scenes
             // The popup windows (SetState): hidden until shown.
             c.ngui_newHint = SceneKit.Hidden(root, "NewHint");
             c.ngui_saveAs = Region(SceneKit.Hidden(root, "SaveAs"));
-            ImportPictureWindow(c, root);
+            c.ngui_importPicture = ImportPictureWindow(c, root);
             c.ngui_open = Region(SceneKit.Hidden(root, "Open"));
             c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
             c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
@@ -53,13 +63,17 @@ namespace Player.Scenes
             c.ngui_renderPano = SceneKit.Hidden(root, "RenderPano");
             c.ngui_renderOgg = SceneKit.Hidden(root, "RenderOgg");
             c.ngui_renderSubmit = SceneKit.Hidden(root, "RenderSubmit");
-            c.ngui_feedback = SceneKit.Hidden(root, "Feedback");
-            c.ngui_SystemNotice = SceneKit.Hidden(root, "SystemNotice");
+            c.ngui_feedback = Feedback(root);
+            c.ngui_SystemNotice = Notices(root);
             c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
-            c.ngui_about = SceneKit.Hidden(root, "About");
+            c.ngui_about = About(root);
             c.ngui_aboutLogo = SceneKit.Sprite(c.ngui_about, "Logo", 300, 100).gameObject;
             c.ngui_versatileMessage = SceneKit.Hidden(root, "VersatileMessage");
+            NGUIVMController vm = SceneKit.Add<NGUIVMController>(c.ngui_versatileMessage);
+            SceneKit.Button(c.ngui_versatileMessage, "OK", vm, "OnReturn");
+            SceneKit.Button(c.ngui_versatileMessage, "Cancel", vm, "OnCancel");
             c.ngui_quitApp = SceneKit.Hidden(root, "QuitApp");
+            SceneKit.Add<NGUIQuitApp>(c.ngui_quitApp);
             c.ngui_quitAppBg = SceneKit.Sprite(c.ngui_quitApp, "Background", 800, 500).gameObject;
             c.ngui_sweepInfo = SceneKit.Hidden(root, "SweepInfo");
             NGUISweepInfoController sweep = SceneKit.Add<NGUISweepInfoController>(c.ngui_sweepInfo);
@@ -70,7 +84,7 @@ namespace Player.Scenes
             c.ngui_render = SceneKit.Hidden(root, "Render");
             c.ngui_netShare = SceneKit.Hidden(root, "NetShare");
             c.ngui_onlyBg = SceneKit.Hidden(root, "OnlyBg");
-            c.ngui_systemSet = SceneKit.Hidden(root, "SystemSet");
+            c.ngui_systemSet = SystemSet(root);
 
             // Count-down messages: MessagePanelController closes its parent's window.
             c.message_Feedback = Message(root, "Message_Feedback");
@@ -79,6 +93,8 @@ namespace Player.Scenes
             c.message_SaveAsFail = Message(root, "Message_SaveAsFail");
             c.message_DeleteFile = Message(root, "Message_DeleteFile");
             c.message_ExitLogin = Message(root, "Message_ExitLogin");
+            SceneKit.Button(c.message_ExitLogin, "OK", c, "OnConfirmExitLogin");
+            SceneKit.Button(c.message_ExitLogin, "Cancel", c, "OnCancelExitLogin");
 
             // The render view pivot with the pano camera, and the pano cube with its six faces.
             GameObject pivot = SceneKit.Root("ViewRenderPivot");
@@ -101,21 +117,73 @@ namespace Player.Scenes
             SceneKit.Activate(root);
         }
 
+        /// The notice list: its rows (UI_ProclamationItem) and page buttons.
+        static GameObject Notices(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "SystemNotice");
+            NGUISystemNoticeController n = SceneKit.Add<NGUISystemNoticeController>(window);
+            n.listContainer = SceneKit.Child(window, "List");
+            SceneKit.Add<UIGrid>(n.listContainer);
+            n.pageContainer = SceneKit.Child(window, "Pages");
+            SceneKit.Add<UITable>(n.pageContainer);
+            return window;
+        }
+
+        /// The feedback form: its submit button sends the three fields' values (OnSubmitFeedback).
+        static GameObject Feedback(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "Feedback");
+            NGUIFeedbackController f = SceneKit.Add<NGUIFeedbackController>(window);
+            SceneKit.Button(window, "Submit", f, "OnSubmitFeedback",
+                SceneKit.InputField(window, "Content"), SceneKit.InputField(window, "Name"), SceneKit.InputField(window, "Contact"));
+            return window;
+        }
+
+        /// The about window's labels; their scene text is the prefix NGUIAboutController appends to.
+        static GameObject About(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "About");
+            NGUIAboutController a = SceneKit.Add<NGUIAboutController>(window);
+            a.version_main = SceneKit.Label(window, "VersionMain", "");
+            a.version_help = SceneKit.Label(window, "VersionHelp", "");
+            a.mCode = SceneKit.Label(window, "MachineCode", "");
+            a.sCode = SceneKit.Label(window, "LicenceCode", "");
+            a.validTime = SceneKit.Label(window, "ValidTime", "");
+            a.server = SceneKit.Label(window, "Server", "");
+            return window;
+        }
+
+        /// The admin settings: four toggles, the password, and the buttons that submit them or exit.
+        static GameObject SystemSet(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "SystemSet");
+            NGUISystemSetController s = SceneKit.Add<NGUISystemSetController>(window);
+            s.notSaveOpenFile = SceneKit.Toggle(window, "NotSaveOpenFile");
+            s.closeUsePassword = SceneKit.Toggle(window, "CloseUsePassword");
+            s.hideRenderCameraIcon = SceneKit.Toggle(window, "HideRenderCameraIcon");
+            s.notEditRenderCamera = SceneKit.Toggle(window, "NotEditRenderCamera");
+            s.pass = SceneKit.InputField(window, "Password");
+            SceneKit.Button(window, "OK", s, "OnSubmit", s.pass);
+            SceneKit.Button(window, "Exit", s, "OnExit", s.pass);
+            return window;
+        }
+
         /// The picture import window (NGUIImportPictureController): the file list in a scroll view with its
         /// bar, the preview, and the buttons that go up a folder and take the previewed picture.
-        static void ImportPictureWindow(NGUICommUIController c, GameObject root)
+        static GameObject ImportPictureWindow(NGUICommUIController c, GameObject root)
         {
-            c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
-            NGUIImportPictureController ip = SceneKit.Add<NGUIImportPictureController>(c.ngui_importPicture);
-            GameObject view = SceneKit.Child(c.ngui_importPicture, "ScrollView");
+            GameObject window = SceneKit.Hidden(root, "ImportPicture");
+            NGUIImportPictureController ip = SceneKit.Add<NGUIImportPictureController>(window);
+            GameObject view = SceneKit.Child(window, "ScrollView");
             SceneKit.Add<UIPanel>(view);
             ip.scrollView = SceneKit.Add<UIScrollView>(view);
             c.ngui_filePanel = ip.listContainer = SceneKit.Child(view, "FilePanel");
             SceneKit.Add<UIGrid>(c.ngui_filePanel);
-            ip.bar = SceneKit.Add<UIScrollBar>(SceneKit.Child(c.ngui_importPicture, "ScrollBar"));
-            c.ngui_Preview = ip.previewTexture = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
-            SceneKit.Button(c.ngui_importPicture, "Return", ip, "OnReturnDirectories");
-            SceneKit.Button(c.ngui_importPicture, "OK", ip, "OnSelectPicture");
+            ip.bar = SceneKit.Add<UIScrollBar>(SceneKit.Child(window, "ScrollBar"));
+            c.ngui_Preview = ip.previewTexture = SceneKit.Add<UITexture>(SceneKit.Child(window, "Preview"));
+            SceneKit.Button(window, "Return", ip, "OnReturnDirectories");
+            SceneKit.Button(window, "OK", ip, "OnSelectPicture");
+            return window;
         }
 
         static GameObject Region(GameObject window)
