@@ -6,6 +6,9 @@
 //   <install>/log.txt             errors written by NGUILogManager (dataPath/../log.txt)
 //   <install>/diy_Data/output_log.txt   the player's log (every message, as Unity's player log)
 //   <install>/diy_Data/persistent/      Application.persistentDataPath (PlayerPrefs.txt)
+//   <install>/d:/                 the drive D: every plan snapshot is written to as d:/aaaa.png
+//                                 (NGUICommUIController.GetSceneSnapshot); here a folder of the
+//                                 working directory
 // The Player's own build folder is such an install; Prepare(dir) lays out another folder with copies of
 // the two helper programs.
 using System;
@@ -44,6 +47,7 @@ namespace Player
             UnityEngine.Application.persistentDataPath = data + "/persistent";
             Directory.CreateDirectory(UnityEngine.Application.persistentDataPath);
             Environment.CurrentDirectory = install;
+            Directory.CreateDirectory(Path.Combine(install, "d:"));
             return install;
         }
 

@@ -1,6 +1,7 @@
 // What the build's Resources folders give Resources.Load, where the engine stand-in's default (a blank
 // GameObject named after the path) would break the script that loads it: materials (a GameObject is not
 // a Material, so the scripts would get null) and prefabs whose components the scripts read.
+using Player.Scenes;
 using UnityEngine;
 
 namespace Player
@@ -33,6 +34,36 @@ namespace Player
             GameObject text = new GameObject("UI_MeasureText");
             text.AddComponent<UILabel>();
             Resources.Register("UI_MeasureText", text);
+            // A plan of the open window (NGUISelectHomeTypeWindow.SetImage): its picture and name load
+            // with NGUIAutoLoad; it is selected as a radio and clicked through UIEventTrigger.
+            GameObject room = SceneKit.Root("UI_RoomType");
+            SceneKit.Add<BoxCollider>(room);
+            SceneKit.Add<UITexture>(room);
+            SceneKit.Add<UIToggle>(room).group = RoomItems;
+            SceneKit.Add<NGUIAutoLoad>(room);
+            SceneKit.Add<UIEventTrigger>(room);
+            SceneKit.Label(room, "Label", "");
+            SceneKit.Prefab(room);
+            // The page codes and the page input of NGUIPageCodeMaker.
+            PageCode("UI_PageCode");
+            PageCode("UI_PageCodeSelect");
+            GameObject go = SceneKit.Root("UI_PageGoto");
+            SceneKit.Button(go, "Button", null, null);
+            SceneKit.Label(go, "Num", "");
+            SceneKit.InputField(go, "Page");
+            SceneKit.Prefab(go);
+        }
+
+        const int RoomItems = 5;
+
+        static void PageCode(string name)
+        {
+            GameObject go = SceneKit.Root(name);
+            SceneKit.Add<BoxCollider>(go);
+            SceneKit.Add<UISprite>(go);
+            SceneKit.Add<UIButton>(go);
+            SceneKit.Label(go, "Label", "");
+            SceneKit.Prefab(go);
         }
     }
 }

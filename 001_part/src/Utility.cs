@@ -1205,10 +1205,10 @@ public static partial class Utility {
     /// <param name="offset"></param>
     public static void GetListOffset(int pint, int listLength, int total, out int startIndex, out int offset) {
         // 取样长度为total-day(6)
-        int difference = total - listLength;
+        int difference = Mathf.Max(0, total - listLength);
         // difference is the last start index that still leaves room for a full window of
-        // listLength. With total 10 and listLength 6, difference is 4, so pint 3 gives start 3 and
-        // offset 0, while pint 7 gives start 4 and offset 3.
+        // listLength (0 when the whole list fits in one). With total 10 and listLength 6, difference
+        // is 4, so pint 3 gives start 3 and offset 0, while pint 7 gives start 4 and offset 3.
         if (pint <= difference) {
             startIndex = pint;
             offset = 0;

@@ -131,6 +131,29 @@ namespace Player.Scenes
             return b;
         }
 
+        /// A popup list whose change calls `method` on `target`.
+        public static UIPopupList Popup(GameObject parent, string name, MonoBehaviour target, string method)
+        {
+            UIPopupList p = Add<UIPopupList>(Child(parent, name));
+            EventDelegate.Add(p.onChange, new EventDelegate(target, method));
+            return p;
+        }
+
+        /// An argument of a method an EventDelegate calls: a field or property of obj, read at the call.
+        public static EventDelegate.Parameter Field(UnityEngine.Object obj, string field)
+        {
+            return new EventDelegate.Parameter { obj = obj, field = field };
+        }
+
+        /// A prefab (loaded from Resources or named by an inspector field): a tree made with Root and
+        /// Child becomes an asset registered under its name, active as a saved prefab is.
+        public static GameObject Prefab(GameObject go)
+        {
+            Resources.Register(go.name, go);
+            go.SetActive(true);
+            return go;
+        }
+
         /// The loading bar (NGUILoadingController): panel and pointer sprites, message label, and the
         /// turning "rotaAnim" sprite of its NGUIGIFcs base.
         public static NGUILoadingController Loading(GameObject parent, string name)

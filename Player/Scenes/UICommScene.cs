@@ -1,8 +1,10 @@
 // Scene "<isTouch>UI_Comm": the UI hub NGUICommUIController on "UI_Comm_Root" (kept across scenes with
 // the JSonManager beside it), its UI camera "Camera", the top menu ("Topmenu", or "T_Topmenu" in touch
-// builds) with the log-in/log-out buttons and the version label, the loading bar that becomes
-// Database.commLoading, and the popup windows SetState shows. Root objects it keeps as well:
-// "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
+// builds) with the log-in/log-out buttons, the plan buttons (new, save, save as, open shared or own
+// plans) and the version label, the loading bar that becomes Database.commLoading, and the popup
+// windows SetState shows: among them the new-plan hint, save-as (NGUISaveAsWindow), open
+// (NGUISelectHomeTypeWindow, with its delete confirmation) and the NoRoom message. Root objects it
+// keeps as well: "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
 using UnityEngine;
 using HomeTypeCore;
 
@@ -29,6 +31,11 @@ namespace Player.Scenes
             c.exitLoginButton = SceneKit.Button(top, "ExitLogin", c, "OnExitLogin").gameObject;
             c.ngui_logo = SceneKit.Sprite(top, "Logo", 200, 60).gameObject;
             c.logoVersionInfo = SceneKit.Label(top, "Version", "");
+            SceneKit.Button(top, "New", c, "OnNew");
+            SceneKit.Button(top, "Save", c, "OnSave_");
+            SceneKit.Button(top, "SaveAs", c, "OnSaveAs_");
+            SceneKit.Button(top, "Exist", c, "OnExist");
+            SceneKit.Button(top, "Myself", c, "OnMyself");
             c.openBackground = SceneKit.Hidden(top, "OpenBackground");
             c.popRenderQueryWindow = SceneKit.Hidden(top, "RenderQuery");
             c.fileListController = SceneKit.Add<FileListController>(SceneKit.Child(top, "FileList"));
@@ -44,12 +51,15 @@ namespace Player.Scenes
 
             // The popup windows (SetState): hidden until shown.
             c.ngui_newHint = SceneKit.Hidden(root, "NewHint");
-            c.ngui_saveAs = Region(SceneKit.Hidden(root, "SaveAs"));
+            SceneKit.Button(c.ngui_newHint, "Save", c, "OnNewHopeSave");
+            SceneKit.Button(c.ngui_newHint, "NotSave", c, "OnNewCancelSave");
+            SceneKit.Button(c.ngui_newHint, "Cancel", c, "OnCloseWindow");
+            c.ngui_saveAs = SaveAs(Region(SceneKit.Hidden(root, "SaveAs")), c);
             c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
             c.ngui_filePanel = SceneKit.Child(c.ngui_importPicture, "FilePanel");
             SceneKit.Add<UIGrid>(c.ngui_filePanel);
             c.ngui_Preview = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
-            c.ngui_open = Region(SceneKit.Hidden(root, "Open"));
+            c.ngui_open = Open(Region(SceneKit.Hidden(root, "Open")));
             c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
             c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
             c.ngui_renderStatic = SceneKit.Hidden(root, "RenderStatic");
@@ -59,6 +69,7 @@ namespace Player.Scenes
             c.ngui_feedback = SceneKit.Hidden(root, "Feedback");
             c.ngui_SystemNotice = SceneKit.Hidden(root, "SystemNotice");
             c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
+            SceneKit.Button(c.ngui_noRoom, "OK", c, "OnCloseWindow");
             c.ngui_about = SceneKit.Hidden(root, "About");
             c.ngui_aboutLogo = SceneKit.Sprite(c.ngui_about, "Logo", 300, 100).gameObject;
             c.ngui_versatileMessage = SceneKit.Hidden(root, "VersatileMessage");
@@ -103,14 +114,96 @@ namespace Player.Scenes
             SceneKit.Activate(root);
         }
 
+        /// The province, city and district lists; choosing in one calls its OnSelect handler.
         static GameObject Region(GameObject window)
         {
             NGUIProvinceCityAreaController r = SceneKit.Add<NGUIProvinceCityAreaController>(window);
-            r.pList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Province"));
-            r.cList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "City"));
-            r.aList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Area"));
+            r.pList = SceneKit.Popup(window, "Province", r, "OnSelectProvince");
+            r.cList = SceneKit.Popup(window, "City", r, "OnSelectCity");
+            r.aList = SceneKit.Popup(window, "Area", r, "OnSelectArea");
             return window;
         }
+
+        /// NGUISaveAsWindow: the name and estate inputs, the radio tables of type, style, space and
+        /// sharing (named as OnToggleChange reads them) filled from the radio button prefab, the four
+        /// panels it switches, and its buttons; Save hands OnSaveAs the inputs and the region keys.
+        static GameObject SaveAs(GameObject window, NGUICommUIController c)
+        {
+            NGUISaveAsWindow w = SceneKit.Add<NGUISaveAsWindow>(window);
+            GameObject normal = SceneKit.Child(window, "PanelNormal");
+            w.roomInput = SceneKit.InputField(normal, "RoomName");
+            w.estateInput = SceneKit.InputField(normal, "Estate");
+            UIInput describe = SceneKit.InputField(normal, "Describe");
+            UIToggle android = SceneKit.Toggle(normal, "Android");
+            w.roomType = Radios(normal, "PanelRoomType");
+            w.roomStyle = Radios(normal, "PanelRoomStyle");
+            w.roomSpace = Radios(normal, "PanelRoomSpace");
+            w.authority = Radios(normal, "PanelRoomAuthority");
+            GameObject radio = SceneKit.Root("UI_RadioButton");
+            SceneKit.Add<BoxCollider>(radio);
+            SceneKit.Add<UIToggle>(radio);
+            SceneKit.Label(radio, "Label", "");
+            w.radioButton = SceneKit.Prefab(radio);
+            NGUIProvinceCityAreaController r = window.GetComponent<NGUIProvinceCityAreaController>();
+            SceneKit.Button(normal, "Save", w, "OnSaveAs").onClick[0].parameters = new EventDelegate.Parameter[]
+            {
+                SceneKit.Field(w.roomInput, "value"), SceneKit.Field(w.estateInput, "value"), SceneKit.Field(r, "curProvinceKey"),
+                SceneKit.Field(r, "curCityKey"), SceneKit.Field(r, "curAreaKey"), SceneKit.Field(describe, "value"), SceneKit.Field(android, "value")
+            };
+            SceneKit.Button(normal, "Cancel", w, "OnCancel");
+            SceneKit.Child(window, "PanelWait");
+            SceneKit.Button(SceneKit.Child(window, "PanelSucceed"), "OK", w, "OnIKnowSucceed");
+            SceneKit.Button(SceneKit.Child(window, "PanelFail"), "OK", w, "OnIKnow");
+            return window;
+        }
+
+        static UIPanel Radios(GameObject parent, string name)
+        {
+            GameObject go = SceneKit.Child(parent, name);
+            SceneKit.Add<UITable>(go);
+            return SceneKit.Add<UIPanel>(go);
+        }
+
+        /// NGUISelectHomeTypeWindow: the shared and own tabs, the type, style and space lists, address
+        /// and keyword with the search button, the item grid, the page codes, open and delete, and the
+        /// delete confirmation.
+        static GameObject Open(GameObject window)
+        {
+            NGUISelectHomeTypeWindow w = SceneKit.Add<NGUISelectHomeTypeWindow>(window);
+            w.all = Tab(window, "Exist", w);
+            w.my = Tab(window, "Myself", w);
+            w.typeList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Type"));
+            w.styleList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Style"));
+            w.spaceList = SceneKit.Add<UIPopupList>(SceneKit.Child(window, "Space"));
+            w.addressInput = SceneKit.InputField(window, "Address");
+            w.keyInput = SceneKit.InputField(window, "Keyword");
+            SceneKit.Button(window, "Search", w, "OnSearch").onClick[0].parameters = new EventDelegate.Parameter[]
+            {
+                SceneKit.Field(w.addressInput, "value"), SceneKit.Field(w.keyInput, "value")
+            };
+            w.listContainer = SceneKit.Child(window, "List");
+            SceneKit.Add<UIGrid>(w.listContainer);
+            w.pageContainer = SceneKit.Child(window, "Pages");
+            SceneKit.Add<UITable>(w.pageContainer);
+            SceneKit.Button(window, "Open", w, "OnSelectHome");
+            w.deleteFileButton = SceneKit.Button(window, "Delete", w, "OnExpectDelete").gameObject;
+            w.panelDelete = SceneKit.Hidden(window, "PanelDelete");
+            SceneKit.Button(w.panelDelete, "OK", w, "OnDelete");
+            SceneKit.Button(w.panelDelete, "Cancel", w, "OnCancelDelete");
+            return window;
+        }
+
+        /// A tab of the open window: one of a radio pair whose change calls OnTypeChange with itself.
+        static UIToggle Tab(GameObject window, string name, NGUISelectHomeTypeWindow w)
+        {
+            UIToggle t = SceneKit.Toggle(window, name);
+            t.group = OpenTabs;
+            EventDelegate.Add(t.onChange, new EventDelegate(w, "OnTypeChange"));
+            t.onChange[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = t.gameObject } };
+            return t;
+        }
+
+        const int OpenTabs = 4;
 
         static GameObject Message(GameObject root, string name)
         {

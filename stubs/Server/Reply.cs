@@ -55,12 +55,13 @@ namespace Server
         }
 
         /// Puts one page of items into the reply under listKey, with totalPage and currPage.
-        /// currPage comes from the form; absent or below 1 means the first page. An empty list is one
-        /// empty page (totalPage "1"), so a client that asks for every page gets an answer.
+        /// currPage comes from the form; absent or below 1 means the first page, past the end the last
+        /// (a new search from page 2 asks page 2). An empty list is one empty page (totalPage "1"), so
+        /// a client that asks for every page gets an answer.
         public static JsonData Page(JsonData reply, string listKey, List<JsonData> items, Form form, int pageSize)
         {
             int total = Math.Max(1, (items.Count + pageSize - 1) / pageSize);
-            int page = form.GetInt("currPage", 1);
+            int page = Math.Min(form.GetInt("currPage", 1), total);
             if (page < 1)
             {
                 page = 1;

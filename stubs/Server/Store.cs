@@ -1,6 +1,7 @@
 // Part of the small working replacement of the program's web service: the store folder (served under
 // /store/). The render jobs are read from renders.json there, else from the data folder's
-// service/renders.json.
+// service/renders.json. Each room the program saves lives in its own folder rooms/<roomId>/: room.json
+// (its fields and its owner), plan.xml and picture.png.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -10,11 +11,18 @@ namespace Server
 {
     public class Store
     {
+        public const string RoomsFolder = "rooms";
+        public const string PlanFile = "plan.xml";
+        public const string PictureFile = "picture.png";
+
+        readonly string rooms;
         readonly List<JsonData> renders = new List<JsonData>();
 
         public Store(string dir, DataFiles data)
         {
             Directory.CreateDirectory(dir);
+            rooms = Path.Combine(dir, RoomsFolder);
+            Directory.CreateDirectory(rooms);
             string f = Path.Combine(dir, "renders.json");
             JsonData list = File.Exists(f) ? Reply.Strings(JsonMapper.ToObject(File.ReadAllText(f, Encoding.UTF8))) : data.Renders;
             for (int i = 0; i < list.Count; i++)
@@ -27,6 +35,89 @@ namespace Server
         public List<JsonData> RendersOf(string user)
         {
             return renders.FindAll(j => Field(j, "owner") == user);
+        }
+
+        /// Stores a new room (fields with "owner", the plan XML, the picture); returns its roomId.
+        public string AddRoom(JsonData room, byte[] xml, byte[] picture)
+        {
+            lock (rooms)
+            {
+                int id = 1;
+                foreach (string d in Directory.GetDirectories(rooms))
+                {
+                    int n;
+                    if (int.TryParse(Path.GetFileName(d), out n) && n >= id)
+                    {
+                        id = n + 1;
+                    }
+                }
+                room["roomId"] = id.ToString();
+                Directory.CreateDirectory(Path.Combine(rooms, room["roomId"].ToString()));
+                SaveRoom(room, xml, picture);
+                return room["roomId"].ToString();
+            }
+        }
+
+        /// Writes the room's fields, and its plan and picture when given (null keeps the file).
+        public void SaveRoom(JsonData room, byte[] xml, byte[] picture)
+        {
+            lock (rooms)
+            {
+                string dir = Path.Combine(rooms, room["roomId"].ToString());
+                File.WriteAllText(Path.Combine(dir, "room.json"), room.ToJson(), Encoding.UTF8);
+                if (xml != null)
+                {
+                    File.WriteAllBytes(Path.Combine(dir, PlanFile), xml);
+                }
+                if (picture != null)
+                {
+                    File.WriteAllBytes(Path.Combine(dir, PictureFile), picture);
+                }
+            }
+        }
+
+        /// The room's fields, or null when there is no such room.
+        public JsonData Room(string roomId)
+        {
+            int n;
+            string f = int.TryParse(roomId, out n) ? Path.Combine(rooms, n + "/room.json") : null;
+            lock (rooms)
+            {
+                return f != null && File.Exists(f) ? JsonMapper.ToObject(File.ReadAllText(f, Encoding.UTF8)) : null;
+            }
+        }
+
+        /// Every room, newest first.
+        public List<JsonData> Rooms()
+        {
+            List<JsonData> all = new List<JsonData>();
+            lock (rooms)
+            {
+                foreach (string d in Directory.GetDirectories(rooms))
+                {
+                    JsonData room = Room(Path.GetFileName(d));
+                    if (room != null)
+                    {
+                        all.Add(room);
+                    }
+                }
+            }
+            all.Sort((a, b) => int.Parse(Field(b, "roomId")).CompareTo(int.Parse(Field(a, "roomId"))));
+            return all;
+        }
+
+        public void DeleteRoom(string roomId)
+        {
+            lock (rooms)
+            {
+                Directory.Delete(Path.Combine(rooms, int.Parse(roomId).ToString()), true);
+            }
+        }
+
+        /// The store path of a room's file, as served under /store/.
+        public static string RoomPath(string roomId, string file)
+        {
+            return "store/" + RoomsFolder + "/" + roomId + "/" + file;
         }
 
         public static string Field(JsonData o, string key)

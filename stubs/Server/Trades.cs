@@ -23,6 +23,13 @@ namespace Server
                 { "diy3d_queryAllClass", Reference.QueryAllClass },
                 { "diy3d_queryClientMessageList", Reference.QueryClientMessageList },
                 { "diy3d_queryCityWeather", Reference.QueryCityWeather },
+                // plans (rooms)
+                { "diy3d_addRoom", Rooms.AddRoom },
+                { "diy3d_updateRoom", Rooms.UpdateRoom },
+                { "diy3d_queryRoomList", Rooms.QueryRoomList },
+                { "diy3d_queryMyRoomList", Rooms.QueryMyRoomList },
+                { "diy3d_queryRoom", Rooms.QueryRoom },
+                { "diy3d_deleteRoom", Rooms.DeleteRoom },
                 // renders
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
             };

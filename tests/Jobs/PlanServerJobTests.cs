@@ -1,0 +1,302 @@
+// J27-J32: plans on the server, through UI_Comm's buttons and windows over HomeDesign, behind the licence
+// check (JobRun.ToConfig) with the user signed in as a passed check leaves it. Drawing by mouse in
+// HomeDesign is not joined yet, so a test's rooms are made as the editor's rectangle brush makes one
+// when its loop closes (Room); rooms already on the server are stored through the service's addRoom.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using UnityEngine;
+using Xunit;
+
+public class PlanServerJobTests
+{
+    [Fact]
+    public void J27_NewPlanOffersToSaveThenStartsEmpty()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+
+            Click("UI_Comm_Root/Topmenu/New");
+            Assert.True(run.Until(() => Comm().ngui_newHint.activeSelf));
+            Click("UI_Comm_Root/NewHint/NotSave");
+
+            Assert.True(Reloaded(run, cdc));
+            Assert.Empty(Design().polygons);
+            Assert.True(Database.userInfo.isSaved);
+        }
+    }
+
+    [Fact]
+    public void J28_SaveOverwritesThePlansRoom()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string id = AddRoom(run, "roomName=旧&shareFlag=1", cdc.GetXmlDocument());
+            Database.userInfo.curSaveRoomId = id;
+            Room(cdc, 6, 0, 9, 3);
+
+            Click("UI_Comm_Root/Topmenu/Save");
+
+            Assert.True(run.Until(() => Comm().ngui_versatileMessage.activeSelf));
+            Assert.Equal("保存成功！", Comm().v_message);
+            Assert.Equal(2, Stored(run, id).GetElementsByTagName("polygon").Count);
+            Assert.Equal(HomeType(cdc.GetXmlDocument()), HomeType(Stored(run, id)));
+        }
+    }
+
+    [Fact]
+    public void J29_SaveAsStoresANewRoomThatReopens()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string[] outlines = Outlines(cdc);
+
+            Click("UI_Comm_Root/Topmenu/SaveAs");
+            NGUISaveAsWindow w = Comm().ngui_saveAs.GetComponent<NGUISaveAsWindow>();
+            NGUIProvinceCityAreaController region = w.GetComponent<NGUIProvinceCityAreaController>();
+            Assert.True(run.Until(() => w.selAuthority == 1 && region.curCityKey == "110100"));
+            w.roomInput.value = "新家";
+            UICamera.Notify(Radio(w.roomType, "三居室"), "OnClick", null);
+            UICamera.Notify(Radio(w.authority, "对所有用户可见"), "OnClick", null);
+            Click("UI_Comm_Root/SaveAs/PanelNormal/Save");
+
+            Assert.True(run.Until(() => !string.IsNullOrEmpty(Database.userInfo.curSaveRoomId)));
+            string id = Database.userInfo.curSaveRoomId;
+            LitJson.JsonData room = run.Server.Store.Room(id);
+            Assert.Equal(new[] { "新家", "3", "2", "110000", "110100", "designer" },
+                new[] { "roomName", "roomType", "shareFlag", "province", "city", "owner" }.Select(k => Server.Store.Field(room, k)).ToArray());
+            Assert.Equal(HomeType(cdc.GetXmlDocument()), HomeType(Stored(run, id)));
+
+            cdc.HandleOnOpen(run.Server.BaseUrl + Server.Store.RoomPath(id, Server.Store.PlanFile));
+            Assert.True(Reloaded(run, cdc));
+            Assert.Equal(outlines, Outlines(Design()));
+        }
+    }
+
+    [Fact]
+    public void J30_FindsSharedPlansFiltersPagesAndOpensOne()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string[] outlines = Outlines(cdc);
+            for (int i = 1; i <= 9; i++)
+            {
+                AddRoom(run, "roomName=户型" + i + "&shareFlag=2&province=110000&city=110100&roomType=" + (i == 5 ? 3 : 1), cdc.GetXmlDocument());
+            }
+            AddRoom(run, "roomName=私有&shareFlag=1&province=110000&city=110100", cdc.GetXmlDocument());
+            Room(cdc, 6, 0, 9, 3);
+
+            Click("UI_Comm_Root/Topmenu/Exist");
+            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+            Assert.True(run.Until(() => Items(w).Length == Server.Rooms.PageSize && w.pageContainer.transform.Find("2") != null));
+            UICamera.Notify(w.pageContainer.transform.Find("2").gameObject, "OnClick", null);
+            Assert.True(run.Until(() => Items(w).Length == 1));
+            w.typeList.value = w.tList[3];
+            Click("UI_Comm_Root/Open/Search");
+            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data != null && Items(w)[0].data.isEnable));
+            Assert.Equal("户型5", Items(w)[0].data.roomName);
+
+            GameObject item = Items(w)[0].gameObject;
+            UICamera.Notify(item, "OnClick", null);
+            UICamera.Notify(item, "OnClick", null);
+            UICamera.Notify(item, "OnDoubleClick", null);
+
+            Assert.True(Reloaded(run, cdc));
+            Assert.Equal(outlines, Outlines(Design()));
+            Assert.Equal(new[] { "户型5", "" }, new[] { Database.userInfo.roomName, Database.userInfo.curSaveRoomId });
+        }
+    }
+
+    [Fact]
+    public void J31_DeletesOwnPlanAndListsAgain()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string id = AddRoom(run, "roomName=旧&shareFlag=1&province=110000&city=110100", cdc.GetXmlDocument());
+            var lists = run.Watch("diy3d_queryMyRoomList");
+
+            Click("UI_Comm_Root/Topmenu/Myself");
+            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data.isEnable));
+            UICamera.Notify(Items(w)[0].gameObject, "OnClick", null);
+            Click("UI_Comm_Root/Open/Delete");
+            Click("UI_Comm_Root/Open/PanelDelete/OK");
+
+            Assert.True(run.Until(() => lists.Count == 2 && !w.panelDelete.activeSelf));
+            Assert.Null(run.Server.Store.Room(id));
+            Assert.Empty(Items(w));
+        }
+    }
+
+    [Fact]
+    public void J32_HostCommandOpensAPlanByRoomIdOrUrl()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string[] outlines = Outlines(cdc);
+            string id = AddRoom(run, "roomName=主机户型&shareFlag=1", cdc.GetXmlDocument());
+            Room(cdc, 6, 0, 9, 3);
+
+            UnityFun("command=PRELOADHOMETYPE;roomId=" + id + ";defaultProvince=310000;defaultCity=310100");
+            Assert.True(Reloaded(run, cdc));
+            Assert.Equal(outlines, Outlines(Design()));
+            Assert.Equal("主机户型", Database.userInfo.roomName);
+            Assert.Equal(1, Database.defaultCityIndex);
+
+            cdc = Design();
+            Room(cdc, 6, 0, 9, 3);
+            UnityFun("command=PRELOADHOMETYPE;url=" + run.Server.BaseUrl + Server.Store.RoomPath(id, Server.Store.PlanFile));
+            Assert.True(Reloaded(run, cdc));
+            Assert.Equal(outlines, Outlines(Design()));
+        }
+    }
+
+    // ---- the rules the jobs rest on ----
+
+    [Fact]
+    public void SaveWithNoRoomShowsNoRoom()
+    {
+        using (JobRun run = new JobRun())
+        {
+            ToDesign(run);
+            var adds = run.Watch("diy3d_addRoom");
+
+            Click("UI_Comm_Root/Topmenu/Save");
+
+            Assert.True(run.Until(() => Comm().ngui_noRoom.activeSelf));
+            run.Frames(10);
+            Assert.Empty(adds);
+        }
+    }
+
+    [Fact]
+    public void APlanOpenedWithNotSaveOpenFileIsNotOverwritten()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlayerPrefs.SetString("notSaveOpenFile", "True");
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string id = AddRoom(run, "roomName=原文件&shareFlag=1", cdc.GetXmlDocument());
+            string before = File.ReadAllText(StoredPath(run, id));
+            Database.userInfo.curSaveRoomId = id;
+            Room(cdc, 6, 0, 9, 3);
+
+            Click("UI_Comm_Root/Topmenu/Save");
+
+            Assert.True(run.Until(() => Comm().ngui_versatileMessage.activeSelf));
+            Assert.Equal("不能覆盖原文件！", Comm().v_message);
+            run.Frames(10);
+            Assert.Equal(before, File.ReadAllText(StoredPath(run, id)));
+        }
+    }
+
+    // ---- helpers ----
+
+    /// Config, UI_Comm and HomeDesign, with the user signed in as ClientInit.OnCallback_Login leaves it.
+    static CameraDesignController ToDesign(JobRun run)
+    {
+        run.ToConfig();
+        Database.userInfo.userName = run.Server.Sessions.LocalUser;
+        Database.userInfo.jsessionid = run.Server.Sessions.Open(run.Server.Sessions.LocalUser);
+        Database.userInfo.isLogin = true;
+        Assert.True(run.Until(() => Design() != null, 4000), "stopped in " + Application.loadedLevelName);
+        run.Frames(2);
+        return Design();
+    }
+
+    /// True once HomeDesign has loaded again and its editor has started.
+    static bool Reloaded(JobRun run, CameraDesignController old)
+    {
+        bool ok = run.Until(() => Design() != null && Design() != old);
+        run.Frames(2);
+        return ok;
+    }
+
+    /// A room as the rectangle brush makes it when its second click closes the loop
+    /// (CameraDesignController.Update, DesginOps.BrushAutoRectangle).
+    static void Room(CameraDesignController cdc, float x0, float y0, float x1, float y1)
+    {
+        Polygon p = cdc.CreateNewPolygon();
+        p.Add(new Vector3(x0, y0, 0));
+        p.vs = Utility.GetDiagonalLineRect(p.vs[0], new Vector3(x1, y1, 0));
+        p.isLoop = true;
+        p.ReBuild();
+        Database.userInfo.isSaved = false;
+    }
+
+    /// Stores a room through the service's addRoom (the form fields given, the plan, a blank picture).
+    static string AddRoom(JobRun run, string fields, XmlDocument plan)
+    {
+        Server.Form form = new Server.Form();
+        form.AddUrlEncoded("tradeId=diy3d_addRoom&" + fields
+            + "&xmlFile=" + Uri.EscapeDataString(Convert.ToBase64String(HomeTypeCore.Utility.GetXMLByte(plan)))
+            + "&smallPicture=" + Uri.EscapeDataString(Convert.ToBase64String(HomeTypeCore.Utility.ReadScreen(16))));
+        return run.Server.Handle(new Server.Call(run.Server, form, null, run.Server.BaseUrl))["roomId"].ToString();
+    }
+
+    static string StoredPath(JobRun run, string id)
+    {
+        return Path.Combine(run.Server.StoreDir, Server.Store.RoomPath(id, Server.Store.PlanFile).Substring("store/".Length));
+    }
+
+    static XmlDocument Stored(JobRun run, string id)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.Load(StoredPath(run, id));
+        return doc;
+    }
+
+    static string HomeType(XmlDocument plan)
+    {
+        return plan.GetElementsByTagName("homeType")[0].OuterXml;
+    }
+
+    static string[] Outlines(CameraDesignController cdc)
+    {
+        return cdc.polygons.Select(p => string.Join(";", p.vs.Select(v => v.ToString("F3")))).OrderBy(s => s).ToArray();
+    }
+
+    static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
+    {
+        return w.listContainer.GetComponentsInChildren<NGUIAutoLoad>();
+    }
+
+    static GameObject Radio(UIPanel panel, string text)
+    {
+        return panel.GetComponentsInChildren<UILabel>().First(l => l.text == text).transform.parent.gameObject;
+    }
+
+    static void UnityFun(string command)
+    {
+        UnityEngine.Object.FindObjectOfType<CommScript>().UnityFun(command);
+    }
+
+    static void Click(string path)
+    {
+        UICamera.Notify(GameObject.Find(path), "OnClick", null);
+    }
+
+    static CameraDesignController Design()
+    {
+        return UnityEngine.Object.FindObjectOfType<CameraDesignController>();
+    }
+
+    static NGUICommUIController Comm()
+    {
+        return UnityEngine.Object.FindObjectOfType<NGUICommUIController>();
+    }
+}
