@@ -19,11 +19,7 @@ public class PlanServerJobTests
             CameraDesignController cdc = ToDesign(run);
             Room(cdc, 0, 0, 4, 3);
 
-            Click("UI_Comm_Root/Topmenu/New");
-            Assert.True(run.Until(() => Comm().ngui_newHint.activeSelf));
-            Click("UI_Comm_Root/NewHint/NotSave");
-
-            Assert.True(Reloaded(run, cdc));
+            Assert.True(NewThroughTheHint(run, cdc, "NotSave"));
             Assert.Empty(Design().polygons);
             Assert.True(Database.userInfo.isSaved);
         }
@@ -35,10 +31,7 @@ public class PlanServerJobTests
         using (JobRun run = new JobRun())
         {
             CameraDesignController cdc = ToDesign(run);
-            Room(cdc, 0, 0, 4, 3);
-            string id = AddRoom(run, "roomName=旧&shareFlag=1", cdc.GetXmlDocument());
-            Database.userInfo.curSaveRoomId = id;
-            Room(cdc, 6, 0, 9, 3);
+            string id = EditedPlanOfARoom(run, cdc, run.Server.Sessions.LocalUser);
 
             Click("UI_Comm_Root/Topmenu/Save");
 
@@ -155,6 +148,7 @@ public class PlanServerJobTests
             Assert.Equal(outlines, Outlines(Design()));
             Assert.Equal("主机户型", Database.userInfo.roomName);
             Assert.Equal(1, Database.defaultCityIndex);
+            Assert.False(Database.state.busy);
 
             cdc = Design();
             Room(cdc, 6, 0, 9, 3);
@@ -188,19 +182,44 @@ public class PlanServerJobTests
         using (JobRun run = new JobRun())
         {
             PlayerPrefs.SetString("notSaveOpenFile", "True");
-            CameraDesignController cdc = ToDesign(run);
-            Room(cdc, 0, 0, 4, 3);
-            string id = AddRoom(run, "roomName=原文件&shareFlag=1", cdc.GetXmlDocument());
-            string before = File.ReadAllText(StoredPath(run, id));
-            Database.userInfo.curSaveRoomId = id;
-            Room(cdc, 6, 0, 9, 3);
+            string id = EditedPlanOfARoom(run, ToDesign(run), run.Server.Sessions.LocalUser);
 
             Click("UI_Comm_Root/Topmenu/Save");
 
             Assert.True(run.Until(() => Comm().ngui_versatileMessage.activeSelf));
             Assert.Equal("不能覆盖原文件！", Comm().v_message);
             run.Frames(10);
-            Assert.Equal(before, File.ReadAllText(StoredPath(run, id)));
+            Assert.Equal(1, Stored(run, id).GetElementsByTagName("polygon").Count);
+        }
+    }
+
+    [Fact]
+    public void SaveToAnotherUsersRoomShowsTheRefusal()
+    {
+        using (JobRun run = new JobRun())
+        {
+            string id = EditedPlanOfARoom(run, ToDesign(run), "other");
+
+            Click("UI_Comm_Root/Topmenu/Save");
+
+            Assert.True(run.Until(() => Comm().ngui_versatileMessage.activeSelf));
+            Assert.Equal("保存失败！不是您的户型 (not your room)", Comm().v_message);
+            Assert.Equal(1, Stored(run, id).GetElementsByTagName("polygon").Count);
+            Assert.False(Database.userInfo.isSaved);
+        }
+    }
+
+    [Fact]
+    public void NewAfterSavingFirstSavesToTheRoomThenStartsEmpty()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            string id = EditedPlanOfARoom(run, cdc, run.Server.Sessions.LocalUser);
+
+            Assert.True(NewThroughTheHint(run, cdc, "Save"));
+            Assert.Empty(Design().polygons);
+            Assert.Equal(2, Stored(run, id).GetElementsByTagName("polygon").Count);
         }
     }
 
@@ -216,6 +235,15 @@ public class PlanServerJobTests
         Assert.True(run.Until(() => Design() != null, 4000), "stopped in " + Application.loadedLevelName);
         run.Frames(2);
         return Design();
+    }
+
+    /// The New button, then `button` of the unsaved-changes hint; true once HomeDesign has reloaded.
+    static bool NewThroughTheHint(JobRun run, CameraDesignController cdc, string button)
+    {
+        Click("UI_Comm_Root/Topmenu/New");
+        Assert.True(run.Until(() => Comm().ngui_newHint.activeSelf));
+        Click("UI_Comm_Root/NewHint/" + button);
+        return Reloaded(run, cdc);
     }
 
     /// True once HomeDesign has loaded again and its editor has started.
@@ -238,6 +266,20 @@ public class PlanServerJobTests
         Database.userInfo.isSaved = false;
     }
 
+    /// A room stored as a server room of `owner` and open from it (curSaveRoomId, as OnSelectHome
+    /// leaves an own plan), then a second room drawn; returns the roomId.
+    static string EditedPlanOfARoom(JobRun run, CameraDesignController cdc, string owner)
+    {
+        Room(cdc, 0, 0, 4, 3);
+        string id = AddRoom(run, "roomName=旧&shareFlag=1", cdc.GetXmlDocument());
+        LitJson.JsonData room = run.Server.Store.Room(id);
+        room["owner"] = owner;
+        run.Server.Store.SaveRoom(room, null, null);
+        Database.userInfo.curSaveRoomId = id;
+        Room(cdc, 6, 0, 9, 3);
+        return id;
+    }
+
     /// Stores a room through the service's addRoom (the form fields given, the plan, a blank picture).
     static string AddRoom(JobRun run, string fields, XmlDocument plan)
     {
@@ -248,15 +290,10 @@ public class PlanServerJobTests
         return run.Server.Handle(new Server.Call(run.Server, form, null, run.Server.BaseUrl))["roomId"].ToString();
     }
 
-    static string StoredPath(JobRun run, string id)
-    {
-        return Path.Combine(run.Server.StoreDir, Server.Store.RoomPath(id, Server.Store.PlanFile).Substring("store/".Length));
-    }
-
     static XmlDocument Stored(JobRun run, string id)
     {
         XmlDocument doc = new XmlDocument();
-        doc.Load(StoredPath(run, id));
+        doc.Load(Path.Combine(run.Server.StoreDir, Server.Store.RoomPath(id, Server.Store.PlanFile).Substring("store/".Length)));
         return doc;
     }
 

@@ -13,6 +13,7 @@ namespace Server
     {
         public const int PageSize = 8;
         public const string Shared = "2";
+        public const string NoSuchRoom = "户型不存在 (no such room)";
 
         static readonly string[] Texts = { "roomName", "province", "city", "area", "address" };
         static readonly string[] Numbers = { "roomType", "roomDesign", "furniture", "roomStyle", "roomSpace" };
@@ -41,16 +42,12 @@ namespace Server
         /// roomId, furniture, roomArea, xmlFile, smallPicture: overwrites the owner's room.
         public static JsonData UpdateRoom(Call c)
         {
-            JsonData room;
-            JsonData refused = Owned(c, out room);
-            if (refused != null)
+            return AsOwner(c, delegate(JsonData room)
             {
-                return refused;
-            }
-            room["furniture"] = c.Form.GetInt("furniture", 0).ToString();
-            room["roomArea"] = c.Form.Get("roomArea");
-            c.Store.SaveRoom(room, Bytes(c, "xmlFile"), Bytes(c, "smallPicture"));
-            return Reply.Ok();
+                room["furniture"] = c.Form.GetInt("furniture", 0).ToString();
+                room["roomArea"] = c.Form.Get("roomArea");
+                c.Store.SaveRoom(room, Bytes(c, "xmlFile"), Bytes(c, "smallPicture"));
+            });
         }
 
         public static JsonData QueryRoomList(Call c)
@@ -69,7 +66,7 @@ namespace Server
             JsonData room = c.Store.Room(c.Form.Get("roomId"));
             if (room == null)
             {
-                return Reply.Fail(Reply.Refused, "户型不存在 (no such room)");
+                return Reply.Fail(Reply.Refused, NoSuchRoom);
             }
             JsonData r = Reply.Ok();
             r["roomInfo"] = Entry(c, room);
@@ -78,14 +75,7 @@ namespace Server
 
         public static JsonData DeleteRoom(Call c)
         {
-            JsonData room;
-            JsonData refused = Owned(c, out room);
-            if (refused != null)
-            {
-                return refused;
-            }
-            c.Store.DeleteRoom(Store.Field(room, "roomId"));
-            return Reply.Ok();
+            return AsOwner(c, room => c.Store.DeleteRoom(Store.Field(room, "roomId")));
         }
 
         /// The rooms of `which` that match every filter the form names (a number 0 or an empty text
@@ -137,19 +127,20 @@ namespace Server
             return o;
         }
 
-        /// Null when the form's roomId names a room of the session user (then in `room`), else the refusal.
-        static JsonData Owned(Call c, out JsonData room)
+        /// Does `act` to the room the form's roomId names when it is the session user's, else refuses.
+        static JsonData AsOwner(Call c, Action<JsonData> act)
         {
-            room = c.Store.Room(c.Form.Get("roomId"));
+            JsonData room = c.Store.Room(c.Form.Get("roomId"));
             if (room == null)
             {
-                return Reply.Fail(Reply.Refused, "户型不存在 (no such room)");
+                return Reply.Fail(Reply.Refused, NoSuchRoom);
             }
             if (Store.Field(room, "owner") != c.User)
             {
                 return Reply.Fail(Reply.Refused, "不是您的户型 (not your room)");
             }
-            return null;
+            act(room);
+            return Reply.Ok();
         }
 
         static byte[] Bytes(Call c, string field)
