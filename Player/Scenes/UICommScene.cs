@@ -54,7 +54,7 @@ namespace Player.Scenes
             SceneKit.Button(c.ngui_newHint, "Save", c, "OnNewHopeSave");
             SceneKit.Button(c.ngui_newHint, "NotSave", c, "OnNewCancelSave");
             SceneKit.Button(c.ngui_newHint, "Cancel", c, "OnCloseWindow");
-            c.ngui_saveAs = SaveAs(Region(SceneKit.Hidden(root, "SaveAs")), c);
+            c.ngui_saveAs = SaveAs(Region(SceneKit.Hidden(root, "SaveAs")));
             c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
             c.ngui_filePanel = SceneKit.Child(c.ngui_importPicture, "FilePanel");
             SceneKit.Add<UIGrid>(c.ngui_filePanel);
@@ -127,7 +127,7 @@ namespace Player.Scenes
         /// NGUISaveAsWindow: the name and estate inputs, the radio tables of type, style, space and
         /// sharing (named as OnToggleChange reads them) filled from the radio button prefab, the four
         /// panels it switches, and its buttons; Save hands OnSaveAs the inputs and the region keys.
-        static GameObject SaveAs(GameObject window, NGUICommUIController c)
+        static GameObject SaveAs(GameObject window)
         {
             NGUISaveAsWindow w = SceneKit.Add<NGUISaveAsWindow>(window);
             GameObject normal = SceneKit.Child(window, "PanelNormal");

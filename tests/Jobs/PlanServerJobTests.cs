@@ -110,6 +110,29 @@ public class PlanServerJobTests
     }
 
     [Fact]
+    public void TheOwnTabListsPrivatePlansOfAnyRegionAndOpensOneWithItsRoom()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraDesignController cdc = ToDesign(run);
+            Room(cdc, 0, 0, 4, 3);
+            string id = AddRoom(run, "roomName=上海的家&shareFlag=1&province=310000&city=310100", cdc.GetXmlDocument());
+            var lists = run.Watch("diy3d_queryRoomList");
+
+            Click("UI_Comm_Root/Topmenu/Exist");
+            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+            Assert.True(run.Until(() => lists.Count == 1));
+            UICamera.Notify(w.my.gameObject, "OnClick", null);
+            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data.isEnable));
+            UICamera.Notify(Items(w)[0].gameObject, "OnClick", null);
+            Click("UI_Comm_Root/Open/Open");
+
+            Assert.True(Reloaded(run, cdc));
+            Assert.Equal(new[] { "上海的家", id }, new[] { Database.userInfo.roomName, Database.userInfo.curSaveRoomId });
+        }
+    }
+
+    [Fact]
     public void J31_DeletesOwnPlanAndListsAgain()
     {
         using (JobRun run = new JobRun())
