@@ -88,14 +88,13 @@ public class PlanServerJobTests
             AddRoom(run, "roomName=私有&shareFlag=1&province=110000&city=110100", cdc.GetXmlDocument());
             Room(cdc, 6, 0, 9, 3);
 
-            Click("UI_Comm_Root/Topmenu/Exist");
-            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+            NGUISelectHomeTypeWindow w = OpenWindow("Exist");
             Assert.True(run.Until(() => Items(w).Length == Server.Rooms.PageSize && w.pageContainer.transform.Find("2") != null));
             UICamera.Notify(w.pageContainer.transform.Find("2").gameObject, "OnClick", null);
             Assert.True(run.Until(() => Items(w).Length == 1));
             w.typeList.value = w.tList[3];
             Click("UI_Comm_Root/Open/Search");
-            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data != null && Items(w)[0].data.isEnable));
+            Assert.True(run.Until(() => OneItemLoaded(w)));
             Assert.Equal("户型5", Items(w)[0].data.roomName);
 
             GameObject item = Items(w)[0].gameObject;
@@ -119,11 +118,10 @@ public class PlanServerJobTests
             string id = AddRoom(run, "roomName=上海的家&shareFlag=1&province=310000&city=310100", cdc.GetXmlDocument());
             var lists = run.Watch("diy3d_queryRoomList");
 
-            Click("UI_Comm_Root/Topmenu/Exist");
-            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+            NGUISelectHomeTypeWindow w = OpenWindow("Exist");
             Assert.True(run.Until(() => lists.Count == 1));
             UICamera.Notify(w.my.gameObject, "OnClick", null);
-            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data.isEnable));
+            Assert.True(run.Until(() => OneItemLoaded(w)));
             UICamera.Notify(Items(w)[0].gameObject, "OnClick", null);
             Click("UI_Comm_Root/Open/Open");
 
@@ -142,9 +140,8 @@ public class PlanServerJobTests
             string id = AddRoom(run, "roomName=旧&shareFlag=1&province=110000&city=110100", cdc.GetXmlDocument());
             var lists = run.Watch("diy3d_queryMyRoomList");
 
-            Click("UI_Comm_Root/Topmenu/Myself");
-            NGUISelectHomeTypeWindow w = Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
-            Assert.True(run.Until(() => Items(w).Length == 1 && Items(w)[0].data.isEnable));
+            NGUISelectHomeTypeWindow w = OpenWindow("Myself");
+            Assert.True(run.Until(() => OneItemLoaded(w)));
             UICamera.Notify(Items(w)[0].gameObject, "OnClick", null);
             Click("UI_Comm_Root/Open/Delete");
             Click("UI_Comm_Root/Open/PanelDelete/OK");
@@ -328,6 +325,19 @@ public class PlanServerJobTests
     static string[] Outlines(CameraDesignController cdc)
     {
         return cdc.polygons.Select(p => string.Join(";", p.vs.Select(v => v.ToString("F3")))).OrderBy(s => s).ToArray();
+    }
+
+    /// The toolbar button `button` (Exist or Myself) and the open window it shows.
+    static NGUISelectHomeTypeWindow OpenWindow(string button)
+    {
+        Click("UI_Comm_Root/Topmenu/" + button);
+        return Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
+    }
+
+    /// One plan listed, and its picture loaded (before that it does not open).
+    static bool OneItemLoaded(NGUISelectHomeTypeWindow w)
+    {
+        return Items(w).Length == 1 && Items(w)[0].data != null && Items(w)[0].data.isEnable;
     }
 
     static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
