@@ -8,6 +8,9 @@
 //   <install>/log.txt             errors written by NGUILogManager (dataPath/../log.txt)
 //   <install>/diy_Data/output_log.txt   the player's log (every message, as Unity's player log)
 //   <install>/diy_Data/persistent/      Application.persistentDataPath (PlayerPrefs.txt)
+//   <install>/d:/                 the drive D: every plan snapshot is written to as d:/aaaa.png
+//                                 (NGUICommUIController.GetSceneSnapshot); here a folder of the
+//                                 working directory
 // The Player's own build folder is such an install; Prepare(dir) lays out another folder with copies of
 // the two helper programs. Either way the main program is a copy of Player.exe under the player's name.
 using System;
@@ -50,6 +53,7 @@ namespace Player
             UnityEngine.Application.persistentDataPath = data + "/persistent";
             Directory.CreateDirectory(UnityEngine.Application.persistentDataPath);
             Environment.CurrentDirectory = install;
+            Directory.CreateDirectory(Path.Combine(install, "d:"));
             return install;
         }
 
