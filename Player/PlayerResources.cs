@@ -41,9 +41,9 @@ namespace Player
             notice.AddComponent<UIButton>();
             foreach (string label in new[] { "Title", "Time", "Id" })
             {
-                GameObject go = new GameObject(label);
-                go.transform.parent = notice.transform;
-                go.AddComponent<UILabel>().SetDimensions(400, 20);
+                GameObject part = new GameObject(label);
+                part.transform.parent = notice.transform;
+                part.AddComponent<UILabel>().SetDimensions(400, 20);
             }
             GameObject icon = new GameObject("Icon");
             icon.transform.parent = notice.transform;
