@@ -27,6 +27,13 @@ namespace Server
                 { "diy3d_saveFeedback", Hub.SaveFeedback },
                 { "diy3d_queryProductList", Hub.QueryProductList },
                 { "diy3d_addToShopCart", Hub.AddToShopCart },
+                // plans (rooms)
+                { "diy3d_addRoom", Rooms.AddRoom },
+                { "diy3d_updateRoom", Rooms.UpdateRoom },
+                { "diy3d_queryRoomList", Rooms.QueryRoomList },
+                { "diy3d_queryMyRoomList", Rooms.QueryMyRoomList },
+                { "diy3d_queryRoom", Rooms.QueryRoom },
+                { "diy3d_deleteRoom", Rooms.DeleteRoom },
                 // renders
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
             };
