@@ -167,6 +167,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             Input.Reset();
+            Screen.SetResolution(1024, 768, false, 0);
             quitRequested = false;
             quitSent = false;
             fixedAccumulator = 0f;
