@@ -33,6 +33,11 @@ namespace Player
             GameObject text = new GameObject("UI_MeasureText");
             text.AddComponent<UILabel>();
             Resources.Register("UI_MeasureText", text);
+            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            GameObject role = new GameObject("FullCharacter");
+            role.AddComponent<ThirdPersonCharacter>();
+            role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Resources.Register("Roles/FullCharacter", role);
         }
     }
 }

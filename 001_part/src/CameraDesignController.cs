@@ -402,8 +402,8 @@ public class CameraDesignController : MonoBehaviour
 
                 if (poly.holes != null)
                 {
-                    // Window holes from the saved data are dropped before the rebuild; door holes
-                    // are kept.
+                    // Holes of the old Windows kind are dropped before the rebuild; doors and
+                    // windows are kept.
                     poly.holes = HoleData.DeleteByType(poly.holes, HoleType.Windows);
                 }
                 polygons.Add(poly);

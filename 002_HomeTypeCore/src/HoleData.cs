@@ -81,8 +81,9 @@ namespace HomeTypeCore
         }
 
         /// <summary>
-        /// 洞口在墙面 a-b 上的四个角：左下、右下、右上、左上。宽取 holeP0 到 holeP1 的长度
-        /// （两点重合时取 width），高取 height。
+        /// 洞口在墙面 a-b 上的四个角：a 侧下、a 侧上、b 侧上、b 侧下（与墙面轮廓 a 下、a 上、b 上、b 下
+        /// 同向，墙面按 3,2,1,0 或 0,1,2,3 接上洞口成缺口）。宽取 holeP0 到 holeP1 的长度（两点重合时取
+        /// width），高取 height。
         /// </summary>
         public static Vector3[] GetHolePoints(HoleData hd, Vector3 a, Vector3 b)
         {
@@ -105,9 +106,9 @@ namespace HomeTypeCore
             Vector3 bottom = c + up * hd.rise;
             Vector3[] points = new Vector3[4];
             points[0] = bottom - dir * (w * 0.5f);
-            points[1] = bottom + dir * (w * 0.5f);
-            points[2] = points[1] + up * h;
-            points[3] = points[0] + up * h;
+            points[3] = bottom + dir * (w * 0.5f);
+            points[2] = points[3] + up * h;
+            points[1] = points[0] + up * h;
             return points;
         }
 
@@ -120,23 +121,23 @@ namespace HomeTypeCore
             Vector3[] rect = GetHolePoints(hd, a, b);
             List<Vector3> list = new List<Vector3>();
             list.Add(rect[0]);
-            list.Add(rect[1]);
+            list.Add(rect[3]);
 
             if (hd.ws == null || arcNum < 1)
             {
                 list.Add(rect[2]);
-                list.Add(rect[3]);
+                list.Add(rect[1]);
                 return list;
             }
 
-            Vector3 dir = (rect[1] - rect[0]).normalized;
+            Vector3 dir = (rect[3] - rect[0]).normalized;
             Vector3 up = -Vector3.forward;
-            Vector3 mid = (rect[0] + rect[1]) * 0.5f;
+            Vector3 mid = (rect[0] + rect[3]) * 0.5f;
             Vector3 centre = mid + dir * hd.ws.circleCentre.x + up * hd.ws.circleCentre.y;
 
             //从右上角绕圆心转到左上角
             Vector3 r0 = rect[2] - centre;
-            Vector3 r1 = rect[3] - centre;
+            Vector3 r1 = rect[1] - centre;
             float a0 = Mathf.Atan2(Vector3.Dot(r0, up), Vector3.Dot(r0, dir));
             float a1 = Mathf.Atan2(Vector3.Dot(r1, up), Vector3.Dot(r1, dir));
             if (a1 < a0)

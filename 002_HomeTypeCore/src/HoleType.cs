@@ -20,7 +20,6 @@ namespace HomeTypeCore
 
         //窗
         Window = 2,
-        Windows = Window,
         window = Window,
         HT_Window = Window,
         HOLE = Window,
@@ -44,6 +43,8 @@ namespace HomeTypeCore
         //楼梯部件
         HT_Stairs = 8,
         //窗帘
-        siggle = 9
+        siggle = 9,
+        //旧的窗洞类型：打开户型时去掉 (CameraDesignController.Start)，不与 Window 同值
+        Windows = 10
     }
 }

@@ -20,6 +20,7 @@ namespace Player.Scenes
             Register(prefix + ConfigScene.Name, ConfigScene.Build);
             Register(prefix + UICommScene.Name, UICommScene.Build);
             Register(prefix + HomeDesignScene.Name, HomeDesignScene.Build);
+            Register(prefix + View3dScene.Name, View3dScene.Build);
         }
 
         static void Register(string name, System.Action build)

@@ -34,9 +34,9 @@ namespace Tests.HomeTypeCoreTests
 
             // Up is -z in the plan: the bottom at -0.5, the top at -2.5.
             Assert.Equal(new Vector3(1.5f, 0, -0.5f), c[0]);
-            Assert.Equal(new Vector3(2.5f, 0, -0.5f), c[1]);
+            Assert.Equal(new Vector3(1.5f, 0, -2.5f), c[1]);
             Assert.Equal(new Vector3(2.5f, 0, -2.5f), c[2]);
-            Assert.Equal(new Vector3(1.5f, 0, -2.5f), c[3]);
+            Assert.Equal(new Vector3(2.5f, 0, -0.5f), c[3]);
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace Tests.HomeTypeCoreTests
         {
             List<HoleData> holes = new List<HoleData> { new HoleData { id = 1, type = HoleType.Door }, new HoleData { id = 2, type = HoleType.window } };
 
-            List<HoleData> kept = HoleData.DeleteByType(holes, HoleType.Windows);
+            List<HoleData> kept = HoleData.DeleteByType(holes, HoleType.Window);
 
             Assert.Equal(new[] { 1 }, kept.ConvertAll(h => h.id));
             Assert.Equal(2, holes.Count);

@@ -8,6 +8,10 @@
 //     name=GrayCloudyDaySkybox          (the main asset's name)
 //     mainAsset=Cubemap                 (GameObject, Material, Texture2D, Cubemap, Mesh, ...)
 //     asset=LightmapFar-0:Texture2D     (one line an asset: name[:type]; a type-less one takes the asked type)
+//     size=0.9,2.1,0.24                 (a model: the main GameObject gets a box mesh of this size, standing on
+//                                        its origin, and a BoxCollider)
+//     child=R_Y_P90                     (one line a named sub-object of the model: the same box, with a MeshCollider)
+//     conchData.subs=R_Y_P90            (asset.field=a,b: a string or string-list field of a ScriptableObject asset)
 // Contains and Load see only those names; LoadAll gives the named assets of the type.
 using System;
 using System.Collections.Generic;
@@ -24,6 +28,9 @@ namespace UnityEngine
         private Type m_MainType = typeof(GameObject);
         private readonly List<KeyValuePair<string, Type>> m_Assets = new List<KeyValuePair<string, Type>>();
         private readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+        private Vector3 m_Size;
+        private readonly List<string> m_Children = new List<string>();
+        private readonly Dictionary<string, string> m_Fields = new Dictionary<string, string>();
         private Object m_MainAsset;
         private bool m_Unloaded;
 
@@ -76,6 +83,12 @@ namespace UnityEngine
                     if (t != null)
                         m_MainType = t;
                 }
+                else if (key == "size")
+                    m_Size = ParseVector(value);
+                else if (key == "child" && value.Length > 0)
+                    m_Children.Add(value);
+                else if (key.IndexOf('.') > 0)
+                    m_Fields[key] = value;
                 else if (key == "asset" && value.Length > 0)
                 {
                     int colon = value.LastIndexOf(':');
@@ -111,7 +124,11 @@ namespace UnityEngine
                 if (m_Unloaded)
                     return null;
                 if (m_MainAsset == null)
+                {
                     m_MainAsset = MakePlaceholder(m_MainType, m_MainName);
+                    if (m_Size != Vector3.zero && m_MainAsset is GameObject)
+                        MakeModel((GameObject)m_MainAsset);
+                }
                 return m_MainAsset;
             }
         }
@@ -155,6 +172,7 @@ namespace UnityEngine
                 if (!m_Loaded.TryGetValue(key, out o) || o == null)
                 {
                     o = MakePlaceholder(t, name);
+                    SetFields(o, name);
                     m_Loaded[key] = o;
                 }
                 return o;
@@ -198,6 +216,76 @@ namespace UnityEngine
             m_Loaded.Clear();
             m_MainAsset = null;
             m_Unloaded = true;
+        }
+
+        private static Vector3 ParseVector(string text)
+        {
+            string[] p = text.Split(',');
+            float[] v = new float[3];
+            for (int i = 0; i < 3 && i < p.Length; i++)
+                float.TryParse(p[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v[i]);
+            return new Vector3(v[0], v[1], v[2]);
+        }
+
+        /// The model placeholder: a box of the bundle's size with a BoxCollider, and each named child a
+        /// box of its own with a MeshCollider.
+        private void MakeModel(GameObject go)
+        {
+            go.AddComponent<MeshFilter>().sharedMesh = Box(m_Size);
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+            go.AddComponent<BoxCollider>();
+            foreach (string n in m_Children)
+            {
+                GameObject c = new GameObject(n);
+                PlayerLoop.SetAsset(c, true);
+                c.transform.parent = go.transform;
+                c.AddComponent<MeshFilter>().sharedMesh = Box(m_Size);
+                c.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                c.AddComponent<MeshCollider>();
+            }
+            PlayerLoop.Refresh(go);
+        }
+
+        /// Sets the string and string-list fields the bundle gives the named asset.
+        private void SetFields(Object o, string assetName)
+        {
+            foreach (KeyValuePair<string, string> f in m_Fields)
+            {
+                if (!f.Key.StartsWith(assetName + ".", StringComparison.Ordinal))
+                    continue;
+                System.Reflection.FieldInfo fi = o.GetType().GetField(f.Key.Substring(assetName.Length + 1));
+                if (fi != null && fi.FieldType == typeof(string))
+                    fi.SetValue(o, f.Value);
+                else if (fi != null && fi.FieldType == typeof(List<string>))
+                    fi.SetValue(o, new List<string>(f.Value.Split(',')));
+            }
+        }
+
+        /// A box mesh of the size: centred on x and z, from 0 to size.y.
+        internal static Mesh Box(Vector3 size)
+        {
+            float x = size.x / 2f, z = size.z / 2f, h = size.y;
+            Vector3[] c =
+            {
+                new Vector3(-x, 0, -z), new Vector3(x, 0, -z), new Vector3(x, h, -z), new Vector3(-x, h, -z),
+                new Vector3(-x, 0, z), new Vector3(x, 0, z), new Vector3(x, h, z), new Vector3(-x, h, z)
+            };
+            int[][] faces = { new[] { 0, 3, 2, 1 }, new[] { 4, 5, 6, 7 }, new[] { 0, 4, 7, 3 }, new[] { 1, 2, 6, 5 }, new[] { 3, 7, 6, 2 }, new[] { 0, 1, 5, 4 } };
+            List<Vector3> verts = new List<Vector3>();
+            List<int> tris = new List<int>();
+            foreach (int[] f in faces)
+            {
+                int b = verts.Count;
+                foreach (int i in f)
+                    verts.Add(c[i]);
+                tris.AddRange(new[] { b, b + 1, b + 2, b, b + 2, b + 3 });
+            }
+            Mesh m = new Mesh();
+            m.vertices = verts.ToArray();
+            m.triangles = tris.ToArray();
+            m.RecalculateNormals();
+            m.RecalculateBounds();
+            return m;
         }
 
         /// A blank asset of the type named `name`.

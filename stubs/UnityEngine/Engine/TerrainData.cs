@@ -57,6 +57,17 @@ namespace UnityEngine
             get { return m_Splats.Length; }
         }
 
+        /// The ground textures, one alpha map layer each; setting them resets the maps to the first.
+        public SplatPrototype[] splatPrototypes
+        {
+            get { return (SplatPrototype[])m_Splats.Clone(); }
+            set
+            {
+                m_Splats = value != null && value.Length > 0 ? (SplatPrototype[])value.Clone() : new SplatPrototype[] { new SplatPrototype() };
+                ResetAlphamaps();
+            }
+        }
+
         private void ResetAlphamaps()
         {
             int layers = Math.Max(1, m_Splats.Length);

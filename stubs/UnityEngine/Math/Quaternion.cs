@@ -155,12 +155,14 @@ namespace UnityEngine
             }
             if (d <= -1f + kEpsilon)
             {
-                Vector3 axis = Vector3.Cross(Vector3.right, f);
-                if (axis.sqrMagnitude < 1E-06f)
+                // Opposite directions: half a turn about the axis Unity takes (Moeller-Hughes), so right
+                // to left turns about up and keeps up.
+                Vector3 left = new Vector3(0f, f.z, -f.y);
+                if (left.sqrMagnitude < 1E-06f)
                 {
-                    axis = Vector3.Cross(Vector3.up, f);
+                    left = new Vector3(-f.z, 0f, f.x);
                 }
-                return AngleAxis(180f, axis);
+                return AngleAxis(180f, Vector3.Cross(left, f));
             }
             Vector3 c = Vector3.Cross(f, t);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));

@@ -1,3 +1,4 @@
 UnityStandIn AssetBundle
 name=stairs_step_1
 mainAsset=GameObject
+size=1,0.18,0.28

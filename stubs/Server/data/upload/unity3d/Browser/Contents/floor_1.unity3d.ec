@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=floor_1
+mainAsset=Material

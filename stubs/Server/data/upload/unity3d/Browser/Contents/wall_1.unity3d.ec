@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=wall_1
+mainAsset=Material
