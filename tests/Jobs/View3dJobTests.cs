@@ -35,6 +35,110 @@ public class View3dJobTests
         }
     }
 
+    [Fact]
+    public void J35_EachViewModeHasItsCameraPanelsAndCulling()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Camera cam = cvc.camera;
+            int scene = Mask(LayerName.Default, LayerName.Goods, LayerName.Default2, LayerName.UI, LayerName.ModelCollider, LayerName.Wallpaper, LayerName.Floor);
+            run.Frames(2);
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+            Assert.Equal(scene, cam.cullingMask);
+            // ShowController hides the exterior walls that face the camera, and only those.
+            Vector3 look = cam.transform.forward;
+            foreach (KeyValuePair<GameObject, Vector3> w in cvc.model3ds[0].outWallNormals)
+                Assert.Equal(Vector3.Dot(w.Value, look) >= 0, w.Key.activeSelf);
+
+            Click("Toolbar/ViewMode");
+            Click("ViewModes/TopView");
+            Assert.Equal(ViewModeName.TopView, Database.state.curViewMode);
+            Assert.True(cam.orthographic);
+            Near(new Vector3(cvc.allRenderBounds.center.x, 50, cvc.allRenderBounds.center.z), cam.transform.position);
+            Near(new Vector3(90, 0, 0), cam.transform.rotation.eulerAngles);
+
+            Click("ViewModes/RoomView");
+            Assert.Equal(ViewModeName.NormalView, Database.state.curViewMode);
+            Assert.Equal(scene, cam.cullingMask);
+
+            // RealityView keeps every exterior wall and sees the ceilings.
+            cvc.CameraSwitch(ViewModeName.RealityView);
+            run.Frames(2);
+            Assert.Equal(scene | Mask(LayerName.Ceiling), cam.cullingMask);
+            Assert.All(cvc.model3ds[0].outWallNormals.Keys, w => Assert.True(w.activeSelf));
+
+            // TripView hands the view to the first-person rig and hides the catalogue.
+            cvc.CameraSwitch(ViewModeName.TripView);
+            Assert.False(cam.enabled);
+            Assert.True(cvc.firstPersonController.activeInHierarchy);
+            Assert.False(cvc.nguiLeftPanelController.gameObject.activeSelf);
+            Assert.True(cvc.nguiSmallMapFrame.activeSelf);
+
+            Click("ViewModes/BirdView");
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+            Assert.True(cam.enabled);
+            Assert.False(cvc.firstPersonController.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void J36_MouseWheelAndKeysMoveTheCameraOfEachMode()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform cam = cvc.transform;
+            run.Frames(200);
+
+            // BirdView: a right drag orbits about the centre at the same distance, looking at it.
+            Vector3 before = cam.position;
+            Input.SetMouseButton(1, true);
+            for (int i = 0; i < 10; i++)
+            {
+                Input.mousePosition += new Vector3(20, 0, 0);
+                run.Frames(1);
+            }
+            Input.SetMouseButton(1, false);
+            run.Frames(100);
+            Assert.True(Vector3.Distance(before, cam.position) > 1f);
+            Assert.Equal(cvc.hoverDistance, Vector3.Distance(cam.position, cvc.hoverCenter), 3);
+            Near((cvc.hoverCenter - cam.position).normalized, cam.forward);
+            // The wheel zooms in by a step and its logarithm.
+            float d = cvc.hoverDistance;
+            Input.SetAxis("Mouse ScrollWheel", 1);
+            run.Frames(300);
+            Assert.Equal(Mathf.Max(0.5f, Mathf.Min(d - 1 - Mathf.Log(d - 1), 20)), cvc.distanceTo, 4);
+            Assert.True(Vector3.Distance(cam.position, cvc.hoverCenter) < d - 1);
+
+            // NormalView: W walks the body backwards along its forward, on the ground plane.
+            cvc.CameraSwitch(ViewModeName.NormalView);
+            Vector3 body = cam.parent.position;
+            Input.SetKey(KeyCode.W, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.W, false);
+            run.Frames(400);
+            Near(body - cam.parent.forward * 0.5f, cam.parent.position);
+
+            // TopView: the wheel sets the orthographic size, at most 20.
+            cvc.CameraSwitch(ViewModeName.TopView);
+            Input.SetAxis("Mouse ScrollWheel", -3);
+            run.Frames(1);
+            run.Frames(600);
+            Assert.Equal(20, cvc.camera.orthographicSize, 1);
+        }
+    }
+
+    static void Click(string path)
+    {
+        UICamera.Notify(GameObject.Find("UI_View_Root/" + path), "OnClick", null);
+    }
+
+    static int Mask(params LayerName[] names)
+    {
+        return Player.Scenes.SceneKit.Mask(names);
+    }
+
     /// The leaf of the loaded model whose bundle is `name` (its container holds the model, the model its leaves).
     static Transform Loaded(string name)
     {
