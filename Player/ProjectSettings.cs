@@ -45,7 +45,10 @@ namespace Player
                 while (names[free] != null) free++;
                 names[free] = l.ToString();
             }
-            int high = 32;
+            // Furniture at 32, the last number Utility.GetSceneAllObjects filters by (XMLManager.GetAllModels
+            // saves the containers on it as the plan's furniture); no mask names it.
+            names.Add(LayerName.Furniture.ToString());
+            int high = 64;
             foreach (LayerName l in System.Enum.GetValues(typeof(LayerName)))
             {
                 string n = l.ToString();

@@ -415,9 +415,9 @@ public class CameraDesignController : MonoBehaviour
                     // Polygons with id 0 have no old references to remap.
                     if (item.id != 0)
                     {
-                        // Rewrites each "oldId@" occurrence to "newId@". Example: item.id 12 and
-                        // poly.id 37 turn "12@" into "37@", and HomeRoot_12 maps to HomeRoot_37.
-                        Database.pd.modelAndMatsLoadParam = Database.pd.modelAndMatsLoadParam.Replace(item.id + "@", poly.id + "@");
+                        // Rewrites each "HomeRoot_oldId@" occurrence to "HomeRoot_newId@". Example: item.id
+                        // 12 and poly.id 37 turn "HomeRoot_12@" into "HomeRoot_37@".
+                        Database.pd.modelAndMatsLoadParam = Database.pd.modelAndMatsLoadParam.Replace("HomeRoot_" + item.id + "@", "HomeRoot_" + poly.id + "@");
                         if (!Database.pd.idKeys.ContainsKey("HomeRoot_" + item.id))
                         {
                             Database.pd.idKeys.Add("HomeRoot_" + item.id, "HomeRoot_" + poly.id);

@@ -180,7 +180,7 @@ namespace Player.Scenes
             GameObject show = SceneKit.Root("ShowController");
             cvc.showController = SceneKit.Add<ShowController>(show);
 
-            SceneKit.Activate(comm, manager, undo, sphere, terrainGo, small, renderCamGo, ui, player, show);
+            SceneKit.Activate(comm, manager, undo, sphere, first, terrainGo, small, renderCamGo, ui, player, show);
         }
 
         static SignalSends Send(GameObject receiver, string action)

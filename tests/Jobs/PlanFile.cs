@@ -1,6 +1,7 @@
 // A plan the job tests open: two rooms side by side on one storey (room 1: 4 m by 3 m at the origin,
 // room 2: 3 m by 3 m east of it), a door (door_1) in the middle of room 1's south wall and a window
-// (window_1) in the middle of room 2's north wall, both served by the test's server. Written as the
+// (window_1) in the middle of room 2's north wall, and a lamp (light_1) standing in room 1, all served by
+// the test's server. Written as the
 // program writes a plan XML and opened as the program opens one (XMLManager.ParseHomeXML), then the
 // plan editor ("HomeDesign") is loaded so CameraDesignController.Start rebuilds the polygons.
 using System.Globalization;
@@ -19,7 +20,10 @@ public static class PlanFile
                 Hole("Door", 1, 0, 1, new Vector3(0, 0, 0), new Vector3(4, 0, 0), "0.9,2.1,0.24,0", contents + "door_1.unity3d.ec"))
             + Room(2, "4,0,0;7,0,0;7,3,0;4,3,0", "",
                 Hole("Window", 2, 2, 3, new Vector3(7, 3, 0), new Vector3(4, 3, 0), "0.9,1.5,0.24,0.9", contents + "window_1.unity3d.ec"))
-            + "</homeType></info>";
+            + "</homeType>"
+            + "<container childCount=\"1\" setLayer=\"Furniture\" animType=\"NONE\"><param><sid>0</sid><mid>Lamp1</mid><url>" + contents + "light_1.unity3d.ec</url>"
+            + "<createTime>2014-01-01 12:12:00</createTime></param><sub><subObject><position>1,0,1</position><rotation>0,0,0,1</rotation>"
+            + "<scale>1,1,1</scale><adhere>HomeRoot_1@True_face</adhere><atBuildLayer>0</atBuildLayer></subObject></sub></container></info>";
     }
 
     static string Room(int id, string vs, string floor, string holes)

@@ -25,10 +25,10 @@ public class View3dJobTests
                 // The wall with the opening is a notched (door) or ringed (window) face of 8 corners.
                 Assert.Single(m.innerWallObjs, w => w.GetComponent<MeshFilter>().sharedMesh.vertices.Length == 8);
             }
-            Bounds door = Loaded("door_1").renderer.bounds;
+            Bounds door = Loaded("door_1").GetChild(0).renderer.bounds;
             Near(new Vector3(2, 0, 0), cvc.model3ds[0].holes[0].worldCenter);
             Near(new Vector3(2, 1.05f, 0), door.center);
-            Bounds window = Loaded("window_1").renderer.bounds;
+            Bounds window = Loaded("window_1").GetChild(0).renderer.bounds;
             Near(new Vector3(5.5f, 0.9f, 3), cvc.model3ds[1].holes[0].worldCenter);
             Assert.Equal(0.9f, window.min.y, 4);
             Assert.Equal(new[] { "unityExternal(Complete_Initialization)", "unityExternal(CompleteHomeCreate)" }, run.HostCalls.ToArray());
@@ -129,6 +129,29 @@ public class View3dJobTests
         }
     }
 
+    [Fact]
+    public void J26_BackToThePlanKeepsTheRoomsAndTheFurniture()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.To3D(run);
+            Near(new Vector3(1, 0, 1), Loaded("light_1").position);
+
+            Click("Toolbar/HomeType");
+            Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign"));
+            run.Frames(2);
+            CameraDesignController cdc = Object.FindObjectOfType<CameraDesignController>();
+            Assert.Equal(2, cdc.polygons.Count);
+            Assert.Equal(new[] { HoleType.Door, HoleType.Window }, cdc.polygons.ConvertAll(p => p.holes[0].type).ToArray());
+            Assert.Contains("light_1.unity3d.ec", Database.pd.modelAndMatsLoadParam);
+
+            // Back in 3D, the lamp stands where it stood.
+            cdc.OnEnterRoom();
+            Assert.True(run.Until(() => run.HostCalls.FindAll(c => c == "unityExternal(CompleteHomeCreate)").Count == 2));
+            Near(new Vector3(1, 0, 1), Loaded("light_1").position);
+        }
+    }
+
     static void Click(string path)
     {
         UICamera.Notify(GameObject.Find("UI_View_Root/" + path), "OnClick", null);
@@ -139,12 +162,12 @@ public class View3dJobTests
         return Player.Scenes.SceneKit.Mask(names);
     }
 
-    /// The leaf of the loaded model whose bundle is `name` (its container holds the model, the model its leaves).
+    /// The loaded model whose bundle is `name` (its container holds the model, the model its leaves).
     static Transform Loaded(string name)
     {
         foreach (ObjectData od in Object.FindObjectsOfType(typeof(ObjectData)))
         {
-            if (od.lp.url.Contains("/" + name + ".")) return od.transform.GetChild(0).GetChild(0);
+            if (od.lp.url.Contains("/" + name + ".")) return od.transform.GetChild(0);
         }
         return null;
     }
