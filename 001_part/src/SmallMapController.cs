@@ -70,7 +70,7 @@ public class SmallMapController : MonoBehaviour {
 		
 		var curPoint=GetCurHeight(p);
 		
-		// Vector3.zero from GetCurHeight means no Room-layer surface was hit, so the click moves
+		// Vector3.zero from GetCurHeight means no floor was hit, so the click moves
 		// only the map camera.
 		if(curPoint!=Vector3.zero){
 			
@@ -95,13 +95,13 @@ public class SmallMapController : MonoBehaviour {
 		
 		Vector3 retVec = Vector3.zero;
 
-		// Starting at y 1000 and casting straight down returns the first Room-layer surface below
-		// that height at the clicked x and z.
+		// Starting at y 1000 and casting straight down returns the first floor (the layer
+		// PL_ModelDraw puts floors on) below that height at the clicked x and z.
 		clickPoint.y=1000.0f;
 		
 		Ray ray=new Ray(clickPoint,-Vector3.up);      
 		RaycastHit hit;
-		int layerMash = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.Room.ToString());
+		int layerMash = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.modelFaceLayer.ToString());
 		if (Physics.Raycast(ray, out hit,float.PositiveInfinity,layerMash))
 		{
 			retVec=hit.point;

@@ -10,15 +10,16 @@ using UnityEngine;
 
 public static class PlanFile
 {
-    public static string Xml(string server)
+    /// storeys 2 puts room 2 on the second storey.
+    public static string Xml(string server, int storeys)
     {
         string contents = server + "upload/unity3d/Browser/Contents/";
         return "<?xml version=\"1.0\" encoding=\"utf-8\"?><info scene_version=\"" + Database.scene_version + "\">"
-            + "<layerHeights>2.8</layerHeights>"
+            + "<layerHeights>" + (storeys == 2 ? "2.8,2.8" : "2.8") + "</layerHeights>"
             + "<homeType designCameraPos=\"3.5,1.5,-10\" designCameraSize=\"5\">"
-            + Room(1, "0,0,0;4,0,0;4,3,0;0,3,0", contents + "floor_1.unity3d.ec",
+            + Room(1, 0, "0,0,0;4,0,0;4,3,0;0,3,0", contents + "floor_1.unity3d.ec",
                 Hole("Door", 1, 0, 1, new Vector3(0, 0, 0), new Vector3(4, 0, 0), "0.9,2.1,0.24,0", contents + "door_1.unity3d.ec"))
-            + Room(2, "4,0,0;7,0,0;7,3,0;4,3,0", "",
+            + Room(2, storeys - 1, "4,0,0;7,0,0;7,3,0;4,3,0", "",
                 Hole("Window", 2, 2, 3, new Vector3(7, 3, 0), new Vector3(4, 3, 0), "0.9,1.5,0.24,0.9", contents + "window_1.unity3d.ec"))
             + "</homeType>"
             + "<container childCount=\"1\" setLayer=\"Furniture\" animType=\"NONE\"><param><sid>0</sid><mid>Lamp1</mid><url>" + contents + "light_1.unity3d.ec</url>"
@@ -26,9 +27,9 @@ public static class PlanFile
             + "<scale>1,1,1</scale><adhere>HomeRoot_1@True_face</adhere><atBuildLayer>0</atBuildLayer></subObject></sub></container></info>";
     }
 
-    static string Room(int id, string vs, string floor, string holes)
+    static string Room(int id, int storey, string vs, string floor, string holes)
     {
-        return "<polygon isLoop=\"True\" isBalcony=\"False\" isPost=\"False\" buildLayer=\"0\" layerHeight=\"2.8\" rootId=\"" + id + "\">"
+        return "<polygon isLoop=\"True\" isBalcony=\"False\" isPost=\"False\" buildLayer=\"" + storey + "\" layerHeight=\"2.8\" rootId=\"" + id + "\">"
             + "<vs maturl=\"" + floor + "\">" + vs + "</vs>" + holes + "</polygon>";
     }
 
@@ -50,7 +51,7 @@ public static class PlanFile
     }
 
     /// Behind the licence check up to the plan editor, then the plan opened in it.
-    public static CameraDesignController Open(JobRun run)
+    public static CameraDesignController Open(JobRun run, int storeys = 1)
     {
         // What the launcher (NGUISeparationCustomer.Awake) sets before "Update": bundle URLs are chosen by it.
         Database.platformType = PlatformType.Windows;
@@ -59,7 +60,7 @@ public static class PlanFile
         run.ToConfig();
         Xunit.Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
         string path = Path.Combine(run.Temp, "plan.xml");
-        File.WriteAllText(path, Xml(run.Server.BaseUrl));
+        File.WriteAllText(path, Xml(run.Server.BaseUrl, storeys));
         Xunit.Assert.True(Database.xmlManager.ParseHomeXML(File.ReadAllText(path)));
         PlayerLoop.LoadLevelNow("HomeDesign");
         run.Frames(2);
@@ -67,9 +68,9 @@ public static class PlanFile
     }
 
     /// Opens the plan and enters 3D (J25) until the house is built (J34: "CompleteHomeCreate").
-    public static CameraViewController To3D(JobRun run)
+    public static CameraViewController To3D(JobRun run, int storeys = 1)
     {
-        Open(run).OnEnterRoom();
+        Open(run, storeys).OnEnterRoom();
         Xunit.Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000), "stopped in " + Application.loadedLevelName);
         return Object.FindObjectOfType<CameraViewController>();
     }

@@ -152,6 +152,128 @@ public class View3dJobTests
         }
     }
 
+    [Fact]
+    public void J37_WalkThroughWithMiniMapTeleportAndAutoCruise()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform walker = cvc.firstPersonController.transform;
+            cvc.CameraSwitch(ViewModeName.TripView);
+            // The walk starts in the middle of the largest room.
+            Near(new Vector3(2, 1, 1.5f), walker.position);
+
+            // A click on the right half of the mini-map puts the walker on the floor under it.
+            Input.mousePosition = new Vector3(Screen.width / 2 + 50, Screen.height / 2, 0);
+            run.Frames(1);
+            Vector3 under = cvc.smallCamera.ViewportToWorldPoint(new Vector3(0.75f, 0.5f, 0));
+            Click("SmallMap");
+            Near(new Vector3(under.x, 1, under.z), walker.position);
+
+            // The wheel widens the view; left alone for 5 s, the walker cruises on by itself.
+            Input.SetAxis("Mouse ScrollWheel", 10);
+            run.Frames(1);
+            Assert.Equal(70, walker.GetComponentInChildren<Camera>().fieldOfView);
+            Vector3 stood = walker.position;
+            Quaternion facing = walker.rotation;
+            run.Frames(140);
+            Assert.Equal(stood, walker.position);
+            run.Frames(120);
+            Assert.True(walker.position != stood || walker.rotation != facing);
+
+            // Esc goes back to the bird's view.
+            Input.SetKey(KeyCode.Escape, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.Escape, false);
+            run.Frames(1);
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+            Assert.False(cvc.firstPersonController.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void J38_ThirdPersonAvatarWalksWithTheKeys()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            cvc.CameraSwitch(ViewModeName.ThirdView);
+            GameObject role = Database.playerRole;
+            Assert.NotNull(role);
+            Assert.Same(role, cvc.thirdPersonController);
+            Assert.True(cvc.rigCamera.activeInHierarchy);
+            Assert.False(cvc.camera.enabled);
+
+            Vector3 start = role.transform.position;
+            Input.SetKey(KeyCode.UpArrow, true);
+            run.Frames(30);
+            Input.SetKey(KeyCode.UpArrow, false);
+            Vector3 ahead = Vector3.Scale(cvc.rigCamera.transform.forward, new Vector3(1, 0, 1)).normalized;
+            Assert.True(Vector3.Dot(role.transform.position - start, ahead) > 1f);
+
+            // Q returns to the bird's view and the avatar is gone.
+            Input.SetKey(KeyCode.Q, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.Q, false);
+            run.Frames(1);
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+            Assert.True(role == null);
+        }
+    }
+
+    [Fact]
+    public void J39_ChoosingAStoreyShowsOnlyItsRoomsAndGoods()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run, 2);
+            Assert.Equal(new[] { "显示全部", "显示第一层", "显示第二层" }, cvc.storeyList.items.ToArray());
+
+            cvc.storeyList.value = "显示第二层";
+            Assert.False(cvc.model3ds[0].root.activeSelf);
+            Assert.True(cvc.model3ds[1].root.activeSelf);
+            Assert.False(Loaded("door_1").gameObject.activeSelf);
+            Assert.True(Loaded("window_1").gameObject.activeSelf);
+            // The orbit centre goes to the middle of the second storey (its floor sits on the first's slab).
+            Assert.InRange(cvc.hoverCenterTo.y, 2.8f + 1.4f, 2.9f + 1.4f);
+
+            cvc.storeyList.value = "显示全部";
+            Assert.True(cvc.model3ds[0].root.activeSelf);
+            Assert.True(Loaded("door_1").gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void J40_TheDoorOpensWhenLookedAtAndTheSwitchOpensAndClosesAll()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform leaf = Loaded("door_1").GetChild(0);
+            // The walker stands in room 1 a metre from the door and looks at it.
+            cvc.CameraSwitch(ViewModeName.TripView);
+            cvc.firstPersonController.transform.position = new Vector3(2, 1, 1);
+            cvc.firstPersonController.transform.rotation = Quaternion.Euler(0, 180, 0);
+            run.Frames(2);
+            Assert.True(leaf.animation.isPlaying);
+            run.Frames(60);
+            Near(new Vector3(0, 90, 0), leaf.localRotation.eulerAngles);
+            // It closes by itself after animReturnWait (5 s) once the walker looks away.
+            cvc.firstPersonController.transform.rotation = Quaternion.identity;
+            run.Frames(250);
+            Near(Vector3.zero, leaf.localRotation.eulerAngles);
+
+            // The door/window switch opens every door and window at once, and again closes them.
+            cvc.CameraSwitch(ViewModeName.BirdView);
+            Click("Toolbar/DoorWindow");
+            run.Frames(1);
+            Near(new Vector3(0, 90, 0), leaf.localRotation.eulerAngles);
+            Click("Toolbar/DoorWindow");
+            run.Frames(1);
+            Near(Vector3.zero, leaf.localRotation.eulerAngles);
+        }
+    }
+
     static void Click(string path)
     {
         UICamera.Notify(GameObject.Find("UI_View_Root/" + path), "OnClick", null);
