@@ -30,7 +30,7 @@ public static class PlanFile
     static string Room(int id, int storey, string vs, string floor, string holes)
     {
         return "<polygon isLoop=\"True\" isBalcony=\"False\" isPost=\"False\" buildLayer=\"" + storey + "\" layerHeight=\"2.8\" rootId=\"" + id + "\">"
-            + "<vs maturl=\"" + floor + "\">" + vs + "</vs>" + holes + "</polygon>";
+            + "<vs maturl=\"" + floor + "\" matMid=\"Floor" + id + "\">" + vs + "</vs>" + holes + "</polygon>";
     }
 
     static string Hole(string type, int id, int i0, int i1, Vector3 v0, Vector3 v1, string size, string url)

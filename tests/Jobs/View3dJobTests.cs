@@ -32,6 +32,8 @@ public class View3dJobTests
             Near(new Vector3(5.5f, 0.9f, 3), cvc.model3ds[1].holes[0].worldCenter);
             Assert.Equal(0.9f, window.min.y, 4);
             Assert.Equal(new[] { "unityExternal(Complete_Initialization)", "unityExternal(CompleteHomeCreate)" }, run.HostCalls.ToArray());
+            // Room 1's floor material (floor_1) replaces the default one; room 2 names none.
+            Assert.Equal(new[] { "floor_1(Clone)", "FloorMaterial" }, cvc.model3ds.ConvertAll(m => m.faceObjSubs[0].renderer.sharedMaterial.name).ToArray());
         }
     }
 
@@ -110,6 +112,9 @@ public class View3dJobTests
             run.Frames(300);
             Assert.Equal(Mathf.Max(0.5f, Mathf.Min(d - 1 - Mathf.Log(d - 1), 20)), cvc.distanceTo, 4);
             Assert.True(Vector3.Distance(cam.position, cvc.hoverCenter) < d - 1);
+            // The on-screen W key does what the key does: one step closer.
+            Click("Keys/W");
+            Assert.Equal(cvc.hoverDistance - 1, cvc.distanceTo, 4);
 
             // NormalView: W walks the body backwards along its forward, on the ground plane.
             cvc.CameraSwitch(ViewModeName.NormalView);
