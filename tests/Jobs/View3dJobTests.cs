@@ -62,6 +62,7 @@ public class View3dJobTests
 
             Click("ViewModes/RoomView");
             Assert.Equal(ViewModeName.NormalView, Database.state.curViewMode);
+            Assert.False(cam.orthographic);
             Assert.Equal(scene, cam.cullingMask);
 
             // RealityView keeps every exterior wall and sees the ceilings.
