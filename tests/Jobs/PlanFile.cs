@@ -10,15 +10,15 @@ using UnityEngine;
 
 public static class PlanFile
 {
-    /// storeys 2 puts room 2 on the second storey.
-    public static string Xml(string server, int storeys)
+    /// storeys 2 puts room 2 on the second storey; door names the door's bundle.
+    public static string Xml(string server, int storeys, string door)
     {
         string contents = server + "upload/unity3d/Browser/Contents/";
         return "<?xml version=\"1.0\" encoding=\"utf-8\"?><info scene_version=\"" + Database.scene_version + "\">"
             + "<layerHeights>" + (storeys == 2 ? "2.8,2.8" : "2.8") + "</layerHeights>"
             + "<homeType designCameraPos=\"3.5,1.5,-10\" designCameraSize=\"5\">"
             + Room(1, 0, "0,0,0;4,0,0;4,3,0;0,3,0", contents + "floor_1.unity3d.ec",
-                Hole("Door", 1, 0, 1, new Vector3(0, 0, 0), new Vector3(4, 0, 0), "0.9,2.1,0.24,0", contents + "door_1.unity3d.ec"))
+                Hole("Door", 1, 0, 1, new Vector3(0, 0, 0), new Vector3(4, 0, 0), "0.9,2.1,0.24,0", contents + door + ".unity3d.ec"))
             + Room(2, storeys - 1, "4,0,0;7,0,0;7,3,0;4,3,0", "",
                 Hole("Window", 2, 2, 3, new Vector3(7, 3, 0), new Vector3(4, 3, 0), "0.9,1.5,0.24,0.9", contents + "window_1.unity3d.ec"))
             + "</homeType>"
@@ -51,7 +51,7 @@ public static class PlanFile
     }
 
     /// Behind the licence check up to the plan editor, then the plan opened in it.
-    public static CameraDesignController Open(JobRun run, int storeys = 1)
+    public static CameraDesignController Open(JobRun run, int storeys = 1, string door = "door_1")
     {
         // What the launcher (NGUISeparationCustomer.Awake) sets before "Update": bundle URLs are chosen by it.
         Database.platformType = PlatformType.Windows;
@@ -60,7 +60,7 @@ public static class PlanFile
         run.ToConfig();
         Xunit.Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
         string path = Path.Combine(run.Temp, "plan.xml");
-        File.WriteAllText(path, Xml(run.Server.BaseUrl, storeys));
+        File.WriteAllText(path, Xml(run.Server.BaseUrl, storeys, door));
         Xunit.Assert.True(Database.xmlManager.ParseHomeXML(File.ReadAllText(path)));
         PlayerLoop.LoadLevelNow("HomeDesign");
         run.Frames(2);

@@ -38,6 +38,21 @@ public class View3dJobTests
     }
 
     [Fact]
+    public void J34_AMissingDoorBundleIsReportedAndTheHouseStillCompletes()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.Open(run, 1, "door_missing").OnEnterRoom();
+
+            Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)")));
+            Assert.Contains(run.HostCalls, c => c.StartsWith("unityExternal(LoadObject_Fail_URLError=") && c.Contains("door_missing"));
+            Assert.Null(Loaded("door_missing"));
+            Assert.NotNull(Loaded("window_1"));
+            Assert.False(Database.state.busy);
+        }
+    }
+
+    [Fact]
     public void J35_EachViewModeHasItsCameraPanelsAndCulling()
     {
         using (JobRun run = new JobRun())
