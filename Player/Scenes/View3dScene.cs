@@ -68,11 +68,12 @@ namespace Player.Scenes
             SceneKit.Add<NetCharacterMotor>(first);
             GameObject sphere = SceneKit.Root("TargetSphere");
             SceneKit.Add<NetFPSInputController>(first).sphere = sphere;
-            SceneKit.Add<NetMouseLook>(first);
+            SceneKit.Add<NetMouseLook>(first).axes = NetMouseLook.RotationAxes.MouseX;
             SceneKit.Add<AutoCruiseController>(first).sphere = sphere;
             GameObject firstCam = SceneKit.Child(first, "FirstCamera");
             firstCam.transform.localPosition = new Vector3(0f, 0.6f, 0f);
             SceneKit.Add<Camera>(firstCam).fieldOfView = 60f;
+            SceneKit.Add<NetMouseLook>(firstCam).axes = NetMouseLook.RotationAxes.MouseY;
             cvc.firstPersonController = first;
 
             // The third-person controller and its free-look rig (ThirdView).

@@ -183,6 +183,11 @@ public class View3dJobTests
             cvc.CameraSwitch(ViewModeName.TripView);
             // The walk starts in the middle of the largest room.
             Near(new Vector3(2, 1, 1.5f), walker.position);
+            // The mouse turns the body about up and tilts the camera.
+            Input.mousePosition = new Vector3(10, 10, 0);
+            run.Frames(1);
+            Near(new Vector3(0, 15, 0), walker.rotation.eulerAngles);
+            Near(new Vector3(-15 + 360, 0, 0), walker.GetChild(0).localRotation.eulerAngles);
 
             // A click on the right half of the mini-map puts the walker on the floor under it.
             Input.mousePosition = new Vector3(Screen.width / 2 + 50, Screen.height / 2, 0);
@@ -200,7 +205,8 @@ public class View3dJobTests
             run.Frames(140);
             Assert.Equal(stood, walker.position);
             run.Frames(120);
-            Assert.True(walker.position != stood || walker.rotation != facing);
+            Assert.True(walker.position != stood && walker.rotation != facing);
+            Assert.Equal(1f, walker.position.y, 3);
 
             // Esc goes back to the bird's view.
             Input.SetKey(KeyCode.Escape, true);
