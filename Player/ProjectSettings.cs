@@ -27,9 +27,9 @@ namespace Player
             LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp
         };
 
-        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, and every other
-        /// LayerName at 32, 64, 96, ...: the stand-in puts layer n on mask bit n & 31, so these share the
-        /// bit of Default and are seen by masks as ordinary objects, never as a UI or picking layer.
+        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, Furniture at 32, and
+        /// every other LayerName at 64, 96, ...: the stand-in puts layer n on mask bit n & 31, so these share
+        /// the bit of Default and are seen by masks as ordinary objects, never as a UI or picking layer.
         public static List<string> LayerTable()
         {
             List<string> names = new List<string>();

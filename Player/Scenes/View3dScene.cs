@@ -76,7 +76,8 @@ namespace Player.Scenes
             SceneKit.Add<NetMouseLook>(firstCam).axes = NetMouseLook.RotationAxes.MouseY;
             cvc.firstPersonController = first;
 
-            // The third-person controller and its free-look rig (ThirdView).
+            // The third-person controller and its free-look rig (ThirdView), off until ThirdView turns
+            // the controller on and it makes the avatar.
             GameObject rig = SceneKit.Root("FreeLookCameraRig");
             SceneKit.Add<FreeLookCam>(rig);
             GameObject rigCam = SceneKit.Child(SceneKit.Child(rig, "Pivot"), "MainCamera");
