@@ -32,6 +32,11 @@ public class View3dJobTests
             Near(new Vector3(5.5f, 0.9f, 3), cvc.model3ds[1].holes[0].worldCenter);
             Assert.Equal(0.9f, window.min.y, 4);
             Assert.Equal(new[] { "unityExternal(Complete_Initialization)", "unityExternal(CompleteHomeCreate)" }, run.HostCalls.ToArray());
+            // The ground lies under the house, planted with trees.
+            Assert.NotEmpty(cvc.terrain.terrainData.treeInstances);
+            Vector3 ground = cvc.terrain.transform.position, size = cvc.terrain.terrainData.size;
+            Assert.InRange(cvc.allRenderBounds.center.x, ground.x, ground.x + size.x);
+            Assert.InRange(cvc.allRenderBounds.center.z, ground.z, ground.z + size.z);
             // Room 1's floor material (floor_1) replaces the default one; room 2 names none.
             Assert.Equal(new[] { "floor_1(Clone)", "FloorMaterial" }, cvc.model3ds.ConvertAll(m => m.faceObjSubs[0].renderer.sharedMaterial.name).ToArray());
         }
