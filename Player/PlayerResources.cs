@@ -75,6 +75,11 @@ namespace Player
             SceneKit.Add<UISprite>(item);
             SceneKit.Label(item, "Label", "");
             SceneKit.Prefab(item);
+            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            GameObject role = new GameObject("FullCharacter");
+            role.AddComponent<ThirdPersonCharacter>();
+            role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Resources.Register("Roles/FullCharacter", role);
         }
 
         const int RoomItems = 5;
