@@ -1,6 +1,7 @@
 // J13-J20, J54: the 2D plan editor of the "HomeDesign" scene, reached behind the licence check
 // (JobRun.ToPlan), used with the mouse and keys over the plan camera and the toolbar buttons.
 using System.Collections.Generic;
+using System.Linq;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
@@ -27,9 +28,13 @@ public class PlanEditorJobTests
         UICamera.Notify(GameObject.Find(name), "OnClick", null);
     }
 
-    /// The 4 x 3 room drawn with the straight brush.
-    static Polygon Room(JobRun run, CameraDesignController cdc)
+    CameraDesignController cdc;
+
+    /// The plan editor with a 4 x 3 room drawn with the straight brush, its snapping straightening
+    /// the clicks.
+    Polygon Room(JobRun run)
     {
+        cdc = run.ToPlan();
         Tool("OnBrushStraight");
         run.Click(0, P(0f, 0f), P(4f, 0.05f), P(4.05f, 3f), P(0f, 3f), P(0f, 0f));
         return cdc.polygons[cdc.polygons.Count - 1];
@@ -50,7 +55,7 @@ public class PlanEditorJobTests
     {
         using (JobRun run = new JobRun())
         {
-            CameraDesignController cdc = run.ToPlan();
+            cdc = run.ToPlan();
             Camera cam = cdc.camera;
 
             run.Drag(P(1f, 1f), P(3f, 2f));
@@ -70,9 +75,7 @@ public class PlanEditorJobTests
     {
         using (JobRun run = new JobRun())
         {
-            CameraDesignController cdc = run.ToPlan();
-
-            Polygon room = Room(run, cdc);
+            Polygon room = Room(run);
             Assert.True(room.isLoop);
             Assert.Equal(12f, Mathf.Abs(room.area), 3);
             Has(room.vs, 4f, 3f);
@@ -95,7 +98,7 @@ public class PlanEditorJobTests
     {
         using (JobRun run = new JobRun())
         {
-            CameraDesignController cdc = run.ToPlan();
+            cdc = run.ToPlan();
 
             CameraDesignController.curHomeName = "Home12";
             cdc.ClearOp(DesginOps.AddTempletHome);
@@ -115,8 +118,7 @@ public class PlanEditorJobTests
     {
         using (JobRun run = new JobRun())
         {
-            CameraDesignController cdc = run.ToPlan();
-            Polygon room = Room(run, cdc);
+            Polygon room = Room(run);
             Tool("OnSelectObject");
 
             run.Drag(P(4f, 0f), P(5f, 0f));
@@ -131,6 +133,165 @@ public class PlanEditorJobTests
             run.Click(0, P(1f, 3f), P(1f, 3f));
             Assert.Equal(5, room.vs.Count);
             Has(room.vs, 1f, 3f);
+        }
+    }
+
+    [Fact]
+    public void J17_AWallTakesATypedLengthAndARoomAFloorStep()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Polygon room = Room(run);
+            Tool("OnSelectObject");
+
+            run.Click(0, P(2f, 0f));
+            Assert.Equal("400", cdc.nguiLengthMenu.GetComponentInChildren<UIInput>().value);
+            cdc.OnChangeLength(false, false, true, "500");
+            Has(room.vs, -0.5f, 0f);
+            Has(room.vs, 4.5f, 0f);
+            Has(room.vs, 4f, 3f);
+
+            run.Click(0, P(2f, 1.5f));
+            cdc.PopStaggeredMenu();
+            Assert.True(cdc.nguiStaggeredMenu.activeSelf);
+            cdc.OnChangeStaggered(true, "200");
+            Assert.All(room.vs, v => Assert.Equal(-1.5f, v.z, 3));
+        }
+    }
+
+    [Fact]
+    public void J18_WallsAreHiddenRoomsTurnedAndAnOpenedRoomBecomesABalcony()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Polygon room = Room(run);
+            Tool("OnSelectObject");
+
+            run.Click(0, P(2f, 3f));
+            Tool("OnToHideSegment");
+            Assert.Single(room.balconyVsIndex);
+            Assert.NotNull(GameObject.Find("Line_hide_" + room.balconyVsIndex[0][0] + "_" + room.balconyVsIndex[0][1]));
+
+            run.Click(0, P(2f, 1.5f));
+            Tool("OnRotation");
+            float width = room.vs.ConvertAll(v => v.x).Max() - room.vs.ConvertAll(v => v.x).Min();
+            Assert.Equal(7f * Mathf.Sqrt(0.5f), width, 3);
+            Assert.Equal(12f, Mathf.Abs(room.area), 3);
+
+            run.Frames(10);
+            run.Click(0, (room.vs[0] + room.vs[1]) * 0.5f);
+            Input.SetKey(KeyCode.Delete, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.Delete, false);
+            run.Frames(1);
+            Assert.False(room.isLoop);
+            run.Frames(10);
+            run.Click(0, (room.vs[1] + room.vs[2]) * 0.5f);
+            Tool("OnBalcony");
+            Assert.True(room.isBalcony);
+        }
+    }
+
+    static DoorWindowProperty Opening(DefaultDoorAndWindowData d, FurnitureAnimType anim)
+    {
+        return new DoorWindowProperty { width = d.width, height = d.height, rise = d.rise, mid = "edf" + Time.deltaTime, modelurl = d.url,
+            maturls = d.maturls, iconMatResource = d.iconMatResource, mnames = d.mnames, animType = anim, setLayer = LayerName.Door, ws = d.ws, dirction = d.dirction };
+    }
+
+    [Fact]
+    public void J19_DoorsAndWindowsGoIntoWallsWhereTheyFit()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Polygon room = Room(run);
+
+            CameraDesignController.curDWProperty = Opening(Database.defaultDoors[0], FurnitureAnimType.startClose);
+            Tool("OnCreateDoor");
+            run.Click(0, P(2f, 0f));
+            HoleData door = Assert.Single(room.holes);
+            Assert.Equal(HoleType.Door, door.type);
+            Assert.Equal(Database.defaultDoors[0].url, door.modelurl);
+            Assert.Equal(2f, door.center.x, 3);
+
+            CameraDesignController.curDWProperty = Opening(Database.defaultWindows[0], FurnitureAnimType.window);
+            Tool("OnCreateWindow");
+            run.Click(0, P(2.6f, 0f));
+            Assert.Single(room.holes);
+            run.Click(0, P(3.2f, 0f));
+            HoleData window = room.holes.Find(h => h.type == HoleType.Window);
+            Assert.Equal(3.2f, window.center.x, 3);
+
+            Tool("OnSelectObject");
+            GameObject icon = GameObject.Find("door_");
+            icon.GetComponent<ElementController>().ChangeDirection();
+            Assert.Equal(DoorDirction.backwards | DoorDirction.frontleft, door.doorDirction);
+            Vector3 grip = icon.renderer.bounds.center;
+            run.Drag(grip, grip - P(0.5f, 0f));
+            door = room.holes.Find(h => h.type == HoleType.Door);
+            Assert.Equal(1.5f, door.center.x, 3);
+        }
+    }
+
+    [Fact]
+    public void J20_StairsPostsAndLabelsArePlaced()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Polygon room = Room(run);
+
+            DefaultDoorAndWindowData s = Database.defaultStairs[0];
+            CameraDesignController.curDWProperty = new DoorWindowProperty { width = s.width, height = s.height, length = s.length, rise = s.rise,
+                modelurl = s.url, iconMatResource = s.iconMatResource, stairsType = s.stairsType, drawRect = new Rect(0f, 0f, 1f, 2f) };
+            cdc.ClearOp(DesginOps.CreateStairs);
+            run.Click(0, P(1f, 1.5f));
+            StairsData stairs = Assert.Single(room.stairsData);
+            Has(new List<Vector3> { stairs.floorRect.center }, 1f, 1.5f);
+
+            DefaultDoorAndWindowData d = Database.defaultPost[0];
+            CameraDesignController.curDWProperty = new DoorWindowProperty { width = d.width, height = d.height, length = d.length,
+                modelurl = d.url, iconMatResource = d.iconMatResource, postType = d.postType, drawRect = new Rect(0f, 0f, d.width, d.length) };
+            cdc.ClearOp(DesginOps.CreatePost);
+            run.Click(0, P(5f, 1f));
+            Polygon post = cdc.polygons.Find(p => p.isPost);
+            Has(post.vs, 5.2f, 1.2f);
+
+            CameraDesignController.curDWProperty = new DoorWindowProperty { mid = "1" };
+            cdc.ClearOp(DesginOps.CreateLabel);
+            run.Click(0, P(3f, 1f));
+            LabelData label = Assert.Single(room.labelData);
+            Has(new List<Vector3> { label.position }, 3f, 1f);
+
+            Tool("OnSelectObject");
+            run.Drag(P(1f, 1.5f), P(2f, 1.5f));
+            Has(new List<Vector3> { room.stairsData[0].floorRect.center }, 2f, 1.5f);
+            run.Drag(P(3f, 1f), P(3f, 2f));
+            Has(new List<Vector3> { room.labelData[0].position }, 3f, 2f);
+        }
+    }
+
+    [Fact]
+    public void J54_ADeletedRoomComesBackWithUndoAndGoesAgainWithRedo()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Room(run);
+            Tool("OnSelectObject");
+            run.Click(0, P(2f, 1.5f));
+            Tool("OnDelete");
+            Assert.Empty(cdc.polygons);
+            Assert.Equal(UndoOperateType.DeletePolygon, Recorded()[Recorded().Count - 1]);
+
+            Input.SetKey(KeyCode.LeftControl, true);
+            Input.SetKey(KeyCode.Z, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.Z, false);
+            run.Frames(1);
+            Input.SetKey(KeyCode.LeftControl, false);
+            Polygon back = Assert.Single(cdc.polygons);
+            Assert.Equal(12f, Mathf.Abs(back.area), 3);
+
+            Object.FindObjectOfType<NGUICommUIController>().OnRedo();
+            Assert.Empty(cdc.polygons);
         }
     }
 }
