@@ -65,7 +65,7 @@ public class PlanEditorJobTests
             Input.SetAxis("Mouse ScrollWheel", 2f);
             run.Frames(40);
             Assert.Equal(3f, cam.orthographicSize);
-            Assert.InRange(GameObject.Find("Rule").GetComponentInChildren<UISprite>().width, 127, 128);
+            Assert.InRange(GameObject.Find("Rule").GetComponentInChildren<UISprite>().width, Screen.height / 6 - 1, Screen.height / 6);
             Assert.Equal(new[] { UndoOperateType.CameraTransform, UndoOperateType.CameraTransform }, Recorded().ToArray());
         }
     }
@@ -90,6 +90,12 @@ public class PlanEditorJobTests
             Has(wall.vs, 2f, 0f);
             Has(wall.vs, 2f, 3f);
             Assert.Equal(UndoOperateType.PolgonMerge, Recorded()[Recorded().Count - 1]);
+
+            cdc.ClearOp(DesginOps.BrushAutoRectangle);
+            run.Click(0, P(-2f, 4.5f), P(-1f, 2.5f));
+            Polygon rect = cdc.polygons[2];
+            Assert.True(rect.isLoop);
+            Assert.Equal(2f, Mathf.Abs(rect.area), 3);
         }
     }
 

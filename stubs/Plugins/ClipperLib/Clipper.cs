@@ -2,7 +2,8 @@
 // Clipper 6 behaviour kept: fill types per operand (pftEvenOdd by default), open paths only as subject and only
 // with the PolyTree forms of Execute, Execute may run again on the same paths, and Z of every output vertex that
 // is an input vertex comes back from the input (new intersection vertices get Z = 0).
-// Clipper2 has no StrictlySimple switch: its output polygons are already simple, so the flag is only kept.
+// Clipper2 has no StrictlySimple switch: its output polygons are simple but may touch themselves at a vertex, so
+// with StrictlySimple the list form of Execute splits them there, as Clipper 6 does.
 using System.Collections.Generic;
 using Clipper2Lib;
 
@@ -51,8 +52,29 @@ namespace ClipperLib
             Paths64 closed = new Paths64();
             bool ok = c.Execute(ToClipType(clipType), RuleFor(subjFillType, clipFillType), closed);
             Dictionary<long, Dictionary<long, long>> zs = ZTable();
-            foreach (Path64 p in closed) solution.Add(FromPath(p, zs));
+            foreach (Path64 p in closed)
+            {
+                foreach (Path64 part in StrictlySimple ? SplitTouching(p) : new Paths64 { p }) solution.Add(FromPath(part, zs));
+            }
             return ok;
+        }
+
+        //在自身相接的顶点处拆开: 两次经过的顶点之间的一段成为单独的多边形
+        static Paths64 SplitTouching(Path64 path)
+        {
+            Paths64 result = new Paths64();
+            Path64 rest = new Path64(path);
+            for (int j = 1; j < rest.Count; j++)
+            {
+                Point64 pj = rest[j];
+                int i = rest.FindIndex(0, j, q => q.X == pj.X && q.Y == pj.Y);
+                if (i < 0) continue;
+                if (j - i >= 3) result.Add(new Path64(rest.GetRange(i, j - i)));
+                rest.RemoveRange(i, j - i);
+                j = i;
+            }
+            if (rest.Count >= 3) result.Add(rest);
+            return result;
         }
 
         public bool Execute(ClipType clipType, PolyTree polytree,
