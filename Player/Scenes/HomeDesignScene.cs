@@ -61,6 +61,13 @@ namespace Player.Scenes
             NGUISelectAndMovePanelController selectMove = SceneKit.Add<NGUISelectAndMovePanelController>(SceneKit.Child(toolbar, "SelectAndMove"));
             selectMove.selectToggle = SceneKit.Toggle(selectMove.gameObject, "Select");
             selectMove.moveToggle = SceneKit.Toggle(selectMove.gameObject, "Move");
+            foreach (UIToggle t in new UIToggle[] { selectMove.selectToggle, selectMove.moveToggle })
+            {
+                t.group = 1;
+                EventDelegate d = new EventDelegate(selectMove, "OnChange");
+                d.parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = t.gameObject } };
+                t.onChange.Add(d);
+            }
             // The editor's tools: each button sends its message to the plan camera.
             foreach (string tool in new string[] { "OnMoveCanvas", "OnSelectObject", "OnBrushStraight", "OnBrushFree", "OnCreateDoor",
                 "OnCreateWindow", "OnDelete", "OnRotation", "OnBalcony", "OnToHideSegment" })
