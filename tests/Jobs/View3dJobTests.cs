@@ -185,32 +185,35 @@ public class View3dJobTests
         {
             CameraViewController cvc = PlanFile.To3D(run);
             Transform walker = cvc.firstPersonController.transform;
+            // The pointer rests beside the mini-map (the bird's view ignores it) before the walk.
+            Vector3 map = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+            Input.mousePosition = map - new Vector3(10, 30, 0);
+            run.Frames(1);
             cvc.CameraSwitch(ViewModeName.TripView);
             // The walk starts in the middle of the largest room.
             Near(new Vector3(2, 1, 1.5f), walker.position);
             // The mouse turns the body about up and tilts the camera.
-            Input.mousePosition = new Vector3(10, 10, 0);
+            Input.mousePosition = map - new Vector3(0, 20, 0);
             run.Frames(1);
             Near(new Vector3(0, 15, 0), walker.rotation.eulerAngles);
             Near(new Vector3(-15 + 360, 0, 0), walker.GetChild(0).localRotation.eulerAngles);
 
-            // A click on the right half of the mini-map puts the walker on the floor under it.
-            Input.mousePosition = new Vector3(Screen.width / 2 + 50, Screen.height / 2, 0);
-            run.Frames(1);
-            Vector3 under = cvc.smallCamera.ViewportToWorldPoint(new Vector3(0.75f, 0.5f, 0));
+            // A click a tenth below the mini-map's middle puts the walker on the floor under that point.
+            Vector3 under = cvc.smallCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.4f, 0));
             Click("SmallMap");
             Near(new Vector3(under.x, 1, under.z), walker.position);
+            Near(new Vector3(2, 1, 0.5f), walker.position);
 
-            // The wheel widens the view; left alone for 5 s, the walker cruises on by itself.
+            // The wheel widens the view; left alone for 5 s, the walker cruises ahead by itself.
             Input.SetAxis("Mouse ScrollWheel", 10);
             run.Frames(1);
             Assert.Equal(70, walker.GetComponentInChildren<Camera>().fieldOfView);
             Vector3 stood = walker.position;
-            Quaternion facing = walker.rotation;
+            Vector3 ahead = walker.forward;
             run.Frames(140);
             Assert.Equal(stood, walker.position);
             run.Frames(120);
-            Assert.True(walker.position != stood && walker.rotation != facing);
+            Assert.True(Vector3.Dot(walker.position - stood, ahead) > 0.5f);
             Assert.Equal(1f, walker.position.y, 3);
 
             // Esc goes back to the bird's view.
