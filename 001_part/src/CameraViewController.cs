@@ -792,8 +792,8 @@ public partial class CameraViewController : MonoBehaviour {
 			NGUITools.SetActive(ObjectSnap, true);
 			break;
 		// Perspective again (after TopView). Seeds every NormalView from/to pair with the current
-		// transforms, so easing starts at rest. The camera needs a parent with a renderer, because the parent's renderer bounds
-		// are read.
+		// transforms, so easing starts at rest. The camera needs a parent with a renderer, because
+		// the parent's renderer bounds are read.
 		case ViewModeName.NormalView:
 			this.GetComponent<Camera>().orthographic = false;
 			bl = this.GetComponent<Camera>().transform.parent.renderer.bounds;

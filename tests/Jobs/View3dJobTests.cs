@@ -145,13 +145,25 @@ public class View3dJobTests
             Input.SetKey(KeyCode.W, false);
             run.Frames(400);
             Near(body - cam.parent.forward * 0.5f, cam.parent.position);
-
-            // TopView: the wheel sets the orthographic size, at most 20.
-            cvc.CameraSwitch(ViewModeName.TopView);
-            Input.SetAxis("Mouse ScrollWheel", -3);
+            // A right drag to the right turns the body left, 20 degrees a unit of Mouse X.
+            Input.SetMouseButton(1, true);
+            Input.mousePosition += new Vector3(10, 0, 0);
             run.Frames(1);
+            Input.SetMouseButton(1, false);
+            run.Frames(400);
+            Assert.Equal(340, cam.parent.rotation.eulerAngles.y, 1);
+
+            // TopView: the wheel sets the orthographic size, at most 20; the right arrow moves the
+            // camera one unit towards -x.
+            cvc.CameraSwitch(ViewModeName.TopView);
+            float x = cam.position.x;
+            Input.SetAxis("Mouse ScrollWheel", -3);
+            Input.SetKey(KeyCode.RightArrow, true);
+            run.Frames(1);
+            Input.SetKey(KeyCode.RightArrow, false);
             run.Frames(600);
             Assert.Equal(20, cvc.camera.orthographicSize, 1);
+            Assert.Equal(x - 1, cam.position.x, 2);
         }
     }
 
