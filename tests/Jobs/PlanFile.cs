@@ -55,8 +55,10 @@ public static class PlanFile
     {
         // What the launcher (NGUISeparationCustomer.Awake) sets before "Update": bundle URLs are chosen by it.
         Database.platformType = PlatformType.Windows;
-        // The notices are read already, so none pops up over the editor.
+        // The notices are read already, so none pops up over the editor; and no popup is open, as at a
+        // fresh start (the flag is a static another test may leave set).
         PlayerPrefs.SetString("readProclamationTime", "2099-01-01 00:00:00");
+        Database.isScreenWindowPop = false;
         run.ToConfig();
         Xunit.Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
         string path = Path.Combine(run.Temp, "plan.xml");

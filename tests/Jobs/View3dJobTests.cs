@@ -43,6 +43,24 @@ public class View3dJobTests
     }
 
     [Fact]
+    public void J25_APlanWithoutARoomShowsTheNoRoomMessageAndStays()
+    {
+        using (JobRun run = new JobRun())
+        {
+            run.ToConfig();
+            Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000));
+
+            Object.FindObjectOfType<CameraDesignController>().OnEnterRoom();
+            Assert.True(run.Until(() => JobRun.Shows("NoRoom")));
+            run.Frames(5);
+            Assert.Equal("HomeDesign", Application.loadedLevelName);
+            // The message's close button closes it.
+            Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();
+            Assert.False(JobRun.Shows("NoRoom"));
+        }
+    }
+
+    [Fact]
     public void J34_AMissingDoorBundleIsReportedAndTheHouseStillCompletes()
     {
         using (JobRun run = new JobRun())
