@@ -2,7 +2,9 @@
 // handlers, in <data>/service/: areas.txt (one "code name" a line; 6-digit codes, province "xx0000",
 // city "xxyy00", district "xxyyzz"), classes.json (the class tree as queryAllClass answers it),
 // notices.json, weather.json, renders.json (seed of the store's render jobs), products.json (the product
-// sold for a model: modelId, productId, productName, brand, caizhi, image, price) and user.json (the local user).
+// sold for a model: modelId, productId, productName, brand, caizhi, image, price), user.json (the local user),
+// and the 3D view's catalogue: models.json (the modelList fields, classId1 the model's class), skins.json
+// and parts.json (a model's parts, each with its materialList).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -31,6 +33,9 @@ namespace Server
         public readonly JsonData Weather;
         public readonly JsonData Renders;
         public readonly JsonData Products;
+        public readonly JsonData Models;
+        public readonly JsonData Skins;
+        public readonly JsonData Parts;
         public readonly LocalUser User;
 
         public DataFiles(string dataDir)
@@ -55,6 +60,9 @@ namespace Server
             Weather = Load("weather.json", false);
             Renders = Load("renders.json", true);
             Products = Load("products.json", true);
+            Models = Load("models.json", true);
+            Skins = Load("skins.json", true);
+            Parts = Load("parts.json", true);
             string user = Path.Combine(Dir, "user.json");
             User = File.Exists(user) ? JsonMapper.ToObject<LocalUser>(File.ReadAllText(user, Encoding.UTF8)) : new LocalUser();
         }

@@ -27,6 +27,11 @@ namespace Server
                 { "diy3d_saveFeedback", Hub.SaveFeedback },
                 { "diy3d_queryProductList", Hub.QueryProductList },
                 { "diy3d_addToShopCart", Hub.AddToShopCart },
+                // the 3D view's catalogue
+                { "diy3d_queryModelList", Catalogue.QueryModelList },
+                { "diy3d_queryClientSkinList", Catalogue.QueryClientSkinList },
+                { "diy3d_queryPartList", Catalogue.QueryPartList },
+                { "diy3d_queryMaterialList", Catalogue.QueryMaterialList },
                 // renders
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
             };

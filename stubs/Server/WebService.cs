@@ -1,7 +1,8 @@
 // Part of the small working replacement of the program's web service: the HttpListener on 127.0.0.1.
 // POST (or GET) <server>/diy3d/json.html with a form field tradeId is handed to the handler of that
 // tradeId (Trades.Table); any other GET serves a file of the data folder (DataDir), of the upgrade
-// folder (/upgrade/...) or of the store folder (/store/...).
+// folder (/upgrade/...) or of the store folder (/store/...). In a served .txt file (a furniture group's
+// BatchLoad text) "{server}" stands for this server's base URL, as the models' URLs in it are absolute.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -235,7 +236,12 @@ namespace Server
                 Send(ctx, 404, "text/plain; charset=UTF-8", Encoding.UTF8.GetBytes("Not found: /" + path));
                 return;
             }
-            Send(ctx, 200, ContentType(file), File.ReadAllBytes(file));
+            byte[] body = File.ReadAllBytes(file);
+            if (Path.GetExtension(file).ToLowerInvariant() == ".txt")
+            {
+                body = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(body).Replace("{server}", BaseOf(ctx.Request)));
+            }
+            Send(ctx, 200, ContentType(file), body);
         }
 
         /// The file a GET path names, or null. "core/" in front is optional (the client asks

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=fabric_grey
+mainAsset=Material

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=fabric_red
+mainAsset=Material

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=leather_brown
+mainAsset=Material

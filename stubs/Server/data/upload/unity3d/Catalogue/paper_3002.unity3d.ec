@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=paper_3002
+mainAsset=Material

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=sky_6001
+mainAsset=Material

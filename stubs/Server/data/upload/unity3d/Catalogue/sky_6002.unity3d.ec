@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=sky_6002
+mainAsset=Material

@@ -1,0 +1,3 @@
+UnityStandIn AssetBundle
+name=tile_3001
+mainAsset=Material
