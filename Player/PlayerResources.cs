@@ -1,6 +1,7 @@
 // What the build's Resources folders give Resources.Load, where the engine stand-in's default (a blank
 // GameObject named after the path) would break the script that loads it: materials (a GameObject is not
 // a Material, so the scripts would get null) and prefabs whose components and children the scripts read.
+using Player.Scenes;
 using UnityEngine;
 
 namespace Player
@@ -40,14 +41,57 @@ namespace Player
             notice.AddComponent<UIButton>();
             foreach (string label in new[] { "Title", "Time", "Id" })
             {
-                GameObject go = new GameObject(label);
-                go.transform.parent = notice.transform;
-                go.AddComponent<UILabel>().SetDimensions(400, 20);
+                GameObject part = new GameObject(label);
+                part.transform.parent = notice.transform;
+                part.AddComponent<UILabel>().SetDimensions(400, 20);
             }
             GameObject icon = new GameObject("Icon");
             icon.transform.parent = notice.transform;
             icon.AddComponent<UISprite>().spriteName = "公告";
             Resources.Register("UI_ProclamationItem", notice);
+            // A plan of the open window (NGUISelectHomeTypeWindow.SetImage): its picture and name load
+            // with NGUIAutoLoad; it is selected as a radio and clicked through UIEventTrigger.
+            GameObject room = SceneKit.Root("UI_RoomType");
+            SceneKit.Add<BoxCollider>(room);
+            SceneKit.Add<UITexture>(room);
+            SceneKit.Add<UIToggle>(room).group = RoomItems;
+            SceneKit.Add<NGUIAutoLoad>(room);
+            SceneKit.Add<UIEventTrigger>(room);
+            SceneKit.Label(room, "Label", "");
+            SceneKit.Prefab(room);
+            // The page codes and the page input of NGUIPageCodeMaker.
+            PageCode("UI_PageCode");
+            PageCode("UI_PageCodeSelect");
+            GameObject go = SceneKit.Root("UI_PageGoto");
+            SceneKit.Button(go, "Button", null, null);
+            SceneKit.Label(go, "Num", "");
+            SceneKit.InputField(go, "Page");
+            SceneKit.Prefab(go);
+            // An item of the picture import window's file list (NGUIImportPictureController): its icon,
+            // its name and the listener of its clicks.
+            GameObject item = SceneKit.Root("Icon_Directory");
+            SceneKit.Add<BoxCollider>(item);
+            SceneKit.Add<UIEventListener>(item);
+            SceneKit.Add<UISprite>(item);
+            SceneKit.Label(item, "Label", "");
+            SceneKit.Prefab(item);
+            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            GameObject role = new GameObject("FullCharacter");
+            role.AddComponent<ThirdPersonCharacter>();
+            role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Resources.Register("Roles/FullCharacter", role);
+        }
+
+        const int RoomItems = 5;
+
+        static void PageCode(string name)
+        {
+            GameObject go = SceneKit.Root(name);
+            SceneKit.Add<BoxCollider>(go);
+            SceneKit.Add<UISprite>(go);
+            SceneKit.Add<UIButton>(go);
+            SceneKit.Label(go, "Label", "");
+            SceneKit.Prefab(go);
         }
     }
 }
