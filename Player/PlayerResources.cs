@@ -80,6 +80,7 @@ namespace Player
             role.AddComponent<ThirdPersonCharacter>();
             role.AddComponent<ThirdPersonUserControl>().enabled = false;
             Resources.Register("Roles/FullCharacter", role);
+            Scenes.View3dCatalogue.RegisterPrefabs();
         }
 
         const int RoomItems = 5;

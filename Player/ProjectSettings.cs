@@ -19,9 +19,8 @@ namespace Player
             LayerName.Wallpaper, LayerName.Floor, LayerName.Ceiling, LayerName.Mirror, LayerName.Range,
             LayerName.MavicCore, LayerName.CeilingCore, LayerName.AnimableBundle, LayerName.HouseWall,
             LayerName.Room, LayerName.UserBase,
-            // generated rooms and the plan (PL_ModelDraw, PL_PolygonDraw)
-            LayerName.modelFaceLayer, LayerName.modelInnerWallLayer, LayerName.modelOuterWallLayer,
-            LayerName.modelCeiling2Layer, LayerName.Polygon,
+            // the plan (PL_PolygonDraw; the rooms PL_ModelDraw builds are on Floor and Ceiling)
+            LayerName.Polygon,
             // NGUI cameras and event masks (NGUICommUIController, NGUIRightMenuController)
             LayerName.Layer_15, LayerName.Layer_16, LayerName.Layer_17, LayerName.Layer_18,
             LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp

@@ -111,7 +111,7 @@ public class LoadParams {
         lp.posFlag = keyValue.ContainsKey("posFlag") && keyValue["posFlag"].Count == 1 ? keyValue["posFlag"][0] : string.Empty;
         lp.speed = keyValue.ContainsKey("speed") && keyValue["speed"].Count == 1 ? keyValue["speed"][0] : string.Empty;
         lp.modelFlag = keyValue.ContainsKey("modelFlag") && keyValue["modelFlag"].Count == 1 ? keyValue["modelFlag"][0] : string.Empty;
-        lp.planeVertices = keyValue.ContainsKey("planeVertices") && keyValue["planeVertices"].Count == 1 ? Utility.GetVector3List(keyValue["planeVertices"][0]) : null;
+        lp.planeVertices = keyValue.ContainsKey("planeVertices") && keyValue["planeVertices"].Count == 1 ? Utility.GetVector3List(keyValue["planeVertices"][0], '|') : null;
         lp.centerPosition = keyValue.ContainsKey("centerPosition") && keyValue["centerPosition"].Count == 1 ? Utility.ParseFloat(keyValue["centerPosition"][0]) : 0;
         lp.oldId = keyValue.ContainsKey("oldId") && keyValue["oldId"].Count == 1 ? int.Parse(keyValue["oldId"][0]) : 0;
         lp.createType = keyValue.ContainsKey("createType") && keyValue["createType"].Count == 1 ? int.Parse(keyValue["createType"][0]) : 0;

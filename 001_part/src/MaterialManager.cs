@@ -43,13 +43,13 @@ public class MaterialManager : MonoBehaviour
 	}
 	public void REPLACEMATERIAL(object obj, bool admin)
 	{
-		if(!Utility.ActionPermit(admin, obj, CameraName.CameraView))
+		if(!Utility.ActionPermit(admin, obj, CameraName.AloneCamera))
 			return;
 		
-		// Requests are ignored, with no signal, unless exactly one object is selected in the plan
-		// camera view.
+		// Requests are ignored, with no signal, unless exactly one object is selected in the
+		// single-object view.
 		if(Database.selectedObjects.Count != 1)  return;
-		if(Database.state.cameraName != CameraName.CameraView)  return;
+		if(Database.state.cameraName != CameraName.AloneCamera)  return;
 
 		Dictionary<string, List<string>> p = obj as Dictionary<string, List<string>>;
 		ObjectData od = Database.selectedObjects[0].container.GetComponent<ObjectData>();

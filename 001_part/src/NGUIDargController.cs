@@ -215,8 +215,9 @@ public class NGUIDargController : UIDragDropItem
     }
 	
 	/// <summary>
-	/// A non-empty groupString is sent at once as BatchLoad; otherwise the group is fetched from
-	/// groupUrl and sent later, so this returns empty and OnMouseUp sends nothing now.
+	/// A non-empty groupString is sent at once as BatchLoad; otherwise the tile fetches the group from
+	/// groupUrl (this dragged icon is destroyed on release) and it is sent later, so this returns
+	/// empty and OnMouseUp sends nothing now.
 	/// </summary>
 	private string PutGroupModels()
 	{
@@ -225,7 +226,7 @@ public class NGUIDargController : UIDragDropItem
 			){
 			return "command=BatchLoad;" + ida.groupString;
 		}else if( ida.groupUrl != null){
-			StartCoroutine(LoadGroupUrl(ida.groupUrl));
+			source.StartCoroutine(LoadGroupUrl(ida.groupUrl));
 		}
 		
 		return string.Empty;
@@ -269,7 +270,7 @@ public class NGUIDargController : UIDragDropItem
 	/// </summary>
 	private IEnumerator LoadGroupUrl(string url)
 	{
-		WWW www = new WWW(url);
+		WWW www = new WWW(Utility.ResolveURL(url, Database.platformType));
 		yield return www;
 		if(www.error == null 
 		   && this.sendManager != null)

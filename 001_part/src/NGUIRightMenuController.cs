@@ -52,6 +52,7 @@ public class NGUIRightMenuController : MonoBehaviour
 				ObjectData objectData = collider.transform.parent.GetComponent<ObjectData>();
 				if(objectData != null)
 				{
+					rt = PopType.Ceiling;
 					windowTitle = "平铺天花板";
 					NGUITools.SetActive(panelCeiling,true);
 					NGUITools.SetActive(panelWallHeight,false);

@@ -1,6 +1,8 @@
 /*
  * Names of the Unity layers (and tags) the program uses. ToString() is handed to
- * LayerMask.NameToLayer and used as a tag, so every value keeps its own name: no aliases here.
+ * LayerMask.NameToLayer and used as a tag, so every value keeps its own name, except the layers the
+ * house is built on (PL_ModelDraw), which are the layers the 3D view's cameras draw and pick and the
+ * fixed materials take (Floor, Ceiling): those names are aliases.
  */
 namespace HomeTypeCore
 {
@@ -20,10 +22,6 @@ namespace HomeTypeCore
         Ignore_Raycast,
 
         //生成的平面与房间网格
-        modelFaceLayer,
-        modelInnerWallLayer,
-        modelOuterWallLayer,
-        modelCeiling2Layer,
         HoleLayer,
         StaticLayer,
         Polygon,
@@ -66,6 +64,12 @@ namespace HomeTypeCore
         Door,
         CasementWindow,
         StickObject,
-        RoomDesignBuildLayer0
+        RoomDesignBuildLayer0,
+
+        //生成的房间网格所在的层（在最后，不影响其后成员的值）
+        modelFaceLayer = Floor,
+        modelInnerWallLayer = Floor,
+        modelOuterWallLayer = Floor,
+        modelCeiling2Layer = Ceiling
     }
 }

@@ -149,12 +149,8 @@ namespace Player.Scenes
             cvc.button_Q = SceneKit.Button(keys, "Q", cvc, "OnKeyQ");
             cvc.button_E = SceneKit.Button(keys, "E", cvc, "OnKeyE");
 
-            GameObject left = SceneKit.Child(ui, "LeftPanel");
-            NGUI3DLeftPanelController lp = SceneKit.Add<NGUI3DLeftPanelController>(left);
-            lp.commLoadingProduct = SceneKit.Loading(left, "Loading");
-            lp.productPanel = SceneKit.Child(left, "Products");
-            lp.materialPanel = SceneKit.Hidden(left, "Materials");
-            cvc.nguiLeftPanelController = lp;
+            cvc.nguiLeftPanelController = View3dCatalogue.LeftPanel(ui, uiCamera);
+            View3dCatalogue.RightMenu(comm);
 
             GameObject renderCams = SceneKit.Child(ui, "RenderCameras");
             NGUIRenderCameraController rcc = SceneKit.Add<NGUIRenderCameraController>(renderCams);

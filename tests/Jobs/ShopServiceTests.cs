@@ -5,7 +5,7 @@ using Xunit;
 
 public class ShopServiceTests
 {
-    internal static LitJson.JsonData Post(JobRun run, string form)
+    static LitJson.JsonData Post(JobRun run, string form)
     {
         using (System.Net.WebClient web = new System.Net.WebClient())
         {

@@ -6,13 +6,16 @@ using UnityEngine;
 /// calls OnDragDropMove with the delta, and "OnDragEnd" calls OnDragDropRelease with
 /// UICamera.hoveredObject as the surface. The base versions move the object by the delta and,
 /// on release, put it back under the parent it had when the drag started and let a UIGrid or
-/// UITable there lay it out again.
+/// UITable there lay it out again. With cloneOnDrag, "OnDragStart" makes a copy of the object beside it
+/// (its Start runs at once) and the drag's events move and release the copy, as NGUI drags the clone.
 /// </summary>
 public class UIDragDropItem : MonoBehaviour
 {
     protected Transform mTrans;
     protected Transform mParent;
     protected bool mDragging = false;
+    public bool cloneOnDrag = false;
+    UIDragDropItem mClone;
 
     protected virtual void Start()
     {
@@ -23,6 +26,21 @@ public class UIDragDropItem : MonoBehaviour
     {
         if (!enabled)
         {
+            return;
+        }
+        if (cloneOnDrag && funcName == "OnDragStart" && mClone == null)
+        {
+            GameObject copy = NGUITools.AddChild(transform.parent.gameObject, gameObject);
+            copy.transform.localPosition = transform.localPosition;
+            mClone = copy.GetComponent<UIDragDropItem>();
+            mClone.cloneOnDrag = false;
+            mClone.Start();
+        }
+        if (mClone != null)
+        {
+            UIDragDropItem clone = mClone;
+            if (funcName == "OnDragEnd") mClone = null;
+            clone.HandleEvent(funcName, obj);
             return;
         }
         switch (funcName)

@@ -85,7 +85,7 @@ public class UIPopupList : MonoBehaviour
     /// </summary>
     public void Open()
     {
-        if (mChild != null || !enabled || !gameObject.activeInHierarchy || items.Count == 0)
+        if (mChild != null || !enabled || !gameObject.activeInHierarchy || items == null || items.Count == 0)
         {
             return;
         }

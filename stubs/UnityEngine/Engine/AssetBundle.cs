@@ -10,7 +10,8 @@
 //     asset=LightmapFar-0:Texture2D     (one line an asset: name[:type]; a type-less one takes the asked type)
 //     size=0.9,2.1,0.24                 (a model: the main GameObject gets a box mesh of this size, standing on
 //                                        its origin, and a BoxCollider)
-//     child=R_Y_P90                     (one line a named sub-object of the model: the same box, with a MeshCollider)
+//     child=R_Y_P90                     (one line a named sub-object of the model: the same box, with a MeshCollider
+//                                        and a material of the same name)
 //     conchData.subs=R_Y_P90            (asset.field=a,b: a string or string-list field of a ScriptableObject asset)
 // Contains and Load see only those names; LoadAll gives the named assets of the type.
 using System;
@@ -240,7 +241,7 @@ namespace UnityEngine
                 PlayerLoop.SetAsset(c, true);
                 c.transform.parent = go.transform;
                 c.AddComponent<MeshFilter>().sharedMesh = Box(m_Size);
-                c.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                c.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = n };
                 c.AddComponent<MeshCollider>();
             }
             PlayerLoop.Refresh(go);
