@@ -1,8 +1,8 @@
 // J41-J46, J52, J53: the 3D view's catalogue. Each test opens the two-room plan of PlanFile, enters 3D
 // and works the left panel as a user: a tab, the class popups, the page bar, a tile dragged and dropped
 // over a point of the house; the right-click menu's fields. What only a host page sends here (a load on
-// a ceiling, which the bird's-eye view cannot drop on; a post's batch of faces; a bundle that fails) goes
-// through CommScript.UnityFun as the host sends it.
+// a ceiling, which the bird's-eye view cannot drop on; a skylight, which no catalogue modelFlag makes; a
+// post's batch of faces; a bundle that fails) goes through CommScript.UnityFun as the host sends it.
 using System.Collections.Generic;
 using System.Linq;
 using HomeTypeCore;
@@ -85,6 +85,26 @@ public class CatalogueJobTests
             Assert.Equal(HoleType.Window, window.type);
             Assert.Equal(new[] { 0.6f, 1.2f, 0.9f }, new[] { window.width, window.height, window.rise });
             Assert.Equal(window.lpmd5, Catalogue.Loaded("4003")[0].GetComponent<ModelData>().lpmd5);
+        }
+    }
+
+    [Fact]
+    public void J43_ASkylightTheHostPutsOnACeilingCutsItAndLoadsInIt()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Model3D room = cvc.model3ds[0];
+            string ceiling = "True_ceilingSub_0";
+            Catalogue.Host.UnityFun("command=PutSkyWindow;mid=4005;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/skylight_4005.unity3d.ec@;size=0.8,0.05,0.8"
+                + ";holeType=SkyWindow;objLayer=CasementWindow;animType=Public;position=2,2.8,1.5;homeId=" + room.root.name + ";ceilingName=" + ceiling + ";adhere=" + room.root.name + "@" + ceiling);
+            Assert.True(run.Until(() => Catalogue.Loaded("4005").Count == 1 && !Database.state.busy, 500), string.Join(", ", run.HostCalls.ToArray()));
+            HoleData hole = room.holes[1];
+            Assert.Equal(HoleType.SkyWindow, hole.type);
+            Assert.Equal(4, hole.ceilingSkyWindowHoles.Count);
+            Assert.True(room.root.transform.Find(ceiling).GetComponent<MeshFilter>().sharedMesh.vertices.Length > 4, "the ceiling has no opening");
+            Assert.Equal(hole.lpmd5, Catalogue.Loaded("4005")[0].GetComponent<ModelData>().lpmd5);
+            Near(new Vector3(2f, 2.8f, 1.5f), Catalogue.Loaded("4005")[0].position);
         }
     }
 
