@@ -34,6 +34,11 @@ namespace Server
                 { "diy3d_queryMyRoomList", Rooms.QueryMyRoomList },
                 { "diy3d_queryRoom", Rooms.QueryRoom },
                 { "diy3d_deleteRoom", Rooms.DeleteRoom },
+                // the 3D view's catalogue
+                { "diy3d_queryModelList", Catalogue.QueryModelList },
+                { "diy3d_queryClientSkinList", Catalogue.QueryClientSkinList },
+                { "diy3d_queryPartList", Catalogue.QueryPartList },
+                { "diy3d_queryMaterialList", Catalogue.QueryMaterialList },
                 // renders
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
             };
