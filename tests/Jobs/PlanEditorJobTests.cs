@@ -5,21 +5,31 @@ using System.Linq;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PlanEditorJobTests
 {
-    readonly ITestOutputHelper output;
-    public PlanEditorJobTests(ITestOutputHelper o) { output = o; }
-
     static Vector3 P(float x, float y)
     {
         return new Vector3(x, y, 0f);
     }
 
+    static bool Near(Vector3 v, float x, float y)
+    {
+        return (v - P(x, y)).magnitude < 0.001f;
+    }
+
     static void Has(List<Vector3> vs, float x, float y)
     {
-        Assert.Contains(vs, v => (v - P(x, y)).magnitude < 0.001f);
+        Assert.Contains(vs, v => Near(v, x, y));
+    }
+
+    /// A key pressed and let go over the plan.
+    static void Press(JobRun run, KeyCode key)
+    {
+        Input.SetKey(key, true);
+        run.Frames(1);
+        Input.SetKey(key, false);
+        run.Frames(1);
     }
 
     /// A click on a toolbar button.
@@ -45,9 +55,9 @@ public class PlanEditorJobTests
         return SystemUndo.undoStack.ConvertAll(s => s.type);
     }
 
-    void Dump(JobRun run)
+    static UndoOperateType LastRecorded()
     {
-        lock (run.Log) foreach (string l in run.Log) output.WriteLine(l.Length > 300 ? l.Substring(0, 300) : l);
+        return SystemUndo.undoStack[SystemUndo.undoStack.Count - 1].type;
     }
 
     [Fact]
@@ -89,7 +99,7 @@ public class PlanEditorJobTests
             Assert.Equal(new[] { wall.id }, room.divideWallIds.ToArray());
             Has(wall.vs, 2f, 0f);
             Has(wall.vs, 2f, 3f);
-            Assert.Equal(UndoOperateType.PolgonMerge, Recorded()[Recorded().Count - 1]);
+            Assert.Equal(UndoOperateType.PolgonMerge, LastRecorded());
 
             cdc.ClearOp(DesginOps.BrushAutoRectangle);
             run.Click(0, P(-2f, 4.5f), P(-1f, 2.5f));
@@ -115,7 +125,7 @@ public class PlanEditorJobTests
             Assert.Equal(12f, Mathf.Abs(room.area), 3);
             Has(room.vs, -1f, -1f);
             Has(room.vs, 3f, 1f);
-            Assert.Equal(UndoOperateType.CreateObject, Recorded()[Recorded().Count - 1]);
+            Assert.Equal(UndoOperateType.CreateObject, LastRecorded());
         }
     }
 
@@ -184,12 +194,10 @@ public class PlanEditorJobTests
             Assert.Equal(7f * Mathf.Sqrt(0.5f), width, 3);
             Assert.Equal(12f, Mathf.Abs(room.area), 3);
 
+            // a pause, so that the next click is not a double click
             run.Frames(10);
             run.Click(0, (room.vs[0] + room.vs[1]) * 0.5f);
-            Input.SetKey(KeyCode.Delete, true);
-            run.Frames(1);
-            Input.SetKey(KeyCode.Delete, false);
-            run.Frames(1);
+            Press(run, KeyCode.Delete);
             Assert.False(room.isLoop);
             run.Frames(10);
             run.Click(0, (room.vs[1] + room.vs[2]) * 0.5f);
@@ -251,7 +259,7 @@ public class PlanEditorJobTests
             cdc.ClearOp(DesginOps.CreateStairs);
             run.Click(0, P(1f, 1.5f));
             StairsData stairs = Assert.Single(room.stairsData);
-            Has(new List<Vector3> { stairs.floorRect.center }, 1f, 1.5f);
+            Assert.True(Near(stairs.floorRect.center, 1f, 1.5f));
 
             DefaultDoorAndWindowData d = Database.defaultPost[0];
             CameraDesignController.curDWProperty = new DoorWindowProperty { width = d.width, height = d.height, length = d.length,
@@ -265,13 +273,13 @@ public class PlanEditorJobTests
             cdc.ClearOp(DesginOps.CreateLabel);
             run.Click(0, P(3f, 1f));
             LabelData label = Assert.Single(room.labelData);
-            Has(new List<Vector3> { label.position }, 3f, 1f);
+            Assert.True(Near(label.position, 3f, 1f));
 
             Tool("OnSelectObject");
             run.Drag(P(1f, 1.5f), P(2f, 1.5f));
-            Has(new List<Vector3> { room.stairsData[0].floorRect.center }, 2f, 1.5f);
+            Assert.True(Near(room.stairsData[0].floorRect.center, 2f, 1.5f));
             run.Drag(P(3f, 1f), P(3f, 2f));
-            Has(new List<Vector3> { room.labelData[0].position }, 3f, 2f);
+            Assert.True(Near(room.labelData[0].position, 3f, 2f));
         }
     }
 
@@ -285,13 +293,10 @@ public class PlanEditorJobTests
             run.Click(0, P(2f, 1.5f));
             Tool("OnDelete");
             Assert.Empty(cdc.polygons);
-            Assert.Equal(UndoOperateType.DeletePolygon, Recorded()[Recorded().Count - 1]);
+            Assert.Equal(UndoOperateType.DeletePolygon, LastRecorded());
 
             Input.SetKey(KeyCode.LeftControl, true);
-            Input.SetKey(KeyCode.Z, true);
-            run.Frames(1);
-            Input.SetKey(KeyCode.Z, false);
-            run.Frames(1);
+            Press(run, KeyCode.Z);
             Input.SetKey(KeyCode.LeftControl, false);
             Polygon back = Assert.Single(cdc.polygons);
             Assert.Equal(12f, Mathf.Abs(back.area), 3);
