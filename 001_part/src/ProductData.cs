@@ -25,7 +25,8 @@ public class ProductData
     public string modelAndMatsLoadParam = string.Empty;
 
     /// <summary>
-    /// 设计视图相机; a new plan opens at the origin, 5 units tall each way (CameraDesignController.Start)
+    /// 设计视图相机, restored by CameraDesignController.Start: a new plan opens centred on the origin,
+    /// 10 units high.
     /// </summary>
     public Vector3 DesignCameraPos = new Vector3(0f, 0f, -10f);
     public float DesignCameraSize = 5f;
