@@ -4,6 +4,8 @@
 //   --install DIR   the install folder to lay out and run in (default: the folder of Player.exe)
 //   --log FILE      the Player's log (default <install>/diy_Data/output_log.txt; <install>/log.txt is the
 //                   program's error log, NGUILogManager's)
+//   --app T|W       the build variant: the first scene's NGUISeparationCustomer.AppType, "T" or "W" for the
+//                   touch builds (scenes THomeDesign, T3dView, ...); default "", the desktop build
 // Anything else is left to the program (ClientInit reads `key=value` arguments as its updater's).
 using System;
 
@@ -16,6 +18,7 @@ namespace Player
         public string Host = DefaultHost;
         public string Install;
         public string LogFile;
+        public string AppType = "";
 
         public static Options Parse(string[] args)
         {
@@ -27,9 +30,10 @@ namespace Player
                     case "--host": o.Host = Value(args, ref i).TrimEnd('/'); break;
                     case "--install": o.Install = Value(args, ref i); break;
                     case "--log": o.LogFile = Value(args, ref i); break;
+                    case "--app": o.AppType = Value(args, ref i); break;
                     case "--help":
                     case "-h":
-                        throw new ArgumentException("usage: Player.exe [--host URL] [--install DIR] [--log FILE]");
+                        throw new ArgumentException("usage: Player.exe [--host URL] [--install DIR] [--log FILE] [--app T|W]");
                 }
             }
             return o;

@@ -13,7 +13,7 @@ namespace Player
             ProjectSettings.Apply();
             string install = Install.Prepare(options.Install);
             PlayerResources.Register();
-            Scenes.Scenes.RegisterAll("");
+            Scenes.Scenes.RegisterAll(options.AppType);
             // ClientInit reads it when the "Update" scene starts.
             ClientInit.host = options.Host;
             return install;

@@ -77,9 +77,8 @@ public class D2ScreenController : MonoBehaviour
     /// </summary>
     TouchElementController HitElement(Vector3 mousePosition)
     {
-        // Only the single UserBase layer is tested, so elements on other layers can never be
-        // picked here.
-        int Layer_mask = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.UserBase.ToString());
+        // Only the layer Polygon puts the plan elements on is tested.
+        int Layer_mask = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.BlockPickLayer.ToString());
         Ray ray = camera.ScreenPointToRay(mousePosition);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity, Layer_mask))

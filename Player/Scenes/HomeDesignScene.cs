@@ -121,8 +121,10 @@ namespace Player.Scenes
             cs.sendManager.receives = new ReceiverItem[] { new ReceiverItem { receiver = camGo, action = "" } };
 
             PlanAids(toolbar, cdc);
+            GameObject[] touch = Touch2D.Build(ui);
 
             SceneKit.Activate(comm, stencilManager, pointer, ui, camGo);
+            SceneKit.Activate(touch);
         }
 
         /// The toolbar buttons of the plan aids and the stencil picture, and the start of the stencil's

@@ -20,9 +20,13 @@ public sealed class JobRun : IDisposable
     /// Every message the scripts logged.
     public readonly List<string> Log = new List<string>();
     readonly string oldDirectory;
+    /// The build variant (NGUISeparationCustomer.AppType): "" desktop, "T" or "W" touch.
+    readonly string appType;
+    Player.PlayerWindow window;
 
-    public JobRun()
+    public JobRun(string appType = "")
     {
+        this.appType = appType;
         oldDirectory = Environment.CurrentDirectory;
         Temp = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(Temp);
@@ -34,7 +38,7 @@ public sealed class JobRun : IDisposable
         try
         {
             Server.Start(0);
-            Install = Player.PlayerSetup.Prepare(new Player.Options { Host = Server.BaseUrl.TrimEnd('/'), Install = Path.Combine(Temp, "install") });
+            Install = Player.PlayerSetup.Prepare(new Player.Options { Host = Server.BaseUrl.TrimEnd('/'), Install = Path.Combine(Temp, "install"), AppType = appType });
         }
         catch
         {
@@ -66,10 +70,21 @@ public sealed class JobRun : IDisposable
         Until(() => false, frames);
     }
 
-    /// The "Update" scene (ClientInit) up to the Register screen, where the licence check leaves it.
+    /// The "Update" scene (ClientInit) up to the Register screen, where the licence check leaves it. A
+    /// touch build starts from the launcher, in the player window it sizes, as the Player does.
     public ClientInit ToRegister()
     {
-        PlayerLoop.LoadLevelNow("Update");
+        if (appType == "")
+        {
+            PlayerLoop.LoadLevelNow("Update");
+        }
+        else
+        {
+            window = new Player.PlayerWindow(Application.productName, 1024, 768);
+            window.Show();
+            System.Windows.Forms.Application.DoEvents();
+            PlayerLoop.LoadLevelNow(Player.Scenes.Scenes.First);
+        }
         Assert(Until(() => Shows("Register")), "the Register screen never showed: " + string.Join(", ", Player.ScreenWatch.Showing()));
         return UnityEngine.Object.FindObjectOfType<ClientInit>();
     }
@@ -78,7 +93,7 @@ public sealed class JobRun : IDisposable
     public Config ToConfig()
     {
         ToRegister();
-        PlayerLoop.LoadLevelNow("Config");
+        PlayerLoop.LoadLevelNow(appType + "Config");
         return UnityEngine.Object.FindObjectOfType<Config>();
     }
 
@@ -167,6 +182,10 @@ public sealed class JobRun : IDisposable
     {
         Server.Stop();
         PlayerLoop.Reset();
+        if (window != null) window.Dispose();
+        // A fresh start is a desktop one until a launcher says otherwise.
+        Database.isTouch = null;
+        TouchScript.TouchManager.Instance.Reset();
         Application.onExternalCall = null;
         Application.onOpenURL = null;
         PlayerLoop.onLog = null;

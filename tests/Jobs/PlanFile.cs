@@ -60,11 +60,11 @@ public static class PlanFile
         PlayerPrefs.SetString("readProclamationTime", "2099-01-01 00:00:00");
         Database.isScreenWindowPop = false;
         run.ToConfig();
-        Xunit.Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
+        Xunit.Assert.True(run.Until(() => Application.loadedLevelName == Database.isTouch + "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
         string path = Path.Combine(run.Temp, "plan.xml");
         File.WriteAllText(path, Xml(run.Server.BaseUrl, storeys, door));
         Xunit.Assert.True(Database.xmlManager.ParseHomeXML(File.ReadAllText(path)));
-        PlayerLoop.LoadLevelNow("HomeDesign");
+        PlayerLoop.LoadLevelNow(Database.isTouch + "HomeDesign");
         run.Frames(2);
         return Object.FindObjectOfType<CameraDesignController>();
     }
