@@ -18,10 +18,9 @@ namespace Player
             LayerName.Default2, LayerName.Goods, LayerName.ModelCollider, LayerName.ObjectEdit,
             LayerName.Wallpaper, LayerName.Floor, LayerName.Ceiling, LayerName.Mirror, LayerName.Range,
             LayerName.MavicCore, LayerName.CeilingCore, LayerName.AnimableBundle, LayerName.HouseWall,
-            LayerName.Room,
-            // the plan (PL_PolygonDraw; the rooms PL_ModelDraw builds are on Floor and Ceiling) and its
-            // elements, which the touch plan editor picks (Polygon, D2ScreenController)
-            LayerName.Polygon, LayerName.BlockPickLayer,
+            LayerName.Room, LayerName.UserBase,
+            // the plan (PL_PolygonDraw; the rooms PL_ModelDraw builds are on Floor and Ceiling)
+            LayerName.Polygon,
             // NGUI cameras and event masks (NGUICommUIController, NGUIRightMenuController)
             LayerName.Layer_15, LayerName.Layer_16, LayerName.Layer_17, LayerName.Layer_18,
             LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp

@@ -77,8 +77,8 @@ public class D2ScreenController : MonoBehaviour
     /// </summary>
     TouchElementController HitElement(Vector3 mousePosition)
     {
-        // Only the layer Polygon puts the plan elements on is tested.
-        int Layer_mask = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.BlockPickLayer.ToString());
+        // Only the layer PL_PolygonDraw puts the plan elements on is tested.
+        int Layer_mask = 1 << LayerMask.NameToLayer(HomeTypeCore.LayerName.Polygon.ToString());
         Ray ray = camera.ScreenPointToRay(mousePosition);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity, Layer_mask))

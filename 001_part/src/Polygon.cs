@@ -1388,7 +1388,7 @@ public class Polygon
         // MeshFilter and MeshCollider share one mesh, so picking matches what is drawn. The z
         // offset is applied before parenting, and setting the parent keeps world position, so the
         // offset stays in world space.
-        GameObject gameObject = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), Database.isTouch == "T" || Database.isTouch == "W" ? typeof(TouchElementController) : typeof(ElementController));
+        GameObject gameObject = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(ElementController));
         gameObject.GetComponent<MeshFilter>().sharedMesh = gameObject.GetComponent<MeshCollider>().sharedMesh = mesh;
         gameObject.GetComponent<MeshRenderer>().sharedMaterial = mat;
         gameObject.layer = LayerMask.NameToLayer(LayerName.BlockPickLayer.ToString());

@@ -3,6 +3,7 @@
 // fingers, and each finger is an active touch (a Windows touch screen makes the first finger the mouse
 // as well, which TouchManagerScript takes off the count it publishes).
 using System.Collections.Generic;
+using System.Linq;
 using HomeTypeCore;
 using TouchScript;
 using TouchScript.Gestures;
@@ -45,6 +46,13 @@ public class TouchJobTests
         Up(run, on, to);
     }
 
+    void LongPress(JobRun run, GameObject on, Vector2 p)
+    {
+        Down(run, on, p);
+        on.GetComponent<LongPressGesture>().RaiseLongPressed(p);
+        Up(run, on, p);
+    }
+
     static Vector2 OnPlan(CameraDesignController cdc, float x, float y)
     {
         return cdc.camera.WorldToScreenPoint(new Vector3(x, y, 0f));
@@ -69,6 +77,51 @@ public class TouchJobTests
             full.GetComponent<SimpleScaleGesture>().RaiseScaled(OnPlan(cdc, -3f, -3f), 1.5f);
             Up(run, full, OnPlan(cdc, -3f, -3f));
             Assert.Equal(4.5f, cdc.camera.orthographicSize, 3);
+
+            // A long press on a wall pops its radial menu; its door goes into the wall there.
+            Polygon room = cdc.polygons[0];
+            TouchPopManager menu = Object.FindObjectOfType<TouchPopManager>();
+            LongPress(run, full, OnPlan(cdc, 0f, 1.5f));
+            Assert.True(Database.showPop);
+            Assert.Equal(new[] { "Door", "Window", "Delete", "Hint" }, System.Array.FindAll(menu.targets, t => t.activeSelf).Select(t => t.name).ToArray());
+            int holes = room.holes.Count;
+            UICamera.Notify(menu.targets[0], "OnClick", null);
+            Assert.Equal(holes + 1, room.holes.Count);
+
+            // Delete takes the wall out, leaving an open outline, whose walls offer a balcony.
+            LongPress(run, full, OnPlan(cdc, 2f, 3f));
+            UICamera.Notify(menu.targets[3], "OnClick", null);
+            Assert.False(room.isLoop);
+            LongPress(run, full, OnPlan(cdc, 0f, 1f));
+            UICamera.Notify(menu.targets[2], "OnClick", null);
+            Assert.True(room.isBalcony);
+            Assert.False(Database.showPop);
+
+            // The rectangle toggle draws a room from corner to corner, then lets go of the tool.
+            D2TouchManager bar = Object.FindObjectOfType<D2TouchManager>();
+            UICamera.Notify(bar.drawRectToggle.gameObject, "OnClick", null);
+            Assert.Equal(DesginOps.DOPDrawBrush, CameraDesignController.currentOperate);
+            Vector2 corner = OnPlan(cdc, -3f, -3f);
+            Down(run, full, corner);
+            Up(run, full, corner);
+            Swipe(run, full, corner, OnPlan(cdc, -1f, -1f));
+            Polygon drawn = cdc.polygons[cdc.polygons.Count - 1];
+            Assert.True(drawn.isLoop);
+            Assert.Equal(4f, Mathf.Abs(drawn.area), 3);
+            Assert.False(bar.drawRectToggle.value);
+            Assert.Equal(DesginOps.DOPEmpty, CameraDesignController.currentOperate);
+
+            // The grid and ruler toggles show and hide the grid and the measures.
+            bool measures = Database.showMeasure;
+            UICamera.Notify(bar.gridToggle.gameObject, "OnClick", null);
+            UICamera.Notify(bar.ruleToggle.gameObject, "OnClick", null);
+            Assert.False(cdc.showGrid);
+            Assert.NotEqual(measures, Database.showMeasure);
+
+            // A tap on the 2D/3D switch enters the 3D view.
+            GameObject d2 = Object.FindObjectOfType<D2D3Switcher>().d2;
+            d2.GetComponent<TapGesture>().RaiseTapped(d2.transform.position);
+            Assert.True(run.Until(() => Application.loadedLevelName == "T3dView", 4000));
         }
     }
 }
