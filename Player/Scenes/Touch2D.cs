@@ -92,7 +92,8 @@ namespace Player.Scenes
             return items;
         }
 
-        static GameObject Switch(GameObject parent, string name)
+        /// A side of the 2D/3D switch: flicked or tapped.
+        public static GameObject Switch(GameObject parent, string name)
         {
             GameObject go = SceneKit.Child(parent, name);
             SceneKit.Add<FlickGesture>(go);

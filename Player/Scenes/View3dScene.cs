@@ -178,7 +178,10 @@ namespace Player.Scenes
             GameObject show = SceneKit.Root("ShowController");
             cvc.showController = SceneKit.Add<ShowController>(show);
 
+            GameObject[] touch = Touch3D.Build(ui, uiCamera.camera, first, rig, rigCam.camera);
+
             SceneKit.Activate(comm, manager, undo, sphere, first, terrainGo, small, renderCamGo, ui, player, show);
+            SceneKit.Activate(touch);
         }
 
         static SignalSends Send(GameObject receiver, string action)

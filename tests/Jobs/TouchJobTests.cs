@@ -124,4 +124,45 @@ public class TouchJobTests
             Assert.True(run.Until(() => Application.loadedLevelName == "T3dView", 4000));
         }
     }
+
+    [Fact]
+    public void J78_TheBallAndATapWalkAndAPanLooksAround()
+    {
+        using (JobRun run = new JobRun("T"))
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            cvc.CameraSwitch(ViewModeName.TripView);
+            run.Frames(2);
+            GameObject walker = GameObject.Find("FirstPersonController");
+            GameObject full = GameObject.Find("CapsulePlayer/FullLayer");
+
+            // The ball pushed up walks forward while it eases back.
+            GameObject ball = GameObject.Find("NavigationBall");
+            Vector2 rest = ball.GetComponent<UISprite>().anchorCamera.WorldToScreenPoint(ball.transform.position);
+            Vector3 start = walker.transform.position;
+            Swipe(run, ball, rest, rest + new Vector2(0f, 60f));
+            run.Frames(20);
+            Vector3 walked = walker.transform.position - start;
+            System.Console.WriteLine("WALK " + start + " " + walked + " fwd " + walker.transform.forward);
+            Assert.True(Vector3.Dot(walked, walker.transform.forward) > 0.1f);
+
+            // A pan turns the walker and tilts its camera.
+            float yaw = walker.transform.rotation.eulerAngles.y;
+            Swipe(run, full, new Vector2(900f, 500f), new Vector2(1000f, 560f));
+            run.Frames(10);
+            System.Console.WriteLine("YAW " + yaw + " " + walker.transform.rotation.eulerAngles.y + " pitch " + walker.transform.FindChild("FirstCamera").localEulerAngles);
+            Assert.NotEqual(yaw, walker.transform.rotation.eulerAngles.y, 1);
+
+            // A tap on the floor walks there.
+            Camera eye = walker.transform.FindChild("FirstCamera").camera;
+            RaycastHit floor;
+            Vector2 tap = new Vector2(Screen.width / 2f, Screen.height / 4f);
+            Assert.True(Physics.Raycast(eye.ScreenPointToRay(tap), out floor, 100f, eye.cullingMask));
+            Vector3 before = walker.transform.position;
+            full.GetComponent<TapGesture>().RaiseTapped(tap);
+            run.Frames(30);
+            System.Console.WriteLine("TAP " + floor.point + " " + before + " " + walker.transform.position);
+            Assert.True((walker.transform.position - floor.point).magnitude < (before - floor.point).magnitude);
+        }
+    }
 }
