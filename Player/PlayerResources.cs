@@ -75,6 +75,26 @@ namespace Player
             SceneKit.Add<UISprite>(item);
             SceneKit.Label(item, "Label", "");
             SceneKit.Prefab(item);
+            // A row of the render list (NGUIRenderListController): its room and time, and the links to
+            // its video, stills and panoramas, dim ("_" in the sprite name) until NGUIRenderButtonInfo
+            // finds the result there.
+            GameObject render = SceneKit.Root("UI_RenderItem");
+            SceneKit.Label(render, "Title", "");
+            SceneKit.Label(render, "Time", "");
+            foreach (string link in new[] { "Ogg", "Static", "Pano" })
+            {
+                SceneKit.Sprite(render, link, 32, 32).spriteName = link + "_";
+                SceneKit.Add<TweenColor>(render.transform.Find(link).gameObject);
+            }
+            SceneKit.Prefab(render);
+            // A still or panorama of a render (NGUIStaticObjectImageController): its picture is the
+            // button, and so is its zoom button.
+            GameObject image = SceneKit.Root("UI_RenderStatic");
+            SceneKit.Add<BoxCollider>(image);
+            SceneKit.Add<UITexture>(image).SetDimensions(160, 120);
+            SceneKit.Add<UIButton>(image);
+            SceneKit.Button(image, "Zoom", null, null);
+            SceneKit.Prefab(image);
         }
 
         const int RoomItems = 5;

@@ -17,7 +17,7 @@ public class UserInfo
     public string sysTimeStr;           //服务器时间
     public string roomName;
     public string saveFileName;
-    public string curSaveRoomId;        //当前保存的房间id
+    public string curSaveRoomId = string.Empty; //当前保存的房间id (the save and render windows test it against string.Empty)
     public string xmlUrl;
 
     public bool isLogin;

@@ -136,6 +136,15 @@ namespace Player.Scenes
             return b;
         }
 
+        /// The item grid "List" and the page codes "Pages" of a paged list window.
+        public static void PagedList(GameObject window, out GameObject list, out GameObject pages)
+        {
+            list = Child(window, "List");
+            Add<UIGrid>(list);
+            pages = Child(window, "Pages");
+            Add<UITable>(pages);
+        }
+
         /// A popup list whose change calls `method` on `target`.
         public static UIPopupList Popup(GameObject parent, string name, MonoBehaviour target, string method)
         {

@@ -5,8 +5,8 @@
 // version label, the loading bar that becomes Database.commLoading, and the popup windows SetState
 // shows: notices, feedback, about, settings, the message with its countdown, the quit window, the
 // new-plan hint, save-as (NGUISaveAsWindow), open (NGUISelectHomeTypeWindow, with its delete
-// confirmation) and the NoRoom message. Root objects it keeps as well: "ViewRenderPivot" (with the pano
-// camera) and the pano cube "PanoContainer".
+// confirmation), the NoRoom message, and the render windows with the panorama's pivot and cube
+// (UICommRender).
 using UnityEngine;
 using HomeTypeCore;
 
@@ -67,12 +67,7 @@ namespace Player.Scenes
             c.ngui_saveAs = SaveAs(Region(SceneKit.Hidden(root, "SaveAs")));
             c.ngui_importPicture = ImportPictureWindow(c, root);
             c.ngui_open = Open(Region(SceneKit.Hidden(root, "Open")));
-            c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
-            c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
-            c.ngui_renderStatic = SceneKit.Hidden(root, "RenderStatic");
-            c.ngui_renderPano = SceneKit.Hidden(root, "RenderPano");
-            c.ngui_renderOgg = SceneKit.Hidden(root, "RenderOgg");
-            c.ngui_renderSubmit = SceneKit.Hidden(root, "RenderSubmit");
+            UICommRender.Build(c, root);
             c.ngui_feedback = Feedback(root);
             c.ngui_SystemNotice = Notices(root);
             c.ngui_noRoom = SceneKit.Hidden(root, "NoRoom");
@@ -107,24 +102,6 @@ namespace Player.Scenes
             SceneKit.Button(c.message_ExitLogin, "OK", c, "OnConfirmExitLogin");
             SceneKit.Button(c.message_ExitLogin, "Cancel", c, "OnCancelExitLogin");
 
-            // The render view pivot with the pano camera, and the pano cube with its six faces.
-            GameObject pivot = SceneKit.Root("ViewRenderPivot");
-            SceneKit.Add<SysMouseLook>(pivot).enabled = false;
-            SceneKit.Add<NetMouseLook>(pivot).enabled = false;
-            GameObject panoCam = SceneKit.Child(pivot, "PanoCamera");
-            c.panoCamera = SceneKit.Add<Camera>(panoCam);
-            SceneKit.Add<SysMouseLook>(panoCam).enabled = false;
-            SceneKit.Add<NetMouseLook>(panoCam).enabled = false;
-            c.viewRenderPivot = pivot;
-            GameObject pano = SceneKit.Root("PanoContainer");
-            for (int i = 1; i <= 6; i++)
-            {
-                GameObject face = SceneKit.Child(pano, i.ToString());
-                SceneKit.Add<MeshFilter>(face);
-                SceneKit.Add<MeshRenderer>(face).material = new Material(Shader.Find("Unlit/Texture"));
-            }
-            c.panoContainer = pano;
-
             SceneKit.Activate(root);
         }
 
@@ -133,10 +110,7 @@ namespace Player.Scenes
         {
             GameObject window = SceneKit.Hidden(root, "SystemNotice");
             NGUISystemNoticeController n = SceneKit.Add<NGUISystemNoticeController>(window);
-            n.listContainer = SceneKit.Child(window, "List");
-            SceneKit.Add<UIGrid>(n.listContainer);
-            n.pageContainer = SceneKit.Child(window, "Pages");
-            SceneKit.Add<UITable>(n.pageContainer);
+            SceneKit.PagedList(window, out n.listContainer, out n.pageContainer);
             return window;
         }
 
@@ -240,7 +214,7 @@ namespace Player.Scenes
             return window;
         }
 
-        static UIPanel Radios(GameObject parent, string name)
+        internal static UIPanel Radios(GameObject parent, string name)
         {
             GameObject go = SceneKit.Child(parent, name);
             SceneKit.Add<UITable>(go);

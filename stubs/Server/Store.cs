@@ -1,6 +1,8 @@
 // Part of the small working replacement of the program's web service: the store folder (served under
 // /store/). The render jobs are read from renders.json there, else from the data folder's
-// service/renders.json. The feedback sent is kept in feedback.json, and each user's shop cart (product
+// service/renders.json; the jobs added are written back to renders.json. The render farm is not rebuilt:
+// each job's results are blank placeholders in renders/<renderingId>/ (still<k>.png, pano<k>_<face>.png
+// for the six cube faces, video.ogg), beside the plan.xml a new job was sent. The feedback sent is kept in feedback.json, and each user's shop cart (product
 // id -> quantity) in cart/<user>.html, a plain page. Each room the program saves lives in its own folder
 // rooms/<roomId>/: room.json (its fields and its owner), plan.xml and picture.png.
 using System;
@@ -17,12 +19,16 @@ namespace Server
         public const string RoomsFolder = "rooms";
         public const string PlanFile = "plan.xml";
         public const string PictureFile = "picture.png";
+        public const string RendersFolder = "renders";
+        public const string VideoFile = "video.ogg";
+        public const int CubeFaces = 6;
 
         readonly string rooms;
         readonly List<JsonData> renders = new List<JsonData>();
         readonly List<JsonData> feedback = new List<JsonData>();
         readonly Dictionary<string, SortedDictionary<string, int>> carts = new Dictionary<string, SortedDictionary<string, int>>();
         readonly string dir;
+        readonly byte[] blank;
 
         public Store(string dir, DataFiles data)
         {
@@ -32,16 +38,92 @@ namespace Server
             Directory.CreateDirectory(rooms);
             string f = Path.Combine(dir, "renders.json");
             JsonData list = File.Exists(f) ? Reply.Strings(JsonMapper.ToObject(File.ReadAllText(f, Encoding.UTF8))) : data.Renders;
+            blank = File.ReadAllBytes(Path.Combine(data.Dir, "../upload/images/blank.png"));
             for (int i = 0; i < list.Count; i++)
             {
                 renders.Add(list[i]);
+                RenderResults(list[i]);
             }
+        }
+
+        /// Stores a new render job (fields with "owner", the plan XML it was sent) with its results, a
+        /// video among them when asked; returns its renderingId.
+        public string AddRender(JsonData job, byte[] xml, bool video)
+        {
+            lock (renders)
+            {
+                int id = 1;
+                renders.ForEach(j => id = Math.Max(id, int.Parse(Field(j, "renderingId")) + 1));
+                job["renderingId"] = id.ToString();
+                Directory.CreateDirectory(Path.Combine(dir, RendersFolder, id.ToString()));
+                File.WriteAllBytes(Path.Combine(dir, RendersFolder, id.ToString(), PlanFile), xml);
+                job["renderingXmlFile"] = RenderPath(id.ToString(), PlanFile);
+                job["videoOggUrl"] = video ? RenderPath(id.ToString(), VideoFile) : "";
+                RenderResults(job);
+                renders.Add(job);
+                JsonData all = Reply.Array();
+                renders.ForEach(j => all.Add(j));
+                File.WriteAllText(Path.Combine(dir, "renders.json"), Reply.ToJson(all), Encoding.UTF8);
+                return id.ToString();
+            }
+        }
+
+        /// The render job of that id when it is the user's, else null.
+        public JsonData RenderOf(string user, string renderingId)
+        {
+            lock (renders)
+            {
+                return RendersOf(user).Find(j => Field(j, "renderingId") == renderingId);
+            }
+        }
+
+        /// Writes the job's placeholder results: its imageCount stills, its solidImageCount panoramas
+        /// and, when it has one, its video.
+        void RenderResults(JsonData job)
+        {
+            string id = Field(job, "renderingId");
+            string d = Path.Combine(dir, RendersFolder, id);
+            Directory.CreateDirectory(d);
+            for (int k = 1; k <= int.Parse(Field(job, "imageCount")); k++)
+            {
+                File.WriteAllBytes(Path.Combine(d, StillFile(k)), blank);
+            }
+            for (int k = 1; k <= int.Parse(Field(job, "solidImageCount")); k++)
+            {
+                for (int face = 1; face <= CubeFaces; face++)
+                {
+                    File.WriteAllBytes(Path.Combine(d, PanoFile(k, face)), blank);
+                }
+            }
+            if (Field(job, "videoOggUrl") != "")
+            {
+                File.WriteAllText(Path.Combine(d, VideoFile), "placeholder Ogg video of render " + id + "\n");
+            }
+        }
+
+        public static string StillFile(int k)
+        {
+            return "still" + k + ".png";
+        }
+
+        public static string PanoFile(int k, int face)
+        {
+            return "pano" + k + "_" + face + ".png";
+        }
+
+        /// The store path of a render job's file, as served under /store/.
+        public static string RenderPath(string renderingId, string file)
+        {
+            return "store/" + RendersFolder + "/" + renderingId + "/" + file;
         }
 
         /// The render jobs of one user, oldest first.
         public List<JsonData> RendersOf(string user)
         {
-            return renders.FindAll(j => Field(j, "owner") == user);
+            lock (renders)
+            {
+                return renders.FindAll(j => Field(j, "owner") == user);
+            }
         }
 
         /// Keeps one feedback (with its user and time) and writes every one kept to feedback.json.

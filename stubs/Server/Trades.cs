@@ -35,7 +35,10 @@ namespace Server
                 { "diy3d_queryRoom", Rooms.QueryRoom },
                 { "diy3d_deleteRoom", Rooms.DeleteRoom },
                 // renders
+                { "diy3d_addRendering", Renders.AddRendering },
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
+                { "diy3d_queryPendingRenderingImage", Renders.QueryPendingRenderingImage },
+                { "diy3d_queryPendingRenderingSolidImage", Renders.QueryPendingRenderingSolidImage },
             };
         }
     }

@@ -246,7 +246,7 @@ public class PlanServerJobTests
     // ---- helpers ----
 
     /// Config, UI_Comm and HomeDesign, with the user signed in as ClientInit.OnCallback_Login leaves it.
-    static CameraDesignController ToDesign(JobRun run)
+    internal static CameraDesignController ToDesign(JobRun run)
     {
         run.ToConfig();
         Database.userInfo.userName = run.Server.Sessions.LocalUser;
@@ -276,7 +276,7 @@ public class PlanServerJobTests
 
     /// A room as the rectangle brush makes it when its second click closes the loop
     /// (CameraDesignController.Update, DesginOps.BrushAutoRectangle).
-    static void Room(CameraDesignController cdc, float x0, float y0, float x1, float y1)
+    internal static void Room(CameraDesignController cdc, float x0, float y0, float x1, float y1)
     {
         Polygon p = cdc.CreateNewPolygon();
         p.Add(new Vector3(x0, y0, 0));
@@ -288,7 +288,7 @@ public class PlanServerJobTests
 
     /// A room stored as a server room of `owner` and open from it (curSaveRoomId, as OnSelectHome
     /// leaves an own plan), then a second room drawn; returns the roomId.
-    static string EditedPlanOfARoom(JobRun run, CameraDesignController cdc, string owner)
+    internal static string EditedPlanOfARoom(JobRun run, CameraDesignController cdc, string owner)
     {
         Room(cdc, 0, 0, 4, 3);
         string id = AddRoom(run, "roomName=旧&shareFlag=1", cdc.GetXmlDocument());
@@ -301,7 +301,7 @@ public class PlanServerJobTests
     }
 
     /// Stores a room through the service's addRoom (the form fields given, the plan, a blank picture).
-    static string AddRoom(JobRun run, string fields, XmlDocument plan)
+    internal static string AddRoom(JobRun run, string fields, XmlDocument plan)
     {
         Server.Form form = new Server.Form();
         form.AddUrlEncoded("tradeId=diy3d_addRoom&" + fields
@@ -355,7 +355,7 @@ public class PlanServerJobTests
         UnityEngine.Object.FindObjectOfType<CommScript>().UnityFun(command);
     }
 
-    static void Click(string path)
+    internal static void Click(string path)
     {
         UICamera.Notify(GameObject.Find(path), "OnClick", null);
     }
@@ -365,7 +365,7 @@ public class PlanServerJobTests
         return UnityEngine.Object.FindObjectOfType<CameraDesignController>();
     }
 
-    static NGUICommUIController Comm()
+    internal static NGUICommUIController Comm()
     {
         return UnityEngine.Object.FindObjectOfType<NGUICommUIController>();
     }

@@ -1,19 +1,23 @@
 // Part of the stand-in for the Unity engine: MovieTexture (state only; no frames, no sound).
+using System;
+
 namespace UnityEngine
 {
     public sealed class MovieTexture : Texture
     {
         private bool m_Playing;
         private AudioClip m_Audio;
+        private readonly Func<bool> m_Loaded;
 
-        internal MovieTexture()
+        internal MovieTexture(Func<bool> loaded)
         {
+            m_Loaded = loaded;
         }
 
-        /// Nothing streams: ready at once.
+        /// Ready once its download has ended without an error (nothing is decoded).
         public bool isReadyToPlay
         {
-            get { return true; }
+            get { return m_Loaded(); }
         }
 
         public bool isPlaying

@@ -307,13 +307,13 @@ namespace UnityEngine
             }
         }
 
-        /// A movie texture of the bytes (nothing plays).
+        /// A movie texture of the bytes, ready to play once they are downloaded (nothing plays).
         public MovieTexture movie
         {
             get
             {
                 if (m_Movie == null)
-                    m_Movie = new MovieTexture();
+                    m_Movie = new MovieTexture(() => m_Done && error == null);
                 return m_Movie;
             }
         }
