@@ -95,6 +95,11 @@ namespace Player
             SceneKit.Add<UIButton>(image);
             SceneKit.Button(image, "Zoom", null, null);
             SceneKit.Prefab(image);
+            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            GameObject role = new GameObject("FullCharacter");
+            role.AddComponent<ThirdPersonCharacter>();
+            role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Resources.Register("Roles/FullCharacter", role);
         }
 
         const int RoomItems = 5;

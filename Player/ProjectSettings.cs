@@ -27,9 +27,9 @@ namespace Player
             LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp
         };
 
-        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, and every other
-        /// LayerName at 32, 64, 96, ...: the stand-in puts layer n on mask bit n & 31, so these share the
-        /// bit of Default and are seen by masks as ordinary objects, never as a UI or picking layer.
+        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, Furniture at 32, and
+        /// every other LayerName at 64, 96, ...: the stand-in puts layer n on mask bit n & 31, so these share
+        /// the bit of Default and are seen by masks as ordinary objects, never as a UI or picking layer.
         public static List<string> LayerTable()
         {
             List<string> names = new List<string>();
@@ -45,7 +45,10 @@ namespace Player
                 while (names[free] != null) free++;
                 names[free] = l.ToString();
             }
-            int high = 32;
+            // Furniture at 32, the last number Utility.GetSceneAllObjects filters by (XMLManager.GetAllModels
+            // saves the containers on it as the plan's furniture); no mask names it.
+            names.Add(LayerName.Furniture.ToString());
+            int high = 64;
             foreach (LayerName l in System.Enum.GetValues(typeof(LayerName)))
             {
                 string n = l.ToString();
