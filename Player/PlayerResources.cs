@@ -95,6 +95,22 @@ namespace Player
             SceneKit.Add<UIButton>(image);
             SceneKit.Button(image, "Zoom", null, null);
             SceneKit.Prefab(image);
+            // A render camera's icon (NGUIRenderCameraController.Create): its number, the toggle a click
+            // selects it with, and the drag that moves the camera.
+            GameObject cameraIcon = SceneKit.Root("UI_RenderCameraIcon");
+            SceneKit.Add<BoxCollider>(cameraIcon);
+            SceneKit.Add<UIToggle>(cameraIcon);
+            SceneKit.Add<UIButton>(cameraIcon);
+            SceneKit.Add<NGUICameraIconDragDrop>(cameraIcon);
+            SceneKit.Label(cameraIcon, "Label", "");
+            SceneKit.Prefab(cameraIcon);
+            // An entry of the render cameras' list (CameraViewController.RenderCameraList): its number; a
+            // click views through that camera (NGUIRenderCameraPosController).
+            GameObject entry = SceneKit.Root("UI_RenderCameraSamllIcon");
+            SceneKit.Add<BoxCollider>(entry);
+            SceneKit.Add<NGUIRenderCameraPosController>(entry);
+            SceneKit.Label(entry, "Label", "");
+            SceneKit.Prefab(entry);
             // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
             GameObject role = new GameObject("FullCharacter");
             role.AddComponent<ThirdPersonCharacter>();

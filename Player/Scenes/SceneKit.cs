@@ -120,6 +120,15 @@ namespace Player.Scenes
             return Add<UIToggle>(go);
         }
 
+        /// A toggle whose change calls `method` on `target` with the toggle's object.
+        public static UIToggle Toggle(GameObject parent, string name, MonoBehaviour target, string method)
+        {
+            UIToggle t = Toggle(parent, name);
+            EventDelegate.Add(t.onChange, new EventDelegate(target, method));
+            t.onChange[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = t.gameObject } };
+            return t;
+        }
+
         /// A button whose click calls `method` on `target` (NGUI's On Click list), passing the current
         /// value of each input given.
         public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params UIInput[] values)

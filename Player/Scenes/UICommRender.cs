@@ -98,9 +98,7 @@ namespace Player.Scenes
             SceneKit.Sprite(o.progressUI, "PlayPointer", 0, 8);
             SceneKit.Button(window, "Play", o, "OnPlay");
             SceneKit.Button(window, "Pause", o, "OnPause");
-            UIToggle pause = SceneKit.Toggle(window, "Switch");
-            EventDelegate.Add(pause.onChange, new EventDelegate(o, "OnSwitch"));
-            pause.onChange[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = pause.gameObject } };
+            SceneKit.Toggle(window, "Switch", o, "OnSwitch");
             SceneKit.Button(window, "Return", o, "ReturnToList");
             return window;
         }

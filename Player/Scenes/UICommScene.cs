@@ -253,10 +253,8 @@ namespace Player.Scenes
         /// A tab of the open window: one of a radio pair whose change calls OnTypeChange with itself.
         static UIToggle Tab(GameObject window, string name, NGUISelectHomeTypeWindow w)
         {
-            UIToggle t = SceneKit.Toggle(window, name);
+            UIToggle t = SceneKit.Toggle(window, name, w, "OnTypeChange");
             t.group = OpenTabs;
-            EventDelegate.Add(t.onChange, new EventDelegate(w, "OnTypeChange"));
-            t.onChange[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = t.gameObject } };
             return t;
         }
 

@@ -156,21 +156,7 @@ namespace Player.Scenes
             lp.materialPanel = SceneKit.Hidden(left, "Materials");
             cvc.nguiLeftPanelController = lp;
 
-            GameObject renderCams = SceneKit.Child(ui, "RenderCameras");
-            NGUIRenderCameraController rcc = SceneKit.Add<NGUIRenderCameraController>(renderCams);
-            rcc.iconContainer = SceneKit.Child(renderCams, "Icons");
-            rcc.nguiCamera = uiCamera.camera;
-            rcc.screenCamera = cam;
-            rcc.renderCamera = cvc.renderCamera;
-            rcc.renderCameraFrame = SceneKit.Hidden(renderCams, "Frame");
-            SceneKit.Add<TweenPosition>(rcc.renderCameraFrame);
-            SceneKit.Add<TweenScale>(rcc.renderCameraFrame);
-            rcc.eye = SceneKit.Hidden(renderCams, "Eye");
-            cvc.nguiRenderCameraController = rcc;
-            cvc.renderCameraFrame = rcc.renderCameraFrame;
-            cvc.renderCameraList = SceneKit.Child(ui, "RenderCameraList");
-            cvc.renderCameraListContainer = SceneKit.Child(cvc.renderCameraList, "Grid");
-            SceneKit.Add<UIGrid>(cvc.renderCameraListContainer);
+            View3dRender.Build(cvc, v3d, ui, toolbar, uiCamera.camera);
 
             // The mini-map: a click on its picture teleports the walker.
             cvc.nguiSmallMapFrame = SceneKit.Child(ui, "SmallMap");

@@ -28,6 +28,9 @@ public sealed class JobRun : IDisposable
         Directory.CreateDirectory(Temp);
         PlayerLoop.Reset();
         PlayerLoop.realTime = false;
+        // A window an earlier test left open leaves this flag of the program's statics set (the views
+        // then take no input).
+        Database.isScreenWindowPop = false;
         Server = new Server.WebService();
         Server.StoreDir = Path.Combine(Temp, "store");
         Server.UpgradeDir = Path.Combine(Temp, "upgrade");
@@ -86,8 +89,6 @@ public sealed class JobRun : IDisposable
     /// start-up notice it pops is closed with its close button.
     public CameraDesignController ToPlan()
     {
-        // The notice is awaited by the flag it sets, which a window of an earlier test may have left set.
-        Database.isScreenWindowPop = false;
         ToConfig();
         Assert(Until(() => Application.loadedLevelName == "HomeDesign" && Database.isScreenWindowPop, 4000), "no plan editor: " + Application.loadedLevelName);
         UnityEngine.Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();

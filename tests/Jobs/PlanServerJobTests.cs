@@ -310,7 +310,7 @@ public class PlanServerJobTests
         return run.Server.Handle(new Server.Call(run.Server, form, null, run.Server.BaseUrl))["roomId"].ToString();
     }
 
-    static XmlDocument Stored(JobRun run, string id)
+    internal static XmlDocument Stored(JobRun run, string id)
     {
         XmlDocument doc = new XmlDocument();
         doc.Load(Path.Combine(run.Server.StoreDir, Server.Store.RoomPath(id, Server.Store.PlanFile).Substring("store/".Length)));
@@ -345,7 +345,7 @@ public class PlanServerJobTests
         return w.listContainer.GetComponentsInChildren<NGUIAutoLoad>();
     }
 
-    static GameObject Radio(UIPanel panel, string text)
+    internal static GameObject Radio(UIPanel panel, string text)
     {
         return panel.GetComponentsInChildren<UILabel>().First(l => l.text == text).transform.parent.gameObject;
     }

@@ -1,15 +1,101 @@
-// J56-J61: render cameras and renders. The render windows are UI_Comm's, over HomeDesign behind the licence
-// check as PlanServerJobTests reaches it; the render jobs they show are stored through the service's
-// addRendering, finished at once with placeholder results.
+// J56-J61: render cameras and renders. Cameras are defined in 3dView on the plan of PlanFile, saved as a
+// room of the server (To3DOfARoom). The render windows are UI_Comm's; J58-J61 use them over HomeDesign
+// behind the licence check as PlanServerJobTests reaches it, with render jobs stored through the
+// service's addRendering, finished at once with placeholder results.
 using System;
 using System.Linq;
 using System.Text;
+using System.Xml;
+using HomeTypeCore;
 using UnityEngine;
 using Xunit;
 using static PlanServerJobTests;
 
 public class RenderJobTests
 {
+    [Fact]
+    public void J56_DefinesRenderCamerasInBirdAndWalkViewsAndSavesThemInThePlan()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = To3DOfARoom(run, out string room);
+            Click("UI_View_Root/Toolbar/ShowCameras");
+            Press(run, KeyCode.P);
+            Vector3 centre = cvc.hoverCenterTo;
+            cvc.CameraSwitch(ViewModeName.TripView);
+            Press(run, KeyCode.P);
+            Vector3 walk = cvc.firstPersonController.GetComponentInChildren<Camera>().transform.position;
+            Assert.Equal(new[] { centre, walk }, new[] { Database.userRenderCameras[0].hoverCenter, Database.userRenderCameras[1].position });
+
+            // In bird view again: the list's second camera is viewed through; the first icon selected, P
+            // replaces its camera, Insert+P puts one before it, and Delete removes the selected (that one).
+            CameraInfo trip = Database.userRenderCameras[1];
+            cvc.CameraSwitch(ViewModeName.BirdView);
+            UICamera.Notify(cvc.renderCameraListContainer.transform.Find("1").gameObject, "OnClick", null);
+            Assert.Equal(walk, cvc.camera.transform.position);
+            UICamera.Notify(Icon(cvc, 0), "OnClick", null);
+            Assert.Equal(Database.userRenderCameras[0].position, cvc.renderCamera.transform.position);
+            Press(run, KeyCode.P);
+            CameraInfo replaced = Database.userRenderCameras[0];
+            Input.SetKey(KeyCode.Insert, true);
+            Press(run, KeyCode.P);
+            Input.SetKey(KeyCode.Insert, false);
+            Assert.Equal(new[] { replaced, trip }, Database.userRenderCameras.Skip(1));
+            Press(run, KeyCode.Delete);
+            Assert.Equal(new[] { replaced, trip }, Database.userRenderCameras);
+            Assert.Equal(trip.hoverCenter, replaced.hoverCenter);
+
+            // The path between the two plays; the first camera's icon dragged to the right moves it so.
+            UICamera.Notify(Icon(cvc, 0), "OnClick", null);
+            Click("UI_View_Root/Toolbar/ShowCamera");
+            Assert.True(cvc.renderCamera.GetComponent<Animation>().isPlaying);
+            float x = cvc.camera.WorldToScreenPoint(Database.userRenderCameras[0].position).x;
+            UICamera.Notify(Icon(cvc, 0), "OnDragStart", null);
+            UICamera.Notify(Icon(cvc, 0), "OnDrag", new Vector2(0.2f, 0));
+            UICamera.Notify(Icon(cvc, 0), "OnDragEnd", null);
+            Assert.True(cvc.camera.WorldToScreenPoint(Database.userRenderCameras[0].position).x > x + 1);
+
+            Click("UI_Comm_Root/Topmenu/Save");
+            Assert.True(run.Until(() => Database.userInfo.isSaved));
+            XmlElement saved = (XmlElement)Stored(run, room).GetElementsByTagName("senenRender")[0];
+            Assert.Equal("2", saved.GetAttribute("count"));
+            Assert.Equal(Database.userRenderCameras.Select(c => Utility.Vector3ToString(c.position, Database.floatPrecision)),
+                saved.SelectNodes("CameraInfo/position").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+    }
+
+    [Fact]
+    public void J57_SubmitsARenderWithItsNameTypesAndQuality()
+    {
+        using (JobRun run = new JobRun())
+        {
+            To3DOfARoom(run, out string room);
+            Click("UI_View_Root/Toolbar/ShowCameras");
+            Press(run, KeyCode.P);
+
+            Click("UI_Comm_Root/Topmenu/Render");
+            NGUISubmitRenderController submit = Comm().ngui_renderSubmit.GetComponent<NGUISubmitRenderController>();
+            Assert.True(run.Until(() => submit.static_quality.transform.childCount == Database.quality_static.Length));
+            UICamera.Notify(Radio(submit.static_quality, "1024x768"), "OnClick", null);
+            submit.roomInput.value = " 客厅 ";
+            Click("UI_Comm_Root/RenderSubmit/Static");
+            Click("UI_Comm_Root/RenderSubmit/Video");
+            Click("UI_Comm_Root/RenderSubmit/Submit");
+
+            Assert.True(run.Until(() => Database.userInfo.curRenderIDs.Count == 2));
+            string id = Database.userInfo.curRenderIDs[1];
+            LitJson.JsonData job = run.Server.Store.RenderOf(run.Server.Sessions.LocalUser, id);
+            Assert.Equal(new[] { "客厅", room, "1", "0", "00:00:05" },
+                new[] { "renderingName", "roomId", "imageCount", "solidImageCount", "videoOggLength" }.Select(k => Server.Store.Field(job, k)));
+            XmlDocument plan = new XmlDocument();
+            plan.Load(System.IO.Path.Combine(run.Server.StoreDir, Server.Store.RenderPath(id, Server.Store.PlanFile).Substring("store/".Length)));
+            Assert.Equal("StaticFrameAnimation", ((XmlElement)plan.GetElementsByTagName("senenRender")[0]).GetAttribute("renderType"));
+            Assert.Equal(new[] { "1024x768", "150x200", "160x120" },
+                plan.GetElementsByTagName("quality")[0].ChildNodes.Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal("渲染申请提交成功！请等待返回渲染结果。", Comm().v_message);
+        }
+    }
+
     [Fact]
     public void J58_NoticesAFinishedRender()
     {
@@ -161,6 +247,31 @@ public class RenderJobTests
     }
 
     // ---- helpers ----
+
+    /// The plan of PlanFile stored as a room of the server and open from it (as PlanServerJobTests'
+    /// EditedPlanOfARoom leaves it), then 3D entered until the house is built.
+    static CameraViewController To3DOfARoom(JobRun run, out string room)
+    {
+        CameraDesignController cdc = PlanFile.Open(run);
+        room = Database.userInfo.curSaveRoomId = AddRoom(run, "roomName=渲染的家&shareFlag=1", cdc.GetXmlDocument());
+        cdc.OnEnterRoom();
+        Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000));
+        return UnityEngine.Object.FindObjectOfType<CameraViewController>();
+    }
+
+    /// A key pressed for a frame and released.
+    static void Press(JobRun run, KeyCode key)
+    {
+        Input.SetKey(key, true);
+        run.Frames(1);
+        Input.SetKey(key, false);
+        run.Frames(1);
+    }
+
+    static GameObject Icon(CameraViewController cvc, int i)
+    {
+        return cvc.nguiRenderCameraController.iconContainer.transform.Find(i.ToString()).gameObject;
+    }
 
     /// The render button, then the message its submit window pops; the state the message returns to.
     static NGUICommUIController.UIState Refusal(JobRun run)
