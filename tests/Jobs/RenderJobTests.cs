@@ -82,6 +82,7 @@ public class RenderJobTests
             Click("UI_Comm_Root/RenderSubmit/Video");
             Click("UI_Comm_Root/RenderSubmit/Submit");
 
+            // Pending after the start: the seed's unfinished job, then this one.
             Assert.True(run.Until(() => Database.userInfo.curRenderIDs.Count == 2));
             string id = Database.userInfo.curRenderIDs[1];
             LitJson.JsonData job = run.Server.Store.RenderOf(run.Server.Sessions.LocalUser, id);
