@@ -59,15 +59,9 @@ namespace Player.Scenes
             GameObject toolbar = SceneKit.Child(ui, "Toolbar");
             SceneKit.Add<NGUIDesign>(toolbar);
             NGUISelectAndMovePanelController selectMove = SceneKit.Add<NGUISelectAndMovePanelController>(SceneKit.Child(toolbar, "SelectAndMove"));
-            selectMove.selectToggle = SceneKit.Toggle(selectMove.gameObject, "Select");
-            selectMove.moveToggle = SceneKit.Toggle(selectMove.gameObject, "Move");
-            foreach (UIToggle t in new UIToggle[] { selectMove.selectToggle, selectMove.moveToggle })
-            {
-                t.group = 1;
-                EventDelegate d = new EventDelegate(selectMove, "OnChange");
-                d.parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = t.gameObject } };
-                t.onChange.Add(d);
-            }
+            selectMove.selectToggle = SceneKit.Toggle(selectMove.gameObject, "Select", selectMove, "OnChange");
+            selectMove.moveToggle = SceneKit.Toggle(selectMove.gameObject, "Move", selectMove, "OnChange");
+            selectMove.selectToggle.group = selectMove.moveToggle.group = 1;
             // The editor's tools: each button sends its message to the plan camera.
             foreach (string tool in new string[] { "OnMoveCanvas", "OnSelectObject", "OnBrushStraight", "OnBrushFree", "OnCreateDoor",
                 "OnCreateWindow", "OnDelete", "OnRotation", "OnBalcony", "OnToHideSegment" })
