@@ -227,6 +227,24 @@ public class RenderJobTests
     // ---- the rules the jobs rest on ----
 
     [Fact]
+    public void RenderCamerasStopAtTheLimitAndTakeNoKeysWhileTheirIconsAreHidden()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.To3D(run);
+            Press(run, KeyCode.P);
+            Assert.Empty(Database.userRenderCameras);
+
+            Click("UI_View_Root/Toolbar/ShowCameras");
+            for (int i = 0; i <= Database.limitRender; i++)
+            {
+                Press(run, KeyCode.P);
+            }
+            Assert.Equal(Database.limitRender, Database.userRenderCameras.Count);
+        }
+    }
+
+    [Fact]
     public void SubmitIsRefusedWithoutContentASavedRoomOrACamera()
     {
         using (JobRun run = new JobRun())
