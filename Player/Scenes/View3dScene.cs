@@ -4,7 +4,8 @@
 // free-look rig, the mini-map camera), "Manager" with ViewEventManager and the managers the host
 // commands reach (CommScript's sendManager names it), "CommScript", the terrain with its trees, the
 // undo container, and the view's UI "UI_View_Root" (camera on Layer_18) with View3dUIController and the
-// panels and widgets CameraViewController shows and hides. The house itself (HomeRoot_<id>) and the
+// panels and widgets CameraViewController shows and hides (the render cameras' in View3dRender), and the
+// render-camera preview "RenderCamera" with its path animation. The house itself (HomeRoot_<id>) and the
 // loaded doors and windows are made by the scripts at run time.
 using HomeTypeCore;
 using UnityEngine;
