@@ -75,6 +75,42 @@ namespace Player
             SceneKit.Add<UISprite>(item);
             SceneKit.Label(item, "Label", "");
             SceneKit.Prefab(item);
+            // A row of the render list (NGUIRenderListController): its room and time, and the links to
+            // its video, stills and panoramas, dim ("_" in the sprite name) until NGUIRenderButtonInfo
+            // finds the result there.
+            GameObject render = SceneKit.Root("UI_RenderItem");
+            SceneKit.Label(render, "Title", "");
+            SceneKit.Label(render, "Time", "");
+            foreach (string link in new[] { "Ogg", "Static", "Pano" })
+            {
+                SceneKit.Sprite(render, link, 32, 32).spriteName = link + "_";
+                SceneKit.Add<TweenColor>(render.transform.Find(link).gameObject);
+            }
+            SceneKit.Prefab(render);
+            // A still or panorama of a render (NGUIStaticObjectImageController): its picture is the
+            // button, and so is its zoom button.
+            GameObject image = SceneKit.Root("UI_RenderStatic");
+            SceneKit.Add<BoxCollider>(image);
+            SceneKit.Add<UITexture>(image).SetDimensions(160, 120);
+            SceneKit.Add<UIButton>(image);
+            SceneKit.Button(image, "Zoom", null, null);
+            SceneKit.Prefab(image);
+            // A render camera's icon (NGUIRenderCameraController.Create): its number, the toggle a click
+            // selects it with, and the drag that moves the camera.
+            GameObject cameraIcon = SceneKit.Root("UI_RenderCameraIcon");
+            SceneKit.Add<BoxCollider>(cameraIcon);
+            SceneKit.Add<UIToggle>(cameraIcon);
+            SceneKit.Add<UIButton>(cameraIcon);
+            SceneKit.Add<NGUICameraIconDragDrop>(cameraIcon);
+            SceneKit.Label(cameraIcon, "Label", "");
+            SceneKit.Prefab(cameraIcon);
+            // An entry of the render cameras' list (CameraViewController.RenderCameraList): its number; a
+            // click views through that camera (NGUIRenderCameraPosController).
+            GameObject entry = SceneKit.Root("UI_RenderCameraSamllIcon");
+            SceneKit.Add<BoxCollider>(entry);
+            SceneKit.Add<NGUIRenderCameraPosController>(entry);
+            SceneKit.Label(entry, "Label", "");
+            SceneKit.Prefab(entry);
             // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
             GameObject role = new GameObject("FullCharacter");
             role.AddComponent<ThirdPersonCharacter>();

@@ -4,7 +4,8 @@
 // free-look rig, the mini-map camera), "Manager" with ViewEventManager and the managers the host
 // commands reach (CommScript's sendManager names it), "CommScript", the terrain with its trees, the
 // undo container, and the view's UI "UI_View_Root" (camera on Layer_18) with View3dUIController and the
-// panels and widgets CameraViewController shows and hides. The house itself (HomeRoot_<id>) and the
+// panels and widgets CameraViewController shows and hides (the render cameras' in View3dRender), and the
+// render-camera preview "RenderCamera" with its path animation. The house itself (HomeRoot_<id>) and the
 // loaded doors and windows are made by the scripts at run time.
 using HomeTypeCore;
 using UnityEngine;
@@ -152,21 +153,7 @@ namespace Player.Scenes
             cvc.nguiLeftPanelController = View3dCatalogue.LeftPanel(ui, uiCamera);
             View3dCatalogue.RightMenu(comm);
 
-            GameObject renderCams = SceneKit.Child(ui, "RenderCameras");
-            NGUIRenderCameraController rcc = SceneKit.Add<NGUIRenderCameraController>(renderCams);
-            rcc.iconContainer = SceneKit.Child(renderCams, "Icons");
-            rcc.nguiCamera = uiCamera.camera;
-            rcc.screenCamera = cam;
-            rcc.renderCamera = cvc.renderCamera;
-            rcc.renderCameraFrame = SceneKit.Hidden(renderCams, "Frame");
-            SceneKit.Add<TweenPosition>(rcc.renderCameraFrame);
-            SceneKit.Add<TweenScale>(rcc.renderCameraFrame);
-            rcc.eye = SceneKit.Hidden(renderCams, "Eye");
-            cvc.nguiRenderCameraController = rcc;
-            cvc.renderCameraFrame = rcc.renderCameraFrame;
-            cvc.renderCameraList = SceneKit.Child(ui, "RenderCameraList");
-            cvc.renderCameraListContainer = SceneKit.Child(cvc.renderCameraList, "Grid");
-            SceneKit.Add<UIGrid>(cvc.renderCameraListContainer);
+            View3dRender.Build(cvc, v3d, ui, toolbar, uiCamera.camera);
 
             // The mini-map: a click on its picture teleports the walker.
             cvc.nguiSmallMapFrame = SceneKit.Child(ui, "SmallMap");

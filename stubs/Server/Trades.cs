@@ -40,7 +40,10 @@ namespace Server
                 { "diy3d_queryPartList", Catalogue.QueryPartList },
                 { "diy3d_queryMaterialList", Catalogue.QueryMaterialList },
                 // renders
+                { "diy3d_addRendering", Renders.AddRendering },
                 { "diy3d_queryPendingRenderingList", Renders.QueryPendingRenderingList },
+                { "diy3d_queryPendingRenderingImage", Renders.QueryPendingRenderingImage },
+                { "diy3d_queryPendingRenderingSolidImage", Renders.QueryPendingRenderingSolidImage },
             };
         }
     }
