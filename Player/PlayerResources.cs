@@ -59,6 +59,12 @@ namespace Player
             SceneKit.Add<UIEventTrigger>(room);
             SceneKit.Label(room, "Label", "");
             SceneKit.Prefab(room);
+            // A room of the shared walk-through list (NGUINetShareController.List): ticked to choose it.
+            GameObject netRoom = SceneKit.Root("Net_RoomList");
+            SceneKit.Add<BoxCollider>(netRoom);
+            SceneKit.Add<UIToggle>(netRoom);
+            SceneKit.Label(netRoom, "Label", "");
+            SceneKit.Prefab(netRoom);
             // The page codes and the page input of NGUIPageCodeMaker.
             PageCode("UI_PageCode");
             PageCode("UI_PageCodeSelect");

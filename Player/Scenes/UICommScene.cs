@@ -5,7 +5,7 @@
 // version label, the loading bar that becomes Database.commLoading, and the popup windows SetState
 // shows: notices, feedback, about, settings, the message with its countdown, the quit window, the
 // new-plan hint, save-as (NGUISaveAsWindow), open (NGUISelectHomeTypeWindow, with its delete
-// confirmation) and the NoRoom message. Root objects it keeps as well: "ViewRenderPivot" (with the pano
+// confirmation), the NoRoom message and the shared walk-through rooms (NGUINetShareController). Root objects it keeps as well: "ViewRenderPivot" (with the pano
 // camera) and the pano cube "PanoContainer".
 using UnityEngine;
 using HomeTypeCore;
@@ -46,6 +46,7 @@ namespace Player.Scenes
             SceneKit.Button(top, "SaveAs", c, "OnSaveAs_");
             SceneKit.Button(top, "Exist", c, "OnExist");
             SceneKit.Button(top, "Myself", c, "OnMyself");
+            SceneKit.Button(top, "NetShare", c, "OnNetShare");
             c.openBackground = SceneKit.Hidden(top, "OpenBackground");
             c.popRenderQueryWindow = SceneKit.Hidden(top, "RenderQuery");
             c.fileListController = SceneKit.Add<FileListController>(SceneKit.Child(top, "FileList"));
@@ -95,7 +96,7 @@ namespace Player.Scenes
             sweep.label = SceneKit.Label(c.ngui_sweepInfo, "Label", "");
             c.ngui_buy = SceneKit.Hidden(root, "Buy");
             c.ngui_render = SceneKit.Hidden(root, "Render");
-            c.ngui_netShare = SceneKit.Hidden(root, "NetShare");
+            c.ngui_netShare = NetShare(root);
             c.ngui_onlyBg = SceneKit.Hidden(root, "OnlyBg");
             c.ngui_systemSet = SystemSet(root);
 
@@ -139,6 +140,21 @@ namespace Player.Scenes
             SceneKit.Add<UIGrid>(n.listContainer);
             n.pageContainer = SceneKit.Child(window, "Pages");
             SceneKit.Add<UITable>(n.pageContainer);
+            return window;
+        }
+
+        /// NGUINetShareController: the room list (rows of Net_RoomList), the button that fetches it, the
+        /// name of a new room with the button that creates it (OnSubmit), and the button that joins the
+        /// ticked room.
+        static GameObject NetShare(GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "NetShare");
+            NGUINetShareController n = SceneKit.Add<NGUINetShareController>(window);
+            n.listContainer = SceneKit.Child(window, "List");
+            SceneKit.Add<UIGrid>(n.listContainer);
+            SceneKit.Button(window, "GetLists", n, "OnGetLists");
+            SceneKit.Button(window, "Create", n, "OnSubmit", SceneKit.InputField(window, "RoomName"));
+            SceneKit.Button(window, "Join", n, "OnJoin");
             return window;
         }
 

@@ -27,6 +27,7 @@ public sealed class JobRun : IDisposable
         Temp = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(Temp);
         PlayerLoop.Reset();
+        PhotonLobby.Reset();
         PlayerLoop.realTime = false;
         Server = new Server.WebService();
         Server.StoreDir = Path.Combine(Temp, "store");
@@ -129,6 +130,7 @@ public sealed class JobRun : IDisposable
     {
         Server.Stop();
         PlayerLoop.Reset();
+        PhotonLobby.Reset();
         Application.onExternalCall = null;
         Application.onOpenURL = null;
         PlayerLoop.onLog = null;

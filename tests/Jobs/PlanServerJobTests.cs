@@ -246,7 +246,7 @@ public class PlanServerJobTests
     // ---- helpers ----
 
     /// Config, UI_Comm and HomeDesign, with the user signed in as ClientInit.OnCallback_Login leaves it.
-    static CameraDesignController ToDesign(JobRun run)
+    internal static CameraDesignController ToDesign(JobRun run)
     {
         run.ToConfig();
         Database.userInfo.userName = run.Server.Sessions.LocalUser;
@@ -267,7 +267,7 @@ public class PlanServerJobTests
     }
 
     /// True once HomeDesign has loaded again and its editor has started.
-    static bool Reloaded(JobRun run, CameraDesignController old)
+    internal static bool Reloaded(JobRun run, CameraDesignController old)
     {
         bool ok = run.Until(() => Design() != null && Design() != old);
         run.Frames(2);
@@ -276,7 +276,7 @@ public class PlanServerJobTests
 
     /// A room as the rectangle brush makes it when its second click closes the loop
     /// (CameraDesignController.Update, DesginOps.BrushAutoRectangle).
-    static void Room(CameraDesignController cdc, float x0, float y0, float x1, float y1)
+    internal static void Room(CameraDesignController cdc, float x0, float y0, float x1, float y1)
     {
         Polygon p = cdc.CreateNewPolygon();
         p.Add(new Vector3(x0, y0, 0));
@@ -301,7 +301,7 @@ public class PlanServerJobTests
     }
 
     /// Stores a room through the service's addRoom (the form fields given, the plan, a blank picture).
-    static string AddRoom(JobRun run, string fields, XmlDocument plan)
+    internal static string AddRoom(JobRun run, string fields, XmlDocument plan)
     {
         Server.Form form = new Server.Form();
         form.AddUrlEncoded("tradeId=diy3d_addRoom&" + fields
@@ -328,19 +328,19 @@ public class PlanServerJobTests
     }
 
     /// The toolbar button `button` (Exist or Myself) and the open window it shows.
-    static NGUISelectHomeTypeWindow OpenWindow(string button)
+    internal static NGUISelectHomeTypeWindow OpenWindow(string button)
     {
         Click("UI_Comm_Root/Topmenu/" + button);
         return Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
     }
 
     /// One plan listed, and its picture loaded (before that it does not open).
-    static bool OneItemLoaded(NGUISelectHomeTypeWindow w)
+    internal static bool OneItemLoaded(NGUISelectHomeTypeWindow w)
     {
         return Items(w).Length == 1 && Items(w)[0].data != null && Items(w)[0].data.isEnable;
     }
 
-    static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
+    internal static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
     {
         return w.listContainer.GetComponentsInChildren<NGUIAutoLoad>();
     }
@@ -355,7 +355,7 @@ public class PlanServerJobTests
         UnityEngine.Object.FindObjectOfType<CommScript>().UnityFun(command);
     }
 
-    static void Click(string path)
+    internal static void Click(string path)
     {
         UICamera.Notify(GameObject.Find(path), "OnClick", null);
     }
@@ -365,7 +365,7 @@ public class PlanServerJobTests
         return UnityEngine.Object.FindObjectOfType<CameraDesignController>();
     }
 
-    static NGUICommUIController Comm()
+    internal static NGUICommUIController Comm()
     {
         return UnityEngine.Object.FindObjectOfType<NGUICommUIController>();
     }

@@ -5,10 +5,6 @@ namespace ExitGames.Client.Photon
 {
     public class Hashtable : Dictionary<object, object>
     {
-        public Hashtable()
-        {
-        }
-
         public new object this[object key]
         {
             get
@@ -20,6 +16,16 @@ namespace ExitGames.Client.Photon
             set
             {
                 base[key] = value;
+            }
+        }
+
+        // Properties set on a player or a room: a null value removes its key.
+        internal void Merge(Hashtable source)
+        {
+            foreach (KeyValuePair<object, object> kv in source)
+            {
+                if (kv.Value == null) Remove(kv.Key);
+                else base[kv.Key] = kv.Value;
             }
         }
     }

@@ -1,7 +1,6 @@
-// Stand-in for the Photon game server's lobby (Photon PUN classic 1.x): the rooms of the in-process server.
-// This stand-in, not PUN, has this class. The rooms live in this process, in static state: enough for one player.
-// A room made by the local player is removed when it empties; the host or a test can add rooms "made by others"
-// (AddRoom), whose players are placeholders that never act. Reset clears every room and the whole PUN state.
+// Stand-in for the Photon game server (this stand-in's class, not PUN's): the rooms of the in-process server, in static state.
+// PhotonNetwork (this program's client) and PhotonClient (another player's) create, join and leave them here; a room goes when
+// its last player leaves. Rooms lists them for the host or a test; Reset clears every room and this program's client.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
@@ -14,32 +13,6 @@ public static class PhotonLobby
         get { return rooms.AsReadOnly(); }
     }
 
-    // Adds a room held by playerCount other players (at least 1); the first of them is its master client.
-    public static Room AddRoom(string name, Hashtable customProperties, string[] propertiesListedInLobby, int maxPlayers, int playerCount)
-    {
-        RoomOptions options = new RoomOptions();
-        options.maxPlayers = maxPlayers;
-        options.customRoomProperties = customProperties;
-        options.customRoomPropertiesForLobby = propertiesListedInLobby;
-        Room room = new Room(name, options);
-        for (int i = 0; i < System.Math.Max(1, playerCount); i++)
-        {
-            room.AddPlayer(new PhotonPlayer(false, -1, "Player" + (i + 1)));
-        }
-        rooms.Add(room);
-        PhotonNetwork.RoomListChanged();
-        return room;
-    }
-
-    public static bool RemoveRoom(string name)
-    {
-        Room room = Find(name);
-        if (room == null) return false;
-        rooms.Remove(room);
-        PhotonNetwork.RoomListChanged();
-        return true;
-    }
-
     public static void Reset()
     {
         rooms.Clear();
@@ -48,20 +21,35 @@ public static class PhotonLobby
 
     internal static Room Find(string name)
     {
-        foreach (Room r in rooms)
-        {
-            if (r.name == name) return r;
-        }
-        return null;
+        return rooms.Find(r => r.name == name);
     }
 
-    internal static void Add(Room room)
+    internal static Room Create(string roomName, bool isVisible, bool isOpen, int maxPlayers, Hashtable customRoomProperties, string[] propsToListInLobby)
     {
+        Room room = new Room(roomName, isVisible, isOpen, maxPlayers, customRoomProperties, propsToListInLobby);
         rooms.Add(room);
+        return room;
     }
 
-    internal static void Remove(Room room)
+    internal static bool Joinable(Room r)
     {
-        rooms.Remove(room);
+        return r != null && r.open && (r.maxPlayers <= 0 || r.playerCount < r.maxPlayers);
+    }
+
+    internal static void Join(Room room, PhotonPlayer player)
+    {
+        room.AddPlayer(player);
+        PhotonNetwork.RoomListChanged();
+    }
+
+    // The player's kept events go with it; the players still in the room lose its objects.
+    internal static void Leave(Room room, PhotonPlayer player)
+    {
+        int actor = player.ID;
+        room.cache.RemoveAll(e => e.Key == actor);
+        bool masterLeft = room.RemovePlayer(player);
+        if (room.playerCount == 0) rooms.Remove(room);
+        PhotonNetwork.OtherLeft(room, actor, masterLeft);
+        PhotonNetwork.RoomListChanged();
     }
 }

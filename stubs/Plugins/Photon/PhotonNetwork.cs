@@ -1,11 +1,12 @@
-// Stand-in for PhotonNetwork (Photon PUN classic 1.x): an in-process game server. The rooms live in this process
-// (PhotonLobby, static state), which is enough for one player: nobody else ever joins, so nothing is sent anywhere.
-// As in PUN, operations return at once and the answers come later: the callbacks (OnConnectedToPhoton, OnJoinedLobby,
-// OnReceivedRoomListUpdate, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, OnPhotonCreateRoomFailed, ...) are queued and
-// sent by SendMessage to the objects of all MonoBehaviours on the next frame, by a hidden "PhotonMono" object.
-// PhotonTargets, OnSerializeTransform and DisconnectCause are the program's own copies in its Enums.cs (this assembly
-// cannot see them): RPC takes the target as System.Enum and reads it by name. The server never refuses a connection,
-// so OnFailedToConnectToPhoton/OnConnectionFail (which carry a DisconnectCause) are never sent.
+// Stand-in for PhotonNetwork (Photon PUN classic 1.x): this program's client of the in-process game server (PhotonLobby holds
+// the rooms and their players; PhotonClient is another player's client, driven by the host or a test). As in PUN, operations
+// return at once and the answers come on a later frame: the callbacks (OnConnectedToPhoton, OnJoinedLobby,
+// OnReceivedRoomListUpdate, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, OnMasterClientSwitched, OnPhotonCreateRoomFailed,
+// OnPhotonJoinRoomFailed, OnDisconnectedFromPhoton) and what the other players send (their instantiations, RPCs and views'
+// serialized state) are queued and run by the hidden "PhotonMono" object's Update; callbacks go by SendMessage to every active
+// object that holds a MonoBehaviour. What this client sends goes to its own views only: the other players are no programs in
+// this process. PhotonTargets and OnSerializeTransform are the program's own copies in its Enums.cs (this assembly cannot see
+// them): they are taken as System.Enum and read by name. The server never refuses a connection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -18,35 +19,21 @@ public static class PhotonNetwork
     public const int MAX_VIEW_IDS = 1000;
 
     public static bool autoJoinLobby = true;
-    public static bool autoCleanUpPlayerObjects = true;
-    public static int sendRateOnSerialize = 10;
-    public static string gameVersion;
 
     static bool isConnected;
     static bool connecting;
     static bool inLobby;
-    static bool offline;
     static Room currentRoom;
-    static PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
+    static PhotonPlayer localPlayer = new PhotonPlayer("");
     static Queue<Action> callbacks = new Queue<Action>();
     static Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
     static HashSet<int> allocatedViewIds = new HashSet<int>();
-    static List<GameObject> instantiated = new List<GameObject>();
+    static Dictionary<GameObject, int> instantiated = new Dictionary<GameObject, int>();   // 网络物体 -> 创建它的玩家
     static PhotonHandler handler;
 
     public static bool connected
     {
-        get { return offline || isConnected; }
-    }
-
-    public static bool insideLobby
-    {
-        get { return inLobby; }
-    }
-
-    public static Room room
-    {
-        get { return currentRoom; }
+        get { return isConnected; }
     }
 
     public static PhotonPlayer player
@@ -54,59 +41,13 @@ public static class PhotonNetwork
         get { return localPlayer; }
     }
 
-    public static PhotonPlayer[] playerList
-    {
-        get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.ToArray(); }
-    }
-
-    public static bool isMasterClient
-    {
-        get { return offline || (currentRoom != null && currentRoom.masterClientId == localPlayer.ID); }
-    }
-
-    public static bool offlineMode
-    {
-        get { return offline; }
-        set
-        {
-            if (value == offline) return;
-            if (value && (isConnected || connecting))
-            {
-                Debug.LogError("Can't start OFFLINE mode while connected!");
-                return;
-            }
-            if (value)
-            {
-                offline = true;
-                Post("OnConnectedToMaster");
-            }
-            else
-            {
-                bool wasInRoom = currentRoom != null;
-                if (wasInRoom) LeaveRoomCleanup();
-                offline = false;
-                Enqueue(delegate
-                {
-                    if (wasInRoom) Send("OnLeftRoom");
-                    Send("OnDisconnectedFromPhoton");
-                });
-            }
-        }
-    }
-
     public static bool ConnectUsingSettings(string gameVersion)
     {
-        if (offline)
-        {
-            Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
-            offlineMode = false;
-        }
         if (isConnected || connecting)
         {
             Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected.");
             return false;
         }
-        PhotonNetwork.gameVersion = gameVersion;
         connecting = true;
         Enqueue(delegate
         {
@@ -121,14 +62,9 @@ public static class PhotonNetwork
 
     public static void Disconnect()
     {
-        if (offline)
-        {
-            offlineMode = false;
-            return;
-        }
         if (!isConnected && !connecting) return;
         bool wasInRoom = currentRoom != null;
-        if (wasInRoom) LeaveRoomCleanup();
+        if (wasInRoom) Leave();
         isConnected = false;
         connecting = false;
         inLobby = false;
@@ -137,19 +73,6 @@ public static class PhotonNetwork
             if (wasInRoom) Send("OnLeftRoom");
             Send("OnDisconnectedFromPhoton");
         });
-    }
-
-    public static bool JoinLobby()
-    {
-        if (!isConnected || connecting || currentRoom != null || inLobby) return false;
-        Enqueue(delegate
-        {
-            if (!isConnected || currentRoom != null || inLobby) return;
-            inLobby = true;
-            Send("OnJoinedLobby");
-            Send("OnReceivedRoomListUpdate");
-        });
-        return true;
     }
 
     public static RoomInfo[] GetRoomList()
@@ -163,35 +86,18 @@ public static class PhotonNetwork
         return list.ToArray();
     }
 
-    public static bool CreateRoom(string roomName)
-    {
-        return CreateRoom(roomName, null, null);
-    }
-
     public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers, Hashtable customRoomProperties, string[] propsToListInLobby)
     {
-        RoomOptions options = new RoomOptions();
-        options.isVisible = isVisible;
-        options.isOpen = isOpen;
-        options.maxPlayers = maxPlayers;
-        options.customRoomProperties = customRoomProperties;
-        options.customRoomPropertiesForLobby = propsToListInLobby;
-        return CreateRoom(roomName, options, null);
-    }
-
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
         if (!CanEnterRoom("CreateRoom")) return false;
-        if (string.IsNullOrEmpty(roomName)) roomName = Guid.NewGuid().ToString();
         Enqueue(delegate
         {
-            if (!CanEnterRoomNow()) return;
-            if (!offline && PhotonLobby.Find(roomName) != null)
+            if (currentRoom != null || !isConnected) return;
+            if (PhotonLobby.Find(roomName) != null)
             {
                 Send("OnPhotonCreateRoomFailed");
                 return;
             }
-            CreateAndEnter(roomName, roomOptions);
+            Enter(PhotonLobby.Create(roomName, isVisible, isOpen, maxPlayers, customRoomProperties, propsToListInLobby), true);
         });
         return true;
     }
@@ -201,65 +107,14 @@ public static class PhotonNetwork
         if (!CanEnterRoom("JoinRoom")) return false;
         Enqueue(delegate
         {
-            if (!CanEnterRoomNow()) return;
-            Room r = offline ? null : PhotonLobby.Find(roomName);
-            if (!Joinable(r))
+            if (currentRoom != null || !isConnected) return;
+            Room r = PhotonLobby.Find(roomName);
+            if (!PhotonLobby.Joinable(r))
             {
                 Send("OnPhotonJoinRoomFailed");
                 return;
             }
-            Enter(r);
-        });
-        return true;
-    }
-
-    public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
-        if (!CanEnterRoom("JoinOrCreateRoom")) return false;
-        Enqueue(delegate
-        {
-            if (!CanEnterRoomNow()) return;
-            Room r = offline ? null : PhotonLobby.Find(roomName);
-            if (r == null)
-            {
-                CreateAndEnter(roomName, roomOptions);
-            }
-            else if (!Joinable(r))
-            {
-                Send("OnPhotonJoinRoomFailed");
-            }
-            else
-            {
-                Enter(r);
-            }
-        });
-        return true;
-    }
-
-    public static bool JoinRandomRoom()
-    {
-        if (!CanEnterRoom("JoinRandomRoom")) return false;
-        Enqueue(delegate
-        {
-            if (!CanEnterRoomNow()) return;
-            Room found = null;
-            if (!offline)
-            {
-                foreach (Room r in PhotonLobby.Rooms)
-                {
-                    if (r.visible && Joinable(r))
-                    {
-                        found = r;
-                        break;
-                    }
-                }
-            }
-            if (found == null)
-            {
-                Send("OnPhotonRandomJoinFailed");
-                return;
-            }
-            Enter(found);
+            Enter(r, false);
         });
         return true;
     }
@@ -271,24 +126,24 @@ public static class PhotonNetwork
             Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one.");
             return false;
         }
-        LeaveRoomCleanup();
+        Leave();
         Enqueue(delegate
         {
             Send("OnLeftRoom");
-            if (!offline && isConnected && currentRoom == null) ArriveOnMaster();
+            if (isConnected && currentRoom == null) ArriveOnMaster();
         });
         return true;
     }
 
     public static bool SetMasterClient(PhotonPlayer masterClientPlayer)
     {
-        if (currentRoom == null || !isMasterClient || masterClientPlayer == null || currentRoom.GetPlayer(masterClientPlayer.ID) == null)
+        if (currentRoom == null || currentRoom.masterClientId != localPlayer.ID || masterClientPlayer == null || currentRoom.GetPlayer(masterClientPlayer.ID) == null)
         {
             Debug.LogWarning("Can not SetMasterClient(). Not in a room, not the master client, or the player is not in this room.");
             return false;
         }
         currentRoom.masterClientId = masterClientPlayer.ID;
-        Post("OnMasterClientSwitched", masterClientPlayer);
+        Enqueue(delegate { Send("OnMasterClientSwitched", masterClientPlayer); });
         return true;
     }
 
@@ -300,56 +155,18 @@ public static class PhotonNetwork
             return null;
         }
         GameObject prefab = Resources.Load(prefabName) as GameObject;
-        if (prefab == null)
+        int count = prefab == null ? 0 : prefab.GetComponentsInChildren<PhotonView>().Length;
+        if (count == 0)
         {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
+            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder and has a PhotonView.");
             return null;
         }
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
-        PhotonView[] pvs = go.GetComponentsInChildren<PhotonView>();
-        //预制体没有 PhotonView 时补一个, 程序随后会对它调用 RPC
-        if (pvs.Length == 0) pvs = new PhotonView[] { go.AddComponent<PhotonView>() };
-        int instantiationId = 0;
-        foreach (PhotonView v in pvs)
-        {
-            v.viewID = AllocateViewID();
-            if (instantiationId == 0) instantiationId = v.viewID;
-            v.instantiationId = instantiationId;
-            v.group = group;
-        }
-        instantiated.Add(go);
-        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(localPlayer, Time.realtimeSinceStartup, pvs[0]), SendMessageOptions.DontRequireReceiver);
-        return go;
+        int[] ids = new int[count];
+        for (int i = 0; i < count; i++) ids[i] = AllocateViewID();
+        return Spawn(prefab, position, rotation, ids, localPlayer.ID);
     }
 
-    public static void Destroy(PhotonView targetView)
-    {
-        if (targetView == null)
-        {
-            Debug.LogError("Destroy(targetPhotonView) failed, cause targetPhotonView is null.");
-            return;
-        }
-        Destroy(targetView.gameObject);
-    }
-
-    public static void Destroy(GameObject targetGo)
-    {
-        PhotonView v = targetGo == null ? null : targetGo.GetComponent<PhotonView>();
-        if (v == null)
-        {
-            Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo);
-            return;
-        }
-        if (!v.isMine && !isMasterClient)
-        {
-            Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + v);
-            return;
-        }
-        instantiated.Remove(targetGo);
-        UnityEngine.Object.Destroy(targetGo);
-    }
-
-    // A view id of the local player (scene ids, owner 0, when not in a room): owner * MAX_VIEW_IDS + n, n from 1.
+    // A view id of the local player: owner * MAX_VIEW_IDS + n, n from 1 (owner 0 outside a room).
     public static int AllocateViewID()
     {
         int owner = Math.Max(0, localPlayer.ID);
@@ -363,61 +180,32 @@ public static class PhotonNetwork
         throw new Exception("AllocateViewID() failed. User " + owner + " is out of subIds, as all viewIDs are used.");
     }
 
-    // ---- the in-process server's side ----
+    // ---- the views: RPCs and serialized state ----
 
     internal static void RPC(PhotonView view, string methodName, Enum target, object[] parameters)
     {
-        if (!offline && currentRoom == null)
+        if (currentRoom == null)
         {
             Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped.");
             return;
         }
-        string t = target == null ? "All" : target.ToString();
-        if (currentRoom != null && t.Contains("Buffered"))
-        {
-            currentRoom.bufferedRpcs.Add(new object[] { view.viewID, methodName, parameters });
-        }
-        if (t.StartsWith("All") || (t == "MasterClient" && isMasterClient))
-        {
-            ExecuteRpc(view, methodName, parameters, localPlayer);
-        }
+        string t = target.ToString();
+        if (t.StartsWith("All") || (t == "MasterClient" && currentRoom.masterClientId == localPlayer.ID)) ExecuteRpc(view, methodName, parameters);
     }
 
-    static void ExecuteRpc(PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
+    // Runs the [RPC] methods named methodName, whose parameters take the arguments, of the components on the view's object.
+    static void ExecuteRpc(PhotonView view, string methodName, object[] args)
     {
-        if (view == null || view.gameObject == null) return;
-        object[] args = parameters ?? new object[0];
         int found = 0;
         foreach (UnityEngine.MonoBehaviour mb in view.GetComponents<UnityEngine.MonoBehaviour>())
         {
-            if (mb == null) continue;
-            for (Type type = mb.GetType(); type != null && type != typeof(UnityEngine.MonoBehaviour); type = type.BaseType)
+            for (Type type = mb.GetType(); type != typeof(UnityEngine.MonoBehaviour); type = type.BaseType)
             {
                 foreach (MethodInfo mi in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (mi.Name != methodName || !IsRpc(mi)) continue;
-                    ParameterInfo[] ps = mi.GetParameters();
-                    object[] call = null;
-                    if (ps.Length == args.Length && Matches(ps, args))
-                    {
-                        call = args;
-                    }
-                    else if (ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo) && Matches(ps, args))
-                    {
-                        call = new object[args.Length + 1];
-                        args.CopyTo(call, 0);
-                        call[args.Length] = new PhotonMessageInfo(sender, Time.realtimeSinceStartup, view);
-                    }
-                    if (call == null) continue;
+                    if (mi.Name != methodName || !mi.IsDefined(typeof(RPC), true) || !Takes(mi.GetParameters(), args)) continue;
                     found++;
-                    try
-                    {
-                        mi.Invoke(mb, call);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                    }
+                    Invoke(mi, mb, args);
                 }
             }
         }
@@ -427,19 +215,9 @@ public static class PhotonNetwork
         }
     }
 
-    //[RPC] 是 Unity 的特性; 按名字认, 不依赖它在哪个程序集
-    static bool IsRpc(MethodInfo mi)
+    static bool Takes(ParameterInfo[] ps, object[] args)
     {
-        foreach (object a in mi.GetCustomAttributes(true))
-        {
-            string n = a.GetType().Name;
-            if (n == "RPC" || n == "RPCAttribute" || n == "PunRPC") return true;
-        }
-        return false;
-    }
-
-    static bool Matches(ParameterInfo[] ps, object[] args)
-    {
+        if (ps.Length != args.Length) return false;
         for (int i = 0; i < args.Length; i++)
         {
             Type pt = ps[i].ParameterType;
@@ -448,39 +226,11 @@ public static class PhotonNetwork
         return true;
     }
 
-    // Every 1/sendRateOnSerialize seconds: the views of the local player send their observed component. As in PUN
-    // nothing is written while the local player is alone in the room; what is written goes to the placeholder players
-    // of a room added by PhotonLobby.AddRoom, that is, nowhere.
-    internal static void RunViewUpdate()
+    static void Invoke(MethodInfo mi, object target, object[] args)
     {
-        if (offline || currentRoom == null || currentRoom.playerCount <= 1) return;
-        foreach (PhotonView view in new List<PhotonView>(views.Values))
-        {
-            if (view == null || view.observed == null || view.synchronization == ViewSynchronization.Off) continue;
-            if (!view.gameObject.activeInHierarchy || !view.isMine) continue;
-            PhotonStream stream = new PhotonStream(true, null);
-            Serialize(view, stream, new PhotonMessageInfo(localPlayer, Time.realtimeSinceStartup, view));
-        }
-    }
-
-    static void Serialize(PhotonView view, PhotonStream stream, PhotonMessageInfo info)
-    {
-        Transform t = view.observed as Transform;
-        if (t != null)
-        {
-            string option = view.onSerializeTransformOption == null ? "PositionAndRotation" : view.onSerializeTransformOption.ToString();
-            if (option == "OnlyPosition" || option == "PositionAndRotation" || option == "All") stream.SendNext(t.localPosition);
-            if (option == "OnlyRotation" || option == "PositionAndRotation" || option == "All") stream.SendNext(t.localRotation);
-            if (option == "OnlyScale" || option == "All") stream.SendNext(t.localScale);
-            return;
-        }
-        UnityEngine.MonoBehaviour mb = view.observed as UnityEngine.MonoBehaviour;
-        if (mb == null) return;
-        MethodInfo mi = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(PhotonStream), typeof(PhotonMessageInfo) }, null);
-        if (mi == null) return;
         try
         {
-            mi.Invoke(mb, new object[] { stream, info });
+            mi.Invoke(target, args);
         }
         catch (TargetInvocationException e)
         {
@@ -488,10 +238,28 @@ public static class PhotonNetwork
         }
     }
 
+    // Another player's view state: an observed Transform takes the values its onSerializeTransformOption names, in order; an
+    // observed script reads them in OnPhotonSerializeView.
+    static void Deserialize(PhotonView view, object[] data, PhotonPlayer sender)
+    {
+        PhotonStream stream = new PhotonStream(false, data);
+        Transform t = view.observed as Transform;
+        if (t != null)
+        {
+            string option = view.onSerializeTransformOption == null ? "PositionAndRotation" : view.onSerializeTransformOption.ToString();
+            if (option.Contains("Position") || option == "All") t.localPosition = (Vector3)stream.ReceiveNext();
+            if (option.Contains("Rotation") || option == "All") t.localRotation = (Quaternion)stream.ReceiveNext();
+            if (option.Contains("Scale") || option == "All") t.localScale = (Vector3)stream.ReceiveNext();
+            return;
+        }
+        if (view.observed == null) return;
+        MethodInfo mi = view.observed.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(PhotonStream), typeof(PhotonMessageInfo) }, null);
+        if (mi != null) Invoke(mi, view.observed, new object[] { stream, new PhotonMessageInfo(sender, Time.realtimeSinceStartup, view) });
+    }
+
     internal static void RegisterView(PhotonView view)
     {
-        if (view.viewID == 0) return;
-        views[view.viewID] = view;
+        if (view.viewID != 0) views[view.viewID] = view;
     }
 
     internal static void UnregisterView(PhotonView view)
@@ -500,26 +268,74 @@ public static class PhotonNetwork
         if (view.viewID != 0 && views.TryGetValue(view.viewID, out known) && known == view) views.Remove(view.viewID);
     }
 
-    internal static PhotonView GetView(int viewID)
+    static GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation, int[] viewIds, int actor)
     {
-        PhotonView view;
-        views.TryGetValue(viewID, out view);
-        return view;
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+        PhotonView[] pvs = go.GetComponentsInChildren<PhotonView>();
+        for (int i = 0; i < pvs.Length; i++) pvs[i].viewID = viewIds[i];
+        instantiated[go] = actor;
+        return go;
+    }
+
+    // ---- what the server hands this client from the other players (PhotonClient) ----
+
+    // An event another player sent to the room: run for this client on the next frame when it is in that room, and kept by the
+    // room for players who join later when cached.
+    static void FromOther(Room r, PhotonPlayer sender, bool cached, Action deliver)
+    {
+        if (cached) r.cache.Add(new KeyValuePair<int, Action>(sender.ID, deliver));
+        if (currentRoom == r) Enqueue(delegate { if (currentRoom == r) deliver(); });
+    }
+
+    internal static void OtherInstantiated(Room r, PhotonPlayer sender, string prefabName, Vector3 position, Quaternion rotation, int[] viewIds)
+    {
+        FromOther(r, sender, true, delegate { Spawn(Resources.Load(prefabName) as GameObject, position, rotation, viewIds, sender.ID); });
+    }
+
+    internal static void OtherRpc(Room r, PhotonPlayer sender, int viewID, string methodName, Enum target, object[] parameters)
+    {
+        string t = target.ToString();
+        if (!t.StartsWith("All") && !t.StartsWith("Others") && !(t == "MasterClient" && r.masterClientId == localPlayer.ID)) return;
+        FromOther(r, sender, t.Contains("Buffered"), delegate
+        {
+            PhotonView view;
+            if (views.TryGetValue(viewID, out view)) ExecuteRpc(view, methodName, parameters);
+            else Debug.LogWarning("Received RPC \"" + methodName + "\" for viewID " + viewID + " but this PhotonView does not exist!");
+        });
+    }
+
+    internal static void OtherSerialized(Room r, PhotonPlayer sender, int viewID, object[] data)
+    {
+        FromOther(r, sender, false, delegate
+        {
+            PhotonView view;
+            if (views.TryGetValue(viewID, out view)) Deserialize(view, data, sender);
+        });
+    }
+
+    // A player left room r: its objects go, and the new master client is told when the master left.
+    internal static void OtherLeft(Room r, int actor, bool masterLeft)
+    {
+        if (currentRoom != r) return;
+        Enqueue(delegate
+        {
+            if (currentRoom != r) return;
+            foreach (KeyValuePair<GameObject, int> kv in new List<KeyValuePair<GameObject, int>>(instantiated))
+            {
+                if (kv.Value != actor) continue;
+                instantiated.Remove(kv.Key);
+                UnityEngine.Object.Destroy(kv.Key);
+            }
+            if (masterLeft) Send("OnMasterClientSwitched", r.GetPlayer(r.masterClientId));
+        });
     }
 
     internal static void RoomListChanged()
     {
-        if (inLobby) Post("OnReceivedRoomListUpdate");
+        if (inLobby) Enqueue(delegate { if (inLobby) Send("OnReceivedRoomListUpdate"); });
     }
 
-    internal static void Merge(Hashtable target, Hashtable source)
-    {
-        foreach (KeyValuePair<object, object> kv in source)
-        {
-            if (kv.Value == null) target.Remove(kv.Key);
-            else target[kv.Key] = kv.Value;
-        }
-    }
+    // ---- rooms ----
 
     static void ArriveOnMaster()
     {
@@ -542,7 +358,7 @@ public static class PhotonNetwork
             Debug.LogError(operation + " failed. Client is already in a room.");
             return false;
         }
-        if (!offline && (!isConnected || connecting))
+        if (!isConnected)
         {
             Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
             return false;
@@ -550,64 +366,34 @@ public static class PhotonNetwork
         return true;
     }
 
-    static bool CanEnterRoomNow()
-    {
-        return currentRoom == null && (offline || isConnected);
-    }
-
-    static bool Joinable(Room r)
-    {
-        return r != null && r.open && (r.maxPlayers <= 0 || r.playerCount < r.maxPlayers);
-    }
-
-    static void CreateAndEnter(string roomName, RoomOptions options)
-    {
-        Room r = new Room(roomName, options);
-        r.offline = offline;
-        if (!offline) PhotonLobby.Add(r);
-        inLobby = false;
-        r.AddPlayer(localPlayer);
-        currentRoom = r;
-        Send("OnCreatedRoom");
-        Send("OnJoinedRoom");
-    }
-
-    static void Enter(Room r)
+    // Joins r; what the room keeps from the other players arrives after OnJoinedRoom.
+    static void Enter(Room r, bool created)
     {
         inLobby = false;
-        r.AddPlayer(localPlayer);
+        PhotonLobby.Join(r, localPlayer);
         currentRoom = r;
+        if (created) Send("OnCreatedRoom");
         Send("OnJoinedRoom");
-        foreach (object[] rpc in new List<object[]>(r.bufferedRpcs))
+        foreach (KeyValuePair<int, Action> e in new List<KeyValuePair<int, Action>>(r.cache))
         {
-            PhotonView view = GetView((int)rpc[0]);
-            if (view != null) ExecuteRpc(view, (string)rpc[1], (object[])rpc[2], null);
+            if (currentRoom == r) e.Value();
         }
     }
 
-    static void LeaveRoomCleanup()
+    // Leaving destroys every networked object of this client, its own and the other players'.
+    static void Leave()
     {
         Room r = currentRoom;
         currentRoom = null;
-        if (autoCleanUpPlayerObjects)
+        foreach (GameObject go in instantiated.Keys)
         {
-            foreach (GameObject go in instantiated)
-            {
-                if (go != null) UnityEngine.Object.Destroy(go);
-            }
+            if (go != null) UnityEngine.Object.Destroy(go);
         }
         instantiated.Clear();
-        r.RemovePlayer(localPlayer);
-        localPlayer.SetId(-1);
-        if (!r.offline && r.playerCount == 0) PhotonLobby.Remove(r);
+        PhotonLobby.Leave(r, localPlayer);
     }
 
     // ---- callbacks ----
-
-    internal static void Post(string methodName, params object[] args)
-    {
-        Enqueue(delegate { Send(methodName, args); });
-    }
 
     static void Enqueue(Action action)
     {
@@ -620,7 +406,7 @@ public static class PhotonNetwork
         callbacks.Enqueue(action);
     }
 
-    // Runs what was queued before this frame; what the callbacks queue runs on the next one.
+    // Runs what was queued before this frame; what that queues runs on the next one.
     internal static void DispatchCallbacks()
     {
         int n = callbacks.Count;
@@ -634,37 +420,31 @@ public static class PhotonNetwork
     static void Send(string methodName, params object[] args)
     {
         List<GameObject> objects = new List<GameObject>();
-        HashSet<GameObject> seen = new HashSet<GameObject>();
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.MonoBehaviour)))
         {
-            UnityEngine.MonoBehaviour mb = o as UnityEngine.MonoBehaviour;
-            if (mb != null && seen.Add(mb.gameObject)) objects.Add(mb.gameObject);
+            GameObject go = ((UnityEngine.MonoBehaviour)o).gameObject;
+            if (!objects.Contains(go)) objects.Add(go);
         }
         foreach (GameObject go in objects)
         {
             if (go == null) continue;
-            if (args == null || args.Length == 0) go.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
-            else if (args.Length == 1) go.SendMessage(methodName, args[0], SendMessageOptions.DontRequireReceiver);
-            else go.SendMessage(methodName, args, SendMessageOptions.DontRequireReceiver);
+            if (args.Length == 0) go.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
+            else go.SendMessage(methodName, args[0], SendMessageOptions.DontRequireReceiver);
         }
     }
 
-    // Used by PhotonLobby.Reset: the whole PUN state back to a fresh start (disconnected, no room, nothing queued).
+    // Used by PhotonLobby.Reset: this client back to a fresh start (disconnected, no room, nothing queued).
     internal static void ResetState()
     {
         isConnected = false;
         connecting = false;
         inLobby = false;
-        offline = false;
         currentRoom = null;
-        localPlayer = new PhotonPlayer(true, -1, "");
+        localPlayer = new PhotonPlayer("");
         callbacks.Clear();
         views.Clear();
         allocatedViewIds.Clear();
         instantiated.Clear();
         autoJoinLobby = true;
-        autoCleanUpPlayerObjects = true;
-        sendRateOnSerialize = 10;
-        gameVersion = null;
     }
 }

@@ -1,17 +1,14 @@
-// Stand-in for PhotonPlayer (Photon PUN classic 1.x): a player in the in-process game server; the local one is PhotonNetwork.player.
+// Stand-in for PhotonPlayer (Photon PUN classic 1.x): a player of the in-process game server; this program's is PhotonNetwork.player.
 using ExitGames.Client.Photon;
 
 public class PhotonPlayer
 {
-    public readonly bool isLocal;
-    int actorId;
-    string nameField = "";
+    int actorId = -1;
+    string nameField;
     Hashtable properties = new Hashtable();
 
-    public PhotonPlayer(bool isLocal, int actorID, string name)
+    public PhotonPlayer(string name)
     {
-        this.isLocal = isLocal;
-        actorId = actorID;
         nameField = name;
     }
 
@@ -19,11 +16,7 @@ public class PhotonPlayer
     public int ID
     {
         get { return actorId; }
-    }
-
-    internal void SetId(int id)
-    {
-        actorId = id;
+        internal set { actorId = value; }
     }
 
     public string name
@@ -35,8 +28,7 @@ public class PhotonPlayer
     //合并属性, 值为 null 的键被删除
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        if (propertiesToSet == null) return;
-        PhotonNetwork.Merge(properties, propertiesToSet);
+        if (propertiesToSet != null) properties.Merge(propertiesToSet);
     }
 
     public override string ToString()

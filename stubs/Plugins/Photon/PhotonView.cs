@@ -1,8 +1,8 @@
-// Stand-in for PhotonView (Photon PUN classic 1.x): a networked object's view in the in-process game server.
-// RPC runs the [RPC] methods of the components on this view's own object at once when the target includes the local
-// player (All, AllBuffered, MasterClient on the master); Others go to nobody, since nobody else is in this process.
-// The target is the program's PhotonTargets value (declared in its Enums.cs), taken as System.Enum and read by name;
-// onSerializeTransformOption likewise holds the program's OnSerializeTransform value (null = PositionAndRotation).
+// Stand-in for PhotonView (Photon PUN classic 1.x): a networked object's view in the in-process game server, known by its id.
+// RPC runs the [RPC] methods of the components on this view's own object at once when the target includes this player (All,
+// AllBuffered, MasterClient on the master); the other players are not in this process. The target is the program's
+// PhotonTargets value (declared in its Enums.cs), taken as System.Enum and read by name; onSerializeTransformOption likewise
+// holds the program's OnSerializeTransform value (null = PositionAndRotation).
 using System;
 using UnityEngine;
 
@@ -10,9 +10,6 @@ public class PhotonView : MonoBehaviour
 {
     int viewIdField;
 
-    public int ownerId;
-    public int group;
-    public int instantiationId;
     public Component observed;
     public ViewSynchronization synchronization;
     public Enum onSerializeTransformOption;
@@ -24,26 +21,7 @@ public class PhotonView : MonoBehaviour
         {
             PhotonNetwork.UnregisterView(this);
             viewIdField = value;
-            ownerId = value / PhotonNetwork.MAX_VIEW_IDS;
             PhotonNetwork.RegisterView(this);
-        }
-    }
-
-    public bool isSceneView
-    {
-        get { return ownerId == 0; }
-    }
-
-    public PhotonPlayer owner
-    {
-        get { return PhotonNetwork.room == null ? null : PhotonNetwork.room.GetPlayer(ownerId); }
-    }
-
-    public bool isMine
-    {
-        get
-        {
-            return PhotonNetwork.offlineMode || ownerId == PhotonNetwork.player.ID || (isSceneView && PhotonNetwork.isMasterClient);
         }
     }
 
@@ -55,10 +33,5 @@ public class PhotonView : MonoBehaviour
     void OnDestroy()
     {
         PhotonNetwork.UnregisterView(this);
-    }
-
-    public override string ToString()
-    {
-        return string.Format("View ({0}) {1} on {2}", viewIdField, isSceneView ? "scene" : "player " + ownerId, gameObject != null ? gameObject.name : "GO==null");
     }
 }

@@ -1,74 +1,50 @@
-// Stand-in for Room (Photon PUN classic 1.x): a room of the in-process game server, with its players, its master client and its buffered RPCs.
+// Stand-in for Room (Photon PUN classic 1.x): a room of the in-process game server, with its players, its master client and
+// the events it keeps for players who join later (another player's instantiations and buffered RPCs, with that player's id).
+using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
 public class Room : RoomInfo
 {
-    internal List<PhotonPlayer> players = new List<PhotonPlayer>();
+    internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+    internal readonly List<KeyValuePair<int, Action>> cache = new List<KeyValuePair<int, Action>>();
+    internal readonly string[] propertiesListedInLobby;
+    internal readonly bool visible;
+    internal readonly bool open;
     internal int masterClientId;
-    internal int nextActorId = 1;
-    internal bool offline;
-    internal List<object[]> bufferedRpcs = new List<object[]>();   // {viewID, method, target, parameters}
+    int nextActorId = 1;
 
-    internal Room(string roomName, RoomOptions options) : base(roomName)
+    internal Room(string roomName, bool isVisible, bool isOpen, int maxPlayers, Hashtable customRoomProperties, string[] propsToListInLobby) : base(roomName)
     {
-        if (options == null) options = new RoomOptions();
-        openField = options.isOpen;
-        visibleField = options.isVisible;
-        maxPlayersField = options.maxPlayers;
-        propertiesListedInLobby = options.customRoomPropertiesForLobby;
-        if (options.customRoomProperties != null) PhotonNetwork.Merge(customPropertiesField, options.customRoomProperties);
+        visible = isVisible;
+        open = isOpen;
+        maxPlayersField = maxPlayers;
+        propertiesListedInLobby = propsToListInLobby;
+        if (customRoomProperties != null) customPropertiesField.Merge(customRoomProperties);
     }
 
-    public new int maxPlayers
+    // The player gets the next actor id; the first one in is the master client.
+    internal void AddPlayer(PhotonPlayer player)
     {
-        get { return maxPlayersField; }
-        set { maxPlayersField = value; }
-    }
-
-    public new bool open
-    {
-        get { return openField; }
-        set { openField = value; }
-    }
-
-    public new bool visible
-    {
-        get { return visibleField; }
-        set { visibleField = value; }
-    }
-
-    public string[] propertiesListedInLobby { get; private set; }
-
-    internal PhotonPlayer AddPlayer(PhotonPlayer player)
-    {
-        player.SetId(nextActorId++);
+        player.ID = nextActorId++;
         players.Add(player);
         playerCountField = players.Count;
         if (players.Count == 1) masterClientId = player.ID;
-        return player;
     }
 
-    internal void RemovePlayer(PhotonPlayer player)
+    // True when the master client left a room that still has players: the one who joined first of them is master now.
+    internal bool RemovePlayer(PhotonPlayer player)
     {
         players.Remove(player);
         playerCountField = players.Count;
-        if (player.ID == masterClientId)
-        {
-            masterClientId = 0;
-            foreach (PhotonPlayer p in players)
-            {
-                if (masterClientId == 0 || p.ID < masterClientId) masterClientId = p.ID;
-            }
-        }
+        player.ID = -1;
+        if (players.Count == 0 || GetPlayer(masterClientId) != null) return false;
+        masterClientId = players[0].ID;
+        return true;
     }
 
     internal PhotonPlayer GetPlayer(int id)
     {
-        foreach (PhotonPlayer p in players)
-        {
-            if (p.ID == id) return p;
-        }
-        return null;
+        return players.Find(p => p.ID == id);
     }
 }

@@ -7,8 +7,6 @@ public class RoomInfo
     protected Hashtable customPropertiesField = new Hashtable();
     protected int maxPlayersField;
     protected int playerCountField;
-    protected bool openField = true;
-    protected bool visibleField = true;
 
     protected RoomInfo(string roomName)
     {
@@ -35,23 +33,11 @@ public class RoomInfo
         get { return playerCountField; }
     }
 
-    public bool open
-    {
-        get { return openField; }
-    }
-
-    public bool visible
-    {
-        get { return visibleField; }
-    }
-
     internal static RoomInfo ListedCopy(Room room)
     {
         RoomInfo info = new RoomInfo(room.name);
         info.maxPlayersField = room.maxPlayers;
         info.playerCountField = room.playerCount;
-        info.openField = room.open;
-        info.visibleField = room.visible;
         if (room.propertiesListedInLobby != null)
         {
             foreach (string key in room.propertiesListedInLobby)
@@ -60,10 +46,5 @@ public class RoomInfo
             }
         }
         return info;
-    }
-
-    public override string ToString()
-    {
-        return string.Format("Room: '{0}' {1},{2} {3}/{4} players.", nameField, visibleField ? "visible" : "hidden", openField ? "open" : "closed", playerCountField, maxPlayersField);
     }
 }
