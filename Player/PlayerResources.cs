@@ -73,6 +73,14 @@ namespace Player
             SceneKit.Label(go, "Num", "");
             SceneKit.InputField(go, "Page");
             SceneKit.Prefab(go);
+            // An item of the picture import window's file list (NGUIImportPictureController): its icon,
+            // its name and the listener of its clicks.
+            GameObject item = SceneKit.Root("Icon_Directory");
+            SceneKit.Add<BoxCollider>(item);
+            SceneKit.Add<UIEventListener>(item);
+            SceneKit.Add<UISprite>(item);
+            SceneKit.Label(item, "Label", "");
+            SceneKit.Prefab(item);
         }
 
         const int RoomItems = 5;

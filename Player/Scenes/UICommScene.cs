@@ -66,10 +66,7 @@ namespace Player.Scenes
             SceneKit.Button(c.ngui_newHint, "NotSave", c, "OnNewCancelSave");
             SceneKit.Button(c.ngui_newHint, "Cancel", c, "OnCloseWindow");
             c.ngui_saveAs = SaveAs(Region(SceneKit.Hidden(root, "SaveAs")));
-            c.ngui_importPicture = SceneKit.Hidden(root, "ImportPicture");
-            c.ngui_filePanel = SceneKit.Child(c.ngui_importPicture, "FilePanel");
-            SceneKit.Add<UIGrid>(c.ngui_filePanel);
-            c.ngui_Preview = SceneKit.Add<UITexture>(SceneKit.Child(c.ngui_importPicture, "Preview"));
+            c.ngui_importPicture = ImportPictureWindow(c, root);
             c.ngui_open = Open(Region(SceneKit.Hidden(root, "Open")));
             c.ngui_renderBrowse = SceneKit.Hidden(root, "RenderBrowse");
             c.ngui_renderStaticAndPano = SceneKit.Hidden(root, "RenderStaticAndPano");
@@ -93,6 +90,7 @@ namespace Player.Scenes
             c.ngui_sweepInfo = SceneKit.Hidden(root, "SweepInfo");
             NGUISweepInfoController sweep = SceneKit.Add<NGUISweepInfoController>(c.ngui_sweepInfo);
             sweep.scale = SceneKit.Add<TweenScale>(c.ngui_sweepInfo);
+            EventDelegate.Add(sweep.scale.onFinished, new EventDelegate(sweep, "OnFinished"));
             sweep.label = SceneKit.Label(c.ngui_sweepInfo, "Label", "");
             c.ngui_buy = SceneKit.Hidden(root, "Buy");
             c.ngui_render = SceneKit.Hidden(root, "Render");
@@ -194,6 +192,24 @@ namespace Player.Scenes
             s.pass = SceneKit.InputField(window, "Password");
             SceneKit.Button(window, "OK", s, "OnSubmit", s.pass);
             SceneKit.Button(window, "Exit", s, "OnExit", s.pass);
+            return window;
+        }
+
+        /// The picture import window (NGUIImportPictureController): the file list in a scroll view with its
+        /// bar, the preview, and the buttons that go up a folder and take the previewed picture.
+        static GameObject ImportPictureWindow(NGUICommUIController c, GameObject root)
+        {
+            GameObject window = SceneKit.Hidden(root, "ImportPicture");
+            NGUIImportPictureController ip = SceneKit.Add<NGUIImportPictureController>(window);
+            GameObject view = SceneKit.Child(window, "ScrollView");
+            SceneKit.Add<UIPanel>(view);
+            ip.scrollView = SceneKit.Add<UIScrollView>(view);
+            c.ngui_filePanel = ip.listContainer = SceneKit.Child(view, "FilePanel");
+            SceneKit.Add<UIGrid>(c.ngui_filePanel);
+            ip.bar = SceneKit.Add<UIScrollBar>(SceneKit.Child(window, "ScrollBar"));
+            c.ngui_Preview = ip.previewTexture = SceneKit.Add<UITexture>(SceneKit.Child(window, "Preview"));
+            SceneKit.Button(window, "Return", ip, "OnReturnDirectories");
+            SceneKit.Button(window, "OK", ip, "OnSelectPicture");
             return window;
         }
 
