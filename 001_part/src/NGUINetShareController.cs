@@ -41,8 +41,8 @@ public class NGUINetShareController : MonoBehaviour
         // Progress 1.0 with an empty message hides the loading bar entirely.
         Database.commLoading.OnChange(1.0f, string.Empty);
         noResult = false;
-        // Only the room creator disconnects when the window closes.
-        if (Database.clientType == ClientType.Master)
+        // A window closed without creating or joining a room disconnects.
+        if (Database.clientType == ClientType.Empty)
         {
             PhotonNetwork.Disconnect();
         }

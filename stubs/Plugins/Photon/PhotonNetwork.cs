@@ -433,7 +433,7 @@ public static class PhotonNetwork
         }
     }
 
-    // Used by PhotonLobby.Reset: this client back to a fresh start (disconnected, no room, nothing queued).
+    // Used by PhotonLobby.Reset: this client back to a fresh start (disconnected, no room, nothing queued, a new PhotonMono).
     internal static void ResetState()
     {
         isConnected = false;
@@ -445,6 +445,7 @@ public static class PhotonNetwork
         views.Clear();
         allocatedViewIds.Clear();
         instantiated.Clear();
+        handler = null;
         autoJoinLobby = true;
     }
 }
