@@ -81,10 +81,12 @@ namespace Player
             SceneKit.Add<UISprite>(item);
             SceneKit.Label(item, "Label", "");
             SceneKit.Prefab(item);
-            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            // The third-person avatar (ThirdControllerBase; networked for NetController by View3dNet), walked by the
+            // Standard Assets stand-ins.
             GameObject role = new GameObject("FullCharacter");
             role.AddComponent<ThirdPersonCharacter>();
             role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Scenes.View3dNet.Character(role);
             Resources.Register("Roles/FullCharacter", role);
         }
 

@@ -1,7 +1,8 @@
 // Scene "<isTouch>3dView", the 3D view: the view camera "CameraView" with CameraViewController (its
 // parent "ViewPlayer" carries the renderer NormalView reads) and the camera rigs of the view modes (the
 // first-person rig "FirstPersonController" with its "FirstCamera", the third-person controller with its
-// free-look rig, the mini-map camera), "Manager" with ViewEventManager and the managers the host
+// free-look rig, which the shared walk-through's NetController of View3dNet looks through too, the
+// mini-map camera), "Manager" with ViewEventManager and the managers the host
 // commands reach (CommScript's sendManager names it), "CommScript", the terrain with its trees, the
 // undo container, and the view's UI "UI_View_Root" (camera on Layer_18) with View3dUIController and the
 // panels and widgets CameraViewController shows and hides. The house itself (HomeRoot_<id>) and the
@@ -100,6 +101,7 @@ namespace Player.Scenes
             SceneKit.Add<TerrainController>(terrainGo);
             cvc.terrain = terrain;
             tcb.terrain = terrain;
+            View3dNet.Build(cvc, rig, rigCam.camera, terrain);
 
             // The mini-map camera over the house, following the walker.
             GameObject small = SceneKit.Root("SmallMapCamera");
