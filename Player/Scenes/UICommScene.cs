@@ -5,8 +5,8 @@
 // version label, the loading bar that becomes Database.commLoading, and the popup windows SetState
 // shows: notices, feedback, about, settings, the message with its countdown, the quit window, the
 // new-plan hint, save-as (NGUISaveAsWindow), open (NGUISelectHomeTypeWindow, with its delete
-// confirmation), the NoRoom message and the shared walk-through rooms (NGUINetShareController). Root objects it keeps as well: "ViewRenderPivot" (with the pano
-// camera) and the pano cube "PanoContainer".
+// confirmation), the NoRoom message and the shared walk-through rooms (NGUINetShareController). Root
+// objects it keeps as well: "ViewRenderPivot" (with the pano camera) and the pano cube "PanoContainer".
 using UnityEngine;
 using HomeTypeCore;
 
