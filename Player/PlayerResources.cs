@@ -88,6 +88,7 @@ namespace Player
             role.AddComponent<ThirdPersonUserControl>().enabled = false;
             Scenes.View3dNet.Character(role);
             Resources.Register("Roles/FullCharacter", role);
+            Scenes.View3dCatalogue.RegisterPrefabs();
         }
 
         const int RoomItems = 5;
