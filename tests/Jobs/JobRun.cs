@@ -27,6 +27,7 @@ public sealed class JobRun : IDisposable
         Temp = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(Temp);
         PlayerLoop.Reset();
+        PhotonLobby.Reset();
         PlayerLoop.realTime = false;
         // A window an earlier test left open leaves this flag of the program's statics set (the views
         // then take no input).
@@ -168,6 +169,7 @@ public sealed class JobRun : IDisposable
     {
         Server.Stop();
         PlayerLoop.Reset();
+        PhotonLobby.Reset();
         Application.onExternalCall = null;
         Application.onOpenURL = null;
         PlayerLoop.onLog = null;

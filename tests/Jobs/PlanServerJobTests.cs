@@ -267,7 +267,7 @@ public class PlanServerJobTests
     }
 
     /// True once HomeDesign has loaded again and its editor has started.
-    static bool Reloaded(JobRun run, CameraDesignController old)
+    internal static bool Reloaded(JobRun run, CameraDesignController old)
     {
         bool ok = run.Until(() => Design() != null && Design() != old);
         run.Frames(2);
@@ -328,19 +328,19 @@ public class PlanServerJobTests
     }
 
     /// The toolbar button `button` (Exist or Myself) and the open window it shows.
-    static NGUISelectHomeTypeWindow OpenWindow(string button)
+    internal static NGUISelectHomeTypeWindow OpenWindow(string button)
     {
         Click("UI_Comm_Root/Topmenu/" + button);
         return Comm().ngui_open.GetComponent<NGUISelectHomeTypeWindow>();
     }
 
     /// One plan listed, and its picture loaded (before that it does not open).
-    static bool OneItemLoaded(NGUISelectHomeTypeWindow w)
+    internal static bool OneItemLoaded(NGUISelectHomeTypeWindow w)
     {
         return Items(w).Length == 1 && Items(w)[0].data != null && Items(w)[0].data.isEnable;
     }
 
-    static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
+    internal static NGUIAutoLoad[] Items(NGUISelectHomeTypeWindow w)
     {
         return w.listContainer.GetComponentsInChildren<NGUIAutoLoad>();
     }
