@@ -59,6 +59,12 @@ namespace Player
             SceneKit.Add<UIEventTrigger>(room);
             SceneKit.Label(room, "Label", "");
             SceneKit.Prefab(room);
+            // A room of the shared walk-through list (NGUINetShareController.List): ticked to choose it.
+            GameObject netRoom = SceneKit.Root("Net_RoomList");
+            SceneKit.Add<BoxCollider>(netRoom);
+            SceneKit.Add<UIToggle>(netRoom);
+            SceneKit.Label(netRoom, "Label", "");
+            SceneKit.Prefab(netRoom);
             // The page codes and the page input of NGUIPageCodeMaker.
             PageCode("UI_PageCode");
             PageCode("UI_PageCodeSelect");
@@ -75,12 +81,51 @@ namespace Player
             SceneKit.Add<UISprite>(item);
             SceneKit.Label(item, "Label", "");
             SceneKit.Prefab(item);
-            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            // A row of the render list (NGUIRenderListController): its room and time, and the links to
+            // its video, stills and panoramas, dim ("_" in the sprite name) until NGUIRenderButtonInfo
+            // finds the result there.
+            GameObject render = SceneKit.Root("UI_RenderItem");
+            SceneKit.Label(render, "Title", "");
+            SceneKit.Label(render, "Time", "");
+            foreach (string link in new[] { "Ogg", "Static", "Pano" })
+            {
+                SceneKit.Sprite(render, link, 32, 32).spriteName = link + "_";
+                SceneKit.Add<TweenColor>(render.transform.Find(link).gameObject);
+            }
+            SceneKit.Prefab(render);
+            // A still or panorama of a render (NGUIStaticObjectImageController): its picture is the
+            // button, and so is its zoom button.
+            GameObject image = SceneKit.Root("UI_RenderStatic");
+            SceneKit.Add<BoxCollider>(image);
+            SceneKit.Add<UITexture>(image).SetDimensions(160, 120);
+            SceneKit.Add<UIButton>(image);
+            SceneKit.Button(image, "Zoom", null, null);
+            SceneKit.Prefab(image);
+            // A render camera's icon (NGUIRenderCameraController.Create): its number, the toggle a click
+            // selects it with, and the drag that moves the camera.
+            GameObject cameraIcon = SceneKit.Root("UI_RenderCameraIcon");
+            SceneKit.Add<BoxCollider>(cameraIcon);
+            SceneKit.Add<UIToggle>(cameraIcon);
+            SceneKit.Add<UIButton>(cameraIcon);
+            SceneKit.Add<NGUICameraIconDragDrop>(cameraIcon);
+            SceneKit.Label(cameraIcon, "Label", "");
+            SceneKit.Prefab(cameraIcon);
+            // An entry of the render cameras' list (CameraViewController.RenderCameraList): its number; a
+            // click views through that camera (NGUIRenderCameraPosController).
+            GameObject entry = SceneKit.Root("UI_RenderCameraSamllIcon");
+            SceneKit.Add<BoxCollider>(entry);
+            SceneKit.Add<NGUIRenderCameraPosController>(entry);
+            SceneKit.Label(entry, "Label", "");
+            SceneKit.Prefab(entry);
+            // The third-person avatar (ThirdControllerBase; networked for NetController by View3dNet), walked by the
+            // Standard Assets stand-ins.
             GameObject role = new GameObject("FullCharacter");
             role.AddComponent<ThirdPersonCharacter>();
             role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Scenes.View3dNet.Character(role);
             Resources.Register("Roles/FullCharacter", role);
             Scenes.View3dCatalogue.RegisterPrefabs();
+            Scenes.Touch2D.RegisterPrefabs();
         }
 
         const int RoomItems = 5;

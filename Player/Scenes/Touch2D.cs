@@ -4,7 +4,8 @@
 // tabs), the radial menu of a plan element (TouchPopManager: door, window, balcony, delete, hint,
 // direction, balcony off, in TouchElementController's order) and the 2D/3D switch (D2D3Switcher: "D2"
 // and "D3", each flicked or tapped), under "UI_Design_Root"; and "CameraBackground", the last layer
-// TouchManagerScript registers for this scene.
+// TouchManagerScript registers for this scene. The touch builds' prefabs ("T_" or "W_" and the desktop
+// name) are the desktop ones under those names.
 using TouchScript.Gestures;
 using TouchScript.Gestures.Simple;
 using TouchScript.Layers;
@@ -17,6 +18,19 @@ namespace Player.Scenes
         public static bool On
         {
             get { return Database.isTouch == "T" || Database.isTouch == "W"; }
+        }
+
+        /// Registers the prefabs the touch builds load by their prefixed names: the desktop prefab of each.
+        public static void RegisterPrefabs()
+        {
+            foreach (string prefix in new[] { "T_", "W_" })
+            {
+                foreach (string name in new[] { "UI_Product", "UI_PageCode", "UI_PageCodeSelect", "UI_RenderItem", "UI_RenderStatic",
+                    "UI_RenderCameraIcon", "UI_RenderCameraSamllIcon" })
+                {
+                    Resources.Register(prefix + name, Resources.Load(name));
+                }
+            }
         }
 
         /// Adds the touch parts under the editor's UI (before it is activated) and returns the roots to

@@ -1,10 +1,12 @@
 // Scene "<isTouch>3dView", the 3D view: the view camera "CameraView" with CameraViewController (its
 // parent "ViewPlayer" carries the renderer NormalView reads) and the camera rigs of the view modes (the
 // first-person rig "FirstPersonController" with its "FirstCamera", the third-person controller with its
-// free-look rig, the mini-map camera), "Manager" with ViewEventManager and the managers the host
+// free-look rig, which the shared walk-through's NetController of View3dNet looks through too, the
+// mini-map camera), "Manager" with ViewEventManager and the managers the host
 // commands reach (CommScript's sendManager names it), "CommScript", the terrain with its trees, the
 // undo container, and the view's UI "UI_View_Root" (camera on Layer_18) with View3dUIController and the
-// panels and widgets CameraViewController shows and hides. The house itself (HomeRoot_<id>) and the
+// panels and widgets CameraViewController shows and hides (the render cameras' in View3dRender), and the
+// render-camera preview "RenderCamera" with its path animation. The house itself (HomeRoot_<id>) and the
 // loaded doors and windows are made by the scripts at run time.
 using HomeTypeCore;
 using UnityEngine;
@@ -100,6 +102,7 @@ namespace Player.Scenes
             SceneKit.Add<TerrainController>(terrainGo);
             cvc.terrain = terrain;
             tcb.terrain = terrain;
+            View3dNet.Build(cvc, rig, rigCam.camera, terrain);
 
             // The mini-map camera over the house, following the walker.
             GameObject small = SceneKit.Root("SmallMapCamera");
@@ -152,21 +155,7 @@ namespace Player.Scenes
             cvc.nguiLeftPanelController = View3dCatalogue.LeftPanel(ui, uiCamera);
             View3dCatalogue.RightMenu(comm);
 
-            GameObject renderCams = SceneKit.Child(ui, "RenderCameras");
-            NGUIRenderCameraController rcc = SceneKit.Add<NGUIRenderCameraController>(renderCams);
-            rcc.iconContainer = SceneKit.Child(renderCams, "Icons");
-            rcc.nguiCamera = uiCamera.camera;
-            rcc.screenCamera = cam;
-            rcc.renderCamera = cvc.renderCamera;
-            rcc.renderCameraFrame = SceneKit.Hidden(renderCams, "Frame");
-            SceneKit.Add<TweenPosition>(rcc.renderCameraFrame);
-            SceneKit.Add<TweenScale>(rcc.renderCameraFrame);
-            rcc.eye = SceneKit.Hidden(renderCams, "Eye");
-            cvc.nguiRenderCameraController = rcc;
-            cvc.renderCameraFrame = rcc.renderCameraFrame;
-            cvc.renderCameraList = SceneKit.Child(ui, "RenderCameraList");
-            cvc.renderCameraListContainer = SceneKit.Child(cvc.renderCameraList, "Grid");
-            SceneKit.Add<UIGrid>(cvc.renderCameraListContainer);
+            View3dRender.Build(cvc, v3d, ui, toolbar, uiCamera.camera);
 
             // The mini-map: a click on its picture teleports the walker.
             cvc.nguiSmallMapFrame = SceneKit.Child(ui, "SmallMap");

@@ -31,7 +31,11 @@ public sealed class JobRun : IDisposable
         Temp = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(Temp);
         PlayerLoop.Reset();
+        PhotonLobby.Reset();
         PlayerLoop.realTime = false;
+        // A window an earlier test left open leaves this flag of the program's statics set (the views
+        // then take no input).
+        Database.isScreenWindowPop = false;
         Server = new Server.WebService();
         Server.StoreDir = Path.Combine(Temp, "store");
         Server.UpgradeDir = Path.Combine(Temp, "upgrade");
@@ -101,8 +105,6 @@ public sealed class JobRun : IDisposable
     /// start-up notice it pops is closed with its close button.
     public CameraDesignController ToPlan()
     {
-        // The notice is awaited by the flag it sets, which a window of an earlier test may have left set.
-        Database.isScreenWindowPop = false;
         ToConfig();
         Assert(Until(() => Application.loadedLevelName == "HomeDesign" && Database.isScreenWindowPop, 4000), "no plan editor: " + Application.loadedLevelName);
         UnityEngine.Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();
@@ -186,6 +188,7 @@ public sealed class JobRun : IDisposable
         // A fresh start is a desktop one until a launcher says otherwise.
         Database.isTouch = null;
         TouchScript.TouchManager.Instance.Reset();
+        PhotonLobby.Reset();
         Application.onExternalCall = null;
         Application.onOpenURL = null;
         PlayerLoop.onLog = null;
