@@ -102,6 +102,7 @@ namespace Player.Scenes
             c.message_ExitLogin = Message(root, "Message_ExitLogin");
             SceneKit.Button(c.message_ExitLogin, "OK", c, "OnConfirmExitLogin");
             SceneKit.Button(c.message_ExitLogin, "Cancel", c, "OnCancelExitLogin");
+            TouchComm.Build(c);
 
             SceneKit.Activate(root);
         }
