@@ -5,7 +5,7 @@
 // direction, balcony off, in TouchElementController's order) and the 2D/3D switch (D2D3Switcher: "D2"
 // and "D3", each flicked or tapped), under "UI_Design_Root"; and "CameraBackground", the last layer
 // TouchManagerScript registers for this scene. The touch builds' prefabs ("T_" or "W_" and the desktop
-// name) are the desktop ones under those names.
+// name) are the desktop ones under those names, but for the render list's row (TouchComm).
 using TouchScript.Gestures;
 using TouchScript.Gestures.Simple;
 using TouchScript.Layers;
@@ -20,12 +20,14 @@ namespace Player.Scenes
             get { return Database.isTouch == "T" || Database.isTouch == "W"; }
         }
 
-        /// Registers the prefabs the touch builds load by their prefixed names: the desktop prefab of each.
+        /// Registers the prefabs the touch builds load by their prefixed names: the desktop prefab of each,
+        /// but for the render list's row.
         public static void RegisterPrefabs()
         {
             foreach (string prefix in new[] { "T_", "W_" })
             {
-                foreach (string name in new[] { "UI_Product", "UI_PageCode", "UI_PageCodeSelect", "UI_RenderItem", "UI_RenderStatic",
+                TouchComm.RegisterPrefabs(prefix);
+                foreach (string name in new[] { "UI_Product", "UI_PageCode", "UI_PageCodeSelect", "UI_RenderStatic",
                     "UI_RenderCameraIcon", "UI_RenderCameraSamllIcon" })
                 {
                     Resources.Register(prefix + name, Resources.Load(name));

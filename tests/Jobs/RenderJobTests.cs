@@ -303,7 +303,7 @@ public class RenderJobTests
 
     /// A render job of the local user stored through the service's addRendering, with a plan of `cameras`
     /// render cameras and that renderType; returns its renderingId.
-    static string AddRendering(JobRun run, string roomId, string renderType, int cameras)
+    internal static string AddRendering(JobRun run, string roomId, string renderType, int cameras)
     {
         string plan = "<info><senenRender renderType=\"" + renderType + "\">"
             + string.Concat(Enumerable.Repeat("<CameraInfo/>", cameras)) + "</senenRender></info>";

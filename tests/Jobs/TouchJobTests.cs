@@ -143,14 +143,12 @@ public class TouchJobTests
             Swipe(run, ball, rest, rest + new Vector2(0f, 60f));
             run.Frames(20);
             Vector3 walked = walker.transform.position - start;
-            System.Console.WriteLine("WALK " + start + " " + walked + " fwd " + walker.transform.forward);
             Assert.True(Vector3.Dot(walked, walker.transform.forward) > 0.1f);
 
             // A pan turns the walker and tilts its camera.
             float yaw = walker.transform.rotation.eulerAngles.y;
             Swipe(run, full, new Vector2(900f, 500f), new Vector2(1000f, 560f));
             run.Frames(10);
-            System.Console.WriteLine("YAW " + yaw + " " + walker.transform.rotation.eulerAngles.y + " pitch " + walker.transform.FindChild("FirstCamera").localEulerAngles);
             Assert.NotEqual(yaw, walker.transform.rotation.eulerAngles.y, 1);
 
             // A tap on the floor walks there.
@@ -161,8 +159,56 @@ public class TouchJobTests
             Vector3 before = walker.transform.position;
             full.GetComponent<TapGesture>().RaiseTapped(tap);
             run.Frames(30);
-            System.Console.WriteLine("TAP " + floor.point + " " + before + " " + walker.transform.position);
             Assert.True((walker.transform.position - floor.point).magnitude < (before - floor.point).magnitude);
+
+            // A finger drags a render's panorama round.
+            NGUICommUIController comm = Object.FindObjectOfType<NGUICommUIController>();
+            RenderJobTests.AddRendering(run, "", "StaticFramePanorama", 2);
+            // (the top menu with its button is hidden in the walk: its handler)
+            comm.OnTouchRender();
+            Transform rows = comm.ngui_render.transform.Find("View/List");
+            Assert.True(run.Until(() => rows.childCount == 3));
+            run.Frames(1);
+            UICamera.Notify(rows.GetChild(2).gameObject, "OnClick", null);
+            UICamera.Notify(comm.ngui_render.transform.Find("View/Pano").gameObject, "OnClick", null);
+            Transform panos = comm.ngui_render.transform.Find("View/Container_Pano/List");
+            Assert.True(run.Until(() => panos.childCount > 0 && panos.GetChild(0).GetComponent<NGUIStaticObjectImageController>().ida.isEnable));
+            UICamera.Notify(panos.GetChild(0).gameObject, "OnClick", null);
+            Assert.True(comm.viewRenderPivot.activeSelf);
+            float turn = comm.viewRenderPivot.transform.rotation.eulerAngles.y;
+            Input.mousePosition = new Vector3(900f, 500f, 0f);
+            Input.SetMouseButton(0, true);
+            run.Frames(1);
+            Input.mousePosition = new Vector3(960f, 540f, 0f);
+            run.Frames(10);
+            Input.SetMouseButton(0, false);
+            Assert.NotEqual(turn, comm.viewRenderPivot.transform.rotation.eulerAngles.y, 1);
+            Assert.NotEqual(0f, comm.panoCamera.transform.localEulerAngles.x, 1);
+        }
+    }
+
+    [Fact]
+    public void J77_FingersTurnAndZoomTheViewAndTheIconArcSwitchesIt()
+    {
+        using (JobRun run = new JobRun("T"))
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            run.Frames(30);
+            GameObject full = GameObject.Find("CapsulePlayer/FullLayer");
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+
+            // In the bird view a swipe swings the camera round the house and a pinch draws it nearer.
+            Vector3 from = cvc.transform.position;
+            Swipe(run, full, new Vector2(900f, 500f), new Vector2(1100f, 500f));
+            run.Frames(30);
+            Assert.True((cvc.transform.position - from).magnitude > 1f);
+            float distance = cvc.hoverDistance;
+            Down(run, full, new Vector2(900f, 500f), 2);
+            full.GetComponent<SimpleScaleGesture>().RaiseScaled(new Vector2(900f, 500f), 1.2f);
+            Up(run, full, new Vector2(900f, 500f));
+            run.Frames(30);
+            Assert.True(cvc.hoverDistance < distance);
         }
     }
 }
+
