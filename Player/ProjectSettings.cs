@@ -82,6 +82,9 @@ namespace Player
             Input.DefineAxis("AD", KeyCode.A, KeyCode.D, KeyCode.None, KeyCode.None);
             Input.DefineAxis("WS", KeyCode.S, KeyCode.W, KeyCode.None, KeyCode.None);
             // "Mouse X", "Mouse Y" and "Mouse ScrollWheel" are the stand-in's mouse axes (set by the window).
+            // Script Execution Order: the render-camera icons' controller finds the view's controller in
+            // its Start, before CameraViewController.Start builds the icons (the touch builds show them).
+            PlayerLoop.SetExecutionOrder(typeof(NGUIRenderCameraController), -100);
         }
     }
 }

@@ -22,7 +22,31 @@ namespace UnityEngine
         internal static void AddComponent(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
-            if ((object)mb != null) behaviours.Add(mb);
+            if ((object)mb != null) AddBehaviour(mb);
+        }
+
+        // Unity's Script Execution Order (a project setting): the scripts of a type given an order run
+        // Start and the frame messages before (below 0) or after (above 0) the others; the rest keep the
+        // order they were made in.
+        static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+
+        public static void SetExecutionOrder(Type script, int order)
+        {
+            executionOrder[script] = order;
+        }
+
+        static int OrderOf(MonoBehaviour mb)
+        {
+            int order;
+            return executionOrder.TryGetValue(mb.GetType(), out order) ? order : 0;
+        }
+
+        static void AddBehaviour(MonoBehaviour mb)
+        {
+            int order = OrderOf(mb);
+            int i = behaviours.Count;
+            while (i > 0 && OrderOf(behaviours[i - 1]) > order) i--;
+            behaviours.Insert(i, mb);
         }
 
         internal static void AddScriptable(ScriptableObject so)
@@ -154,7 +178,7 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
-                    if ((object)mb != null && !behaviours.Contains(mb)) behaviours.Add(mb);
+                    if ((object)mb != null && !behaviours.Contains(mb)) AddBehaviour(mb);
                 }
             }
             foreach (Transform child in go.transform.children) SetAsset(child.gameObject, asset);
