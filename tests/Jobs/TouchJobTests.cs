@@ -208,6 +208,11 @@ public class TouchJobTests
             Up(run, full, new Vector2(900f, 500f));
             run.Frames(30);
             Assert.True(cvc.hoverDistance < distance);
+
+            // A flick on the switch's 3D side goes back to the plan.
+            GameObject d3 = Object.FindObjectOfType<D2D3Switcher>().d3;
+            d3.GetComponent<FlickGesture>().RaiseFlicked(d3.transform.position);
+            Assert.True(run.Until(() => Application.loadedLevelName == "THomeDesign"));
         }
     }
 }
