@@ -125,6 +125,7 @@ namespace Player
             Scenes.View3dNet.Character(role);
             Resources.Register("Roles/FullCharacter", role);
             Scenes.View3dCatalogue.RegisterPrefabs();
+            UICommBuy.RegisterPrefabs();
         }
 
         const int RoomItems = 5;

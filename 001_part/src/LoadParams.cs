@@ -95,7 +95,7 @@ public class LoadParams {
         lp.type = keyValue.ContainsKey("type") && keyValue["type"].Count == 1 ? keyValue["type"][0] : string.Empty;
         lp.scene = keyValue.ContainsKey("scene") && keyValue["scene"].Count == 1 ? keyValue["scene"][0] : string.Empty;
         lp.animType = keyValue.ContainsKey("animType") && keyValue["animType"].Count == 1 ? (FurnitureAnimType)Enum.Parse(typeof(FurnitureAnimType), keyValue["animType"][0]) : FurnitureAnimType.NONE;
-        lp.objLayer = keyValue.ContainsKey("objLayer") && keyValue["objLayer"].Count == 1 ? (LayerName)Enum.Parse(typeof(LayerName), keyValue["objLayer"][0]) : LayerName.up;
+        lp.objLayer = keyValue.ContainsKey("objLayer") && keyValue["objLayer"].Count == 1 ? (LayerName)Enum.Parse(typeof(LayerName), keyValue["objLayer"][0]) : LayerName.Furniture;
         lp.title = keyValue.ContainsKey("title") && keyValue["title"].Count == 1 ? keyValue["title"][0] : string.Empty;
         lp.homeId = keyValue.ContainsKey("homeId") && keyValue["homeId"].Count == 1 ? keyValue["homeId"][0] : string.Empty;
         lp.wallName = keyValue.ContainsKey("wallName") && keyValue["wallName"].Count == 1 ? keyValue["wallName"][0] : string.Empty;

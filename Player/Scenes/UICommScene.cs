@@ -87,7 +87,7 @@ namespace Player.Scenes
             sweep.scale = SceneKit.Add<TweenScale>(c.ngui_sweepInfo);
             EventDelegate.Add(sweep.scale.onFinished, new EventDelegate(sweep, "OnFinished"));
             sweep.label = SceneKit.Label(c.ngui_sweepInfo, "Label", "");
-            c.ngui_buy = SceneKit.Hidden(root, "Buy");
+            c.ngui_buy = UICommBuy.Build(c, root);
             c.ngui_render = SceneKit.Hidden(root, "Render");
             c.ngui_netShare = NetShare(root);
             c.ngui_onlyBg = SceneKit.Hidden(root, "OnlyBg");
