@@ -13,7 +13,7 @@ namespace Player.Scenes
         public static GameObject Build(NGUICommUIController c, GameObject root)
         {
             SceneKit.Button(c.top, "Buy", c, "OnBuy");
-            c.groupButton = SceneKit.Button(c.top, "Group", c, "OnGroup").gameObject;
+            SceneKit.Button(c.top, "Group", c, "OnGroup");
             GameObject window = SceneKit.Hidden(root, "Buy");
             NGUIBuyManager b = SceneKit.Add<NGUIBuyManager>(window);
             GameObject view = SceneKit.Child(window, "ScrollView");
