@@ -665,7 +665,7 @@ public class NGUIObjectTransform : MonoBehaviour
             // stopScreenTouch.
             if (Database.state.cameraName != CameraName.AloneCamera) {
                 OnClick(input);//非独立查看下射线碰撞检测管线
-                SelectedObject selectObj_ = Select(input.hit, false, Database.state.cameraName); //如果物体在选择列表返回此物体，不在返回空
+                SelectedObject selectObj_ = Select(input.hit, input.keyCodes.IndexOf(KeyCode.LeftShift) >= 0, Database.state.cameraName); //如果物体在选择列表返回此物体，不在返回空
             }
             Database.isOverSelected = SelectedObject.IsSelected(Utility.HitCheck(input), Database.selectedObjects);
 
@@ -683,9 +683,9 @@ public class NGUIObjectTransform : MonoBehaviour
             }
         } else if (input.mouseUpValue > 0)//鼠标松开状态
         {
-            // The move is committed only when the press began on a selected item. isOverSelected
-            // then returns to -1, so later drag events move nothing.
-            if (Database.isOverSelected >= 0 && Database.selectedObjects.Count > 0)
+            // The move is committed only when the press began on a selected item and dragged it.
+            // isOverSelected then returns to -1, so later drag events move nothing.
+            if (Database.isOverSelected >= 0 && Database.selectedObjects.Count > 0 && initSing)
                 OnMoveFinished();
             Database.isOverSelected = -1;
             ReturnToTheOriginal(hitObj);

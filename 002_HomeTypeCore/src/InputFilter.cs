@@ -2,7 +2,8 @@
  * One frame of filtered mouse and keyboard input, polled from Input by Update and then handed to
  * the cameras and the 3D object editor. Presses and releases are reported on their own frame
  * (mouseDownValue / mouseUpValue = button + 1); a short press without movement is reported as a
- * click on the frame after its release, and two left clicks close together as a double click.
+ * click on the frame after its release, and two left clicks close together as a double click. The
+ * hit is the one its receivers set this frame (none at the start of each frame).
  * While the program is busy all input is ignored.
  */
 using System;
@@ -63,6 +64,7 @@ namespace HomeTypeCore
             mouseDragValue = 0;
             mouseEvent = MouseEvent.None;
             keyCodeUp = KeyCode.None;
+            hit = new RaycastHit();
             keyCodes.Clear();
             mx = my = scrollWheel = moveH = moveV = 0;
             deltaTime = Time.deltaTime;

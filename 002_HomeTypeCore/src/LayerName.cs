@@ -2,7 +2,10 @@
  * Names of the Unity layers (and tags) the program uses. ToString() is handed to
  * LayerMask.NameToLayer and used as a tag, so every value keeps its own name, except the layers the
  * house is built on (PL_ModelDraw), which are the layers the 3D view's cameras draw and pick and the
- * fixed materials take (Floor, Ceiling): those names are aliases.
+ * fixed materials take (Floor, Ceiling), and the layer of the loaded models: their objLayer (Goods, up,
+ * CasementWindow) is the layer the clicks pick (MavicCore), selection accepts (FuncMesh) and delete-all
+ * scans (WORK), and the single-object view's layer (ObjectEdit) is the one its clicks pick (Range):
+ * those names are aliases.
  */
 namespace HomeTypeCore
 {
@@ -34,15 +37,11 @@ namespace HomeTypeCore
         SceneObject,
         FreedomObject,
         HouseWall,
-        WORK,
         Furniture,
         FurnitureCenter,
-        MavicCore,
         CeilingCore,
         AnimableBundle,
-        FuncMesh,
         Light_Mesh,
-        Range,
         Obstructor,
         User,
         UserBase,
@@ -60,9 +59,7 @@ namespace HomeTypeCore
         NoImage,
 
         //加载命令中的 objLayer（同时作为 tag）
-        up,
         Door,
-        CasementWindow,
         StickObject,
         RoomDesignBuildLayer0,
 
@@ -70,6 +67,12 @@ namespace HomeTypeCore
         modelFaceLayer = Floor,
         modelInnerWallLayer = Floor,
         modelOuterWallLayer = Floor,
-        modelCeiling2Layer = Ceiling
+        modelCeiling2Layer = Ceiling,
+        up = Goods,
+        CasementWindow = Goods,
+        MavicCore = Goods,
+        FuncMesh = Goods,
+        WORK = Goods,
+        Range = ObjectEdit
     }
 }

@@ -150,7 +150,7 @@ namespace Player.Scenes
             cvc.button_E = SceneKit.Button(keys, "E", cvc, "OnKeyE");
 
             cvc.nguiLeftPanelController = View3dCatalogue.LeftPanel(ui, uiCamera);
-            View3dCatalogue.RightMenu(comm);
+            View3dSelect.Build(ui, v3d, cvc, comm, View3dCatalogue.RightMenu(comm));
 
             GameObject renderCams = SceneKit.Child(ui, "RenderCameras");
             NGUIRenderCameraController rcc = SceneKit.Add<NGUIRenderCameraController>(renderCams);
@@ -181,7 +181,7 @@ namespace Player.Scenes
             SceneKit.Activate(comm, manager, undo, sphere, first, terrainGo, small, renderCamGo, ui, player, show);
         }
 
-        static SignalSends Send(GameObject receiver, string action)
+        internal static SignalSends Send(GameObject receiver, string action)
         {
             SignalSends s = new SignalSends();
             s.receives = new ReceiverItem[] { new ReceiverItem { receiver = receiver, action = action } };

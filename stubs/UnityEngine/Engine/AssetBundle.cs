@@ -9,7 +9,7 @@
 //     mainAsset=Cubemap                 (GameObject, Material, Texture2D, Cubemap, Mesh, ...)
 //     asset=LightmapFar-0:Texture2D     (one line an asset: name[:type]; a type-less one takes the asked type)
 //     size=0.9,2.1,0.24                 (a model: the main GameObject gets a box mesh of this size, standing on
-//                                        its origin, and a BoxCollider)
+//                                        its origin, and a MeshCollider)
 //     child=R_Y_P90                     (one line a named sub-object of the model: the same box, with a MeshCollider
 //                                        and a material of the same name)
 //     conchData.subs=R_Y_P90            (asset.field=a,b: a string or string-list field of a ScriptableObject asset)
@@ -228,13 +228,13 @@ namespace UnityEngine
             return new Vector3(v[0], v[1], v[2]);
         }
 
-        /// The model placeholder: a box of the bundle's size with a BoxCollider, and each named child a
+        /// The model placeholder: a box of the bundle's size with a MeshCollider, and each named child a
         /// box of its own with a MeshCollider.
         private void MakeModel(GameObject go)
         {
             go.AddComponent<MeshFilter>().sharedMesh = Box(m_Size);
             go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-            go.AddComponent<BoxCollider>();
+            go.AddComponent<MeshCollider>();
             foreach (string n in m_Children)
             {
                 GameObject c = new GameObject(n);

@@ -1,0 +1,57 @@
+// Part of scene "<isTouch>3dView": selecting and transforming the loaded objects. "ObjectTransform"
+// (NGUIObjectTransform) takes the view's filtered input from View3dUIController and the arrow-key
+// nudges from CameraViewController, sends the selection to the host through CommScript and pops the
+// right-click menu. The rotation panel (View3dUIController's and CameraViewController's) holds the
+// NGUI rotation handle, the scale panel the three axis handles; the snap and linked-objects toggles
+// sit in "ObjectSnap".
+using UnityEngine;
+
+namespace Player.Scenes
+{
+    public static class View3dSelect
+    {
+        public static void Build(GameObject ui, View3dUIController v3d, CameraViewController cvc, GameObject comm, NGUIRightMenuController menu)
+        {
+            NGUIObjectTransform ot = SceneKit.Add<NGUIObjectTransform>(SceneKit.Child(ui, "ObjectTransform"));
+            ot.sendAnim = new SignalSends();
+            ot.sendComm = View3dScene.Send(comm, "SendData");
+            ot.nguiRightMenu = menu.gameObject;
+            ot.nguiLeftPanelController = cvc.nguiLeftPanelController;
+            v3d.signalSends = View3dScene.Send(ot.gameObject, "UserAction");
+            cvc.sendManager = View3dScene.Send(ot.gameObject, "FineTuningMove");
+
+            ot.nguirsc = SceneKit.Add<NGUIRotationScaleController>(Handle(v3d.rotationScale, "Rotation"));
+            ot.nguisscX = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.X);
+            ot.nguisscY = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Y);
+            ot.nguisscZ = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Z);
+
+            Switch(cvc.ObjectSnap, "Snap", ot, "ObjectSnapSwitch");
+            Switch(cvc.ObjectSnap, "Linked", ot, "ObjectDRSwitch");
+        }
+
+        /// A slider handle (dragged by NGUI) with its value label.
+        static GameObject Handle(GameObject panel, string name)
+        {
+            GameObject go = SceneKit.Child(panel, name);
+            SceneKit.Add<BoxCollider>(go);
+            SceneKit.Label(go, "Value", "");
+            return go;
+        }
+
+        static NGUIScaleScaleController Scale(GameObject panel, NGUIScaleScaleController.ScaleType type)
+        {
+            NGUIScaleScaleController s = SceneKit.Add<NGUIScaleScaleController>(Handle(panel, "Scale" + type));
+            s.type = type;
+            return s;
+        }
+
+        /// A toggle whose change calls `method` with the toggle's own object.
+        static void Switch(GameObject parent, string name, MonoBehaviour target, string method)
+        {
+            UIToggle t = SceneKit.Toggle(parent, name);
+            EventDelegate d = new EventDelegate(target, method);
+            d.parameters = new[] { new EventDelegate.Parameter { obj = t.gameObject } };
+            EventDelegate.Add(t.onChange, d);
+        }
+    }
+}

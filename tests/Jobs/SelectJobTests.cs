@@ -1,0 +1,99 @@
+// J47-J51, J55: selecting, moving, turning, copying and deleting the loaded objects of the 3D view, and
+// undoing it. Each test opens the two-room plan of PlanFile, enters 3D, places products through the
+// catalogue and works them with the mouse and keys over the view camera as a user does.
+using System.Collections.Generic;
+using System.Linq;
+using HomeTypeCore;
+using UnityEngine;
+using Xunit;
+using static Tests.HomeTypeCoreTests.VectorAssert;
+
+public class SelectJobTests
+{
+    static Transform Sofa(JobRun run)
+    {
+        Catalogue.Place(run, 1, "客厅家具", "沙发", "布艺三人沙发", new Vector3(3f, 0f, 1.5f), Catalogue.Heard(run, "LoadObject_Success_Single="));
+        return Catalogue.Loaded("2001")[0];
+    }
+
+    static Camera View
+    {
+        get { return GameObject.Find("CameraView").GetComponent<Camera>(); }
+    }
+
+    /// Presses and releases of `button` over a point of the house (two make a double click), then the
+    /// pause that keeps the next click from making one (the filter times clicks by the real time).
+    static void Click(JobRun run, Vector3 world, int button = 0, bool shift = false, int clicks = 1)
+    {
+        Input.mousePosition = View.WorldToScreenPoint(world);
+        Input.SetKey(KeyCode.LeftShift, shift);
+        for (int i = 0; i < clicks; i++)
+        {
+            Input.SetMouseButton(button, true);
+            run.Frames(1);
+            Input.SetMouseButton(button, false);
+            run.Frames(2);
+        }
+        Input.SetKey(KeyCode.LeftShift, false);
+        run.Frames(1);
+        System.Threading.Thread.Sleep((int)(InputFilter.doubleClickTime * 1000) + 50);
+    }
+
+    static void Key(JobRun run, KeyCode key)
+    {
+        Input.SetKey(key, true);
+        run.Frames(1);
+        Input.SetKey(key, false);
+        run.Frames(1);
+    }
+
+    static string[] Selected()
+    {
+        return Database.selectedObjects.Select(s => s.model.name).ToArray();
+    }
+
+    static string Last(JobRun run, string start)
+    {
+        return run.HostCalls.LastOrDefault(c => c.StartsWith("unityExternal(" + start));
+    }
+
+    [Fact]
+    public void J47_ClickShiftClickDoubleClickIntoThePartsAndOutAgain()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Vector3 seat = sofa.renderer.bounds.center;
+
+            Click(run, seat);
+            Assert.Equal(new[] { sofa.name }, Selected());
+            string sofaInfo = "object=(camera=" + CameraName.MainCamera + ";mid=2001;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/sofa_2001.unity3d.ec@;model=" + sofa.name + ";subname=" + sofa.name + ")";
+            Assert.Equal("unityExternal(Selected=" + sofaInfo + ")", Last(run, "Selected="));
+            // Shift adds the door of the plan; a click alone selects it alone.
+            Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
+            Click(run, door.renderer.bounds.center, 0, true);
+            Assert.Equal(new[] { sofa.name, door.name }, Selected());
+            Assert.True(Last(run, "Selected=").StartsWith("unityExternal(Selected=" + sofaInfo + ";object=(camera="), Last(run, "Selected="));
+            Click(run, door.renderer.bounds.center);
+            Assert.Equal(new[] { door.name }, Selected());
+
+            // A double click opens the sofa alone; a click there picks a part, Esc goes back.
+            Click(run, seat, 0, false, 2);
+            Assert.Equal(ViewModeName.AloneView, Database.state.curViewMode);
+            Assert.Equal(CameraName.AloneCamera, Database.state.cameraName);
+            run.Frames(200);
+            Click(run, seat);
+            Assert.Equal(new[] { "坐垫" }, Database.selectedObjects[0].subNameList.ToArray());
+            Assert.EndsWith(";subname=坐垫))", Last(run, "Selected="));
+            Key(run, KeyCode.Escape);
+            Assert.Equal(ViewModeName.BirdView, Database.state.curViewMode);
+            Assert.Equal(new[] { sofa.name }, Selected());
+            // A right click on the floor deselects, and the host hears the empty selection.
+            run.Frames(200);
+            Click(run, new Vector3(1f, 0f, 2.5f), 1);
+            Assert.Empty(Database.selectedObjects);
+            Assert.Equal("unityExternal(Selected=)", run.HostCalls.Last());
+        }
+    }
+}
