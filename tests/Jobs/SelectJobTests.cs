@@ -39,10 +39,25 @@ public class SelectJobTests
         System.Threading.Thread.Sleep((int)(InputFilter.doubleClickTime * 1000) + 50);
     }
 
-    static void Key(JobRun run, KeyCode key)
+    /// A left drag over the house from one point to another, in steps, as the view camera shows them.
+    static void Drag(JobRun run, Vector3 from, Vector3 to)
+    {
+        Input.mousePosition = View.WorldToScreenPoint(from);
+        Input.SetMouseButton(0, true);
+        run.Frames(1);
+        for (int i = 1; i <= 5; i++)
+        {
+            Input.mousePosition = View.WorldToScreenPoint(Vector3.Lerp(from, to, i / 5f));
+            run.Frames(1);
+        }
+        Input.SetMouseButton(0, false);
+        run.Frames(2);
+    }
+
+    static void Key(JobRun run, KeyCode key, int frames = 1)
     {
         Input.SetKey(key, true);
-        run.Frames(1);
+        run.Frames(frames);
         Input.SetKey(key, false);
         run.Frames(1);
     }
@@ -94,6 +109,34 @@ public class SelectJobTests
             Click(run, new Vector3(1f, 0f, 2.5f), 1);
             Assert.Empty(Database.selectedObjects);
             Assert.Equal("unityExternal(Selected=)", run.HostCalls.Last());
+        }
+    }
+
+    [Fact]
+    public void J48_DragAndNudgeAnObjectAndSlideAWindowAlongItsWall()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Click(run, sofa.renderer.bounds.center);
+            // Dragged on its floor plane: the grab point follows the mouse.
+            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(2f, 0f, 1f));
+            Near(new Vector3(2f, 0f, 1f), sofa.position);
+            // The up arrow nudges it along its own z, 0.005 a frame.
+            Key(run, KeyCode.UpArrow, 10);
+            Near(new Vector3(2f, 0f, 1.05f), sofa.position);
+
+            // A window put in a wall slides along it only, and its hole moves with it.
+            Catalogue.Place(run, 3, "窗", "平开窗", "单开窗", new Vector3(6.5f, 1.5f, 2.9f), () => Catalogue.Loaded("4003").Count == 1);
+            Transform window = Catalogue.Loaded("4003")[0];
+            HoleData hole = cvc.model3ds[1].holes[1];
+            Vector3 at = window.position;
+            Click(run, at + Vector3.up * 0.6f);
+            Assert.Equal(new[] { window.name }, Selected());
+            Drag(run, at + Vector3.up * 0.6f, at + new Vector3(-0.4f, 0.8f, 0f));
+            Near(at + new Vector3(-0.4f, 0f, 0f), window.position);
+            Near(window.position, hole.worldCenter);
         }
     }
 }
