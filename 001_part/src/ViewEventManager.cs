@@ -290,7 +290,8 @@ public class ViewEventManager : MonoBehaviour
         // Copies are skipped while busy; the selection list is dereferenced without a null check.
         if (Database.selectedObjects.Count > 0 && !Database.state.busy)
         {
-            // Each copy lands 0.2 units along x and z from its original, at the same height.
+            // Each copy lands 0.2 units along x and z from its original, at the same height, as a
+            // manual copy (createType 1), which the load records for undo.
             Vector3 offset = new Vector3(0.2f, 0, 0.2f);
 
             List<string> productlist = new List<string>();
@@ -307,7 +308,7 @@ public class ViewEventManager : MonoBehaviour
                 // Rotation is formatted with four decimals, not Database.floatPrecision.
                 string rotation = "rotation=" + so.model.transform.rotation.ToString("f4");
 
-                productlist.Add("content=(" + mid + ";" + productId + ";" + url + ";" + position + ";" + rotation + ")");
+                productlist.Add("content=(" + mid + ";" + productId + ";" + url + ";" + position + ";" + rotation + ";createType=1)");
                
 
 

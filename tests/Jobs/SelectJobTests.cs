@@ -139,4 +139,55 @@ public class SelectJobTests
             Near(window.position, hole.worldCenter);
         }
     }
+
+    [Fact]
+    public void J50_VCopiesTheSelectionBesideIt()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            sofa.rotation = Quaternion.Euler(0f, 90f, 0f);
+            Click(run, sofa.renderer.bounds.center);
+            Key(run, KeyCode.V);
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2, 200));
+            Transform copy = Catalogue.Loaded("2001")[1];
+            Near(sofa.position + new Vector3(0.2f, 0f, 0.2f), copy.position);
+            Near(sofa.rotation.eulerAngles, copy.rotation.eulerAngles);
+            Assert.True(run.Until(Catalogue.Heard(run, "LoadObjects_Success_Copy"), 200), string.Join(", ", run.HostCalls.ToArray()));
+        }
+    }
+
+    [Fact]
+    public void J51_DeleteTheSelectionAndItsDoorsHoleThenEverythingWithCtrl()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Catalogue.Place(run, 3, "门", "平开门", "实木平开门", new Vector3(1f, 1f, 2.9f), () => Catalogue.Loaded("4001").Count == 1);
+            Transform door = Catalogue.Loaded("4001")[0];
+            Model3D room = cvc.model3ds[0];
+            MeshFilter wall = room.root.GetComponentsInChildren<MeshFilter>().Single(w => w.name.EndsWith("wall_inner_0,1"));
+            Assert.Equal(2, room.holes.Count);
+
+            Click(run, sofa.renderer.bounds.center);
+            Click(run, door.renderer.bounds.center, 0, true);
+            Key(run, KeyCode.Delete);
+            Assert.True(run.Until(() => !Database.state.busy, 200));
+            Assert.Empty(Catalogue.Loaded("2001"));
+            Assert.Empty(Catalogue.Loaded("4001"));
+            Assert.Empty(Database.selectedObjects);
+            // The door's hole is closed again: its wall is a plain face of 4 corners.
+            Assert.Single(room.holes);
+            Assert.Equal(4, room.root.GetComponentsInChildren<MeshFilter>().Single(w => w.name.EndsWith("wall_inner_0,1")).sharedMesh.vertices.Length);
+
+            // Ctrl+Delete takes every placed model; the plan's lamp stands.
+            Input.SetKey(KeyCode.LeftControl, true);
+            Key(run, KeyCode.Delete);
+            Input.SetKey(KeyCode.LeftControl, false);
+            Assert.True(run.Until(() => !Database.state.busy, 200));
+            Assert.Equal(new[] { "Lamp1" }, Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Select(o => o.lp.mid).ToArray());
+        }
+    }
 }
