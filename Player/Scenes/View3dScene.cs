@@ -131,7 +131,7 @@ namespace Player.Scenes
             SceneKit.Button(toolbar, "HomeType", v3d, "OnEnterHomeType");
             cvc.nguiRotationScale = v3d.rotationScale;
             cvc.nguiScaleScale = SceneKit.Hidden(ui, "ScaleScale");
-            cvc.nguiViewEventManager = SceneKit.Add<NGUIViewEventManager>(ui);
+            cvc.nguiViewEventManager = SceneKit.Add<NGUIViewEventManager>(SceneKit.Child(ui, "ViewEventManager"));
             cvc.viewPopList = SceneKit.Add<UIPopupList>(SceneKit.Child(ui, "ViewPopList"));
             cvc.storeyList = SceneKit.Add<UIPopupList>(SceneKit.Child(ui, "StoreyList"));
             cvc.storeyList.items.Add("显示全部");

@@ -1,9 +1,9 @@
 // Part of scene "<isTouch>3dView": selecting and transforming the loaded objects. "ObjectTransform"
 // (NGUIObjectTransform) takes the view's filtered input from View3dUIController and the arrow-key
 // nudges from CameraViewController, sends the selection to the host through CommScript and pops the
-// right-click menu. The rotation panel (View3dUIController's and CameraViewController's) holds the
-// NGUI rotation handle, the scale panel the three axis handles; the snap and linked-objects toggles
-// sit in "ObjectSnap".
+// right-click menu. The rotation panel (View3dUIController's and CameraViewController's), opened by the
+// toolbar's "Rotation", holds the NGUI rotation handle and the tk2d one View3dUIController sets; the
+// scale panel the three axis handles; the snap and linked-objects toggles sit in "ObjectSnap".
 using UnityEngine;
 
 namespace Player.Scenes
@@ -21,6 +21,14 @@ namespace Player.Scenes
             cvc.sendManager = View3dScene.Send(ot.gameObject, "FineTuningMove");
 
             ot.nguirsc = SceneKit.Add<NGUIRotationScaleController>(Handle(v3d.rotationScale, "Rotation"));
+            // The toolbar's rotation button opens the panel and sets its tk2d handle (on the tk2d UI
+            // camera "CameraUI") to the selection's angle; that handle turns it through HandleRotation.
+            SceneKit.Button(ui.transform.Find("Toolbar").gameObject, "Rotation", v3d, "OnRotation");
+            SceneKit.Add<Camera>(SceneKit.Child(ui, "CameraUI")).enabled = false;
+            RotationScaleController rsc = SceneKit.Add<RotationScaleController>(SceneKit.Child(v3d.rotationScale, "Handle"));
+            SceneKit.Add<BoxCollider>(rsc.gameObject);
+            rsc.textMesh = SceneKit.Add<tk2dTextMesh>(SceneKit.Child(rsc.gameObject, "Text"));
+            rsc.signalSends = View3dScene.Send(ui, "HandleRotation");
             ot.nguisscX = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.X);
             ot.nguisscY = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Y);
             ot.nguisscZ = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Z);

@@ -190,4 +190,43 @@ public class SelectJobTests
             Assert.Equal(new[] { "Lamp1" }, Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Select(o => o.lp.mid).ToArray());
         }
     }
+
+    /// Drags an NGUI slider handle sideways by `dx` (the panel's units) and lets it go.
+    static void Slide(GameObject handle, float dx)
+    {
+        UICamera.Notify(handle, "OnDragStart", null);
+        UICamera.Notify(handle, "OnDrag", new Vector2(dx, 0f));
+        UICamera.Notify(handle, "OnDragEnd", null);
+    }
+
+    [Fact]
+    public void J49_TheSlidersTurnAndScaleTheSelectionAndTheRotationButtonShowsItsAngle()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Click(run, sofa.renderer.bounds.center);
+            Transform panel = GameObject.Find("UI_View_Root").transform.Find("RotationScale");
+            Catalogue.Click(GameObject.Find("UI_View_Root/Toolbar/Rotation"));
+            Assert.True(panel.gameObject.activeSelf);
+
+            // Half the track to the right snaps to the 90 degree stop.
+            Slide(panel.Find("Rotation").gameObject, 95f);
+            Assert.Equal(90f, sofa.GetComponent<ModelData>().curRotationAngle, 3);
+            Near(new Vector3(0f, 90f, 0f), sofa.rotation.eulerAngles);
+            // Closed and opened again, the panel's tk2d handle shows the angle.
+            Catalogue.Click(GameObject.Find("UI_View_Root/Toolbar/Rotation"));
+            Catalogue.Click(GameObject.Find("UI_View_Root/Toolbar/Rotation"));
+            Assert.Equal("90.00", panel.Find("Handle").GetComponent<RotationScaleController>().textMesh.text);
+            // The pop menu's step turns it 15 degrees back.
+            cvc.nguiViewEventManager.HandleRotation(-15f);
+            Near(new Vector3(0f, 75f, 0f), sofa.rotation.eulerAngles);
+
+            // A quarter of the x track to the right scales x from 1 to 1.25.
+            cvc.nguiScaleScale.SetActive(true);
+            Slide(cvc.nguiScaleScale.transform.Find("ScaleX").gameObject, 376.6242f / 4f);
+            Assert.Equal(new[] { 1.25f, 1f, 1f }, new[] { sofa.localScale.x, sofa.localScale.y, sofa.localScale.z }.Select(v => (float)System.Math.Round(v, 2)).ToArray());
+        }
+    }
 }
