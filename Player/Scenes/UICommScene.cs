@@ -1,8 +1,8 @@
 // Scene "<isTouch>UI_Comm": the UI hub NGUICommUIController on "UI_Comm_Root" (kept across scenes with
 // the JSonManager and the error log NGUILogManager beside it), its UI camera "Camera", the top menu
 // ("Topmenu", or "T_Topmenu" in touch builds) with the log-in/log-out buttons (a signed-in user sees
-// log-out), the toolbar buttons, the plan buttons (new, save, save as, open shared or own plans) and the
-// version label, the loading bar that becomes Database.commLoading, and the popup windows SetState
+// log-out), the toolbar buttons, the plan buttons (new, save, save as, open shared or own plans), the
+// undo and redo buttons (those of the materials in "MaterialUndoContainer") and the version label, the loading bar that becomes Database.commLoading, and the popup windows SetState
 // shows: notices, feedback, about, settings, the message with its countdown, the quit window, the
 // new-plan hint, save-as (NGUISaveAsWindow), open (NGUISelectHomeTypeWindow, with its delete
 // confirmation) and the NoRoom message. Root objects it keeps as well: "ViewRenderPivot" (with the pano
@@ -49,7 +49,11 @@ namespace Player.Scenes
             c.openBackground = SceneKit.Hidden(top, "OpenBackground");
             c.popRenderQueryWindow = SceneKit.Hidden(top, "RenderQuery");
             c.fileListController = SceneKit.Add<FileListController>(SceneKit.Child(top, "FileList"));
+            SceneKit.Button(top, "Undo", c, "OnUndo");
+            SceneKit.Button(top, "Redo", c, "OnRedo");
             c.undoContainerMat = SceneKit.Child(top, "MaterialUndoContainer");
+            SceneKit.Button(c.undoContainerMat, "Undo", c, "OnUndoMat");
+            SceneKit.Button(c.undoContainerMat, "Redo", c, "OnRedoMat");
 
             c.loading = SceneKit.Loading(root, "UI_Loading");
 

@@ -229,4 +229,51 @@ public class SelectJobTests
             Assert.Equal(new[] { 1.25f, 1f, 1f }, new[] { sofa.localScale.x, sofa.localScale.y, sofa.localScale.z }.Select(v => (float)System.Math.Round(v, 2)).ToArray());
         }
     }
+
+    static void Undo(string button)
+    {
+        Catalogue.Click(GameObject.Find("UI_Comm_Root").transform.Find("Topmenu/" + button).gameObject);
+    }
+
+    [Fact]
+    public void J55_UndoAndRedoAMoveACopyADeletionAndAFloorMaterial()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Click(run, sofa.renderer.bounds.center);
+            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(2f, 0f, 1f));
+            Undo("Undo");
+            Near(new Vector3(3f, 0f, 1.5f), sofa.position);
+            Undo("Redo");
+            Near(new Vector3(2f, 0f, 1f), sofa.position);
+
+            // A copy goes with the undo and comes back with the redo.
+            Key(run, KeyCode.V);
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2, 200));
+            Undo("Undo");
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 1, 10));
+            Undo("Redo");
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2 && !Database.state.busy, 200));
+            Near(new Vector3(2.2f, 0f, 1.2f), Catalogue.Loaded("2001")[1].position);
+
+            // A deleted sofa comes back where it stood, and goes again with the redo.
+            Key(run, KeyCode.Delete);
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 1 && !Database.state.busy, 200));
+            Undo("Undo");
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2 && !Database.state.busy, 200));
+            Near(new Vector3(2f, 0f, 1f), Catalogue.Loaded("2001")[1].position);
+            Undo("Redo");
+            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 1, 10));
+
+            // A floor tile's material goes back to the floor's own, and comes again.
+            GameObject floor = cvc.model3ds[0].root.transform.Find("Face_Full").gameObject;
+            Catalogue.Place(run, 2, "地面", "地砖", "仿古地砖", new Vector3(1f, 0f, 2.5f), () => floor.renderer.material.name.StartsWith("tile_3001") && !Database.state.busy);
+            Undo("Undo");
+            Assert.Equal(floor.GetComponent<Model3DController>().defaultMaterial.name, floor.renderer.sharedMaterial.name);
+            Undo("Redo");
+            Assert.True(run.Until(() => floor.renderer.material.name.StartsWith("tile_3001") && !Database.state.busy, 200));
+        }
+    }
 }
