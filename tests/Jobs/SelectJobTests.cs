@@ -276,4 +276,33 @@ public class SelectJobTests
             Assert.True(run.Until(() => floor.renderer.material.name.StartsWith("tile_3001") && !Database.state.busy, 200));
         }
     }
+
+    [Fact]
+    public void J55_UndoAndRedoOfAFurniturePartsMaterial()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.To3D(run);
+            Transform sofa = Sofa(run);
+            Transform seat = sofa.Find("坐垫");
+            Click(run, seat.renderer.bounds.center, 0, false, 2);
+            run.Frames(200);
+            Click(run, seat.renderer.bounds.center);
+            List<NGUIProductUIController> tiles = Catalogue.Tiles(run, "Materials/List");
+            string red = run.Server.BaseUrl + "upload/unity3d/Catalogue/fabric_red.unity3d.ec", grey = red.Replace("red", "grey");
+            foreach (string url in new[] { red, grey })
+            {
+                Catalogue.Drop(Catalogue.Tile(tiles, url == red ? "红色布艺" : "灰色布艺"), seat.renderer.bounds.center);
+                Assert.True(run.Until(Catalogue.Heard(run, "ReplaceMaterial_Success_MaterialPackage=" + url), 500), string.Join(", ", run.HostCalls.ToArray()));
+            }
+            System.Func<string> worn = () => sofa.parent.GetComponent<ObjectData>().lp.mixPrams.Single().maturl;
+            Assert.Equal(grey, worn());
+
+            // The material undo puts the red back; its redo the grey.
+            Catalogue.Click(GameObject.Find("UI_Comm_Root").transform.Find("Topmenu/MaterialUndoContainer/Undo").gameObject);
+            Assert.True(run.Until(() => worn() == red, 500));
+            Catalogue.Click(GameObject.Find("UI_Comm_Root").transform.Find("Topmenu/MaterialUndoContainer/Redo").gameObject);
+            Assert.True(run.Until(() => worn() == grey, 500));
+        }
+    }
 }
