@@ -134,7 +134,7 @@ namespace Player.Scenes
             SceneKit.Button(toolbar, "HomeType", v3d, "OnEnterHomeType");
             cvc.nguiRotationScale = v3d.rotationScale;
             cvc.nguiScaleScale = SceneKit.Hidden(ui, "ScaleScale");
-            cvc.nguiViewEventManager = SceneKit.Add<NGUIViewEventManager>(ui);
+            cvc.nguiViewEventManager = SceneKit.Add<NGUIViewEventManager>(SceneKit.Child(ui, "ViewEventManager"));
             cvc.viewPopList = SceneKit.Add<UIPopupList>(SceneKit.Child(ui, "ViewPopList"));
             cvc.storeyList = SceneKit.Add<UIPopupList>(SceneKit.Child(ui, "StoreyList"));
             cvc.storeyList.items.Add("显示全部");
@@ -153,7 +153,7 @@ namespace Player.Scenes
             cvc.button_E = SceneKit.Button(keys, "E", cvc, "OnKeyE");
 
             cvc.nguiLeftPanelController = View3dCatalogue.LeftPanel(ui, uiCamera);
-            View3dCatalogue.RightMenu(comm);
+            View3dSelect.Build(ui, v3d, cvc, comm, View3dCatalogue.RightMenu(comm));
 
             View3dRender.Build(cvc, v3d, ui, toolbar, uiCamera.camera);
 
@@ -170,7 +170,7 @@ namespace Player.Scenes
             SceneKit.Activate(comm, manager, undo, sphere, first, terrainGo, small, renderCamGo, ui, player, show);
         }
 
-        static SignalSends Send(GameObject receiver, string action)
+        internal static SignalSends Send(GameObject receiver, string action)
         {
             SignalSends s = new SignalSends();
             s.receives = new ReceiverItem[] { new ReceiverItem { receiver = receiver, action = action } };
