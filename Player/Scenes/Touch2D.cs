@@ -28,7 +28,7 @@ namespace Player.Scenes
             {
                 TouchComm.RegisterPrefabs(prefix);
                 foreach (string name in new[] { "UI_Product", "UI_PageCode", "UI_PageCodeSelect", "UI_RenderStatic",
-                    "UI_RenderCameraIcon", "UI_RenderCameraSamllIcon" })
+                    "UI_RenderCameraIcon", "UI_RenderCameraSamllIcon", "UI_BuyList" })
                 {
                     Resources.Register(prefix + name, Resources.Load(name));
                 }
