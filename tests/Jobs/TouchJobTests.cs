@@ -131,8 +131,9 @@ public class TouchJobTests
         using (JobRun run = new JobRun("T"))
         {
             CameraViewController cvc = PlanFile.To3D(run);
-            cvc.CameraSwitch(ViewModeName.TripView);
+            UICamera.Notify(GameObject.Find("ViewIcons/TripView"), "OnClick", null);
             run.Frames(2);
+            Assert.Equal(ViewModeName.TripView, Database.state.curViewMode);
             GameObject walker = GameObject.Find("FirstPersonController");
             GameObject full = GameObject.Find("CapsulePlayer/FullLayer");
 
@@ -188,7 +189,7 @@ public class TouchJobTests
     }
 
     [Fact]
-    public void J77_FingersTurnAndZoomTheViewAndTheIconArcSwitchesIt()
+    public void J77_FingersSwingTheViewHandleTheDoorAndTheIconArcSwitchesTheView()
     {
         using (JobRun run = new JobRun("T"))
         {
@@ -209,8 +210,37 @@ public class TouchJobTests
             run.Frames(30);
             Assert.True(cvc.hoverDistance < distance);
 
-            // A flick on the switch's 3D side goes back to the plan.
+            // A long press on the door selects it and pops its menu; cancel lets it go.
+            Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
+            Vector2 at = cvc.camera.WorldToScreenPoint(door.renderer.bounds.center);
+            D3TouchPopManager menu = Object.FindObjectOfType<D3TouchPopManager>();
+            LongPress(run, full, at);
+            Assert.Equal(new[] { door.name }, Database.selectedObjects.Select(o => o.model.name).ToArray());
+            Assert.True(Database.showPop);
+            Assert.Equal(new[] { "Delete", "Center", "Cancel" }, menu.targets.Where(t => t.activeSelf).Select(t => t.name).ToArray());
+            UICamera.Notify(menu.targets[5], "OnClick", null);
+            Assert.Empty(Database.selectedObjects);
+            Assert.False(Database.showPop);
+
+            // Selected again, a twist turns it and delete takes it away.
+            LongPress(run, full, at);
+            float turn = door.localRotation.eulerAngles.y;
+            Down(run, full, at, 2);
+            full.GetComponent<SimpleRotateGesture>().RaiseRotated(at, 30f);
+            Up(run, full, at);
+            Assert.Equal(Mathf.Repeat(turn - 30f, 360f), door.localRotation.eulerAngles.y, 2);
+            UICamera.Notify(menu.targets[0], "OnClick", null);
+            run.Frames(2);
+            Assert.True(door == null);
+
+            // The icon arc switches to the top view.
+            UICamera.Notify(GameObject.Find("ViewIcons/TopView"), "OnClick", null);
+            run.Frames(2);
+            Assert.Equal(ViewModeName.TopView, Database.state.curViewMode);
+
+            // Once the deletion is done, a flick on the switch's 3D side goes back to the plan.
             GameObject d3 = Object.FindObjectOfType<D2D3Switcher>().d3;
+            Assert.True(run.Until(() => !Database.state.busy));
             d3.GetComponent<FlickGesture>().RaiseFlicked(d3.transform.position);
             Assert.True(run.Until(() => Application.loadedLevelName == "THomeDesign"));
         }
