@@ -23,7 +23,10 @@ namespace Player
             LayerName.Polygon,
             // NGUI cameras and event masks (NGUICommUIController, NGUIRightMenuController)
             LayerName.Layer_15, LayerName.Layer_16, LayerName.Layer_17, LayerName.Layer_18,
-            LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp
+            LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp,
+            // the loaded models that delete-all and a new scene-objects XML remove (LoadController): a
+            // layer Utility.GetSceneAllObjects filters by, which it does only up to 32
+            LayerName.WORK
         };
 
         /// The layer table: built-in layers, MaskLayers in the free numbers below 32, Furniture at 32, and

@@ -46,7 +46,7 @@ public partial class CameraViewController
 	}
 	public void SHOW_LIMIT_AREA(object obj, bool Admin)
 	{
-		if(!Utility.ActionPermit(Admin, obj, CameraName.CameraView))
+		if(!Utility.ActionPermit(Admin, obj, CameraName.MainCamera))
 			return;
 		
 		Dictionary<string, List<string>> p = obj as Dictionary<string, List<string>>;

@@ -939,7 +939,7 @@ public class Database
     /// </summary>
     public static Vector3 aloneHoverCenter;
     /// <summary>
-    /// MD5List and HomeMD5List further down are two separate lists, both null until created.
+    /// MD5List and HomeMD5List further down are two separate lists; MD5List is null until created.
     /// </summary>
     public static List<string> MD5List;
     /// <summary>
@@ -977,7 +977,7 @@ public class Database
     /// <summary>
     /// 载入下载html的md5列表
     /// </summary>
-    public static List<string> HomeMD5List;
+    public static List<string> HomeMD5List = new List<string>();
     /// <summary>
     /// 输出可移动位置信息
     /// </summary>

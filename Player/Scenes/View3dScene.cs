@@ -40,6 +40,7 @@ namespace Player.Scenes
             cvc.innerWallMat = Resources.Load("Materials/3D/InnerWallMaterial") as Material;
             cvc.outerWallMat = Resources.Load("Materials/3D/OuterWallMaterial") as Material;
             cvc.ceilingMat = Resources.Load("Materials/3D/CeilingMaterial") as Material;
+            LimitArea(cs, cvc);
 
             // The managers the host commands reach.
             ViewEventManager vem = SceneKit.Add<ViewEventManager>(manager);
@@ -166,6 +167,24 @@ namespace Player.Scenes
             cvc.showController = SceneKit.Add<ShowController>(show);
 
             SceneKit.Activate(comm, manager, undo, sphere, first, terrainGo, small, renderCamGo, ui, player, show);
+        }
+
+        /// SHOW_LIMIT_AREA sits on the view camera's controller, not on "Manager": CommScript's second
+        /// receiver hands it the keys of every command (it acts on those with "show"). The limited area
+        /// is the camera's children "_limitArea" (its frame) and "LimitPoints" (its corner points, which
+        /// touch drags, with their "_EdgeCollider").
+        static void LimitArea(CommScript cs, CameraViewController cvc)
+        {
+            cs.sendManager.receives = new ReceiverItem[] { cs.sendManager.receives[0], new ReceiverItem { receiver = cvc.gameObject, action = "SHOW_LIMIT_AREA" } };
+            GameObject frame = SceneKit.Child(cvc.gameObject, "_limitArea");
+            cvc.limitPoints = SceneKit.Child(cvc.gameObject, "LimitPoints");
+            GameObject edges = SceneKit.Child(cvc.limitPoints, "_EdgeCollider");
+            for (int i = 0; i < 4; i++)
+            {
+                SceneKit.Child(frame, "Edge" + i);
+                SceneKit.Child(edges, "Edge" + i);
+                SceneKit.Add<TouchScript.Gestures.Simple.SimplePanGesture>(SceneKit.Child(cvc.limitPoints, "Point" + i));
+            }
         }
 
         static SignalSends Send(GameObject receiver, string action)

@@ -4,7 +4,8 @@
 // each job's results are blank placeholders in renders/<renderingId>/ (still<k>.png, pano<k>_<face>.png
 // for the six cube faces, video.ogg), beside the plan.xml a new job was sent. The feedback sent is kept in feedback.json, and each user's shop cart (product
 // id -> quantity) in cart/<user>.html, a plain page. Each room the program saves lives in its own folder
-// rooms/<roomId>/: room.json (its fields and its owner), plan.xml and picture.png.
+// rooms/<roomId>/: room.json (its fields and its owner), plan.xml and picture.png. Pictures posted by
+// the program's snapshot are kept in snapshots/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,7 @@ namespace Server
         public const string RendersFolder = "renders";
         public const string VideoFile = "video.ogg";
         public const int CubeFaces = 6;
+        public const string SnapshotsFolder = "snapshots";
 
         readonly string rooms;
         readonly List<JsonData> renders = new List<JsonData>();
@@ -203,6 +205,13 @@ namespace Server
                     File.WriteAllBytes(Path.Combine(dir, PictureFile), picture);
                 }
             }
+        }
+
+        /// Keeps a posted picture as snapshots/<name>.
+        public void SaveSnapshot(string name, byte[] picture)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, SnapshotsFolder));
+            File.WriteAllBytes(Path.Combine(dir, SnapshotsFolder, name), picture);
         }
 
         /// The room's fields, or null when there is no such room.

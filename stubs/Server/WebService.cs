@@ -1,8 +1,10 @@
 // Part of the small working replacement of the program's web service: the HttpListener on 127.0.0.1.
 // POST (or GET) <server>/diy3d/json.html with a form field tradeId is handed to the handler of that
 // tradeId (Trades.Table); any other GET serves a file of the data folder (DataDir), of the upgrade
-// folder (/upgrade/...) or of the store folder (/store/...). In a served .txt file (a furniture group's
-// BatchLoad text) "{server}" stands for this server's base URL, as the models' URLs in it are absolute.
+// folder (/upgrade/...) or of the store folder (/store/...). A POST of a picture (form field imageData,
+// base64, as the program's snapshot sends it) to /store/snapshots/<name> keeps it there. In a served
+// .txt file (a furniture group's BatchLoad text) "{server}" stands for this server's base URL, as the
+// models' URLs in it are absolute.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +158,13 @@ namespace Server
                 if (path == JsonPath || path == "core/" + JsonPath)
                 {
                     ServeJson(ctx);
+                }
+                else if (ctx.Request.HttpMethod == "POST" && path.StartsWith("store/" + Store.SnapshotsFolder + "/"))
+                {
+                    Form form = new Form();
+                    form.AddUrlEncoded(new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd());
+                    Store.SaveSnapshot(WebUtility.UrlDecode(path.Substring(path.LastIndexOf('/') + 1)), Convert.FromBase64String(form.Get("imageData")));
+                    Send(ctx, 200, "text/plain; charset=UTF-8", Encoding.UTF8.GetBytes("ok"));
                 }
                 else if (ctx.Request.HttpMethod == "GET" || ctx.Request.HttpMethod == "HEAD")
                 {
