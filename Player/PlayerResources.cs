@@ -59,6 +59,12 @@ namespace Player
             SceneKit.Add<UIEventTrigger>(room);
             SceneKit.Label(room, "Label", "");
             SceneKit.Prefab(room);
+            // A room of the shared walk-through list (NGUINetShareController.List): ticked to choose it.
+            GameObject netRoom = SceneKit.Root("Net_RoomList");
+            SceneKit.Add<BoxCollider>(netRoom);
+            SceneKit.Add<UIToggle>(netRoom);
+            SceneKit.Label(netRoom, "Label", "");
+            SceneKit.Prefab(netRoom);
             // The page codes and the page input of NGUIPageCodeMaker.
             PageCode("UI_PageCode");
             PageCode("UI_PageCodeSelect");
@@ -111,12 +117,15 @@ namespace Player
             SceneKit.Add<NGUIRenderCameraPosController>(entry);
             SceneKit.Label(entry, "Label", "");
             SceneKit.Prefab(entry);
-            // The third-person avatar (ThirdControllerBase), walked by the Standard Assets stand-ins.
+            // The third-person avatar (ThirdControllerBase; networked for NetController by View3dNet), walked by the
+            // Standard Assets stand-ins.
             GameObject role = new GameObject("FullCharacter");
             role.AddComponent<ThirdPersonCharacter>();
             role.AddComponent<ThirdPersonUserControl>().enabled = false;
+            Scenes.View3dNet.Character(role);
             Resources.Register("Roles/FullCharacter", role);
             Scenes.View3dCatalogue.RegisterPrefabs();
+            UICommBuy.RegisterPrefabs();
         }
 
         const int RoomItems = 5;
