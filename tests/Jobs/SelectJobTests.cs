@@ -120,8 +120,14 @@ public class SelectJobTests
             CameraViewController cvc = PlanFile.To3D(run);
             Transform sofa = Sofa(run);
             Click(run, sofa.renderer.bounds.center);
-            // Dragged on its floor plane: the grab point follows the mouse.
-            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(2f, 0f, 1f));
+            // Dragged on its floor plane: the grab point follows the mouse. With the snap toggle on, a
+            // sofa dragged into the east wall (its far side 0.22 past it) is pushed back to touch it.
+            Catalogue.Click(GameObject.Find("UI_View_Root/ObjectSnap/Snap"));
+            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(3.05f, 0f, 1.5f));
+            run.Frames(2);
+            Assert.Equal(cvc.model3ds[0].root.transform.Find("True_wall_inner_1,2").renderer.bounds.min.x, sofa.renderer.bounds.max.x, 2);
+            Assert.Null(sofa.GetComponent<Rigidbody>());
+            Drag(run, sofa.position, new Vector3(2f, 0f, 1f));
             Near(new Vector3(2f, 0f, 1f), sofa.position);
             // The up arrow nudges it along its own z, 0.005 a frame.
             Key(run, KeyCode.UpArrow, 10);

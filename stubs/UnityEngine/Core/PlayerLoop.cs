@@ -29,6 +29,7 @@ namespace UnityEngine
         static double lastFrameReal;
 
         static partial void BeforeUpdate();
+        static partial void AfterFixedUpdate();
         static partial void PostRender();
 
         public static void RegisterScene(string name, Action builder)
@@ -61,6 +62,7 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
+                AfterFixedUpdate();
                 ResumeCoroutines(Coroutine.Wait.FixedUpdate);
             }
             RunStarts();

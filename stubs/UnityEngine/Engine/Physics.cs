@@ -1,5 +1,6 @@
 // Part of the stand-in for the Unity engine: Physics raycasts against the enabled colliders of active
-// objects on the layers in the mask (triggers included, as Unity 4's raycastsHitTriggers default).
+// objects on the layers in the mask (triggers included, as Unity 4's raycastsHitTriggers default), and the
+// trigger stays of the physics step (overlapping world boxes; nothing is simulated).
 using System;
 using System.Collections.Generic;
 
@@ -105,6 +106,37 @@ namespace UnityEngine
                 }
             }
             return found;
+        }
+
+        /// The physics step's trigger messages: a trigger collider and another collider whose world boxes
+        /// overlap, one of them on a rigidbody and not both on the same one, each get OnTriggerStay(other).
+        internal static void SendTriggerStays()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                Collider c = o as Collider;
+                if (c != null && c.enabled && c.gameObject.activeInHierarchy)
+                    all.Add(c);
+            }
+            foreach (Collider trigger in all.FindAll(c => c.isTrigger))
+            {
+                Rigidbody body = trigger.attachedRigidbody;
+                foreach (Collider other in all)
+                {
+                    Rigidbody otherBody = other.attachedRigidbody;
+                    if (other == trigger || (body == null && otherBody == null) || (body != null && body == otherBody) || !Overlap(trigger.bounds, other.bounds))
+                        continue;
+                    EngineMessage.Send(trigger.gameObject, "OnTriggerStay", other);
+                    if (!other.isTrigger)
+                        EngineMessage.Send(other.gameObject, "OnTriggerStay", trigger);
+                }
+            }
+        }
+
+        private static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
         }
 
         // ---- colliders ----

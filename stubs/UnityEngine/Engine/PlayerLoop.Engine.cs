@@ -1,6 +1,7 @@
 // Part of the stand-in for the Unity engine: the player loop's steps of this part: at the start of each
 // frame the Animations and the mouse messages (OnMouseDown/Drag/Up/Over/Enter/Exit, raycast from
-// Camera.main); after LateUpdate the cameras' OnPostRender and OnRenderImage.
+// Camera.main); after each FixedUpdate the trigger stays (Physics); after LateUpdate the cameras'
+// OnPostRender and OnRenderImage.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,11 @@ namespace UnityEngine
         private static GameObject s_MouseDown;
         private static RenderTexture s_ImageSource;
         private static RenderTexture s_ImageDestination;
+
+        static partial void AfterFixedUpdate()
+        {
+            Physics.SendTriggerStays();
+        }
 
         /// After LateUpdate: every enabled camera, by depth, "renders": its behaviours get OnPostRender
         /// (and OnRenderImage(source, destination) when they have it).
