@@ -143,6 +143,10 @@ public class SelectJobTests
             Drag(run, at + Vector3.up * 0.6f, at + new Vector3(-0.4f, 0.8f, 0f));
             Near(at + new Vector3(-0.4f, 0f, 0f), window.position);
             Near(window.position, hole.worldCenter);
+            // Past the wall's end it is refused and snaps back, its hole where it was.
+            Drag(run, window.position + Vector3.up * 0.6f, at + new Vector3(0.4f, 0.6f, 0f));
+            Near(at + new Vector3(-0.4f, 0f, 0f), window.position);
+            Near(window.position, hole.worldCenter);
         }
     }
 
