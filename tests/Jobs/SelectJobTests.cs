@@ -85,11 +85,13 @@ public class SelectJobTests
             Assert.Equal(new[] { sofa.name }, Selected());
             string sofaInfo = "object=(camera=" + CameraName.MainCamera + ";mid=2001;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/sofa_2001.unity3d.ec@;model=" + sofa.name + ";subname=" + sofa.name + ")";
             Assert.Equal("unityExternal(Selected=" + sofaInfo + ")", Last(run, "Selected="));
-            // Shift adds the door of the plan; a click alone selects it alone.
+            // Shift adds the door of the plan and takes it off again; a click alone selects it alone.
             Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
             Click(run, door.renderer.bounds.center, 0, true);
             Assert.Equal(new[] { sofa.name, door.name }, Selected());
             Assert.True(Last(run, "Selected=").StartsWith("unityExternal(Selected=" + sofaInfo + ";object=(camera="), Last(run, "Selected="));
+            Click(run, door.renderer.bounds.center, 0, true);
+            Assert.Equal(new[] { sofa.name }, Selected());
             Click(run, door.renderer.bounds.center);
             Assert.Equal(new[] { door.name }, Selected());
 
