@@ -41,6 +41,7 @@ namespace Player
             int free = 3;
             foreach (LayerName l in MaskLayers)
             {
+                // aliases (LayerName) share one layer
                 if (names.Contains(l.ToString())) continue;
                 while (names[free] != null) free++;
                 names[free] = l.ToString();
