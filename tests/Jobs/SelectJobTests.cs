@@ -85,11 +85,13 @@ public class SelectJobTests
             Assert.Equal(new[] { sofa.name }, Selected());
             string sofaInfo = "object=(camera=" + CameraName.MainCamera + ";mid=2001;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/sofa_2001.unity3d.ec@;model=" + sofa.name + ";subname=" + sofa.name + ")";
             Assert.Equal("unityExternal(Selected=" + sofaInfo + ")", Last(run, "Selected="));
-            // Shift adds the door of the plan; a click alone selects it alone.
+            // Shift adds the door of the plan and takes it off again; a click alone selects it alone.
             Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
             Click(run, door.renderer.bounds.center, 0, true);
             Assert.Equal(new[] { sofa.name, door.name }, Selected());
             Assert.True(Last(run, "Selected=").StartsWith("unityExternal(Selected=" + sofaInfo + ";object=(camera="), Last(run, "Selected="));
+            Click(run, door.renderer.bounds.center, 0, true);
+            Assert.Equal(new[] { sofa.name }, Selected());
             Click(run, door.renderer.bounds.center);
             Assert.Equal(new[] { door.name }, Selected());
 
@@ -120,8 +122,14 @@ public class SelectJobTests
             CameraViewController cvc = PlanFile.To3D(run);
             Transform sofa = Sofa(run);
             Click(run, sofa.renderer.bounds.center);
-            // Dragged on its floor plane: the grab point follows the mouse.
-            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(2f, 0f, 1f));
+            // Dragged on its floor plane: the grab point follows the mouse. With the snap toggle on, a
+            // sofa dragged into the east wall (its far side 0.22 past it) is pushed back to touch it.
+            Catalogue.Click(GameObject.Find("UI_View_Root/ObjectSnap/Snap"));
+            Drag(run, new Vector3(3f, 0f, 1.5f), new Vector3(3.05f, 0f, 1.5f));
+            run.Frames(2);
+            Assert.Equal(cvc.model3ds[0].root.transform.Find("True_wall_inner_1,2").renderer.bounds.min.x, sofa.renderer.bounds.max.x, 2);
+            Assert.Null(sofa.GetComponent<Rigidbody>());
+            Drag(run, sofa.position, new Vector3(2f, 0f, 1f));
             Near(new Vector3(2f, 0f, 1f), sofa.position);
             // The up arrow nudges it along its own z, 0.005 a frame.
             Key(run, KeyCode.UpArrow, 10);
@@ -135,6 +143,10 @@ public class SelectJobTests
             Click(run, at + Vector3.up * 0.6f);
             Assert.Equal(new[] { window.name }, Selected());
             Drag(run, at + Vector3.up * 0.6f, at + new Vector3(-0.4f, 0.8f, 0f));
+            Near(at + new Vector3(-0.4f, 0f, 0f), window.position);
+            Near(window.position, hole.worldCenter);
+            // Past the wall's end it is refused and snaps back, its hole where it was.
+            Drag(run, window.position + Vector3.up * 0.6f, at + new Vector3(0.4f, 0.6f, 0f));
             Near(at + new Vector3(-0.4f, 0f, 0f), window.position);
             Near(window.position, hole.worldCenter);
         }
