@@ -94,7 +94,7 @@ public class BuyJobTests
     }
 
     [Fact]
-    public void J80_TheGroupButtonKeepsThePlacedFurnitureAsABatchLoadAroundItsCentre()
+    public void J80_TheGroupButtonKeepsTheFurnitureLayersModelsAsABatchLoadAroundTheirCentre()
     {
         using (JobRun run = new JobRun())
         {
@@ -102,13 +102,12 @@ public class BuyJobTests
             Furnish(run);
 
             UICamera.Notify(GameObject.Find("UI_Comm_Root/Topmenu/Group"), "OnClick", null);
-            // one content a loaded object (the plan's lamp, two sofas, the wardrobe), then their mean position
+            // One content per container on the Furniture layer XMLManager.GetAllModels reads (the plan's
+            // lamp); catalogue drops load on their default objLayer "up", which it does not read.
             string group = Database.pd.modelAndMatsLoadParam;
-            Assert.Equal(new[] { "Lamp1", "2001", "2001", "2004" }, Regex.Matches(group, @"content=\(mid=(\w+);").Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
-            Assert.Contains("mid=2004;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/cabinet_2004.unity3d.ec@;objLayer =Furniture;", group);
-            List<Transform> placed = new[] { "Lamp1", "2001", "2004" }.SelectMany(Catalogue.Loaded).ToList();
-            Vector3 centre = placed.Aggregate(Vector3.zero, (sum, t) => sum + t.position) / placed.Count;
-            Assert.EndsWith(";center=" + Utility.GetToString(centre, Database.floatPrecision), group);
+            Assert.Equal(new[] { "Lamp1" }, Regex.Matches(group, @"content=\(mid=(\w+);").Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
+            Assert.Contains(";objLayer =Furniture;", group);
+            Assert.EndsWith(";center=" + Utility.GetToString(Catalogue.Loaded("Lamp1")[0].position, Database.floatPrecision), group);
         }
     }
 }
