@@ -189,7 +189,7 @@ public class TouchJobTests
     }
 
     [Fact]
-    public void J77_FingersSwingTheViewHandleTheDoorAndTheIconArcSwitchesTheView()
+    public void J77_FingersSwingTheViewHandleTheObjectsAndTheIconArcSwitchesTheView()
     {
         using (JobRun run = new JobRun("T"))
         {
@@ -232,6 +232,18 @@ public class TouchJobTests
             UICamera.Notify(menu.targets[0], "OnClick", null);
             run.Frames(2);
             Assert.True(door == null);
+
+            // A sofa's menu has all six; its right turn adds 15 degrees and its copy makes a second sofa.
+            Catalogue.Place(run, 1, "客厅家具", "沙发", "布艺三人沙发", new Vector3(3f, 0f, 1.5f), Catalogue.Heard(run, "LoadObject_Success_Single="));
+            Transform sofa = Catalogue.Loaded("2001")[0];
+            LongPress(run, full, cvc.camera.WorldToScreenPoint(sofa.renderer.bounds.center));
+            Assert.All(menu.targets, t => Assert.True(t.activeSelf));
+            float angle = sofa.GetComponent<ModelData>().curRotationAngle;
+            UICamera.Notify(menu.targets[4], "OnClick", null);
+            UICamera.Notify(menu.targets[1], "OnClick", null);
+            run.Frames(2);
+            Assert.Equal(angle + 15f, sofa.GetComponent<ModelData>().curRotationAngle, 3);
+            Assert.Equal(2, Catalogue.Loaded("2001").Count);
 
             // The icon arc switches to the top view.
             UICamera.Notify(GameObject.Find("ViewIcons/TopView"), "OnClick", null);
