@@ -26,7 +26,7 @@ namespace Player
             LayerName.UI_Mid, LayerName.UI_Max, LayerName.RightPopUp
         };
 
-        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, Furniture at 32, and
+        /// The layer table: built-in layers, MaskLayers in the free numbers below 32, and
         /// every other LayerName at 64, 96, ...: the stand-in puts layer n on mask bit n & 31, so these share
         /// the bit of Default and are seen by masks as ordinary objects, never as a UI or picking layer.
         public static List<string> LayerTable()
@@ -46,9 +46,6 @@ namespace Player
                 while (names[free] != null) free++;
                 names[free] = l.ToString();
             }
-            // Furniture at 32, the last number Utility.GetSceneAllObjects filters by (XMLManager.GetAllModels
-            // saves the containers on it as the plan's furniture); no mask names it.
-            names.Add(LayerName.Furniture.ToString());
             int high = 64;
             foreach (LayerName l in System.Enum.GetValues(typeof(LayerName)))
             {

@@ -2,10 +2,13 @@
  * Names of the Unity layers (and tags) the program uses. ToString() is handed to
  * LayerMask.NameToLayer and used as a tag, so every value keeps its own name, except the layers the
  * house is built on (PL_ModelDraw), which are the layers the 3D view's cameras draw and pick and the
- * fixed materials take (Floor, Ceiling), and the layer of the loaded models: their objLayer (Goods, up,
- * CasementWindow) is the layer the clicks pick (MavicCore), selection accepts (FuncMesh) and delete-all
- * scans (WORK), and the single-object view's layer (ObjectEdit) is the one its clicks pick (Range):
- * those names are aliases.
+ * fixed materials take (Floor, Ceiling), and the layers of the loaded models: the plan's doors and
+ * windows' objLayer (Goods, CasementWindow) is the layer the clicks pick (MavicCore), selection accepts
+ * (FuncMesh) and delete-all scans (WORK); the furniture's (Furniture, and a catalogue drop's default up)
+ * is the models' collider layer the 3D view draws (ModelCollider), the other layer the clicks pick
+ * (CeilingCore) and selection accepts (Light_Mesh), apart from Goods so that XMLManager.GetAllModels
+ * saves only furniture; and the single-object view's layer (ObjectEdit) is the one its clicks pick
+ * (Range): those names are aliases.
  */
 namespace HomeTypeCore
 {
@@ -37,11 +40,8 @@ namespace HomeTypeCore
         SceneObject,
         FreedomObject,
         HouseWall,
-        Furniture,
         FurnitureCenter,
-        CeilingCore,
         AnimableBundle,
-        Light_Mesh,
         Obstructor,
         User,
         UserBase,
@@ -68,7 +68,10 @@ namespace HomeTypeCore
         modelInnerWallLayer = Floor,
         modelOuterWallLayer = Floor,
         modelCeiling2Layer = Ceiling,
-        up = Goods,
+        Furniture = ModelCollider,
+        up = ModelCollider,
+        Light_Mesh = ModelCollider,
+        CeilingCore = ModelCollider,
         CasementWindow = Goods,
         MavicCore = Goods,
         FuncMesh = Goods,

@@ -102,12 +102,13 @@ public class BuyJobTests
             Furnish(run);
 
             UICamera.Notify(GameObject.Find("UI_Comm_Root/Topmenu/Group"), "OnClick", null);
-            // One content per container on the Furniture layer XMLManager.GetAllModels reads (the plan's
-            // lamp); catalogue drops load on their default objLayer "up", which it does not read.
+            // One content per piece on the Furniture layer XMLManager.GetAllModels reads: the plan's lamp and the
+            // catalogue drops (their default objLayer "up" is that layer), not the plan's door and window.
             string group = Database.pd.modelAndMatsLoadParam;
-            Assert.Equal(new[] { "Lamp1" }, Regex.Matches(group, @"content=\(mid=(\w+);").Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
-            Assert.Contains(";objLayer =Furniture;", group);
-            Assert.EndsWith(";center=" + Utility.GetToString(Catalogue.Loaded("Lamp1")[0].position, Database.floatPrecision), group);
+            Assert.Equal(new[] { "Lamp1", "2001", "2001", "2004" }, Regex.Matches(group, @"content=\(mid=(\w+);").Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
+            List<Transform> pieces = new[] { "Lamp1", "2001", "2004" }.SelectMany(Catalogue.Loaded).ToList();
+            Vector3 centre = pieces.Aggregate(Vector3.zero, (c, t) => c + t.position) / pieces.Count;
+            Tests.HomeTypeCoreTests.VectorAssert.Near(centre, Utility.ParseVector<Vector3>(group.Substring(group.LastIndexOf(";center=") + 8)));
         }
     }
 }

@@ -1,6 +1,7 @@
 // J25, J26, J34-J40: into the 3D view and back. Each test opens the two-room plan of PlanFile in the
 // plan editor, enters 3D through CameraDesignController.OnEnterRoom and acts on the built house.
 using System.Collections.Generic;
+using System.Linq;
 using HomeTypeCore;
 using UnityEngine;
 using Xunit;
@@ -192,6 +193,7 @@ public class View3dJobTests
         {
             PlanFile.To3D(run);
             Near(new Vector3(1, 0, 1), Loaded("light_1").position);
+            Catalogue.Place(run, 1, "客厅家具", "沙发", "布艺三人沙发", new Vector3(3f, 0f, 1.5f), () => Catalogue.Loaded("2001").Count == 1 && !Database.state.busy);
 
             Click("Toolbar/HomeType");
             Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign"));
@@ -200,11 +202,15 @@ public class View3dJobTests
             Assert.Equal(2, cdc.polygons.Count);
             Assert.Equal(new[] { HoleType.Door, HoleType.Window }, cdc.polygons.ConvertAll(p => p.holes[0].type).ToArray());
             Assert.Contains("light_1.unity3d.ec", Database.pd.modelAndMatsLoadParam);
+            // The catalogue sofa goes with it; the door and window are the plan's holes, not furniture.
+            Assert.Contains("sofa_2001.unity3d.ec", Database.pd.modelAndMatsLoadParam);
+            Assert.DoesNotContain("door_1", Database.pd.modelAndMatsLoadParam);
 
             // Back in 3D, the lamp stands where it stood.
             cdc.OnEnterRoom();
             Assert.True(run.Until(() => run.HostCalls.FindAll(c => c == "unityExternal(CompleteHomeCreate)").Count == 2));
             Near(new Vector3(1, 0, 1), Loaded("light_1").position);
+            Near(new Vector3(3, 0, 1.5f), Catalogue.Loaded("2001").Single().position);
         }
     }
 
