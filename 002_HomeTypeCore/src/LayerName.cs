@@ -3,11 +3,11 @@
  * LayerMask.NameToLayer and used as a tag, so every value keeps its own name, except the layers the
  * house is built on (PL_ModelDraw), which are the layers the 3D view's cameras draw and pick and the
  * fixed materials take (Floor, Ceiling), and the layers of the loaded models: the plan's doors and
- * windows' objLayer (Goods, CasementWindow) is the layer the clicks pick (MavicCore), selection accepts
- * (FuncMesh) and delete-all scans (WORK); the furniture's (Furniture, and a catalogue drop's default up)
- * is the models' collider layer the 3D view draws (ModelCollider), the other layer the clicks pick
- * (CeilingCore) and selection accepts (Light_Mesh), apart from Goods so that XMLManager.GetAllModels
- * saves only furniture; and the single-object view's layer (ObjectEdit) is the one its clicks pick
+ * windows' objLayer (Goods, CasementWindow) is the layer the clicks pick (MavicCore) and selection accepts
+ * (FuncMesh); the furniture's (Furniture, and a catalogue drop's default up) is the models' collider
+ * layer the 3D view draws (ModelCollider), the other layer the clicks pick (CeilingCore) and selection
+ * accepts (Light_Mesh) and the one delete-all scans (WORK), apart from Goods so that
+ * XMLManager.GetAllModels saves only furniture; and the single-object view's layer (ObjectEdit) is the one its clicks pick
  * (Range): those names are aliases.
  */
 namespace HomeTypeCore
@@ -72,10 +72,10 @@ namespace HomeTypeCore
         up = ModelCollider,
         Light_Mesh = ModelCollider,
         CeilingCore = ModelCollider,
+        WORK = ModelCollider,
         CasementWindow = Goods,
         MavicCore = Goods,
         FuncMesh = Goods,
-        WORK = Goods,
         Range = ObjectEdit
     }
 }

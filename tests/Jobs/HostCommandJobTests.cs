@@ -92,8 +92,8 @@ public class HostCommandJobTests
             Assert.Empty(Catalogue.Loaded("2003"));
             Assert.Equal(new[] { new Vector3(1, 0, 1), new Vector3(3, 0, 2) }, Catalogue.Loaded("2001").ConvertAll(t => t.position).ToArray());
             Assert.Equal(new Vector3(2, 0, 1.5f), Catalogue.Loaded("2002").Single().position);
-            // The plan's own furniture stays.
-            Assert.Single(Catalogue.Loaded("Lamp1"));
+            // The plan's own furniture is on the same layer and goes too.
+            Assert.Empty(Catalogue.Loaded("Lamp1"));
         }
     }
 

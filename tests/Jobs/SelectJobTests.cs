@@ -194,12 +194,12 @@ public class SelectJobTests
             Assert.Single(room.holes);
             Assert.Equal(4, room.root.GetComponentsInChildren<MeshFilter>().Single(w => w.name.EndsWith("wall_inner_0,1")).sharedMesh.vertices.Length);
 
-            // Ctrl+Delete takes every placed model; the plan's lamp stands.
+            // Ctrl+Delete takes every piece of furniture, the plan's lamp too; its doors and windows stand.
             Input.SetKey(KeyCode.LeftControl, true);
             Key(run, KeyCode.Delete);
             Input.SetKey(KeyCode.LeftControl, false);
             Assert.True(run.Until(() => !Database.state.busy, 200));
-            Assert.Equal(new[] { "Lamp1" }, Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Select(o => o.lp.mid).ToArray());
+            Assert.Equal(new[] { "Door1", "Window2" }, Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Select(o => o.lp.mid).OrderBy(m => m).ToArray());
         }
     }
 
