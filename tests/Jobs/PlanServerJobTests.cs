@@ -1,4 +1,4 @@
-// J27-J32: plans on the server, through UI_Comm's buttons and windows over HomeDesign, behind the licence
+// J27-J32: plans on the server, through UI_Comm's buttons and windows over HomeDesign (and 3dView), behind the licence
 // check (JobRun.ToConfig) with the user signed in as a passed check leaves it. Drawing by mouse in
 // HomeDesign is not joined yet, so a test's rooms are made as the editor's rectangle brush makes one
 // when its loop closes (Room); rooms already on the server are stored through the service's addRoom.
@@ -178,6 +178,40 @@ public class PlanServerJobTests
         }
     }
 
+    [Fact]
+    public void J28_J30_In3dViewSaveStoresThe3DPlanAndOpenRebuildsTheHouse()
+    {
+        using (JobRun run = new JobRun())
+        {
+            CameraViewController cvc = PlanFile.To3D(run);
+            string[] outlines = Outlines(Database.pd.polygons);
+            SignIn(run);
+            // The room holds an empty plan until the save; then the 3D plan (XMLManager.SaveContent).
+            string id = AddRoom(run, "roomName=旧&shareFlag=1&province=110000&city=110100", new XmlDocument());
+            Database.userInfo.curSaveRoomId = id;
+            Database.userInfo.isSaved = false;
+
+            Click("UI_Comm_Root/Topmenu/Save");
+
+            Assert.True(run.Until(() => Comm().ngui_versatileMessage.activeSelf));
+            Assert.Equal("保存成功！", Comm().v_message);
+            Assert.Equal(new[] { 2, 2 }, new[] { "polygon", "holedata" }.Select(t => Stored(run, id).GetElementsByTagName(t).Count));
+            Click("UI_Comm_Root/VersatileMessage/OK");
+
+            NGUISelectHomeTypeWindow w = OpenWindow("Myself");
+            Assert.True(run.Until(() => OneItemLoaded(w)));
+            UICamera.Notify(Items(w)[0].gameObject, "OnClick", null);
+            Click("UI_Comm_Root/Open/Open");
+
+            Assert.True(run.Until(() => run.HostCalls.Count(c => c == "unityExternal(CompleteHomeCreate)") == 2, 4000));
+            Assert.NotEqual(cvc, UnityEngine.Object.FindObjectOfType<CameraViewController>());
+            Assert.Equal(Database.isTouch + "3dView", Application.loadedLevelName);
+            Assert.Equal(outlines, Outlines(Database.pd.polygons));
+            Assert.All(Database.pd.polygons, p => Assert.NotNull(GameObject.Find("HomeRoot_" + p.id)));
+            Assert.Equal(new[] { "Door1", "Lamp1", "Window2" }, UnityEngine.Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Select(o => o.lp.mid).OrderBy(m => m).ToArray());
+        }
+    }
+
     // ---- the rules the jobs rest on ----
 
     [Fact]
@@ -245,16 +279,22 @@ public class PlanServerJobTests
 
     // ---- helpers ----
 
-    /// Config, UI_Comm and HomeDesign, with the user signed in as ClientInit.OnCallback_Login leaves it.
+    /// Config, UI_Comm and HomeDesign, with the user signed in.
     internal static CameraDesignController ToDesign(JobRun run)
     {
         run.ToConfig();
-        Database.userInfo.userName = run.Server.Sessions.LocalUser;
-        Database.userInfo.jsessionid = run.Server.Sessions.Open(run.Server.Sessions.LocalUser);
-        Database.userInfo.isLogin = true;
+        SignIn(run);
         Assert.True(run.Until(() => Design() != null, 4000), "stopped in " + Application.loadedLevelName);
         run.Frames(2);
         return Design();
+    }
+
+    /// The user signed in as ClientInit.OnCallback_Login leaves it.
+    static void SignIn(JobRun run)
+    {
+        Database.userInfo.userName = run.Server.Sessions.LocalUser;
+        Database.userInfo.jsessionid = run.Server.Sessions.Open(run.Server.Sessions.LocalUser);
+        Database.userInfo.isLogin = true;
     }
 
     /// The New button, then `button` of the unsaved-changes hint; true once HomeDesign has reloaded.
@@ -324,7 +364,12 @@ public class PlanServerJobTests
 
     static string[] Outlines(CameraDesignController cdc)
     {
-        return cdc.polygons.Select(p => string.Join(";", p.vs.Select(v => v.ToString("F3")))).OrderBy(s => s).ToArray();
+        return Outlines(cdc.polygons);
+    }
+
+    static string[] Outlines(System.Collections.Generic.IEnumerable<Polygon> rooms)
+    {
+        return rooms.Select(p => string.Join(";", p.vs.Select(v => v.ToString("F3")))).OrderBy(s => s).ToArray();
     }
 
     /// The toolbar button `button` (Exist or Myself) and the open window it shows.
