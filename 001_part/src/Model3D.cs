@@ -1900,10 +1900,10 @@ public class Model3D
             if (rate != 0)
             {
 
-                hole.rate = rate;
+                hole.rate = hole.index0 == segment[0] ? rate : 1 - rate;
                 // For example, v0 (0, 0), v1 (4, 0), rate 0.25 and width 1 give center (1, 0),
                 // holeP0 (0.5, 0) and holeP1 (1.5, 0).
-                hole.center = Vector3.Lerp(hole.v0, hole.v1, rate);
+                hole.center = Vector3.Lerp(hole.v0, hole.v1, hole.rate);
                 hole.holeP0 = hole.center.MovePointAlongDir(hole.v0 - hole.v1, hole.width * 0.5f);
                 hole.holeP1 = hole.center.MovePointAlongDir(hole.v1 - hole.v0, hole.width * 0.5f);
 

@@ -93,12 +93,13 @@ public static partial class Utility {
                 + ";holeType=" + h.type.ToString()
                 + ";objectId=" + h.modelId;
                 string adhere = string.Empty;
-                // Doors and windows adhere to the inner wall of their edge, a name that
+                // Doors and windows adhere to the inner wall of their edge, named in the outline's walk
+                // order whichever way the hole runs (ReBuild may reverse the outline), a name that
                 // FindWallObject and ResolveAdhereIndex parse, and sky windows adhere to their
                 // ceiling sub. Other hole types get no adhere, size or icon fields and are hashed
                 // with an empty adhere.
                 if (h.type == HoleType.HT_Door || h.type == HoleType.HT_Window) {
-                    adhere = "HomeRoot_" + p.id + "@True_wall_inner_" + h.index0 + "," + h.index1;
+                    adhere = "HomeRoot_" + p.id + "@True_wall_inner_" + (h.index1 == (h.index0 + 1) % p.vs.Count ? h.index0 + "," + h.index1 : h.index1 + "," + h.index0);
                     command += ";adhere=" + adhere;
                     command += ";size=" + h.width + "," + h.height + "," + h.rise;
                     command += ";iconMatResource=" + h.iconMatResource;

@@ -134,6 +134,12 @@ public class SelectJobTests
             // The up arrow nudges it along its own z, 0.005 a frame.
             Key(run, KeyCode.UpArrow, 10);
             Near(new Vector3(2f, 0f, 1.05f), sofa.position);
+            // The plan's door, on a wall the plan reverses to walk it, slides along it with its hole too.
+            Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
+            Vector3 d = door.position;
+            Drag(run, d + Vector3.up * 0.6f, d + new Vector3(0.5f, 0.6f, 0f));
+            Assert.Equal(2.5f, door.position.x, 2);
+            Assert.Equal(2.5f, cvc.model3ds[0].holes[0].worldCenter.x, 2);
 
             // A window put in a wall slides along it only, and its hole moves with it.
             Catalogue.Place(run, 3, "窗", "平开窗", "单开窗", new Vector3(6.5f, 1.5f, 2.9f), () => Catalogue.Loaded("4003").Count == 1);
