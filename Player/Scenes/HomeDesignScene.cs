@@ -4,9 +4,11 @@
 // (HomeTempletsCreater), "CommScript" handing host commands to the editor, and the editor's UI
 // "UI_Design_Root" with its camera "Camera" (the scene UI camera NGUICommUIController looks for on
 // Layer_18), the measure labels' container, the ruler (NGUIRule), the area labels, the wall length and
-// floor step menus, the accurate zoom input, the select/move toggles, the storey list and the buttons
-// of the plan aids (grid, measures, centring) and of the stencil picture.
+// floor step menus, the accurate zoom input, the select/move toggles, the storey list, the buttons
+// of the tools, of 3D, of the plan aids (grid, measures, centring) and of the stencil picture, and the
+// pickers of windows, doors, stairs, posts, labels and template rooms.
 // The plan's own objects (Polygon_<id>, HomeRoot_<id>) are made by the scripts at run time.
+using System;
 using HomeTypeCore;
 using UnityEngine;
 
@@ -46,11 +48,18 @@ namespace Player.Scenes
             cdc.nguiAreaText = SceneKit.Label(area, "Area", "");
             cdc.nguiTotalAreaText = SceneKit.Label(area, "TotalArea", "");
 
+            // The wall length menu: the typed length in cm and which end moves (OnChangeLength's t1, t2, t3:
+            // the start, the end, or both about the middle; Database.extendLineDir starts at the first).
             cdc.nguiLengthMenu = SceneKit.Hidden(ui, "LengthMenu");
-            SceneKit.InputField(cdc.nguiLengthMenu, "Control_Input");
+            UIInput length = SceneKit.InputField(cdc.nguiLengthMenu, "Control_Input");
+            UIToggle[] ends = Array.ConvertAll(new string[] { "MoveStart", "MoveEnd", "MoveBoth" }, end => SceneKit.Toggle(cdc.nguiLengthMenu, end));
+            foreach (UIToggle end in ends) end.group = 2;
+            ends[0].value = true;
+            Submit(cdc.nguiLengthMenu, length, cdc, "OnChangeLength", ends[0], ends[1], ends[2], length);
+            // The floor step menu of the selected room: the step on or off and its height in cm.
             cdc.nguiStaggeredMenu = SceneKit.Hidden(ui, "StaggeredMenu");
-            SceneKit.InputField(cdc.nguiStaggeredMenu, "Control_Input");
-            SceneKit.Toggle(cdc.nguiStaggeredMenu, "Control_Toggle");
+            UIInput step = SceneKit.InputField(cdc.nguiStaggeredMenu, "Control_Input");
+            Submit(cdc.nguiStaggeredMenu, step, cdc, "OnChangeStaggered", SceneKit.Toggle(cdc.nguiStaggeredMenu, "Control_Toggle"), step);
 
             cdc.accurateZoomUI = SceneKit.Hidden(ui, "AccurateZoom");
             cdc.fixValue = SceneKit.InputField(cdc.accurateZoomUI, "Control_Input");
@@ -64,10 +73,16 @@ namespace Player.Scenes
             selectMove.selectToggle.group = selectMove.moveToggle.group = 1;
             // The editor's tools: each button sends its message to the plan camera.
             foreach (string tool in new string[] { "OnMoveCanvas", "OnSelectObject", "OnBrushStraight", "OnBrushFree", "OnCreateDoor",
-                "OnCreateWindow", "OnDelete", "OnRotation", "OnBalcony", "OnToHideSegment" })
+                "OnCreateWindow", "OnDelete", "OnRotation", "OnBalcony", "OnToHideSegment", "PopStaggeredMenu", "OnEnterRoom" })
             {
                 SceneKit.Button(toolbar, tool, cdc, tool);
             }
+            // The two-click rectangle and the stencil picture's mode, entered through ClearOp(op).
+            foreach (string mode in new string[] { "BrushAutoRectangle", "Stencil" })
+            {
+                SceneKit.Button(toolbar, mode, cdc, "ClearOp").onClick[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { value = Enum.Parse(typeof(DesginOps), mode) } };
+            }
+            Pickers(toolbar);
             NGUIBuildController build = SceneKit.Add<NGUIBuildController>(SceneKit.Child(toolbar, "Build"));
             build.list = SceneKit.Add<UIPopupList>(SceneKit.Child(build.gameObject, "List"));
             build.uiAdd = SceneKit.Button(build.gameObject, "Add", build, "Add").gameObject;
@@ -133,6 +148,43 @@ namespace Player.Scenes
             SceneKit.Button(toolbar, "ImportPicture", design, "ImportPicture");
             SceneKit.Button(toolbar, "OnShowHideStencil", design, "OnShowHideStencil");
             SceneKit.Button(cdc.accurateZoomUI, "SetAccurateZoom", cdc, "SetAccurateZoom");
+        }
+
+        /// The menu's submit button and the Return key in its input both call `method` with the values given.
+        static void Submit(GameObject menu, UIInput input, MonoBehaviour target, string method, params MonoBehaviour[] values)
+        {
+            EventDelegate.Add(input.onSubmit, SceneKit.Button(menu, "Submit", target, method, values).onClick[0]);
+        }
+
+        /// The pickers of the plan's elements (tk2d panels): a button for each window, door, stairs and post
+        /// the config defines, for each label text and for each template room. A click chooses what the
+        /// next click on the plan places, and its mode.
+        static void Pickers(GameObject toolbar)
+        {
+            Picker<WindowPanelController>(toolbar, "WindowPanel", Names("window", Database.defaultWindows.Count));
+            Picker<ElementPanelController>(toolbar, "DoorPanel", Names("door", Database.defaultDoors.Count)).mode = DesginOps.CreateDoorWidth;
+            Picker<ElementPanelController>(toolbar, "StairsPanel", Names("stairs", Database.defaultStairs.Count)).mode = DesginOps.CreateStairs;
+            Picker<ElementPanelController>(toolbar, "PostPanel", Names("post", Database.defaultPost.Count)).mode = DesginOps.CreatePost;
+            ElementPanelController labels = Picker<ElementPanelController>(toolbar, "LabelPanel", Names("label", Database.labelTexts.Length));
+            labels.mode = DesginOps.CreateLabel;
+            for (int i = 0; i < labels.buttons.Length; i++) SceneKit.Add<tk2dTextMesh>(labels.buttons[i].gameObject).text = Database.labelTexts[i];
+            string[] templets = Array.ConvertAll(new int[] { 11, 12, 13, 21, 22, 23, 31, 32, 33 }, n => "Home" + n);
+            Picker<ElementPanelController>(toolbar, "TempletPanel", templets).mode = DesginOps.AddTempletHome;
+        }
+
+        static T Picker<T>(GameObject parent, string name, string[] buttons) where T : PanelController
+        {
+            T panel = SceneKit.Add<T>(SceneKit.Child(parent, name));
+            panel.buttons = Array.ConvertAll(buttons, b => SceneKit.Add<tk2dButton>(SceneKit.Child(panel.gameObject, b)));
+            return panel;
+        }
+
+        /// prefix1 ... prefixN
+        static string[] Names(string prefix, int count)
+        {
+            string[] names = new string[count];
+            for (int i = 0; i < count; i++) names[i] = prefix + (i + 1);
+            return names;
         }
 
         static Mesh Plane()

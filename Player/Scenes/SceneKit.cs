@@ -130,8 +130,8 @@ namespace Player.Scenes
         }
 
         /// A button whose click calls `method` on `target` (NGUI's On Click list), passing the current
-        /// value of each input given.
-        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params UIInput[] values)
+        /// value of each input or toggle given.
+        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params MonoBehaviour[] values)
         {
             GameObject go = Child(parent, name);
             Add<BoxCollider>(go);

@@ -137,6 +137,12 @@ public sealed class JobRun : IDisposable
         foreach (Vector3 p in world) Drag(p, p, button);
     }
 
+    /// A click on the named button of the scene.
+    public static void Press(string button)
+    {
+        UICamera.Notify(GameObject.Find(button), "OnClick", null);
+    }
+
     /// The active screens among ClientInit's (Empty, Update, Login, ... Timeout).
     public static string[] ClientScreens()
     {

@@ -148,8 +148,7 @@ public class PlanAidsJobTests
             Button("OnShowHideStencil");
             Assert.True(stencil.activeSelf);
 
-            // No tool of the repo enters Stencil mode; it is set as such a tool would.
-            CameraDesignController.currentOperate = DesginOps.Stencil;
+            Button("Stencil");
             StencilImagePlaneController plane = stencil.GetComponent<StencilImagePlaneController>();
             run.Click(0, Vector3.zero);
             Assert.Equal(StencilImagePlaneController.StencilState.Selected, plane.State);
@@ -185,7 +184,7 @@ public class PlanAidsJobTests
             Near(new Vector3(0.44f, 1.1f, 0.33f), stencil.transform.localScale);
             Near(new Vector3(1f, 0.5f, 99f), stencil.transform.position);
 
-            CameraDesignController.currentOperate = DesginOps.Stencil;
+            Button("Stencil");
             run.Click(0, new Vector3(1f, 0.5f, 0f));
             Input.SetKey(KeyCode.Delete, true);
             run.Frames(1);

@@ -1,5 +1,6 @@
 // J13-J20, J54: the 2D plan editor of the "HomeDesign" scene, reached behind the licence check
-// (JobRun.ToPlan), used with the mouse and keys over the plan camera and the toolbar buttons.
+// (JobRun.ToPlan), used with the mouse and keys over the plan camera, the toolbar buttons, the menus
+// and the element pickers.
 using System.Collections.Generic;
 using System.Linq;
 using HomeTypeCore;
@@ -36,6 +37,12 @@ public class PlanEditorJobTests
     static void Tool(string name)
     {
         UICamera.Notify(GameObject.Find(name), "OnClick", null);
+    }
+
+    /// A click on a picker's button (a tk2d button, let go over it).
+    static void Pick(string name)
+    {
+        GameObject.Find(name).GetComponent<tk2dButton>().RaiseButtonUp();
     }
 
     CameraDesignController cdc;
@@ -101,7 +108,7 @@ public class PlanEditorJobTests
             Has(wall.vs, 2f, 3f);
             Assert.Equal(UndoOperateType.PolgonMerge, LastRecorded());
 
-            cdc.ClearOp(DesginOps.BrushAutoRectangle);
+            Tool("BrushAutoRectangle");
             run.Click(0, P(-2f, 4.5f), P(-1f, 2.5f));
             Polygon rect = cdc.polygons[2];
             Assert.True(rect.isLoop);
@@ -116,8 +123,7 @@ public class PlanEditorJobTests
         {
             cdc = run.ToPlan();
 
-            CameraDesignController.curHomeName = "Home12";
-            cdc.ClearOp(DesginOps.AddTempletHome);
+            Pick("Home12");
             run.Click(0, P(1f, 1f));
 
             Polygon room = Assert.Single(cdc.polygons);
@@ -161,17 +167,23 @@ public class PlanEditorJobTests
             Tool("OnSelectObject");
 
             run.Click(0, P(2f, 0f));
-            Assert.Equal("400", cdc.nguiLengthMenu.GetComponentInChildren<UIInput>().value);
-            cdc.OnChangeLength(false, false, true, "500");
+            UIInput length = cdc.nguiLengthMenu.GetComponentInChildren<UIInput>();
+            Assert.Equal("400", length.value);
+            length.value = "500";
+            Tool("MoveBoth");
+            Tool("LengthMenu/Submit");
             Has(room.vs, -0.5f, 0f);
             Has(room.vs, 4.5f, 0f);
             Has(room.vs, 4f, 3f);
 
             run.Click(0, P(2f, 1.5f));
-            cdc.PopStaggeredMenu();
+            Tool("PopStaggeredMenu");
             Assert.True(cdc.nguiStaggeredMenu.activeSelf);
-            cdc.OnChangeStaggered(true, "200");
+            Tool("Control_Toggle");
+            cdc.nguiStaggeredMenu.GetComponentInChildren<UIInput>().value = "200";
+            Tool("StaggeredMenu/Submit");
             Assert.All(room.vs, v => Assert.Equal(-1.5f, v.z, 3));
+            Assert.False(cdc.nguiStaggeredMenu.activeSelf);
         }
     }
 
@@ -206,12 +218,6 @@ public class PlanEditorJobTests
         }
     }
 
-    static DoorWindowProperty Opening(DefaultDoorAndWindowData d, FurnitureAnimType anim)
-    {
-        return new DoorWindowProperty { width = d.width, height = d.height, rise = d.rise, mid = "edf" + Time.deltaTime, modelurl = d.url,
-            maturls = d.maturls, iconMatResource = d.iconMatResource, mnames = d.mnames, animType = anim, setLayer = LayerName.Door, ws = d.ws, dirction = d.dirction };
-    }
-
     [Fact]
     public void J19_DoorsAndWindowsGoIntoWallsWhereTheyFit()
     {
@@ -219,16 +225,14 @@ public class PlanEditorJobTests
         {
             Polygon room = Room(run);
 
-            CameraDesignController.curDWProperty = Opening(Database.defaultDoors[0], FurnitureAnimType.startClose);
-            Tool("OnCreateDoor");
+            Pick("door1");
             run.Click(0, P(2f, 0f));
             HoleData door = Assert.Single(room.holes);
             Assert.Equal(HoleType.Door, door.type);
             Assert.Equal(Database.defaultDoors[0].url, door.modelurl);
             Assert.Equal(2f, door.center.x, 3);
 
-            CameraDesignController.curDWProperty = Opening(Database.defaultWindows[0], FurnitureAnimType.window);
-            Tool("OnCreateWindow");
+            Pick("window1");
             run.Click(0, P(2.6f, 0f));
             Assert.Single(room.holes);
             run.Click(0, P(3.2f, 0f));
@@ -253,26 +257,20 @@ public class PlanEditorJobTests
         {
             Polygon room = Room(run);
 
-            DefaultDoorAndWindowData s = Database.defaultStairs[0];
-            CameraDesignController.curDWProperty = new DoorWindowProperty { width = s.width, height = s.height, length = s.length, rise = s.rise,
-                modelurl = s.url, iconMatResource = s.iconMatResource, stairsType = s.stairsType, drawRect = new Rect(0f, 0f, 1f, 2f) };
-            cdc.ClearOp(DesginOps.CreateStairs);
+            Pick("stairs1");
             run.Click(0, P(1f, 1.5f));
             StairsData stairs = Assert.Single(room.stairsData);
             Assert.True(Near(stairs.floorRect.center, 1f, 1.5f));
 
-            DefaultDoorAndWindowData d = Database.defaultPost[0];
-            CameraDesignController.curDWProperty = new DoorWindowProperty { width = d.width, height = d.height, length = d.length,
-                modelurl = d.url, iconMatResource = d.iconMatResource, postType = d.postType, drawRect = new Rect(0f, 0f, d.width, d.length) };
-            cdc.ClearOp(DesginOps.CreatePost);
+            Pick("post1");
             run.Click(0, P(5f, 1f));
             Polygon post = cdc.polygons.Find(p => p.isPost);
             Has(post.vs, 5.2f, 1.2f);
 
-            CameraDesignController.curDWProperty = new DoorWindowProperty { mid = "1" };
-            cdc.ClearOp(DesginOps.CreateLabel);
+            Pick("label2");
             run.Click(0, P(3f, 1f));
             LabelData label = Assert.Single(room.labelData);
+            Assert.Equal(1, label.id);
             Assert.True(Near(label.position, 3f, 1f));
 
             Tool("OnSelectObject");

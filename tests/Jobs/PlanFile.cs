@@ -69,10 +69,11 @@ public static class PlanFile
         return Object.FindObjectOfType<CameraDesignController>();
     }
 
-    /// Opens the plan and enters 3D (J25) until the house is built (J34: "CompleteHomeCreate").
+    /// Opens the plan and enters 3D with the editor's 3D button (J25) until the house is built (J34: "CompleteHomeCreate").
     public static CameraViewController To3D(JobRun run, int storeys = 1)
     {
-        Open(run, storeys).OnEnterRoom();
+        Open(run, storeys);
+        JobRun.Press("OnEnterRoom");
         Xunit.Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000), "stopped in " + Application.loadedLevelName);
         return Object.FindObjectOfType<CameraViewController>();
     }

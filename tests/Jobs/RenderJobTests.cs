@@ -273,7 +273,7 @@ public class RenderJobTests
     {
         CameraDesignController cdc = PlanFile.Open(run);
         room = Database.userInfo.curSaveRoomId = AddRoom(run, "roomName=渲染的家&shareFlag=1", cdc.GetXmlDocument());
-        cdc.OnEnterRoom();
+        JobRun.Press("OnEnterRoom");
         Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000));
         return UnityEngine.Object.FindObjectOfType<CameraViewController>();
     }

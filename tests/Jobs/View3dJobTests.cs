@@ -1,5 +1,5 @@
 // J25, J26, J34-J40: into the 3D view and back. Each test opens the two-room plan of PlanFile in the
-// plan editor, enters 3D through CameraDesignController.OnEnterRoom and acts on the built house.
+// plan editor, enters 3D with its 3D button (CameraDesignController.OnEnterRoom) and acts on the built house.
 using System.Collections.Generic;
 using System.Linq;
 using HomeTypeCore;
@@ -51,7 +51,7 @@ public class View3dJobTests
             run.ToConfig();
             Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000));
 
-            Object.FindObjectOfType<CameraDesignController>().OnEnterRoom();
+            JobRun.Press("OnEnterRoom");
             Assert.True(run.Until(() => JobRun.Shows("NoRoom")));
             run.Frames(5);
             Assert.Equal("HomeDesign", Application.loadedLevelName);
@@ -66,7 +66,8 @@ public class View3dJobTests
     {
         using (JobRun run = new JobRun())
         {
-            PlanFile.Open(run, 1, "door_missing").OnEnterRoom();
+            PlanFile.Open(run, 1, "door_missing");
+            JobRun.Press("OnEnterRoom");
 
             Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)")));
             Assert.Contains(run.HostCalls, c => c.StartsWith("unityExternal(LoadObject_Fail_URLError=") && c.Contains("door_missing"));
@@ -207,7 +208,7 @@ public class View3dJobTests
             Assert.DoesNotContain("door_1", Database.pd.modelAndMatsLoadParam);
 
             // Back in 3D, the lamp stands where it stood.
-            cdc.OnEnterRoom();
+            JobRun.Press("OnEnterRoom");
             Assert.True(run.Until(() => run.HostCalls.FindAll(c => c == "unityExternal(CompleteHomeCreate)").Count == 2));
             Near(new Vector3(1, 0, 1), Loaded("light_1").position);
             Near(new Vector3(3, 0, 1.5f), Catalogue.Loaded("2001").Single().position);
