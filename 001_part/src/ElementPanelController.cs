@@ -56,9 +56,9 @@ public class ElementPanelController : PanelController
 			DefaultDoorAndWindowData stairs = Database.defaultStairs[Index("stairs")];
 			CameraDesignController.curDWProperty = new DoorWindowProperty
 			{
-			width = stairs.width, height = stairs.height, length = stairs.length, rise = stairs.rise, modelurl = stairs.url,
-			width2 = stairs.width2, height2 = stairs.height2, length2 = stairs.length2, rise2 = stairs.rise2, modelurl2 = stairs.url2,
-			width3 = stairs.width3, height3 = stairs.height3, length3 = stairs.length3, rise3 = stairs.rise3, modelurl3 = stairs.url3,
+			mid = "step" + Time.deltaTime, width = stairs.width, height = stairs.height, length = stairs.length, rise = stairs.rise, modelurl = stairs.url,
+			mid2 = "base" + Time.deltaTime, width2 = stairs.width2, height2 = stairs.height2, length2 = stairs.length2, rise2 = stairs.rise2, modelurl2 = stairs.url2,
+			mid3 = "fence" + Time.deltaTime, width3 = stairs.width3, height3 = stairs.height3, length3 = stairs.length3, rise3 = stairs.rise3, modelurl3 = stairs.url3,
 			iconMatResource = stairs.iconMatResource,
 			stairsType = stairs.stairsType,
 			roatateAngle = stairs.roatateAngle,

@@ -282,6 +282,24 @@ public class PlanEditorJobTests
     }
 
     [Fact]
+    public void J20_J25_PickedStairsAreLoadedWithTheHouseIn3D()
+    {
+        using (JobRun run = new JobRun())
+        {
+            // What the launcher sets before "Update": bundle URLs are chosen by it.
+            Database.platformType = PlatformType.Windows;
+            Room(run);
+            Pick("stairs1");
+            run.Click(0, P(1f, 1.5f));
+
+            Tool("OnEnterRoom");
+            Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000), "stopped in " + Application.loadedLevelName);
+            ObjectData stairs = Assert.Single(Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>(), o => o.lp.url.Contains("stairs_base_1"));
+            Assert.Equal(new Vector3(1f, 0f, 1.5f), stairs.lp.position);
+        }
+    }
+
+    [Fact]
     public void J54_ADeletedRoomComesBackWithUndoAndGoesAgainWithRedo()
     {
         using (JobRun run = new JobRun())
