@@ -3,8 +3,9 @@
  * LayerMask.NameToLayer and used as a tag, so every value keeps its own name, except the layers the
  * house is built on (PL_ModelDraw), which are the layers the 3D view's cameras draw and pick and the
  * fixed materials take (Floor, Ceiling), and the layers of the loaded models: the plan's doors and
- * windows' objLayer (Goods, CasementWindow) is the layer the clicks pick (MavicCore) and selection accepts
- * (FuncMesh); the furniture's (Furniture, and a catalogue drop's default up) is the models' collider
+ * windows' objLayer (Goods, CasementWindow, and Door, which the 2D door and window tools set), the layer
+ * the walk-through's look ray and the storey filter read, is the layer the clicks pick (MavicCore) and
+ * selection accepts (FuncMesh); the furniture's (Furniture, and a catalogue drop's default up) is the models' collider
  * layer the 3D view draws (ModelCollider), the other layer the clicks pick (CeilingCore) and selection
  * accepts (Light_Mesh) and the one delete-all scans (WORK), apart from Goods so that
  * XMLManager.GetAllModels saves only furniture; and the single-object view's layer (ObjectEdit) is the one its clicks pick
@@ -59,7 +60,6 @@ namespace HomeTypeCore
         NoImage,
 
         //加载命令中的 objLayer（同时作为 tag）
-        Door,
         StickObject,
         RoomDesignBuildLayer0,
 
@@ -74,6 +74,7 @@ namespace HomeTypeCore
         CeilingCore = ModelCollider,
         WORK = ModelCollider,
         CasementWindow = Goods,
+        Door = Goods,
         MavicCore = Goods,
         FuncMesh = Goods,
         Range = ObjectEdit

@@ -42,7 +42,7 @@ public static class PlanFile
             + "<rate>0.5</rate><center>" + V(c) + "</center><segmentIndex>" + i0 + "," + i1 + "</segmentIndex><size>" + size + "</size>"
             + "<worldCenter>0,0,0</worldCenter><worldRotation>0,0,0,1</worldRotation>"
             + "<holeP0>" + V(c - d) + "</holeP0><holeP1>" + V(c + d) + "</holeP1>"
-            + "<modelurl>" + url + "</modelurl><mid>" + type + id + "</mid><icon>Materials/DoorMaterial</icon><animType>NONE</animType><setLayer>Goods</setLayer></holedata>";
+            + "<modelurl>" + url + "</modelurl><mid>" + type + id + "</mid><icon>Materials/DoorMaterial</icon><animType>NONE</animType><setLayer>Door</setLayer></holedata>";
     }
 
     static string V(Vector3 v)

@@ -321,7 +321,8 @@ public class View3dJobTests
         {
             CameraViewController cvc = PlanFile.To3D(run);
             Transform leaf = Loaded("door_1").GetChild(0);
-            // The walker stands in room 1 a metre from the door and looks at it.
+            // The walker stands in room 1 a metre from the door (on the 2D door tool's layer, Door) and
+            // looks at it.
             cvc.CameraSwitch(ViewModeName.TripView);
             cvc.firstPersonController.transform.position = new Vector3(2, 1, 1);
             cvc.firstPersonController.transform.rotation = Quaternion.Euler(0, 180, 0);
