@@ -105,13 +105,13 @@ public class View3dJobTests
             Assert.Equal(scene, cam.cullingMask);
 
             // RealityView keeps every exterior wall and sees the ceilings.
-            cvc.CameraSwitch(ViewModeName.RealityView);
+            Click("ViewModes/RealityView");
             run.Frames(2);
             Assert.Equal(scene | Mask(LayerName.Ceiling), cam.cullingMask);
             Assert.All(cvc.model3ds[0].outWallNormals.Keys, w => Assert.True(w.activeSelf));
 
             // TripView hands the view to the first-person rig and hides the catalogue.
-            cvc.CameraSwitch(ViewModeName.TripView);
+            Click("ViewModes/TripView");
             Assert.False(cam.enabled);
             Assert.True(cvc.firstPersonController.activeInHierarchy);
             Assert.False(cvc.nguiLeftPanelController.gameObject.activeSelf);
@@ -225,7 +225,8 @@ public class View3dJobTests
             Vector3 map = new Vector3(Screen.width / 2, Screen.height / 2, 0);
             Input.mousePosition = map - new Vector3(10, 30, 0);
             run.Frames(1);
-            cvc.CameraSwitch(ViewModeName.TripView);
+            Click("Toolbar/ViewMode");
+            Click("ViewModes/TripView");
             // The walk starts in the middle of the largest room.
             Near(new Vector3(2, 1, 1.5f), walker.position);
             // The mouse turns the body about up and tilts the camera.
@@ -268,7 +269,8 @@ public class View3dJobTests
         using (JobRun run = new JobRun())
         {
             CameraViewController cvc = PlanFile.To3D(run);
-            cvc.CameraSwitch(ViewModeName.ThirdView);
+            Click("Toolbar/ViewMode");
+            Click("ViewModes/ThirdView");
             GameObject role = Database.playerRole;
             Assert.NotNull(role);
             Assert.Same(role, cvc.thirdPersonController);
