@@ -3,7 +3,8 @@
 // nudges from CameraViewController, sends the selection to the host through CommScript and pops the
 // right-click menu. The rotation panel (View3dUIController's and CameraViewController's), opened by the
 // toolbar's "Rotation", holds the NGUI rotation handle and the tk2d one View3dUIController sets; the
-// scale panel the three axis handles; the snap and linked-objects toggles sit in "ObjectSnap".
+// scale panel, opened by the toolbar's "Scale", the three axis handles; the snap and linked-objects
+// toggles sit in "ObjectSnap".
 using UnityEngine;
 
 namespace Player.Scenes
@@ -23,7 +24,8 @@ namespace Player.Scenes
             ot.nguirsc = SceneKit.Add<NGUIRotationScaleController>(Handle(v3d.rotationScale, "Rotation"));
             // The toolbar's rotation button opens the panel and sets its tk2d handle (on the tk2d UI
             // camera "CameraUI") to the selection's angle; that handle turns it through HandleRotation.
-            SceneKit.Button(ui.transform.Find("Toolbar").gameObject, "Rotation", v3d, "OnRotation");
+            GameObject toolbar = ui.transform.Find("Toolbar").gameObject;
+            SceneKit.Button(toolbar, "Rotation", v3d, "OnRotation");
             SceneKit.Add<Camera>(SceneKit.Child(ui, "CameraUI")).enabled = false;
             RotationScaleController rsc = SceneKit.Add<RotationScaleController>(SceneKit.Child(v3d.rotationScale, "Handle"));
             SceneKit.Add<BoxCollider>(rsc.gameObject);
@@ -32,6 +34,11 @@ namespace Player.Scenes
             ot.nguisscX = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.X);
             ot.nguisscY = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Y);
             ot.nguisscZ = Scale(cvc.nguiScaleScale, NGUIScaleScaleController.ScaleType.Z);
+            // No handler of the view opens the scale panel: the toolbar's "Scale" toggles it as
+            // OnRotation does the rotation panel, through UpPanelController.OnPop.
+            UpPanelController pop = SceneKit.Add<UpPanelController>(toolbar);
+            pop.openBackground = cvc.nguiScaleScale;
+            SceneKit.Button(toolbar, "Scale", pop, "OnPop");
 
             Switch(cvc.ObjectSnap, "Snap", ot, "ObjectSnapSwitch");
             Switch(cvc.ObjectSnap, "Linked", ot, "ObjectDRSwitch");

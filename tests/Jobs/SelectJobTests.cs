@@ -241,8 +241,10 @@ public class SelectJobTests
             cvc.nguiViewEventManager.HandleRotation(-15f);
             Near(new Vector3(0f, 75f, 0f), sofa.rotation.eulerAngles);
 
-            // A quarter of the x track to the right scales x from 1 to 1.25.
-            cvc.nguiScaleScale.SetActive(true);
+            // The toolbar's Scale opens the scale panel; a quarter of the x track to the right scales x
+            // from 1 to 1.25.
+            Catalogue.Click(GameObject.Find("UI_View_Root/Toolbar/Scale"));
+            Assert.True(cvc.nguiScaleScale.activeSelf);
             Slide(cvc.nguiScaleScale.transform.Find("ScaleX").gameObject, 376.6242f / 4f);
             Assert.Equal(new[] { 1.25f, 1f, 1f }, new[] { sofa.localScale.x, sofa.localScale.y, sofa.localScale.z }.Select(v => (float)System.Math.Round(v, 2)).ToArray());
         }
