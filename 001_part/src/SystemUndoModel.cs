@@ -201,6 +201,9 @@ public class SystemUndoModel : SystemUndoBase<StatePackageModel>
             SelectedObject so = new SelectedObject();
             so.container = GameObject.Find(sp.containerName);
             so.model = obj;
+            so.holdType = obj.GetComponent<ModelData>().holeType;
+            so.adhere = obj.GetComponent<ModelData>().adhere;
+            so.lpmd5 = obj.GetComponent<ModelData>().lpmd5;
             ((LoadObjectController)UnityEngine.Object.FindObjectOfType(typeof(LoadObjectController))).DeleteObject(so);
         }
 
@@ -278,8 +281,8 @@ public class SystemUndoModel : SystemUndoBase<StatePackageModel>
 	
     /// <summary>
     /// Re-creates an opening on its wall from load parameters, and is used after a deleted model is
-    /// reloaded. For skylights, the returned hole data is given the same lpmd5 as the load
-    /// parameters.
+    /// reloaded. The returned hole data, a door's, window's or skylight's, is given the same lpmd5 as
+    /// the load parameters, which the reloaded model carries.
     /// </summary>
     public static void HandlerModifyDoorWindow(LoadParams lp)
     {
@@ -290,6 +293,10 @@ public class SystemUndoModel : SystemUndoBase<StatePackageModel>
             if (model3D != null)
             {
                 HoleData hd = model3D.ModifyDoor(lp);
+                if (hd != null)
+                {
+                    hd.lpmd5 = lp.lpmd5;
+                }
             }
         }
         else if (lp.holeType == HoleType.SkyWindow)

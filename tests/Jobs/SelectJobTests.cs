@@ -62,6 +62,13 @@ public class SelectJobTests
         run.Frames(1);
     }
 
+    /// The plan's door (door_1), null when there is none.
+    static Transform PlanDoor()
+    {
+        ObjectData od = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().SingleOrDefault(o => o.lp.url.Contains("/door_1."));
+        return od == null ? null : od.transform.GetChild(0);
+    }
+
     static string[] Selected()
     {
         return Database.selectedObjects.Select(s => s.model.name).ToArray();
@@ -86,7 +93,7 @@ public class SelectJobTests
             string sofaInfo = "object=(camera=" + CameraName.MainCamera + ";mid=2001;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/sofa_2001.unity3d.ec@;model=" + sofa.name + ";subname=" + sofa.name + ")";
             Assert.Equal("unityExternal(Selected=" + sofaInfo + ")", Last(run, "Selected="));
             // Shift adds the door of the plan and takes it off again; a click alone selects it alone.
-            Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
+            Transform door = PlanDoor();
             Click(run, door.renderer.bounds.center, 0, true);
             Assert.Equal(new[] { sofa.name, door.name }, Selected());
             Assert.True(Last(run, "Selected=").StartsWith("unityExternal(Selected=" + sofaInfo + ";object=(camera="), Last(run, "Selected="));
@@ -135,7 +142,7 @@ public class SelectJobTests
             Key(run, KeyCode.UpArrow, 10);
             Near(new Vector3(2f, 0f, 1.05f), sofa.position);
             // The plan's door, on a wall the plan reverses to walk it, slides along it with its hole too.
-            Transform door = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().Single(o => o.lp.url.Contains("/door_1.")).transform.GetChild(0);
+            Transform door = PlanDoor();
             Vector3 d = door.position;
             Drag(run, d + Vector3.up * 0.6f, d + new Vector3(0.5f, 0.6f, 0f));
             Assert.Equal(2.5f, door.position.x, 2);
@@ -278,14 +285,20 @@ public class SelectJobTests
             Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2 && !Database.state.busy, 200));
             Near(new Vector3(2.2f, 0f, 1.2f), Catalogue.Loaded("2001")[1].position);
 
-            // A deleted sofa comes back where it stood, and goes again with the redo.
+            // The plan's door, deleted, comes back into its hole with the undo; the redo takes it
+            // again and closes its wall.
+            Model3D room = cvc.model3ds[0];
+            System.Func<int> notched = () => room.root.GetComponentsInChildren<MeshFilter>().Count(w => w.name.Contains("wall_inner") && w.sharedMesh.vertices.Length == 8);
+            Click(run, PlanDoor().renderer.bounds.center);
             Key(run, KeyCode.Delete);
-            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 1 && !Database.state.busy, 200));
+            Assert.True(run.Until(() => PlanDoor() == null && room.holes.Count == 0 && !Database.state.busy, 200));
             Undo("Undo");
-            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 2 && !Database.state.busy, 200));
-            Near(new Vector3(2f, 0f, 1f), Catalogue.Loaded("2001")[1].position);
+            Assert.True(run.Until(() => PlanDoor() != null && room.holes.Count == 1 && !Database.state.busy, 200));
+            Assert.Equal(1, notched());
             Undo("Redo");
-            Assert.True(run.Until(() => Catalogue.Loaded("2001").Count == 1, 10));
+            Assert.True(run.Until(() => PlanDoor() == null && !Database.state.busy, 200));
+            Assert.Empty(room.holes);
+            Assert.Equal(0, notched());
 
             // A floor tile's material goes back to the floor's own, and comes again.
             GameObject floor = cvc.model3ds[0].root.transform.Find("Face_Full").gameObject;
