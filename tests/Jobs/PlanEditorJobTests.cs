@@ -1,4 +1,4 @@
-// J13-J20, J54: the 2D plan editor of the "HomeDesign" scene, reached behind the licence check
+// J13-J20, J25, J54: the 2D plan editor of the "HomeDesign" scene, reached behind the licence check
 // (JobRun.ToPlan), used with the mouse and keys over the plan camera, the toolbar buttons, the menus
 // and the element pickers.
 using System.Collections.Generic;

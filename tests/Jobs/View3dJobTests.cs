@@ -326,7 +326,8 @@ public class View3dJobTests
             Transform leaf = Loaded("door_1").GetChild(0);
             // The walker stands in room 1 a metre from the door (on the 2D door tool's layer, Door) and
             // looks at it.
-            cvc.CameraSwitch(ViewModeName.TripView);
+            Click("Toolbar/ViewMode");
+            Click("ViewModes/TripView");
             cvc.firstPersonController.transform.position = new Vector3(2, 1, 1);
             cvc.firstPersonController.transform.rotation = Quaternion.Euler(0, 180, 0);
             run.Frames(2);
