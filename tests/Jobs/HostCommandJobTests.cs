@@ -36,9 +36,10 @@ public class HostCommandJobTests
             Database.state.busy = false;
             Send("command=GetObjectList");
             Send("command=CreateSceneObjectsXML");
-            // Every loaded model: the door and window in their holes, and the lamp.
-            Assert.Equal("object=(mid=Door1;url=" + contents + "door_1.unity3d.ec;count=1);object=(mid=Window2;url=" + contents
-                + "window_1.unity3d.ec;count=1);object=(mid=Lamp1;url=" + contents + "light_1.unity3d.ec;count=1)", Heard(run, "object="));
+            // Every loaded model, in the order their loads finished: the door and window in their holes, and the lamp.
+            string[] objects = Heard(run, "object=").Substring("object=".Length).Split(new[] { ";object=" }, StringSplitOptions.None);
+            Assert.Equal(new[] { "(mid=Door1;url=" + contents + "door_1.unity3d.ec;count=1)", "(mid=Lamp1;url=" + contents + "light_1.unity3d.ec;count=1)",
+                "(mid=Window2;url=" + contents + "window_1.unity3d.ec;count=1)" }, objects.OrderBy(o => o, StringComparer.Ordinal));
             Assert.Single(run.HostCalls, c => c.Contains("object="));
 
             XmlDocument doc = new XmlDocument();
