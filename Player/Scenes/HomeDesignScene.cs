@@ -80,7 +80,7 @@ namespace Player.Scenes
             // The two-click rectangle and the stencil picture's mode, entered through ClearOp(op).
             foreach (string mode in new string[] { "BrushAutoRectangle", "Stencil" })
             {
-                SceneKit.Button(toolbar, mode, cdc, "ClearOp").onClick[0].parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { value = Enum.Parse(typeof(DesginOps), mode) } };
+                SceneKit.Button(toolbar, mode, cdc, "ClearOp", Enum.Parse(typeof(DesginOps), mode));
             }
             Pickers(toolbar);
             NGUIBuildController build = SceneKit.Add<NGUIBuildController>(SceneKit.Child(toolbar, "Build"));
@@ -151,7 +151,7 @@ namespace Player.Scenes
         }
 
         /// The menu's submit button and the Return key in its input both call `method` with the values given.
-        static void Submit(GameObject menu, UIInput input, MonoBehaviour target, string method, params MonoBehaviour[] values)
+        static void Submit(GameObject menu, UIInput input, MonoBehaviour target, string method, params object[] values)
         {
             EventDelegate.Add(input.onSubmit, SceneKit.Button(menu, "Submit", target, method, values).onClick[0]);
         }

@@ -130,8 +130,8 @@ namespace Player.Scenes
         }
 
         /// A button whose click calls `method` on `target` (NGUI's On Click list), passing the current
-        /// value of each input or toggle given.
-        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params MonoBehaviour[] values)
+        /// value of each input or toggle given, and any other value as it is.
+        public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params object[] values)
         {
             GameObject go = Child(parent, name);
             Add<BoxCollider>(go);
@@ -140,7 +140,7 @@ namespace Player.Scenes
             if (target == null) return b;
             EventDelegate d = new EventDelegate(target, method);
             if (values.Length > 0)
-                d.parameters = Array.ConvertAll(values, v => Field(v, "value"));
+                d.parameters = Array.ConvertAll(values, v => v is UnityEngine.Object ? Field((UnityEngine.Object)v, "value") : new EventDelegate.Parameter { value = v });
             EventDelegate.Add(b.onClick, d);
             return b;
         }

@@ -133,7 +133,7 @@ namespace Player.Scenes
             // The walk-through, reality and third-person views have no handler of View3dUIController:
             // their buttons call CameraSwitch with the mode.
             foreach (ViewModeName mode in new[] { ViewModeName.TripView, ViewModeName.RealityView, ViewModeName.ThirdView })
-                SceneKit.Button(v3d.viewModelCanvas, mode.ToString(), cvc, "CameraSwitch").onClick[0].parameters = new[] { new EventDelegate.Parameter { value = mode } };
+                SceneKit.Button(v3d.viewModelCanvas, mode.ToString(), cvc, "CameraSwitch", mode);
             SceneKit.Button(toolbar, "ToCenter", v3d, "OnToCenter");
             SceneKit.Button(toolbar, "DoorWindow", v3d, "OnDoorWindowSwitch");
             SceneKit.Button(toolbar, "HomeType", v3d, "OnEnterHomeType");
