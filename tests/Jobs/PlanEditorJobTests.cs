@@ -282,7 +282,7 @@ public class PlanEditorJobTests
     }
 
     [Fact]
-    public void J20_J25_PickedStairsAreLoadedWithTheHouseIn3D()
+    public void J20_J25_PickedStairsAndPostAreLoadedWithTheHouseIn3D()
     {
         using (JobRun run = new JobRun())
         {
@@ -291,11 +291,23 @@ public class PlanEditorJobTests
             Room(run);
             Pick("stairs1");
             run.Click(0, P(1f, 1.5f));
+            Pick("post1");
+            run.Click(0, P(3f, 2f));
 
             Tool("OnEnterRoom");
             Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000), "stopped in " + Application.loadedLevelName);
-            ObjectData stairs = Assert.Single(Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>(), o => o.lp.url.Contains("stairs_base_1"));
+            ObjectData[] loaded = Object.FindObjectsOfType(typeof(ObjectData)).Cast<ObjectData>().ToArray();
+            ObjectData stairs = Assert.Single(loaded, o => o.lp.url.Contains("stairs_base_1"));
             Assert.Equal(new Vector3(1f, 0f, 1.5f), stairs.lp.position);
+            // A flight of steps, copies of the first in its container, each a step's rise (0.18)
+            // above the last.
+            ObjectData flight = Assert.Single(loaded, o => o.lp.url.Contains("stairs_step_1"));
+            List<float> steps = flight.GetComponentsInChildren<ModelData>().Select(m => m.lp.position.y).OrderBy(y => y).ToList();
+            Assert.True(steps.Count > 1, steps.Count + " steps");
+            Assert.Equal(0.18f, steps[1] - steps[0], 3);
+            // The post's walls are built beside the room's.
+            Polygon post = Assert.Single(Database.pd.polygons, p => p.isPost);
+            Assert.NotEqual(0, GameObject.Find("HomeRoot_" + post.id).transform.childCount);
         }
     }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct Vector3
     {
         public const float kEpsilon = 1E-05f;
-        public const float kEpsilonNormalSqrt = 1E-15f;
 
         public float x;
         public float y;
@@ -146,12 +145,9 @@ namespace UnityEngine
 
         public static float Angle(Vector3 from, Vector3 to)
         {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt)
-            {
-                return 0f;
-            }
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+            // A zero vector has no direction: its normalized form is zero, so the dot is 0 and the
+            // angle 90 degrees. A post's ProfileLine, offset by 0, divides by the sine of this angle.
+            float dot = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
