@@ -11,6 +11,7 @@ public class CameraAloneController : CameraBase
 {
     private Vector3 from;
     private Vector3 to;
+    private bool targetInitialized;
     void OnPostRender()
     {
         if (Database.state.cameraName.ToString() == camera.name)
@@ -56,6 +57,12 @@ public class CameraAloneController : CameraBase
         // Slerp by deltaTime covers part of the way each frame, and the result is pushed back onto
         // the sphere. Example: at distance 10, a slerped point 9.8 from the centre is scaled back
         // out to 10.
+        if (!targetInitialized)
+        {
+            from = transform.position;
+            to = transform.position;
+            targetInitialized = true;
+        }
         from = Vector3.Slerp(from, to, Time.deltaTime);
 
         var distance1 = Vector3.Distance(transform.position, Database.aloneHoverCenter);
