@@ -962,8 +962,11 @@ public class CameraDesignController : MonoBehaviour
         RefreshDefaultLightHeight();
         List<int> ids = Utility.GetPolygonIds(polygons);
         List<int> rootIds = Utility.GetPolygonRootIds(polygons);
-        Database.pd.modelAndMatsLoadParam = ProductData.DeleteContent(Database.pd.modelAndMatsLoadParam, ids, rootIds);
-        Debug.Log("Database.pd.modelAndMatsLoadParam =" + Database.pd.modelAndMatsLoadParam);
+        if (Database.pd != null)
+        {
+            Database.pd.modelAndMatsLoadParam = ProductData.DeleteContent(Database.pd.modelAndMatsLoadParam, ids, rootIds);
+            Debug.Log("Database.pd.modelAndMatsLoadParam =" + Database.pd.modelAndMatsLoadParam);
+        }
         for (int i = 0; i < polygons.Count; i++)
         {
             polygons[i].rootId = 0;
@@ -981,6 +984,7 @@ public class CameraDesignController : MonoBehaviour
         Database.pd.modelAndMatsLoadParam = tem;
         if (state == HomeTypeDataState.NoRoom)
         {
+            Time.timeScale = 1f;
             Database.commLoading.OnChange(1, string.Empty);
             NGUICommUIController nguiCommUIController = (NGUICommUIController)FindObjectOfType(typeof(NGUICommUIController));
             nguiCommUIController.SetState(NGUICommUIController.UIState.NoRoom);
@@ -1113,10 +1117,10 @@ public class CameraDesignController : MonoBehaviour
                 if (Database.xmlManager.ParseHomeXML(www.text))
                 {
                     Application.LoadLevel(Database.isTouch + "HomeDesign");
-                }
-                if (Database.enterNetRoom)
-                {
-                    Application.LoadLevel(Database.isTouch + "3dView");
+                    if (Database.enterNetRoom)
+                    {
+                        Application.LoadLevel(Database.isTouch + "3dView");
+                    }
                 }
             }
         }
@@ -1491,7 +1495,7 @@ public class CameraDesignController : MonoBehaviour
     /// </summary>
     public void HandleCamera(Vector3 mousePosition)
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(2))
         {
             mouseDownPos = mousePosition;
         }
@@ -2278,6 +2282,10 @@ public class CameraDesignController : MonoBehaviour
                 one = seg[0];
                 two = seg[1];
             }
+            else if (vvs.Count > 0)
+            {
+                return;
+            }
             // The usable span shrinks by half the opening at each end, so the opening's centre can
             // only sit where the whole opening fits. Example: a 4-unit gap with a width of 1
             // leaves 0.5..3.5, and a foot at 0.3 is rejected.
@@ -2662,7 +2670,7 @@ public class CameraDesignController : MonoBehaviour
     /// </summary>
     private void HandleAccurateZoom()
     {
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && mouseOrder < 2)
         {
             mousePos[mouseOrder] = camera.ScreenToWorldPoint(Input.mousePosition);
             mouseOrder++;
@@ -2806,8 +2814,10 @@ public class CameraDesignController : MonoBehaviour
                 if (divideWall != null)
                 {
                     Debug.LogError("Delllll");
+                    Polygon host = polygons[i];
                     selected = new SelectedElement(null, null, divideWall, ElementType.Face);
                     OnDelete();
+                    i = polygons.IndexOf(host);
                 }
                 //当选中的是分割墙时，当多边形在分割墙内部创建时
                 if (top != null)
