@@ -937,7 +937,7 @@ public partial class CameraViewController : MonoBehaviour {
 				thirdController.gameObject.SetActive(true);
 			}
 
-			if (Database.isTouch != "T" || Database.isTouch != "W")
+			if (Database.isTouch != "T" && Database.isTouch != "W")
 			{
 				NGUITools.SetActive(cameraSpace, false);
 			}
@@ -1067,8 +1067,8 @@ public partial class CameraViewController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Walks the same animated goods as SetNetAnimation and removes any PhotonView found on the
-	/// named sub transforms. DestroyImmediate removes it within the current CameraSwitch call.
+	/// Walks the same animated goods as SetNetAnimation and removes the PhotonView from each child
+	/// that holds a named sub. DestroyImmediate removes it within the current CameraSwitch call.
 	/// </summary>
 	public void ClearNetAnimation()
 	{
@@ -1083,9 +1083,9 @@ public partial class CameraViewController : MonoBehaviour {
 					foreach (string subs in od.conchData.subs)
 					{
 						Transform trans = child.Find(subs);
-						if (trans != null && trans.GetComponent<PhotonView>() != null) 
+						if (trans != null && child.GetComponent<PhotonView>() != null) 
 						{
-							DestroyImmediate(trans.GetComponent<PhotonView>());
+							DestroyImmediate(child.GetComponent<PhotonView>());
 						}
 					}
 				}
@@ -1599,7 +1599,7 @@ public partial class CameraViewController : MonoBehaviour {
 			float normalizedScale = Mathf.Sign(Input.GetAxis("Mouse ScrollWheel"));
 			distanceFrom = hoverDistance;
 			distanceTo = distanceFrom - 1 * normalizedScale;
-			distanceTo = distanceTo - Mathf.Log(distanceTo) * normalizedScale;
+			distanceTo = distanceTo - Mathf.Log(Mathf.Max(distanceTo, 1f)) * normalizedScale;
 			distanceTo = Mathf.Max(0.5f, Mathf.Min(distanceTo, 20));
 		}
 		else if (Input.GetAxis("Vertical") != 0) {
@@ -1696,7 +1696,7 @@ public partial class CameraViewController : MonoBehaviour {
 			distanceFrom = hoverDistance;
 			distanceTo = distanceFrom - 1 * normalizedScale;
 
-			distanceTo = distanceTo - Mathf.Log(distanceTo) * normalizedScale;
+			distanceTo = distanceTo - Mathf.Log(Mathf.Max(distanceTo, 1f)) * normalizedScale;
 			distanceTo = Mathf.Max(0.5f, Mathf.Min(distanceTo, 20));
 		}
 		else if (Input.GetAxis("Vertical") != 0) {
@@ -1805,7 +1805,7 @@ public partial class CameraViewController : MonoBehaviour {
 		float normalizedScale = Mathf.Sign(scale);
 		distanceFrom = hoverDistance;
 		distanceTo = distanceFrom - 1 * normalizedScale;
-		distanceTo = distanceTo - Mathf.Log(distanceTo) * normalizedScale;
+		distanceTo = distanceTo - Mathf.Log(Mathf.Max(distanceTo, 1f)) * normalizedScale;
 		distanceTo = Mathf.Max(0.5f, Mathf.Min(distanceTo, 20));
 	}
 
