@@ -55,6 +55,7 @@ public class ClientInit : MonoBehaviour
     private string dat = "localInfo.dat";
     private string exe = "systemInfo.exe";
     private string sysid = string.Empty;
+    private Process sysInfoProcess;
 
     string upgrader_Version = string.Empty;
     string main_Version     = string.Empty;
@@ -183,11 +184,16 @@ public class ClientInit : MonoBehaviour
         {
             if (File.Exists(dat)) File.Delete(dat);
             Process process = new Process();
+            sysInfoProcess = process;
             process.StartInfo.FileName = exe;
             process.Start();         
             StartCoroutine("CheckDatFile");
         }
-        catch { }
+        catch (Exception e)
+        {
+            errorMessage = e.Message;
+            loading.OnChange(0f, "系统信息程序启动失败！");
+        }
     }
     //等待系统信息收集程序写出信息文件
     IEnumerator CheckDatFile()
@@ -195,6 +201,11 @@ public class ClientInit : MonoBehaviour
         yield return new WaitForSeconds(1f);
         while (!File.Exists(dat))
         {
+            if (sysInfoProcess.HasExited && !File.Exists(dat))
+            {
+                loading.OnChange(0f, "系统信息获取失败！");
+                yield break;
+            }
             yield return File.Exists(dat);
         }
         yield return new WaitForSeconds(1f);
@@ -203,8 +214,13 @@ public class ClientInit : MonoBehaviour
             sysid = File.ReadAllText(dat).Trim();
             if (File.Exists(dat)) File.Delete(dat);
             if (!string.IsNullOrEmpty(sysid)) Awake__();
+            else loading.OnChange(0f, "系统信息获取失败！");
         }
-        catch { }
+        catch (Exception e)
+        {
+            errorMessage = e.Message;
+            loading.OnChange(0f, "系统信息获取失败！");
+        }
     }
     //正常启动DIY3D
     private void Awake__()
@@ -437,6 +453,8 @@ public class ClientInit : MonoBehaviour
             catch (Exception e)
             {
                 Debug.LogError("Error!" + e.ToString());
+                upgraderMsg = "系统升级失败，请重试！";
+                CurrentState = State.Upgrader;
             }
         }
         else
