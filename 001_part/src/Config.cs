@@ -120,6 +120,8 @@ public class Config : MonoBehaviour
             if (isOk) {
                 current++;
                 StartInit();
+            } else {
+                ShowTimeout();
             }
         } else {
             Debug.Log(www.error);
@@ -535,9 +537,9 @@ public class Config : MonoBehaviour
     }
 
     /// <summary>
-    /// Finds the default city's position among the province's city keys. useDefault is set and the
-    /// sequence advances only when the stored default city index is above zero. Any exception is
-    /// caught and ignored, and then the step does not advance.
+    /// Finds the default city's position among the province's city keys. useDefault is set only
+    /// when the stored default city index is above zero, and the sequence advances either way. Any
+    /// exception is caught and shows the timeout panel instead.
     /// </summary>
     void OnCallback_PreCity() {
         if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
@@ -557,10 +559,11 @@ public class Config : MonoBehaviour
                 Utility.GetListOffset(17, 4, 20, out offsetStart, out offsetEnd);
                 if (Database.nguiDefaultCityIndex > 0) {
                     Database.useDefault = true;
-                    current++;
-                    StartInit();
                 }
+                current++;
+                StartInit();
             } catch {
+                ShowTimeout();
             }
         }
     }
