@@ -84,7 +84,7 @@ public class D2TouchManager : MonoBehaviour {
         }
         // ClearOp is called here only when both draw toggles end up off. Switching straight from
         // line to rectangle keeps the rectangle toggle on and skips it.
-        if (!value && !drawRectToggle.value)
+        if (cameraDesignController!=null && !value && !drawRectToggle.value)
         {
             cameraDesignController.ClearOp();
         }
