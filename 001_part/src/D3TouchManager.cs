@@ -141,6 +141,15 @@ public class D3TouchManager : MonoBehaviour {
                 }else if (Database.lastViewModeName == ViewModeName.TripView)
                 {
                     viewIcons[2].GetComponent<UIToggle>().value = true;
+                }else if (Database.lastViewModeName == ViewModeName.AloneView)
+                {
+                    viewIcons[3].GetComponent<UIToggle>().value = true;
+                }else if (Database.lastViewModeName == ViewModeName.RealityView)
+                {
+                    viewIcons[4].GetComponent<UIToggle>().value = true;
+                }else if (Database.lastViewModeName == ViewModeName.ThirdView)
+                {
+                    viewIcons[5].GetComponent<UIToggle>().value = true;
                 }
             }
 
