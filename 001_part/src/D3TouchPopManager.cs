@@ -25,9 +25,9 @@ public class D3TouchPopManager : TouchPopManagerBase
         rfront.height = Screen.height - 270 - popHeight;
 
         Rect rup = new Rect();
-        rup.x = 340 + 420;
+        rup.x = 340 + 420 + popWidth * 0.5f;
         rup.y = 170 + popHeight * 0.5f;
-        rup.width = Screen.width - 340 - 420 - popWidth * 0.5f;
+        rup.width = Screen.width - 340 - 420 - popWidth;
         rup.height = Screen.height - 170 - 100 - popHeight;
 
         showRects = new Rect[] { rfront, rup };
