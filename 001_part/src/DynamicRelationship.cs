@@ -144,7 +144,7 @@ public class DynamicRelationship
             List<DynamicRelationshipData> childs = FindRelationshipData(id);
             foreach (DynamicRelationshipData drd_c in childs)
             {
-                drd_c.level--;
+                drd_c.level -= drd.level + 1;
                 if (drd_c.parentId == id) drd_c.parentId = 0;
             }
         }
