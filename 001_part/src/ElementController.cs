@@ -551,7 +551,7 @@ public class ElementController : MonoBehaviour
                     // calls SplitExecute.
                     Vector3 distance = newvis[0].v - polyController.vs[0];
                     float d = distance.magnitude;
-                    if (d < Database.loopThreshold && polyController.vsLen > 3 && !polyController.isLoop)
+                    if (d < Database.loopThreshold && polyController.vsLen > 3 && !polyController.isLoop && newvis[0].index != 0)
                     {
                         polyController.vs.Remove(vertice);
                         dels = PL_Polygon.SplitExecute(polyController, cdc.polygons, out isdelete);
