@@ -96,6 +96,7 @@ public class HomeMaterialModifer : MonoBehaviour
             // Unload(false) frees the bundle but keeps the instantiated material alive.
             bundle.Unload(false);
         }
+        www.Dispose();
         www = null;
         // The chain advances even after a failed download, so one bad URL does not stop the
         // remaining entries.
