@@ -199,7 +199,10 @@ public class JSonManager : MonoBehaviour
 		
 		// The callback is found by name on sender, so renaming that method breaks the call without
 		// any compile error.
-		sender.Invoke(callback, 0);
+		if(sender != null)
+		{
+			sender.Invoke(callback, 0);
+		}
 		
 		// Cleared only after the callback has been called, so a request the callback queues starts
 		// no sooner than the next Update.
@@ -721,12 +724,12 @@ public class JSonManager : MonoBehaviour
 			retData.md5 = jds["md5"].ToString().Replace(" ", string.Empty); //升级包md5值
 			
 			//清除所有“-”
-			retData.version = jds["version"].ToString().Replace("-", string.Empty); //检测版本
-			retData.verDesc = jds["verDesc"].ToString().Replace("-", string.Empty); //版本更新
-			retData.updFlag = jds["updFlag"].ToString().Replace("-", string.Empty); //是否强制升级 1是，0否
-			retData.updDesc = jds["updDesc"].ToString().Replace("-", string.Empty); //升级提示
-			retData.url = jds["url"].ToString().Replace("-", string.Empty); //升级包地址
-			retData.md5 = jds["md5"].ToString().Replace("-", string.Empty); //升级包md5值
+			retData.version = retData.version.Replace("-", string.Empty); //检测版本
+			retData.verDesc = retData.verDesc.Replace("-", string.Empty); //版本更新
+			retData.updFlag = retData.updFlag.Replace("-", string.Empty); //是否强制升级 1是，0否
+			retData.updDesc = retData.updDesc.Replace("-", string.Empty); //升级提示
+			retData.url = retData.url.Replace("-", string.Empty); //升级包地址
+			retData.md5 = retData.md5.Replace("-", string.Empty); //升级包md5值
 			
 			retData.time = Convert.ToDateTime(jds["updTime"].ToString());
 			// updTime is the parsed updTime formatted as two-digit year, month, day, 12-hour hour,
