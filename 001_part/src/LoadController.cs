@@ -44,6 +44,11 @@ public class LoadController : MonoBehaviour
     int deleteCount = 0;
     int deleteCur = 0;
 
+    /// <summary>
+    /// Set by Copy(LoadParams) once the clone has been placed; false when nothing was copied.
+    /// </summary>
+    bool copySucceeded = false;
+
     public LoadController()
     {
     }
@@ -372,7 +377,10 @@ public class LoadController : MonoBehaviour
         if (Database.matURLLoadCount == 0 && !Database.isBatching)
         {
             Database.state.busy = admin;
-            sendComm.SendSigna(this, "LoadObjects_Success_Copy=" + lp.url);
+            if (copySucceeded)
+                sendComm.SendSigna(this, "LoadObjects_Success_Copy=" + lp.url);
+            else
+                sendComm.SendSigna(this, "LoadObject_Fail_FileError=" + lp.url);
         }
 
         // Admin runs wait another frame and then call the BatchComplete hook.
@@ -385,10 +393,11 @@ public class LoadController : MonoBehaviour
     }
     /// <summary>
     /// The container is the scene object named lp.md5, and its first child is the template that is
-    /// cloned; any exception in the process is swallowed, so a failed copy leaves no trace.
+    /// cloned; any exception in the process is logged, and copySucceeded stays false.
     /// </summary>
     protected void Copy(LoadParams lp)
     {
+        copySucceeded = false;
         try
         {
             GameObject parentObj = GameObject.Find(lp.md5);
@@ -505,10 +514,12 @@ public class LoadController : MonoBehaviour
                 HandlerDynamicRelationship(lp, newObj.GetInstanceID(), parentObj.name);
 
                 signalSend.SendSigna(this, newObj.transform.position);
+                copySucceeded = true;
             }
         }
-        catch 
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
