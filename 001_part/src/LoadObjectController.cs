@@ -328,7 +328,8 @@ public class LoadObjectController : LoadController
                 od.conchData.initMats = new Dictionary<string, Material>();
                 foreach (string t in od.conchData.subs)
                 {
-                    GameObject subobj = obj.transform.Find(t).gameObject;
+                    Transform subt = Utility.TransformFind(obj.transform, t);
+                    GameObject subobj = subt == null ? null : subt.gameObject;
                     MeshRenderer render = subobj == null ? null : subobj.GetComponent<MeshRenderer>();
                     Material mat = render == null ? null : render.sharedMaterial;
                     if (mat != null)
@@ -564,10 +565,21 @@ public class LoadObjectController : LoadController
                 batchParamsString.Add(s + tem);
             }
         }
+        else
+        {
+            batchParamsString = new List<string>();
+        }
 
         //维护下载是wwww列表
         wwws = new Dictionary<string, WWW>();
         wwwsCount = batchParamsString.Count;//加载数目
+        if (wwwsCount == 0)
+        {
+            wwws = null;
+            Database.isBatching = false;
+            Database.state.busy = false;
+            sendComm.SendSigna(this, Database.batchReturnInfo);
+        }
 
         foreach (string sArr in batchParamsString)
         {
@@ -877,7 +889,8 @@ public class LoadObjectController : LoadController
                 od.conchData.initMats = new Dictionary<string, Material>();
                 foreach (string t in od.conchData.subs)
                 {
-                    GameObject subobj = obj.transform.Find(t).gameObject;
+                    Transform subt = Utility.TransformFind(obj.transform, t);
+                    GameObject subobj = subt == null ? null : subt.gameObject;
                     MeshRenderer render = subobj == null ? null : subobj.GetComponent<MeshRenderer>();
                     Material mat = render == null ? null : render.sharedMaterial;
                     if (mat != null)
@@ -933,6 +946,7 @@ public class LoadObjectController : LoadController
         }
 
         Clear();
+        wwws[lp.url].Dispose();
         wwws[lp.url] = null;
         wwws.Remove(lp.url);
 
