@@ -46,7 +46,8 @@ public class LoadXMLController : MonoBehaviour {
 		if (!keyValue.ContainsKey("url"))
 		   return;
 		
-		// Busy is set before the download starts. On the success path, this class never clears it.
+		// Busy is set before the download starts. On the success path, this class clears it only
+		// when there are no models to load.
 		Database.state.busy = true;
 		sceneurl = keyValue["url"][0];
 		type = (keyValue.ContainsKey("type")) ? keyValue["type"][0] : string.Empty;
@@ -72,6 +73,9 @@ public class LoadXMLController : MonoBehaviour {
 			if (models != string.Empty || homeType != string.Empty) {
 				if(models != string.Empty) {
 					loadObjectController.BATCHLOAD(Utility.ParseKeyValueRegex("command=BatchLoad;" + models), true);
+				}
+				else {
+					Database.state.busy = false;
 				}
 			}
 			else {
