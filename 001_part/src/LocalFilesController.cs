@@ -26,12 +26,18 @@ public class LocalFilesController
             FileInfo fi = new FileInfo(url);
             string filename = fi.Name;
             string path = ParseDirectories(url);
-            FileStream fs = new FileStream(path + filename, FileMode.Create);
-            fs.Write(bytes, 0, bytes.Length);
-            fs.Flush();
-            fs.Close();
+            using (FileStream fs = new FileStream(path + filename, FileMode.Create))
+            {
+                fs.Write(bytes, 0, bytes.Length);
+                fs.Flush();
+                fs.Close();
+            }
         }
-        catch { }
+        catch (Exception e)
+        {
+            Debug.LogError(e);
+            try { File.Delete(GetLocalFilePath(url)); } catch { }
+        }
     }
 
     /// <summary>
@@ -84,7 +90,7 @@ public class LocalFilesController
 
             if (//图片存在，并且创建时间晚于远程文件
                 modelURLlFileInfo.Exists 
-                && modelURLlFileInfo.CreationTime > DateTime.Parse(imageData.createTime)
+                && (string.IsNullOrEmpty(imageData.createTime) || modelURLlFileInfo.CreationTime > DateTime.Parse(imageData.createTime))
                 && iconFileInfo.Exists
                 && dragIconFileInfo.Exists)
             {
