@@ -205,13 +205,13 @@ public class MaterialManager : MonoBehaviour
 		Dictionary<string, List<string>> p = obj as Dictionary<string, List<string>>;
 		string objId = p["objectId"][0];
 		GameObject go = HomeTypeCore.Utility.FindWithID(objId);
-		if(go == null)  return;
+		if(go == null)  { if(admin && replaceBatch != null) StartReplaceBatch(); return; }
 		
 		int floorLayer = LayerMask.NameToLayer(LayerName.Floor.ToString());
 		int elementLayer = LayerMask.NameToLayer(LayerName.Floor_Element.ToString());
 		
 		// Only objects on the Floor or Floor_Element layers take fixed materials.
-		if(go.layer != floorLayer && go.layer != elementLayer)  return;
+		if(go.layer != floorLayer && go.layer != elementLayer)  { if(admin && replaceBatch != null) StartReplaceBatch(); return; }
 		// Admin calls come from the batch chain, which runs while busy is already set.
 		if(Database.state.busy && !admin)  return;
 		
