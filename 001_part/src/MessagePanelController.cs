@@ -44,6 +44,7 @@ public class MessagePanelController : MonoBehaviour
     public void StartTime()
     {
         st = Time.time;
+        useTime = true;
     }
 
     public void CloseTime()
