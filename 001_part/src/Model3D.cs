@@ -1644,7 +1644,7 @@ public class Model3D
 
         int[] segment = Utility.GetSegmentIndexByWallName(wallNameInner);
         // The hole is added to holes only if IsAllowSetHole accepts the position.
-        HoleData hole = ReCreateHoleData(wall, segment, lp);
+        HoleData hole = wall != null ? ReCreateHoleData(wall, segment, lp) : null;
         List<int[]> only = new List<int[]>() { segment };
 
         // Nothing is rebuilt when the hole was rejected or no wall was found.
@@ -1823,8 +1823,8 @@ public class Model3D
             {
                 offsetFlooringAngularLine_outer = GetOffsetFlooringAngularLine(baseLine.moreOffsetPoints);
                 noOffsetFlooringAngularLine_outer = GetOffsetFlooringAngularLine(baseLine.offsetPoints);
-                // For open outlines, the outer skirting is redrawn with no segment filter.
-                CreateWallLine(0f, -Database.wallLineHeight, offsetFlooringAngularLine_outer, noOffsetFlooringAngularLine_outer, true, null);
+                // For open outlines, the outer skirting is redrawn for this segment only.
+                CreateWallLine(0f, -Database.wallLineHeight, offsetFlooringAngularLine_outer, noOffsetFlooringAngularLine_outer, true, only);
             }
 
             //4.创建门洞链接连接间缺
@@ -1889,6 +1889,10 @@ public class Model3D
 
             Vector3 doorPosInit = pos;
             Transform wall = root.transform.FindChild(wallName);
+            if (wall == null)
+            {
+                return null;
+            }
             // The position goes through a matrix built from the wall and root transforms before it
             // is measured against the segment, as in ReCreateHoleData.
             Matrix4x4 matWall = wall.localToWorldMatrix.transpose * root.transform.worldToLocalMatrix.transpose;
@@ -2063,8 +2067,8 @@ public class Model3D
 
             offsetFlooringAngularLine_outer = GetOffsetFlooringAngularLine(baseLine.moreOffsetPoints);
             noOffsetFlooringAngularLine_outer = GetOffsetFlooringAngularLine(baseLine.offsetPoints);
-            // Outer lines are redrawn for every segment, at the new height.
-            CreateWallLine(0, -lp.value, offsetFlooringAngularLine_outer, noOffsetFlooringAngularLine_outer, true, null);
+            // Outer lines are redrawn for this segment only, at the new height.
+            CreateWallLine(0, -lp.value, offsetFlooringAngularLine_outer, noOffsetFlooringAngularLine_outer, true, only);
         }
         else if (lp.wallName.IndexOf("other") >= 0)
         {
