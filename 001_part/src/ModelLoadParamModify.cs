@@ -147,7 +147,7 @@ public class ModelLoadParamModify {
     string[] Find(int p0Index, int p1Index) {
         // The pattern is used as a regular expression to find entries that adhere to this
         // polygon's inner wall between the two indices.
-        string s = "adhere=HomeRoot_" + p.id + "@True_wall_inner_" + p0Index + "," + p1Index;
+        string s = "adhere=HomeRoot_" + p.id + "@True_wall_inner_" + p0Index + "," + p1Index + "(?!\\d)";
         List<string> vs = new List<string>();
         for(var m = System.Text.RegularExpressions.Regex.Match(param, s);m.Success;m = m.NextMatch()) {
             // An entry spans from the last '(' before the match to the first ')' after it; the
