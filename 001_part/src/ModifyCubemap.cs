@@ -25,9 +25,16 @@ public class ModifyCubemap : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError(www.error);
+            www.Dispose();
+            yield break;
+        }
 
         AssetBundle bundle = null;
         byte[] result = CryptoHelp.DecryptFile(www.bytes);
+        www.Dispose();
 
         AssetBundleCreateRequest request = AssetBundle.CreateFromMemory(result);
         yield return request;
@@ -39,6 +46,10 @@ public class ModifyCubemap : MonoBehaviour
 
             bundle.Unload(false);
             Resources.UnloadUnusedAssets();
+        }
+        else if (bundle != null)
+        {
+            bundle.Unload(true);
         }
         www = null;
     }
