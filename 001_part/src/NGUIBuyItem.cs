@@ -117,10 +117,11 @@ public class NGUIBuyItem : MonoBehaviour
     public int GetNumber()
     {
         // Other types return 0, which lets the manager add up counts from every row without
-        // checking types. Text that is not a whole number makes int.Parse throw.
+        // checking types. Text that is not a whole number counts as 0.
         if (bd.type == BuyData.ObjectType.Furniture)
         {
-            return int.Parse(number.value);
+            int n;
+            return int.TryParse(number.value, out n) ? n : 0;
         }
         return 0;
     }
@@ -128,10 +129,11 @@ public class NGUIBuyItem : MonoBehaviour
     public float GetArea()
     {
         // Works like GetNumber for areas: 0 unless the row is a fixed material, and non-numeric
-        // text throws.
+        // text counts as 0.
         if (bd.type == BuyData.ObjectType.FixMaterial)
         {
-            return float.Parse(area.value);
+            float a;
+            return float.TryParse(area.value, out a) ? a : 0f;
         }
         return 0f;
     }
