@@ -953,10 +953,19 @@ public class NGUICommUIController : MonoBehaviour
 
         if (UnityEngine.Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            string thisname = "aaaa.png";
-            FileStream cache = new FileStream("d:/" + thisname, FileMode.Create);
-            cache.Write(Database.sceneSnapshot, 0, Database.sceneSnapshot.Length);
-            cache.Close();
+            try
+            {
+                string thisname = "aaaa.png";
+                using (FileStream cache = new FileStream("d:/" + thisname, FileMode.Create))
+                {
+                    cache.Write(Database.sceneSnapshot, 0, Database.sceneSnapshot.Length);
+                    cache.Close();
+                }
+            }
+            catch (System.Exception e)
+            {
+                Debug.Log(e.Message);
+            }
         }
 
         Invoke(handle, 0f);
@@ -1059,6 +1068,7 @@ public class NGUICommUIController : MonoBehaviour
                     v_angry = false;
                     v_warn = true;
                     v_message = "不能覆盖原文件！";
+                    v_returnState = UIState.Normal;
                     v_cancelbutton = false;
                     // SetState(Normal) clears any open window before the message is shown.
                     SetState(UIState.Normal);
@@ -1463,7 +1473,7 @@ public class NGUICommUIController : MonoBehaviour
         if (info.icon == (int)FileBrowserBase.Icon.File)
         {
             // 加载读取出的文件
-            currentPreivew = GetTargetPath(info.path);
+            currentPreivew = GetTargetPath(filebase.CurrentDirectory + "\\" + info.path);
             OnSelectPicture();
         }
         else
