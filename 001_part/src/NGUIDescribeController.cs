@@ -14,6 +14,7 @@ public class NGUIDescribeController : MonoBehaviour
     public Camera m_camera;
     public float openDelay;
 
+    [SerializeField]
     private float cloasDelay;
 
     private bool isEnable = false;
