@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 using UnityEngine;
@@ -110,10 +111,10 @@ public class NGUIDocManager
         XmlNodeList contaNodes = doc.GetElementsByTagName("container");
         if (contaNodes != null)
         {
-            foreach (XmlElement xe in contaNodes)
+            foreach (XmlElement xe in contaNodes.Cast<XmlElement>().ToList())
             {
                 XmlNodeList subObjNodes = xe.GetElementsByTagName("subObject");
-                foreach (XmlElement xeSub in subObjNodes)
+                foreach (XmlElement xeSub in subObjNodes.Cast<XmlElement>().ToList())
                 {
                     string adhere = xeSub.SelectSingleNode("adhere") != null ? xeSub.SelectSingleNode("adhere").InnerText : string.Empty; //HomeRoot_1@Face_Outer
                     if (adhere.IndexOf("terrain") >= 0)
@@ -149,6 +150,10 @@ public class NGUIDocManager
                     if (xeSub.SelectSingleNode("adhere") != null)
                     {
                         string adhere = xeSub.SelectSingleNode("adhere").InnerText;
+                        if (adhere.IndexOf("terrain") >= 0)
+                        {
+                            continue;
+                        }
                         if (!string.IsNullOrEmpty(adhere))
                         {
                             string[] aps = adhere.Split(new[] { '@' });
@@ -158,7 +163,7 @@ public class NGUIDocManager
                                 xeSub.SelectSingleNode("adhere").InnerText = adhere.Replace(id, polyIds[0]);
                             }
                         }
-                        else
+                        else if (polyIds.Count > 0)
                         {
                             xeSub.SelectSingleNode("adhere").InnerText = "HomeRoot_" + polyIds[0] + "@Face_Full";
                         }
@@ -200,12 +205,13 @@ public class NGUIDocManager
         XmlNodeList contaNodes = doc.GetElementsByTagName("container");
         if (contaNodes != null)
         {
-            foreach (XmlElement xe in contaNodes)
+            foreach (XmlElement xe in contaNodes.Cast<XmlElement>().ToList())
             {
                 XmlNodeList subObjNodes = xe.GetElementsByTagName("subObject");
-                foreach (XmlElement xeSub in subObjNodes)
+                foreach (XmlElement xeSub in subObjNodes.Cast<XmlElement>().ToList())
                 {
-                    xeSub.ParentNode.ParentNode.RemoveChild(xeSub.ParentNode);
+                    if (xeSub.ParentNode.ParentNode != null)
+                        xeSub.ParentNode.ParentNode.RemoveChild(xeSub.ParentNode);
                 }
             }
         }
