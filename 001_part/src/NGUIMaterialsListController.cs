@@ -166,10 +166,10 @@ public class NGUIMaterialsListController : MonoBehaviour
 		noData = true;
         ClearList();
 
-        if (jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
+        if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
             Debug.Log(jsonManager.rawString);
-            ids = JSonManager.ParseMaterialList(jsonManager.jsonData, out pageController.totalPage, out pageController.totalPage);
+            ids = JSonManager.ParseMaterialList(jsonManager.jsonData, out pageController.totalPage, out pageController.curPage);
 
             // The reply's paging values are written into pageController before the buttons are
             // drawn in CreateList.
