@@ -100,12 +100,18 @@ public class NGUINetShareController : MonoBehaviour
         }
         else if (type == NetOpType.CreateRoom)
         {
-            // Creates only when the name is not taken; a duplicate name does nothing further.
+            // Creates only when the name is not taken; a duplicate name hides the loader and sets
+            // noResult.
             if (!IsRoomExist(createRoomName))
             {
                 Database.clientType = ClientType.Master;
                 Database.netRoomName = createRoomName;
                 OnCreateRoom();
+            }
+            else
+            {
+                Database.commLoading.OnChange(1.0f, string.Empty);
+                noResult = true;
             }
         }
     }
@@ -113,6 +119,7 @@ public class NGUINetShareController : MonoBehaviour
     void List()
     {
         Database.commLoading.OnChange(1.0f, string.Empty);
+        ClearContainer();
 
         if (sroomInfo == null || sroomInfo.Count == 0)
         {
