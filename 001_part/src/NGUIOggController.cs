@@ -90,6 +90,8 @@ public class NGUIOggController : MonoBehaviour
     IEnumerator LoadMovieStream(string path)
     {
 
+        if (wReadMovie != null)
+            wReadMovie.Dispose();
         wReadMovie = new WWW(path);
         MovieTexture mMovie = wReadMovie.movie;
 
@@ -160,6 +162,12 @@ public class NGUIOggController : MonoBehaviour
     {
         StopAllCoroutines();
 
+        if (wReadMovie != null)
+        {
+            wReadMovie.Dispose();
+            wReadMovie = null;
+        }
+
         if (oggScreen != null)
             oggScreen.mainTexture = null;
 
@@ -180,6 +188,8 @@ public class NGUIOggController : MonoBehaviour
             }
 
             pauseTime = 0;
+
+            StopAllCoroutines();
 
             StartCoroutine(LoadMovieStream(oggPath));
         }
