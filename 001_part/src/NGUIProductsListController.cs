@@ -233,11 +233,10 @@ public class NGUIProductsListController : MonoBehaviour
 
         if (!string.IsNullOrEmpty(input.value))
         {
-            // Text that is not a number makes int.Parse throw; a number outside 1..totalPage is
-            // ignored.
-            int page = int.Parse(input.value);
+            // Text that is not a number, or a number outside 1..totalPage, is ignored.
+            int page;
 
-            if (page > 0 && page <= pageController.totalPage)
+            if (int.TryParse(input.value, out page) && page > 0 && page <= pageController.totalPage)
             {
                 GetJsonData(lastSelectID, page);
             }
