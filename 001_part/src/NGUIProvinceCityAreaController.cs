@@ -177,10 +177,9 @@ public class NGUIProvinceCityAreaController : MonoBehaviour
             runLine = "205";
 
             // 设置默认选中项
-            if (useDefault)
+            if (useDefault && Database.nguiDefaultCityIndex >= 0 && Database.nguiDefaultCityIndex < cityList.Count)
             {
-                // The default city index must be valid for this province's list; an exception here
-                // is caught below.
+                // The default city index is used only when it is valid for this province's list.
                 cList.value = cityList[Database.nguiDefaultCityIndex];
             }
             else
@@ -406,15 +405,20 @@ public class NGUIProvinceCityAreaController : MonoBehaviour
         // Moves the window by one entry in the scroll direction; Mathf.Sign returns 1 for zero.
         // Example: with 40 provinces and a window of 36, startIndex stays within 0..4.
         int add = (int)Mathf.Sign(pList.ScrollDelta);
-        startIndex = Mathf.Clamp(startIndex + add, 0, totalLength - dataLength);
+        startIndex = Mathf.Clamp(startIndex + add, 0, Mathf.Max(0, totalLength - dataLength));
 
 	    CreateProvinceList(provinceAllData, true);
     }
 
     public void OnReSetAllList()
     {
-        // Returns to the top of the province list and sets the selection again.
+        // Returns to the top of the province list, or to the default window, and sets the
+        // selection again.
         startIndex = 0;
+        if (useDefault)
+        {
+            Utility.GetListOffset(Database.nguiDefaultProvinceIndex, dataLength, totalLength, out startIndex, out offset);
+        }
 
         CreateProvinceList(provinceAllData, false);
     }
