@@ -65,7 +65,7 @@ public class NGUIRenderCameraController : MonoBehaviour
         }
         if (!iconContainer.gameObject.activeSelf)
         {
-            ShowHide();
+            NGUITools.SetActive(iconContainer, true);
         }
         // Old icons are removed first, so icon i always matches entry i of cis.
         Clear();
