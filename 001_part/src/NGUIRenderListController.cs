@@ -56,6 +56,7 @@ public class NGUIRenderListController : MonoBehaviour
         ClearContainer();
         pageController.ClearPageCodeObj();
         list = null;
+        curIndex = -1;
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
     }
@@ -237,10 +238,10 @@ public class NGUIRenderListController : MonoBehaviour
         UIInput input = obj.transform.FindChild("Page").GetComponent<UIInput>();
         if (!string.IsNullOrEmpty(input.value))
         {
-            // int.Parse throws on non-digit text. A number outside 1..totalPage is ignored, so
+            // Text that is not a valid int is ignored. A number outside 1..totalPage is ignored, so
             // with 5 pages, entering 7 does nothing.
-            int count = int.Parse(input.value);
-            if (count > 0 && count <= pageController.totalPage)
+            int count;
+            if (int.TryParse(input.value, out count) && count > 0 && count <= pageController.totalPage)
             {
                 ConditionSearch(count);
             }
