@@ -127,7 +127,9 @@ public class NGUIRightMenuController : MonoBehaviour
 	
 	public void OnSubmitWallHeight(string height)
 	{
-		float hValue = float.Parse(height)/100;
+		float hValue;
+		float.TryParse(height, out hValue);
+		hValue /= 100;
 		string commandStr = string.Empty;
 		
 		// Only heights above zero and below Database.defaultLayerHeight build a command, e.g. "35"
