@@ -13,6 +13,7 @@ public class NGUIRotationScaleController : UIDragDropItem
 	private float maxX;
 	private List<float> snapPoints;
 	private float snapThreshold;
+	private float rawX;
 	private float a,b;
 	private UILabel label;
 	private NGUIObjectTransform nguiObjectTransform;
@@ -48,7 +49,12 @@ public class NGUIRotationScaleController : UIDragDropItem
 	
 	protected override void OnDragDropMove (Vector3 delta)
 	{
+		float beforeX = transform.position.x;
 		base.OnDragDropMove (delta);
+		rawX = Mathf.Clamp(rawX + transform.position.x - beforeX, minX, maxX);
+		Vector3 raw = transform.position;
+		raw.x = rawX;
+		transform.position = raw;
 		HandleRotation(OnMove());
 	}
 	
@@ -124,6 +130,7 @@ public class NGUIRotationScaleController : UIDragDropItem
 	{
 		Debug.Log(transform.position);
 		base.OnDragDropStart ();
+		rawX = transform.position.x;
 	}
 	
 	protected override void OnDragDropRelease (GameObject surface)
