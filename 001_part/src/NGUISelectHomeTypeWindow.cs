@@ -319,7 +319,7 @@ public class NGUISelectHomeTypeWindow : MonoBehaviour
 		sc.roomType = tList.IndexOf(typeList.value);
 		sc.roomStyle = cList.IndexOf(styleList.value);
 		sc.roomSpace = sList.IndexOf(spaceList.value);
-		ConditionSearch(pageController.curPage, sc);
+		ConditionSearch(1, sc);
 	}
 
 	/// <summary>
@@ -567,6 +567,7 @@ public class NGUISelectHomeTypeWindow : MonoBehaviour
 		ClearContainer();
 		pageController.ClearPageCodeObj();
 		selectItem = null;
+		isDeleting = false;
 		Database.commLoading.OnChange(1, string.Empty);
 	}
 
