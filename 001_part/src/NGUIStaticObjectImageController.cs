@@ -24,6 +24,7 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
     private Bounds pos;
     private NGUICommUIController nguiCommUIController;
     private UITexture sampleTexture;
+    private bool panoShown;
 
     /// <summary>
     /// Stops pending downloads and drops the texture references before unloading unused assets, so
@@ -31,12 +32,21 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
     /// </summary>
     void OnDisable() {
         StopAllCoroutines();
-        ida = null;
         tex = null;
         texture = null;
         Resources.UnloadUnusedAssets();
 
         System.GC.Collect();
+    }
+
+    void OnEnable() {
+        if (nguiCommUIController == null || ida == null) return;
+        if (ida.isEnable) {
+            texture = GetComponent<UITexture>();
+            tex = texture.mainTexture;
+        } else {
+            StartCoroutine(Load());
+        }
     }
 
     void Start() {
@@ -47,6 +57,12 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
         // next line dereferences it.
         nguiCommUIController = (NGUICommUIController)FindObjectOfType(typeof(NGUICommUIController));
         nguiCommUIController.PanoReturnEvent += OnPanoReturn;
+    }
+
+    void OnDestroy() {
+        if (nguiCommUIController != null) {
+            nguiCommUIController.PanoReturnEvent -= OnPanoReturn;
+        }
     }
 
     IEnumerator Load() {
@@ -72,6 +88,7 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
 
             ida.isEnable = true;
         }
+        www.Dispose();
         www = null;
     }
 
@@ -173,6 +190,7 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
             ts.ResetToBeginning();
             ts.PlayForward();
         }
+        www.Dispose();
         // Runs even when the full image failed, so the zoomed thumbnail is still shown as the pop
         // layer.
         SampleVisible(true);
@@ -239,7 +257,8 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
         // earlier panorama.
         InitCubeTextures();
         // Each face downloads in its own coroutine and is applied whenever it finishes, in any
-        // order.
+        // order, while this panorama is still shown.
+        panoShown = true;
         foreach (var pano in ida.pano) {
             StartCoroutine(LoadPanoTexture(pano));
         }
@@ -257,9 +276,10 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
     IEnumerator LoadPanoTexture(RenderPanoListInfo p) {
         WWW www = new WWW(p.imageUrl);
         yield return www;
-        if (www.error == null && www.texture != null) {
+        if (panoShown && www.error == null && www.texture != null) {
             SetCubeTexture(p.position, www.texture);
         }
+        www.Dispose();
         www = null;
     }
 
@@ -280,6 +300,7 @@ public class NGUIStaticObjectImageController : MonoBehaviour {
 
     //全景图展示返回按钮事件
     void OnPanoReturn(System.Object sender) {
+        panoShown = false;
         // Clears every face texture so the downloaded panorama textures become unused and can be
         // unloaded.
         foreach (Transform child in nguiCommUIController.panoContainer.transform) {
