@@ -74,6 +74,7 @@ public class NGUISubmitRenderController : MonoBehaviour {
             controller.v_returnState = NGUICommUIController.UIState.Normal;
             controller.SetState(NGUICommUIController.UIState.Normal);
             controller.SetState(NGUICommUIController.UIState.VersatileMessage);
+            return;
         }
 
         roomId = Database.userInfo.curSaveRoomId;
