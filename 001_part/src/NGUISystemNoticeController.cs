@@ -47,6 +47,8 @@ public class NGUISystemNoticeController : NGUIListMaker {
         if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success) {
             list = JSonManager.ParseProclamationList(jsonManager.jsonData, out pageController.totalPage, out pageController.curPage);
             CreateList();
+        } else {
+            list = null;
         }
         // noResult is true when no list has been parsed or the parsed page is empty.
         noResult = (list == null || list.Count == 0) ? true : false;
@@ -61,6 +63,7 @@ public class NGUISystemNoticeController : NGUIListMaker {
         while (reader.Read()) {
             ids.Add(reader.GetString(0));
         }
+        reader.Close();
         foreach(ImageData data in list) {
             
             GameObject go = NGUITools.AddChild(listContainer, Resources.Load(contentPrefeb) as GameObject);
