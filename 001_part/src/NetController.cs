@@ -34,7 +34,7 @@ public class NetController : MonoBehaviour
 
     void OnDisable()
     {
-        if (Database.currentRs != null)
+        if (Database.currentRs != null && go != null)
         {
             Database.currentRs.position = go.transform.position;
             Database.currentRs.rotationAngle = lookCameraRig.transform.rotation.eulerAngles.y;
