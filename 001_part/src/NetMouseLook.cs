@@ -109,11 +109,12 @@ public class NetMouseLook : MonoBehaviour
                 curYRotation = Vector3.zero;
             }
         }
-        else if (axes == RotationAxes.MouseY && curXRotation != targetXRotation)
+        else if (axes != RotationAxes.MouseX && curXRotation != targetXRotation)
         {
             curXRotation = Vector3.Lerp(curXRotation, targetXRotation, Time.deltaTime * 2);
-            // Setting localEulerAngles replaces yaw and roll too, leaving only the eased pitch.
-            transform.localEulerAngles = curXRotation;
+            // In MouseY mode setting localEulerAngles replaces yaw and roll too, leaving only the
+            // eased pitch; in MouseXAndY mode the current yaw is kept.
+            transform.localEulerAngles = axes == RotationAxes.MouseY ? curXRotation : new Vector3(curXRotation.x, transform.localEulerAngles.y, 0);
             if (Vector3.Distance(curXRotation, targetXRotation) < 0.01f)
             {
                 curXRotation = targetXRotation;
