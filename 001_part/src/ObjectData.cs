@@ -241,16 +241,17 @@ public class ObjectData : MonoBehaviour
 		
 		yield return www;
 		
-		if(www.error == null && www.texture != null)
+		Texture2D downloaded = www.error == null ? www.texture : null;
+		if(downloaded != null)
 		{
 			// The downloaded image is copied into a new RGB24 texture with mipmaps, and the
 			// download's own texture is destroyed.
-			Texture2D tex = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, true);
+			Texture2D tex = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, true);
 			
-			tex.SetPixels(www.texture.GetPixels(0, 0, www.texture.width, www.texture.height));
+			tex.SetPixels(downloaded.GetPixels(0, 0, downloaded.width, downloaded.height));
 			tex.Apply();
 			
-			DestroyImmediate(www.texture, true);
+			DestroyImmediate(downloaded, true);
 			
 			if(allMaterials.ContainsKey(matName) && allMaterials[matName] != null && allMaterials[matName].HasProperty(channel))
 			{
@@ -283,7 +284,7 @@ public class ObjectData : MonoBehaviour
 		
 	public void ReplaceMaterials(List<MaterialParams> mps)
 	{
-		if(lp.mixPrams != null)
+		if(lp.mixPrams != null && mps != null)
 			Debug.LogError(lp.mixPrams.Count + "," + mps.Count);
 		
 		if(mps != null)
