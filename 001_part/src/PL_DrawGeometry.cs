@@ -11,7 +11,7 @@ public static class PL_DrawGeometry
         Vector3 v_1 = mesh.vertices[mesh.triangles[1]];
         Vector3 v_2 = mesh.vertices[mesh.triangles[2]];
         Vector3 n = Vector3.Cross(v_2 - v_0, v_1 - v_0).normalized;
-        Debug.LogError("n=" + n);
+        Debug.Log("n=" + n);
         if (n != normal)
         {
             List<int> mt = new List<int>();
@@ -47,8 +47,9 @@ public static class PL_DrawGeometry
             mesh.RecalculateNormals();
             return mesh;
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
             return null;
         }
     }
@@ -81,8 +82,9 @@ public static class PL_DrawGeometry
             mesh.RecalculateNormals();
             return mesh;
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
             return null;
         }
     }
@@ -108,8 +110,9 @@ public static class PL_DrawGeometry
             mesh.RecalculateNormals();
             return mesh;
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
             return null;
         }
     }
