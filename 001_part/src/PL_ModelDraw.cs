@@ -302,12 +302,21 @@ public class PL_ModelDraw
                 src = Utility.AddStaggeredHeight(wvs, model3d.staggeredLines[seg]);
             }
             src = Utility.AddStaggeredHeight(src, model3d.hangInTheAirHeight);
+            // The window rings move with the outline.
+            for (int k = 0; holes != null && k < holes.Count; k++)
+            {
+                if (model3d.staggeredLines.ContainsKey(seg))
+                {
+                    holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.staggeredLines[seg]);
+                }
+                holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.hangInTheAirHeight);
+            }
 
             List<Vector3> mesh;
             int[] meshtris;
             // Triangulates the outline, with any door notches included, together with the window
             // rings as holes.
-            UnityTriangulate.GetMesh(wvs, holes, out mesh, out meshtris);
+            UnityTriangulate.GetMesh(src, holes, out mesh, out meshtris);
 
             bool hide = CheckSegmentIsHide(i, next);
             string hidestr = hide ? "hide_" : string.Empty;
@@ -399,10 +408,19 @@ public class PL_ModelDraw
                 src = Utility.AddStaggeredHeight(wvs, model3d.staggeredLines[seg]);
             }
             src = Utility.AddStaggeredHeight(src, model3d.hangInTheAirHeight);
+            // The window rings move with the outline.
+            for (int k = 0; holes != null && k < holes.Count; k++)
+            {
+                if (model3d.staggeredLines.ContainsKey(seg))
+                {
+                    holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.staggeredLines[seg]);
+                }
+                holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.hangInTheAirHeight);
+            }
 
             List<Vector3> mesh;
             int[] meshtris;
-            UnityTriangulate.GetMesh(wvs, holes, out mesh, out meshtris);
+            UnityTriangulate.GetMesh(src, holes, out mesh, out meshtris);
 
             bool hide = CheckSegmentIsHide(i, next);
             string hidestr = hide ? "hide_" : string.Empty;
@@ -1017,6 +1035,8 @@ public class PL_ModelDraw
                 holes.AddRange(Utility.GetSkyHoles(index, model3d.holes).ToArray<Vector3[]>());
 
                 PolygonOperation.ClipDifference(li, holes, out nvs, out ts);
+                if (nvs == null)
+                    nvs = new Vector3[0];
                 List<int> obypm = new List<int>();
                 if (ts != null)
                 {
@@ -1194,6 +1214,7 @@ public class PL_ModelDraw
             return;
         LoopData ld = new LoopData(model3d.vs.Count);
         ld.isLoop = model3d.isLoop;
+        float zToDefault = zTo;
         foreach (KeyValuePair<int, List<Vector3>> item in offset)
         {
             // With a filter, a segment is drawn only when [key, next key] is listed, the same rule
@@ -1228,6 +1249,7 @@ public class PL_ModelDraw
             // A per-segment height replaces zTo when the list has an entry for this key; reverse
             // selects the outside heights. The value is negated because heights are negative z, so
             // a stored 0.1 gives zTo = −0.1.
+            zTo = zToDefault;
             if (offsetHeights != null && item.Key < offsetHeights.Count)
             {
                 zTo = -offsetHeights[item.Key];
@@ -1346,9 +1368,9 @@ public class PL_ModelDraw
                     pvs = Utility.AddStaggeredHeight(pvs, model3d.staggeredLines[seg]).ToArray();
                 }
 
-                // The hide lookup uses key + 1, not NextNode, so the pair matched in
-                // balconyVsIndex is (key, key + 1).
-                bool hide = CheckSegmentIsHide(item.Key, item.Key + 1);
+                // The hide lookup uses NextNode, like the walls, so the pair matched in
+                // balconyVsIndex is (key, NextNode(key)).
+                bool hide = CheckSegmentIsHide(item.Key, ld.NextNode(item.Key));
                 string hidestr = hide ? "hide_" : string.Empty;
                 string name = model3d.isLoop + "_wall_footLine_" + temp + hidestr + item.Key + "," + ld.NextNode(item.Key);
 
