@@ -231,8 +231,8 @@ public class PL_Polygon {
             {
                 // The count tested is slot 0, the difference. Example: a small square strictly
                 // inside a big one reaches here with an outer ring plus a hole and is reported as
-                // OutsideSeparate.
-                state = PolyPositionState.OutsideSeparate;
+                // InsideSeparate.
+                state = PolyPositionState.InsideSeparate;
             }
             else
             {
@@ -1022,6 +1022,7 @@ public class PL_Polygon {
         System.Collections.Generic.List<UnityEngine.Vector3> rvs = Utility.CopyVectorList(vs);
         HomeTypeCore.LoopData loopData = new HomeTypeCore.LoopData(vs.Count);
         loopData.isLoop = isLoop;
+        int[] added = new int[vs.Count];
         foreach (UnityEngine.Vector3 v in vs)
         {
             for (int i = 0; i < vs.Count; i++)
@@ -1033,7 +1034,8 @@ public class PL_Polygon {
                     UnityEngine.Vector3 footpoint = HomeTypeCore.GeometryLib.GetFootpoint(v, vs[i], vs[next], out t);
                     if (t > 0.2f && t < 0.9f && UnityEngine.Vector3.Distance(footpoint, v) < 0.2f)//有一个点在线上，该点到垂足的距离在一定范围，且是线段上的点，
                     {
-                        rvs.Insert(next, v);
+                        rvs.Insert(CurrentIndex(added, next), v);
+                        added[next]++;
                         // On a horizontal edge the copy's start vertex of that edge is raised by
                         // 0.001, which is 10 integer units after scaling, so the edge is no longer
                         // exactly horizontal.
@@ -1041,7 +1043,7 @@ public class PL_Polygon {
                         {
                             UnityEngine.Vector3 np = vs[i];
                             np.y = np.y + 0.001f;
-                            rvs[i] = np;
+                            rvs[CurrentIndex(added, i)] = np;
                         }
 
                     }
@@ -1050,6 +1052,16 @@ public class PL_Polygon {
 
         }
         return rvs;
+    }
+
+    private static int CurrentIndex(int[] added, int original)
+    {
+        int index = original;
+        for (int k = 0; k <= original; k++)
+        {
+            index += added[k];
+        }
+        return index;
     }
 
     /// <summary>
