@@ -1558,11 +1558,11 @@ public class Polygon
         Quaternion rota = Quaternion.AngleAxis(90, Vector3.right);
         if (dwp.stairsType == StairsType.L)
         {
-            sd.worldCenter = rota * ((vvs[0] + vvs[3]) / 2); //UI提示用的编辑模型
+            sd.worldCenter = rota * ((sd.drawIcon[0] + sd.drawIcon[3]) / 2); //UI提示用的编辑模型
         }
         else if (dwp.stairsType == StairsType.I)
         {
-            sd.worldCenter = rota * ((vvs[0] + vvs[2]) / 2);
+            sd.worldCenter = rota * ((sd.drawIcon[0] + sd.drawIcon[2]) / 2);
         }
         sd.worldRotation = Quaternion.identity;
         sd.roatateAngle = dwp.roatateAngle;
