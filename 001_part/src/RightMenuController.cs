@@ -48,11 +48,12 @@ public class RightMenuController : MonoBehaviour
 		Debug.Log(collider);
 
 		// Colliders that match no menu kind return early and leave the menu unchanged.
-		type = GetType(collider);
+		PopType newType = GetType(collider);
 
-		if (type == PopType.Empty)
+		if (newType == PopType.Empty)
 			return;
 
+		type = newType;
 		currentObj = collider.gameObject;
 
 		LoadFrefab(type);
