@@ -44,9 +44,15 @@ public class SceneManager : MonoBehaviour
 			if(Application.platform == RuntimePlatform.WindowsEditor)
 			{
 				string thisname = "aaaa.png";
-				FileStream file = new FileStream("d:/" + thisname, FileMode.Create);
-				file.Write(bytes, 0, bytes.Length);
-				file.Close();
+				try
+				{
+					using(FileStream file = new FileStream("d:/" + thisname, FileMode.Create))
+					{
+						file.Write(bytes, 0, bytes.Length);
+					}
+				}
+				catch(IOException) {}
+				catch(UnauthorizedAccessException) {}
 			}
 			
 			if(url == string.Empty)
