@@ -50,10 +50,11 @@ public class StencilManager : MonoBehaviour
         WWW www = new WWW(url);
 
         yield return www;
-        if (www.error == null && www.texture != null)
+        Texture2D tex = www.error == null ? www.texture : null;
+        if (tex != null)
         {
-            mat.mainTexture = www.texture;
-            stencil.transform.localScale = Utility.ScalePicture(www.texture.width, www.texture.height, 100);
+            mat.mainTexture = tex;
+            stencil.transform.localScale = Utility.ScalePicture(tex.width, tex.height, 100);
             // The plane is centred under the design camera in x and y and keeps its own z, so it
             // stays at its depth.
             stencil.transform.position = new Vector3(camera.transform.position.x, camera.transform.position.y,
