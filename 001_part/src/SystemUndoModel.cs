@@ -223,15 +223,15 @@ public class SystemUndoModel : SystemUndoBase<StatePackageModel>
         }
         else if (dir == 1)
         {
-            // This command carries fewer fields than the one in HandlerDeleteModel, and position,
-            // rotation and scale use their default string forms.
+            // This command carries fewer fields than the one in HandlerDeleteModel; as there,
+            // position and rotation use Database.floatPrecision and scale the default string form.
             string content = "command=BatchLoad;content=(";
             content += "mid=" + sp.lp.mid;
             content += ";url=" + sp.lp.url;
             content += ";objLayer=" + sp.lp.objLayer;
             content += ";animType=" + sp.lp.animType;
-            content += ";position=" + sp.modelPosition;
-            content += ";rotation=" + sp.modelRotation;
+            content += ";position=" + HomeTypeCore.Utility.Vector3ToString(sp.modelPosition, Database.floatPrecision);
+            content += ";rotation=" + Utility.QuaternionToComponentString(sp.modelRotation, Database.floatPrecision);
             content += ";scale=" + sp.modelScale;
             content += ";atBuildLayer=" + sp.lp.atBuildLayer;
             content += ";adhere=" + sp.lp.adhere;
