@@ -156,12 +156,12 @@ public class TerrainController : MonoBehaviour
             {
                 if (draw.AllowPutGrass(x, y, data.detailWidth, data.detailHeight))
                 {
-                    v[x, y] = 1;
+                    v[y, x] = 1;
                 }
                 else
                 {
                    
-                    v[x, y] = 0;
+                    v[y, x] = 0;
                 }
 
             }
