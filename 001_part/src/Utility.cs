@@ -812,9 +812,9 @@ public static partial class Utility {
                 // reads it; MemoryStream.ToArray still works after the stream is closed.
                 xtw.Close();
 
-                // 将XmlTextWriter的内容流转换成byte[], 用GB2312编码显示为string返回
+                // 将XmlTextWriter的内容流转换成byte[], 用UTF-8编码显示为string返回
                 byte[] docByte = mStream.ToArray();
-                xmlStr = System.Text.Encoding.Default.GetString(docByte);
+                xmlStr = System.Text.Encoding.UTF8.GetString(docByte);
             }
         }
         return xmlStr;
@@ -1331,7 +1331,7 @@ public static partial class Utility {
             result.x = wLimit;
         }
         if (result.y > hLimit) {
-            result.x = hLimit / result.y;
+            result.x = result.x * hLimit / result.y;
             result.y = hLimit;
         }
         return result;
