@@ -172,7 +172,7 @@ public static partial class Utility {
     public static string FloatArrToString(List<float> arr, string floatPrecision) {
         List<string> list = new List<string>();
         foreach (float value in arr) {
-            list.Add(value.ToString(floatPrecision));
+            list.Add(value.ToString(floatPrecision, System.Globalization.CultureInfo.InvariantCulture));
         }
         return string.Join(",", list.ToArray());
     }
@@ -185,7 +185,7 @@ public static partial class Utility {
         List<float> vs = new List<float>();
         string[] ss = s.Split(',');
         foreach (string component in ss) {
-            vs.Add(float.Parse(component));
+            vs.Add(float.Parse(component, System.Globalization.CultureInfo.InvariantCulture));
         }
         return vs;
     }
