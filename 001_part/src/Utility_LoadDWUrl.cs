@@ -151,8 +151,6 @@ public static partial class Utility {
                     + ";adhere=" + "HomeRoot_" + p.id + "@room"
                     + ");";
 
-                    command += ");";
-
                     for (int i = 0; i < sData.tilingNum; i++) {
                         // Step i turns by roatateAngle*(i+1) on top of the base and sits at (0,
                         // baseRise + i*stepRise, baseLength + i*stepLength) in the base frame.
@@ -172,8 +170,6 @@ public static partial class Utility {
                         + ";atBuildLayer=" + p.buildLayer
                         + ";adhere=" + "HomeRoot_" + p.id + "@room"
                         + ");";
-
-                        command += ");";
                     }
 
                     if (!string.IsNullOrEmpty(sData.fenceModelurl)) {
@@ -194,8 +190,6 @@ public static partial class Utility {
                         + ";atBuildLayer=" + p.buildLayer
                         + ";adhere=" + "HomeRoot_" + p.id + "@room"
                         + ");";
-
-                        command += ");";
                     }
                 }
             }
