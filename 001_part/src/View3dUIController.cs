@@ -79,8 +79,9 @@ public class View3dUIController : MonoBehaviour
             p.defaultLight = string.Empty;
         }
 
-        // This reads polygons[0], so an empty polygon list throws before the level load.
-        Debug.Log(Database.pd.polygons[0].wallInnerObjsMat + "," + Database.pd.polygons[0].wallLineHeights);
+        // The first polygon's materials are logged when there is one.
+        if (Database.pd.polygons.Count > 0)
+            Debug.Log(Database.pd.polygons[0].wallInnerObjsMat + "," + Database.pd.polygons[0].wallLineHeights);
         Application.LoadLevel(Database.isTouch + "HomeDesign");
 
     }
@@ -155,12 +156,12 @@ public class View3dUIController : MonoBehaviour
 
         WWW www = new WWW(url);
         yield return www;
-        // The current plan is dropped and busy is cleared whether or not the download failed; on
-        // error no scene loads and Database.pd stays null.
-        Database.pd = null;
+        // Busy is cleared whether or not the download failed; the current plan is dropped only
+        // when the download succeeded, so on error no scene loads and Database.pd is kept.
         Database.state.busy = false;
         if (null == www.error)
         {
+            Database.pd = null;
             
             Database.userRenderCameras.Clear();
             Database.curSelectCameraInfos.Clear();
