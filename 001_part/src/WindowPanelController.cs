@@ -43,7 +43,7 @@ public class WindowPanelController : PanelController
 		{
 			// The previous mouse-follow icon is hidden before this one replaces it.
 			CameraDesignController.mouseFollow.gameObject.SetActive(false);
-			CameraDesignController.mouseFollow.pixelInset = new Rect(0, 0, CameraDesignController.mouseFollow.pixelInset.x, CameraDesignController.mouseFollow.pixelInset.y);
+			CameraDesignController.mouseFollow.pixelInset = new Rect(0, 0, CameraDesignController.mouseFollow.pixelInset.width, CameraDesignController.mouseFollow.pixelInset.height);
 		}
 		
 		CameraDesignController.mouseFollow = window;
