@@ -561,7 +561,8 @@ public class XMLManager
                         string[] ids = adhere.Split('@');
                         if (pd.idKeys.ContainsKey(ids[0]))
                         {
-                            adhere = adhere.Replace(ids[0], pd.idKeys[ids[0]]);
+                            ids[0] = pd.idKeys[ids[0]];
+                            adhere = string.Join("@", ids);
                             subObject.SelectSingleNode("adhere").InnerText = adhere;
                         }
                     }
@@ -585,7 +586,7 @@ public class XMLManager
     private string GetXMLString(XmlDocument doc)
     {
         // Renders the document with indentation into an in-memory buffer and decodes the bytes
-        // with the platform default encoding. The writer is created with a null encoding, which
+        // as UTF-8. The writer is created with a null encoding, which
         // XmlTextWriter treats as UTF-8.
         string xmlString = string.Empty;
         MemoryStream ms = new MemoryStream();
@@ -597,7 +598,7 @@ public class XMLManager
             // complete output.
             xtw.Close();
             byte[] buffer = ms.ToArray();
-            xmlString = System.Text.Encoding.Default.GetString(buffer);
+            xmlString = System.Text.Encoding.UTF8.GetString(buffer);
         }
         return xmlString;
     }
@@ -737,7 +738,8 @@ public class XMLManager
                     }
                 }
             }
-            center = center/(float)count;
+            if (count > 0)
+                center = center/(float)count;
             models = string.Join(";", m.ToArray());
         }
         catch(Exception e)
