@@ -51,9 +51,9 @@ namespace HomeTypeCore
         {
             var v = Vector4.Lerp(RectToVector4(startRect), RectToVector4(endRect), Time.deltaTime * 5);
             startRect = Vector4ToRect(v);
-            // Only height is checked before snapping, and interval set to 1 marks the rectangle as
+            // All four edges are checked before snapping, and interval set to 1 marks the rectangle as
             // finished.
-            if (Mathf.Abs(startRect.height - endRect.height) < 0.00001f)
+            if ((RectToVector4(startRect) - RectToVector4(endRect)).magnitude < 0.00001f)
             {
                 startRect = endRect;
                 interval = 1;
