@@ -407,9 +407,8 @@ namespace HomeTypeCore
                     Set(p0, p2, c1);
             }
 
-            // This position leaves out start, so the two rings mark the grid's centre only when
-            // start is the origin, and they sit at z 0.
-            Vector3 start01 = new Vector3(nX * deltaX / 2f, nY * deltaY / 2f);
+            // The two rings mark the grid's centre, at the z of start.
+            Vector3 start01 = start + new Vector3(nX * deltaX / 2f, nY * deltaY / 2f, 0);
             SetCircle(start01, 0.1f, c1);
             SetCircle(start01, 0.05f, c1);
         }
