@@ -163,11 +163,12 @@ namespace HomeTypeCore {
                 }
             }
             foreach (T v in _removeArray) {
+                // floatPointer drops once per removed step that was applied, and pointer then
+                // rests on the last applied step that remains.
+                if (undoStack.IndexOf(v) < floatPointer) floatPointer--;
                 undoStack.Remove(v);
-                // pointer drops once per removed step wherever it sat, while floatPointer is not
-                // changed.
-                pointer--;
             }
+            pointer = Math.Max(0, (int)(floatPointer - 0.5f));
         }
         public static void ModifyId(int fromId,int toId) {
             foreach (T v in undoStack) {
