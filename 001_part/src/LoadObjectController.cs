@@ -478,6 +478,10 @@ public class LoadObjectController : LoadController
                 batchParamsString.Add(s + tem);
             }
         }
+        else
+        {
+            batchParamsString = null;
+        }
 
         curBatchIndex = -1;
         BatchComplete(admin);
@@ -502,7 +506,7 @@ public class LoadObjectController : LoadController
             Database.isBatching = false;
             if (Database.matURLLoadCount == 0)
             {
-                Database.state.busy = !admin;
+                Database.state.busy = false;
 #if DEBUG
                 Debug.LogError("Database.batchReturnInfo=" + Database.batchReturnInfo);
 #endif
