@@ -1003,6 +1003,7 @@ public class CameraDesignController : MonoBehaviour
     /// </summary>
     public bool AllowToD3()
     {
+        if (Database.pd == null) Database.pd = new ProductData();
         HomeTypeDataState state = Database.pd.HandleHomeTypeData(polygons);
         if (state == HomeTypeDataState.NoRoom)
         {
