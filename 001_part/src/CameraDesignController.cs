@@ -310,7 +310,7 @@ public class CameraDesignController : MonoBehaviour
     /// </summary>
     void OnCallback_City()
     {
-        if (jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
+        if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
             Dictionary<string, string> city = JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]);
             string[] all = new string[city.Count];
@@ -1071,7 +1071,7 @@ public class CameraDesignController : MonoBehaviour
     /// </summary>
     void OnCallback_LoadHomeData()
     {
-        if (jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
+        if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
             Database.userInfo.roomName = jsonManager.jsonData["roomInfo"]["roomName"].ToString();
             string url = jsonManager.jsonData["roomInfo"]["xmlUrl"].ToString();

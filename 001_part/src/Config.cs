@@ -340,7 +340,7 @@ public class Config : MonoBehaviour
 	}
 
 	void OnCallback_City() {
-		if (jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
+		if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
 		{
 			Database.cityList.Add(provinceKeyList[curIndex], JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]));
 			if (curIndex > 0) {

@@ -63,7 +63,7 @@ public class NGUIFeedbackController : UnityEngine.MonoBehaviour
     /// </summary>
     private void Feedback_Callback()
     {
-        if (this.jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
+        if (this.jsonManager.jsonData != null && this.jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
             controller.v_joy = true;
             controller.v_angry = false;
