@@ -588,14 +588,15 @@ public class NGUISelectHomeTypeWindow : MonoBehaviour
 	/// <param name="obj"></param>
 	public void OnGoto(GameObject obj)
 	{
-		// Reads the "Page" child input; numbers outside 1 to totalPage are ignored.
+		// Reads the "Page" child input; text that is not a number, or a number outside 1 to
+		// totalPage, is ignored.
 		UIInput input = obj.transform.FindChild("Page").GetComponent<UIInput>();
 
 		if (!string.IsNullOrEmpty(input.value))
 		{
-			int page = int.Parse(input.value);
+			int page;
 
-			if (page > 0 && page <= pageController.totalPage)
+			if (int.TryParse(input.value, out page) && page > 0 && page <= pageController.totalPage)
 				ConditionSearch(page, sc);
 		}
 	}
