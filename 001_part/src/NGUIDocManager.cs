@@ -160,7 +160,8 @@ public class NGUIDocManager
                             string id = aps[0].Replace("HomeRoot_", string.Empty);//去除HomeRoot_字符串 保留出id值
                             if (!polyIds.Contains(id) && polyIds.Count > 0)
                             {
-                                xeSub.SelectSingleNode("adhere").InnerText = adhere.Replace(id, polyIds[0]);
+                                aps[0] = aps[0].Replace(id, polyIds[0]);
+                                xeSub.SelectSingleNode("adhere").InnerText = string.Join("@", aps);
                             }
                         }
                         else if (polyIds.Count > 0)
