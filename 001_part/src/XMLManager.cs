@@ -605,16 +605,22 @@ public class XMLManager
 
     /// <summary>
     /// Writes the document, indented, to the given path and replaces any existing file; within this
-    /// class it is called only for the Windows-editor copies.
+    /// class it is called only for the Windows-editor copies. A path that cannot be written, such
+    /// as a missing D: drive, is skipped.
     /// </summary>
     private void SaveXML(string path, XmlDocument doc)
     {
-        using (XmlTextWriter xtw = new XmlTextWriter(path, null))
+        try
         {
-            xtw.Formatting = Formatting.Indented;
-            doc.WriteContentTo(xtw);
-            xtw.Close();
+            using (XmlTextWriter xtw = new XmlTextWriter(path, null))
+            {
+                xtw.Formatting = Formatting.Indented;
+                doc.WriteContentTo(xtw);
+                xtw.Close();
+            }
         }
+        catch (IOException) { }
+        catch (UnauthorizedAccessException) { }
     }
 
     /// <summary>
