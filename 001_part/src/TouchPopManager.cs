@@ -59,11 +59,11 @@ public class TouchPopManager : MonoBehaviour
         tempRect.width = Screen.width - 340 - 250 - popWidth;
         tempRect.height = Screen.height - 270 - popHeight;
 
-        // With 360x410 this rect spans x 760 to Screen.width-180 and y 375 to Screen.height-305.
+        // With 360x410 this rect spans x 940 to Screen.width-180 and y 375 to Screen.height-305.
         Rect tempRect2 = new Rect();
-        tempRect2.x = 760;
+        tempRect2.x = 760 + (float)popWidth * 0.5f;
         tempRect2.y = 170 + (float)popHeight * 0.5f;
-        tempRect2.width = Screen.width - 760 - (float)popWidth * 0.5f;
+        tempRect2.width = Screen.width - 760 - (float)popWidth;
         tempRect2.height = Screen.height - 170 - 100 - popHeight;
 
         showRects = new Rect[2];
