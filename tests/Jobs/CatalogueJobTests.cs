@@ -215,6 +215,12 @@ public class CatalogueJobTests
             MeshFilter[] lines = cvc.model3ds[0].root.GetComponentsInChildren<MeshFilter>();
             Assert.Equal(0.12f, lines.Single(f => f.name.EndsWith("wall_footLine_0,1")).renderer.bounds.max.y, 3);
             Assert.Equal(0.15f, lines.Single(f => f.name.EndsWith("wall_footLine_1,2")).renderer.bounds.max.y, 3);
+            // An emptied field changes nothing, and the menu still closes.
+            menu = RightClick(cvc.model3ds[0].root.transform.Find("True_wall_footLine_0,1").collider);
+            panel.Find("Height").GetComponent<UIInput>().value = "";
+            Catalogue.Click(panel.Find("OK").gameObject);
+            Assert.True(run.Until(() => !menu.gameObject.activeSelf, 10));
+            Assert.Equal(0.12f, cvc.model3ds[0].GetFootHeight("True_wall_footLine_0,1"), 3);
         }
     }
 

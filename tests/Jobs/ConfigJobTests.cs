@@ -52,6 +52,26 @@ public class ConfigJobTests
     }
 
     [Fact]
+    public void J11_AUserCityOutsideItsProvincesListStillReachesTheHub()
+    {
+        using (JobRun run = new JobRun())
+        {
+            run.Server.Register("diy3d_queryCityWeather", delegate (Server.Call c)
+            {
+                LitJson.JsonData r = Server.Reference.QueryCityWeather(c);
+                r["city"] = "110999";
+                return r;
+            });
+            Database.provinceList = null;
+            Database.cityWeather = null;
+            Database.nguiDefaultCityIndex = -1;
+            run.ToConfig();
+
+            Assert.True(run.Until(() => Application.loadedLevelName == "UI_Comm"), "stopped in " + Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
     public void J11_AFailingCallShowsTheTimeoutPanel()
     {
         using (JobRun run = new JobRun())

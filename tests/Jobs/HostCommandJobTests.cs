@@ -144,6 +144,22 @@ public class HostCommandJobTests
     }
 
     [Fact]
+    public void J71_ABatchWithoutContentLoadsNothingAgainAndLeavesTheSceneFree()
+    {
+        using (JobRun run = new JobRun())
+        {
+            PlanFile.To3D(run);
+            foreach (string command in new[] { "command=BatchLoad", "command=SynBatchLoad" })
+            {
+                Send(command);
+                run.Frames(60);
+                Assert.False(Database.state.busy, command);
+                Assert.Single(Catalogue.Loaded("Door1"));
+            }
+        }
+    }
+
+    [Fact]
     public void AMissingOrEmptySceneXmlAndARefusedPostAreReported()
     {
         using (JobRun run = new JobRun())

@@ -78,6 +78,9 @@ public class PlanEditorJobTests
             run.Drag(P(1f, 1f), P(3f, 2f));
             Assert.Equal(-2f, cam.transform.position.x, 3);
             Assert.Equal(-1f, cam.transform.position.y, 3);
+            // The middle button pans too.
+            run.Drag(P(1f, 1f), P(2f, 1f), 2);
+            Assert.Equal(-3f, cam.transform.position.x, 3);
 
             Input.SetAxis("Mouse ScrollWheel", 2f);
             run.Frames(40);

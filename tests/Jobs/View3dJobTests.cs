@@ -48,13 +48,14 @@ public class View3dJobTests
     {
         using (JobRun run = new JobRun())
         {
-            run.ToConfig();
-            Assert.True(run.Until(() => Application.loadedLevelName == "HomeDesign", 4000));
+            run.ToPlan();
 
             JobRun.Press("OnEnterRoom");
             Assert.True(run.Until(() => JobRun.Shows("NoRoom")));
             run.Frames(5);
             Assert.Equal("HomeDesign", Application.loadedLevelName);
+            // The editor runs on: its time, stopped while the plan was packed, goes again.
+            Assert.Equal(1f, Time.timeScale);
             // The message's close button closes it.
             Object.FindObjectOfType<NGUICommUIController>().OnCloseWindow();
             Assert.False(JobRun.Shows("NoRoom"));
