@@ -231,8 +231,8 @@ public partial class CameraViewController : MonoBehaviour {
 		LightmapSettings.lightmapsMode = Database.lightmapsMode;
 		Debug.Log("lightmapsModestring" + Database.lightmapsMode);
 		
-		Database.aaa = new GameObject("aaa");
-		Database.aaa.transform.rotation = Quaternion.identity;
+		Database.groupPivot = new GameObject("groupPivot");
+		Database.groupPivot.transform.rotation = Quaternion.identity;
 		
 		// Separate line set for the render-camera path, so LinkCameras can clear it without
 		// touching the selection lines in glDrawLine.

@@ -814,8 +814,8 @@ public class Database
     /// </summary>
     public static Matrix4x4 suitMatToLocal;
     public static Matrix4x4 suitMatToWorld;
-    public static GameObject aaa;
-    public static Quaternion aaaq;
+    public static GameObject groupPivot;
+    public static Quaternion groupRotation;
     /// <summary>
     /// Two separate camera records: the max_ fields hold position, target and field of view, and
     /// the u_ fields hold position, two rotations and target; all start zeroed.

@@ -417,13 +417,14 @@ public class LoadController : MonoBehaviour
 
                 newObj.transform.localScale = lp.scale;
 
-                // Parenting under Database.aaa at identity and then restoring aaaq turns the clone
-                // by aaaq around that object's pivot, because reparenting keeps world transforms.
-                if (Database.aaa.transform.rotation != Quaternion.identity)
+                // Parenting under Database.groupPivot at identity and then restoring groupRotation
+                // turns the clone by groupRotation around that object's pivot, because reparenting
+                // keeps world transforms.
+                if (Database.groupPivot.transform.rotation != Quaternion.identity)
                 {
-                    Database.aaa.transform.rotation = Quaternion.identity;
-                    newObj.transform.parent = Database.aaa.transform;
-                    Database.aaa.transform.rotation = Database.aaaq;
+                    Database.groupPivot.transform.rotation = Quaternion.identity;
+                    newObj.transform.parent = Database.groupPivot.transform;
+                    Database.groupPivot.transform.rotation = Database.groupRotation;
                     newObj.transform.parent = parentObj.transform;
                 }
                 newObj.transform.parent = parentObj.transform;

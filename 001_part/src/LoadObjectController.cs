@@ -134,11 +134,11 @@ public class LoadObjectController : LoadController
                 obj.transform.position = lp.position + lp.offsetPosition;
                 obj.transform.localScale = lp.scale;
 
-                if (Database.aaa.transform.rotation != Quaternion.identity)
+                if (Database.groupPivot.transform.rotation != Quaternion.identity)
                 {
-                    Database.aaa.transform.rotation = Quaternion.identity;
-                    obj.transform.parent = Database.aaa.transform;
-                    Database.aaa.transform.rotation = Database.aaaq;
+                    Database.groupPivot.transform.rotation = Quaternion.identity;
+                    obj.transform.parent = Database.groupPivot.transform;
+                    Database.groupPivot.transform.rotation = Database.groupRotation;
                     obj.transform.parent = container.transform;
                 }
 
@@ -699,11 +699,11 @@ public class LoadObjectController : LoadController
                 obj.transform.position = lp.position + lp.offsetPosition;
                 obj.transform.localScale = lp.scale;
 
-                if (Database.aaa.transform.rotation != Quaternion.identity)
+                if (Database.groupPivot.transform.rotation != Quaternion.identity)
                 {
-                    Database.aaa.transform.rotation = Quaternion.identity;
-                    obj.transform.parent = Database.aaa.transform;
-                    Database.aaa.transform.rotation = Database.aaaq;
+                    Database.groupPivot.transform.rotation = Quaternion.identity;
+                    obj.transform.parent = Database.groupPivot.transform;
+                    Database.groupPivot.transform.rotation = Database.groupRotation;
                     obj.transform.parent = container.transform;
                 }
 

@@ -5,7 +5,7 @@
  * attachment target, layer, position, rotation and ids to the dropped command. It then adjusts
  * some commands: BatchLoad gets offsets from its saved center, ChangeCubemap is remembered,
  * fixed-material changes on circular posts expand into a batch, and other material changes are
- * recorded for undo. Database.aaa is reset on every drop and positioned only for BatchLoad.
+ * recorded for undo. Database.groupPivot is reset on every drop and positioned only for BatchLoad.
  */
 using UnityEngine;
 using HomeTypeCore;
@@ -150,8 +150,8 @@ public class ViewEventManager : MonoBehaviour
                 }
             }
             // Reset on every drop; only the BatchLoad branch moves it again.
-            Database.aaa.transform.position = Vector3.zero;
-            Database.aaa.transform.rotation = Quaternion.identity;
+            Database.groupPivot.transform.position = Vector3.zero;
+            Database.groupPivot.transform.rotation = Quaternion.identity;
 
             if (str.IndexOf("BatchLoad") >= 0)
             {
@@ -197,7 +197,7 @@ public class ViewEventManager : MonoBehaviour
     {
         // center must appear exactly once, or it counts as zero. Offset = mouse hit − stored
         // center: a center of (1,0,1) and a hit at (3,0,2) give (2,0,1). With a zero center no
-        // offsets are added, but Database.aaa still moves to the hit.
+        // offsets are added, but Database.groupPivot still moves to the hit.
         Dictionary<string, List<string>> dict = Utility.ParseKeyValueRegex(str);
 
         Vector3 objCenter = dict.ContainsKey("center") && dict["center"].Count == 1 ? Utility.ParseVector<Vector3>(dict["center"][0]) : Vector3.zero;
@@ -209,9 +209,9 @@ public class ViewEventManager : MonoBehaviour
             str = str + ";offsetPosition=" + Utility.GetToString(offset, Database.floatPrecision);
             str = str + ";offsetRotation=" + q.ToString(Database.floatPrecision);
         }
-        Database.aaa.transform.position = userCenter;
-        Database.aaa.transform.rotation = q;
-        Database.aaaq = q;
+        Database.groupPivot.transform.position = userCenter;
+        Database.groupPivot.transform.rotation = q;
+        Database.groupRotation = q;
         return str;
 
     }
