@@ -1,4 +1,4 @@
-/* Stand-in for the Windows user32.dll calls that 002_HomeTypeCore/src/Core.cs makes (FindWindow,
+/* Stand-in for the Windows user32.dll calls that HomeTypeCore/src/Core.cs makes (FindWindow,
  * MoveWindow, GetWindowRect, GetClientRect, GetWindowLong, SetWindowLong, SetWindowText,
  * AdjustWindowRect), done with Xlib on the default X display. A window handle (HWND) is the X window id.
  * Mono maps "user32.dll"/"User32.dll" to this library through HomeTypeCore.dll.config; strings arrive as
