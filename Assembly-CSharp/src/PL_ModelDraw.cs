@@ -305,11 +305,7 @@ public class PL_ModelDraw
             // The window rings move with the outline.
             for (int k = 0; holes != null && k < holes.Count; k++)
             {
-                if (model3d.staggeredLines.ContainsKey(seg))
-                {
-                    holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.staggeredLines[seg]);
-                }
-                holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.hangInTheAirHeight);
+                holes[k] = AddSegmentHeights(holes[k], seg);
             }
 
             List<Vector3> mesh;
@@ -411,11 +407,7 @@ public class PL_ModelDraw
             // The window rings move with the outline.
             for (int k = 0; holes != null && k < holes.Count; k++)
             {
-                if (model3d.staggeredLines.ContainsKey(seg))
-                {
-                    holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.staggeredLines[seg]);
-                }
-                holes[k] = Utility.AddStaggeredHeight(holes[k], model3d.hangInTheAirHeight);
+                holes[k] = AddSegmentHeights(holes[k], seg);
             }
 
             List<Vector3> mesh;
@@ -1542,6 +1534,19 @@ public class PL_ModelDraw
             return false;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Moves the points by the staggered height of segment seg, when it has one, and by the
+    /// hanging height, as a wall's outline is moved.
+    /// </summary>
+    private List<Vector3> AddSegmentHeights(List<Vector3> vs, string seg)
+    {
+        if (model3d.staggeredLines.ContainsKey(seg))
+        {
+            vs = Utility.AddStaggeredHeight(vs, model3d.staggeredLines[seg]);
+        }
+        return Utility.AddStaggeredHeight(vs, model3d.hangInTheAirHeight);
     }
 
     /// <summary>
