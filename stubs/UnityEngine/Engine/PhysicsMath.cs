@@ -134,6 +134,9 @@ namespace UnityEngine
             return (p - ClosestOnSegment(p, a, b)).magnitude;
         }
 
+        /// The slack of a triangle's edges in RayTriangle, in barycentric weight.
+        const float EdgeSlack = 1e-5f;
+
         /// Möller–Trumbore; hits the front face only (clockwise winding seen from the front, as Unity).
         /// u, v: weights of v1 and v2.
         internal static bool RayTriangle(Vector3 o, Vector3 d, Vector3 v0, Vector3 v1, Vector3 v2, out float t, out float u, out float v)
@@ -150,12 +153,14 @@ namespace UnityEngine
                 return false;
             float inv = 1f / det;
             Vector3 s = o - v0;
+            // The edges take a rounding's width (EdgeSlack), so a ray through an edge that two
+            // triangles share hits one of them, as the engine's does, and falls through neither.
             u = Vector3.Dot(s, p) * inv;
-            if (u < 0f || u > 1f)
+            if (u < -EdgeSlack || u > 1f + EdgeSlack)
                 return false;
             Vector3 q = Vector3.Cross(s, e1);
             v = Vector3.Dot(d, q) * inv;
-            if (v < 0f || u + v > 1f)
+            if (v < -EdgeSlack || u + v > 1f + EdgeSlack)
                 return false;
             t = Vector3.Dot(e2, q) * inv;
             return t >= 0f;
