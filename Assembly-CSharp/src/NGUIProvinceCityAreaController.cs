@@ -3,10 +3,11 @@
  * from Database.provinceList, and the province popup shows a window of dataLength entries that
  * scrolling moves. Choosing a province looks up its key in pData at the position of the chosen
  * label, then uses cities cached in Database.cityList or requests them by area id; the callback
- * stores them in the cache and fills the city list. Districts follow from cities in the same way
- * through Database.areaList. curProvinceKey, curCityKey and curAreaKey hold the selected keys, and
- * changing a parent clears the keys below it. With defaults on, the first province window and the
- * city come from Database default indexes, and ListCompleteEvent fires when districts load.
+ * stores them under that id and fills the city list if the province is still chosen. Districts
+ * follow from cities in the same way through Database.areaList. curProvinceKey, curCityKey and
+ * curAreaKey hold the selected keys, and changing a parent clears the keys below it. With defaults
+ * on, the first province window and the city come from Database default indexes, and
+ * ListCompleteEvent fires when districts load.
  */
 using UnityEngine;
 using System.Collections;
@@ -208,7 +209,9 @@ public class NGUIProvinceCityAreaController : MonoBehaviour
             form.AddField("tradeId", Database.tradeId_queryAreaList);
             form.AddField("areaId", pkey);
 
-            StartCoroutine(jsonManager.SendRequest(Database.jsonURL, form, this, callback));
+            // The queued overload hands pkey back as jsonManager.param, so each reply is stored under
+            // the key it was asked for.
+            StartCoroutine(jsonManager.SendRequest(Database.jsonURL, form, this, callback, pkey));
         }
     }
 
@@ -216,16 +219,20 @@ public class NGUIProvinceCityAreaController : MonoBehaviour
     {
         if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
+            string pkey = (string)jsonManager.param;
             // Checking the cache first keeps Add from throwing when a response for an already
             // cached key arrives.
-            if (!Database.cityList.ContainsKey(curProvinceKey))
+            if (!Database.cityList.ContainsKey(pkey))
             {
                 // 解析数据，城市列表
-                Database.cityList.Add(curProvinceKey, JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]));
+                Database.cityList.Add(pkey, JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]));
             }
 
-            // Uses curProvinceKey as it is when the response arrives.
-            CreateCityList(curProvinceKey);
+            // The list is filled only if that province is still the chosen one.
+            if (pkey == curProvinceKey)
+            {
+                CreateCityList(curProvinceKey);
+            }
         }
         else
 	    {
@@ -269,12 +276,16 @@ public class NGUIProvinceCityAreaController : MonoBehaviour
     {
         if (jsonManager.jsonData != null && jsonManager.jsonData[Database.retCode].ToString() == Database.respond_success)
         {
-            if (!Database.areaList.ContainsKey(curCityKey))
+            string ckey = (string)jsonManager.param;
+            if (!Database.areaList.ContainsKey(ckey))
             {
-                Database.areaList.Add(curCityKey, JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]));
+                Database.areaList.Add(ckey, JSonManager.ParsePlaceName(jsonManager.jsonData["areaList"]));
             }
 
-            SetAreaList(curCityKey);
+            if (ckey == curCityKey)
+            {
+                SetAreaList(curCityKey);
+            }
         }
     }
 

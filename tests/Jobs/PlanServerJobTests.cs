@@ -74,6 +74,34 @@ public class PlanServerJobTests
     }
 
     [Fact]
+    public void J29_APlaceChosenBeforeTheLastOnesListArrivesShowsItsOwnList()
+    {
+        using (JobRun run = new JobRun())
+        {
+            Room(ToDesign(run), 0, 0, 4, 3);
+            // The second province's and the second city's lists come after the first one's.
+            Func<Server.Call, LitJson.JsonData> areas = Server.Trades.Table()["diy3d_queryAreaList"];
+            run.Server.Register("diy3d_queryAreaList", c =>
+            {
+                if (c.Form.Get("areaId") == "440000" || c.Form.Get("areaId") == "440300") System.Threading.Thread.Sleep(300);
+                return areas(c);
+            });
+            Click("UI_Comm_Root/Topmenu/SaveAs");
+            NGUIProvinceCityAreaController region = Comm().ngui_saveAs.GetComponent<NGUIProvinceCityAreaController>();
+            Assert.True(run.Until(() => region.curCityKey == "110100"));
+
+            region.pList.value = "浙江省";
+            region.pList.value = "广东省";
+            Assert.True(run.Until(() => region.cityList.Contains("广州市")), string.Join(",", region.cityList));
+            region.cList.value = "深圳市";
+            Assert.True(run.Until(() => region.areaList.Contains("罗湖区")), string.Join(",", region.areaList));
+            Assert.Equal(new[] { "不限", "广州市", "深圳市" }, region.cityList);
+            Assert.Equal("杭州市", Database.cityList["330000"]["330100"]);
+            Assert.Equal("越秀区", Database.areaList["440100"]["440104"]);
+        }
+    }
+
+    [Fact]
     public void J30_FindsSharedPlansFiltersPagesAndOpensOne()
     {
         using (JobRun run = new JobRun())
