@@ -2122,7 +2122,7 @@ public class Model3D
     void CeilingDeleteAndRebuid()
     {
         // Destroys every ceiling object, frees assets no longer referenced, then redraws the
-        // ceilings and the roof.
+        // ceilings, and the roof where the build draws one.
         foreach (var item in ceilingObjSubs)
         {
             UnityEngine.Object.DestroyImmediate(item);
@@ -2131,7 +2131,10 @@ public class Model3D
         // UnloadUnusedAssets frees meshes that the destroyed objects no longer reference.
         Resources.UnloadUnusedAssets();
         CreateCeiling(vs, null);
-        CreateRoof(baseLine.roofPointOuter);
+        if (isLoop && Utility.IsCreateRoof(baseLine.roofPointOuter, buildLayer, id))
+        {
+            CreateRoof(baseLine.roofPointOuter);
+        }
     }
 
     /// <summary>

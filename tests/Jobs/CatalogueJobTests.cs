@@ -109,6 +109,24 @@ public class CatalogueJobTests
     }
 
     [Fact]
+    public void J43_ASkylightInARoomUnderAnotherStoreyLeavesItWithoutARoof()
+    {
+        using (JobRun run = new JobRun())
+        {
+            // Room 2, on the second storey, stretches west over room 1.
+            string xml = PlanFile.Xml(run.Server.BaseUrl, 2, "door_1").Replace("7,3,0;4,3,0<", "7,3,0;4,3,0;0,3,0;0,0,0<");
+            Model3D room = PlanFile.To3D(run, 2, xml).model3ds[0];
+            Assert.Null(room.root.transform.Find("Roof1"));
+            string ceiling = "True_ceilingSub_0";
+            Catalogue.Host.UnityFun("command=PutSkyWindow;mid=4005;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/skylight_4005.unity3d.ec@;size=0.8,0.05,0.8"
+                + ";holeType=SkyWindow;objLayer=CasementWindow;animType=Public;position=2,2.8,1.5;homeId=" + room.root.name + ";ceilingName=" + ceiling + ";adhere=" + room.root.name + "@" + ceiling);
+            Assert.True(run.Until(() => Catalogue.Loaded("4005").Count == 1 && !Database.state.busy, 500), string.Join(", ", run.HostCalls.ToArray()));
+            Assert.Equal(HoleType.SkyWindow, room.holes[1].type);
+            Assert.Null(room.root.transform.Find("Roof1"));
+        }
+    }
+
+    [Fact]
     public void J44_AGroupLoadsItsModelsAtTheirOffsetsFromTheDropPoint()
     {
         using (JobRun run = new JobRun())

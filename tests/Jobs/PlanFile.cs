@@ -50,8 +50,9 @@ public static class PlanFile
         return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", v.x, v.y, v.z);
     }
 
-    /// Behind the licence check up to the plan editor, then the plan opened in it.
-    public static CameraDesignController Open(JobRun run, int storeys = 1, string door = "door_1")
+    /// Behind the licence check up to the plan editor, then the plan opened in it (xml, when given, in place
+    /// of this plan).
+    public static CameraDesignController Open(JobRun run, int storeys = 1, string door = "door_1", string xml = null)
     {
         // What the launcher (NGUISeparationCustomer.Awake) sets before "Update": bundle URLs are chosen by it.
         Database.platformType = PlatformType.Windows;
@@ -62,7 +63,7 @@ public static class PlanFile
         run.ToConfig();
         Xunit.Assert.True(run.Until(() => Application.loadedLevelName == Database.isTouch + "HomeDesign", 4000), "stopped in " + Application.loadedLevelName);
         string path = Path.Combine(run.Temp, "plan.xml");
-        File.WriteAllText(path, Xml(run.Server.BaseUrl, storeys, door));
+        File.WriteAllText(path, xml ?? Xml(run.Server.BaseUrl, storeys, door));
         Xunit.Assert.True(Database.xmlManager.ParseHomeXML(File.ReadAllText(path)));
         PlayerLoop.LoadLevelNow(Database.isTouch + "HomeDesign");
         run.Frames(2);
@@ -70,9 +71,9 @@ public static class PlanFile
     }
 
     /// Opens the plan and enters 3D with the editor's 3D button (J25) until the house is built (J34: "CompleteHomeCreate").
-    public static CameraViewController To3D(JobRun run, int storeys = 1)
+    public static CameraViewController To3D(JobRun run, int storeys = 1, string xml = null)
     {
-        Open(run, storeys);
+        Open(run, storeys, "door_1", xml);
         JobRun.Press("OnEnterRoom");
         Xunit.Assert.True(run.Until(() => run.HostCalls.Contains("unityExternal(CompleteHomeCreate)"), 4000), "stopped in " + Application.loadedLevelName);
         return Object.FindObjectOfType<CameraViewController>();
