@@ -51,7 +51,7 @@ public class CameraBase : MonoBehaviour
         }
         else if (input.mouseEvent == MouseEvent.MiddleButton)
         {
-            if (camera.name == CameraName.CameraMainController.ToString())
+            if (camera.name != CameraName.CameraMainController.ToString())
             {
                 ReturnEditCamera();
             }
