@@ -224,13 +224,13 @@ public class ObjectImageController : MonoBehaviour
         if (!loaded)
             return;
 
-        if (Database.overInPanel)
-            return;
-
         if (followIcon != null)
         {
             followIcon.gameObject.SetActive(false);
         }
+
+        if (Database.overInPanel)
+            return;
 
         comm = string.Empty;
 		
