@@ -88,6 +88,14 @@ public class CatalogueJobTests
         }
     }
 
+    /// The host's command for a skylight at (2, 2.8, 1.5) in the room's ceiling, until it is loaded.
+    static void PutSkylight(JobRun run, Model3D room, string ceiling)
+    {
+        Catalogue.Host.UnityFun("command=PutSkyWindow;mid=4005;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/skylight_4005.unity3d.ec@;size=0.8,0.05,0.8"
+            + ";holeType=SkyWindow;objLayer=CasementWindow;animType=Public;position=2,2.8,1.5;homeId=" + room.root.name + ";ceilingName=" + ceiling + ";adhere=" + room.root.name + "@" + ceiling);
+        Assert.True(run.Until(() => Catalogue.Loaded("4005").Count == 1 && !Database.state.busy, 500), string.Join(", ", run.HostCalls.ToArray()));
+    }
+
     [Fact]
     public void J43_ASkylightTheHostPutsOnACeilingCutsItAndLoadsInIt()
     {
@@ -96,9 +104,7 @@ public class CatalogueJobTests
             CameraViewController cvc = PlanFile.To3D(run);
             Model3D room = cvc.model3ds[0];
             string ceiling = "True_ceilingSub_0";
-            Catalogue.Host.UnityFun("command=PutSkyWindow;mid=4005;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/skylight_4005.unity3d.ec@;size=0.8,0.05,0.8"
-                + ";holeType=SkyWindow;objLayer=CasementWindow;animType=Public;position=2,2.8,1.5;homeId=" + room.root.name + ";ceilingName=" + ceiling + ";adhere=" + room.root.name + "@" + ceiling);
-            Assert.True(run.Until(() => Catalogue.Loaded("4005").Count == 1 && !Database.state.busy, 500), string.Join(", ", run.HostCalls.ToArray()));
+            PutSkylight(run, room, ceiling);
             HoleData hole = room.holes[1];
             Assert.Equal(HoleType.SkyWindow, hole.type);
             Assert.Equal(4, hole.ceilingSkyWindowHoles.Count);
@@ -117,10 +123,7 @@ public class CatalogueJobTests
             string xml = PlanFile.Xml(run.Server.BaseUrl, 2, "door_1").Replace("7,3,0;4,3,0<", "7,3,0;4,3,0;0,3,0;0,0,0<");
             Model3D room = PlanFile.To3D(run, 2, xml).model3ds[0];
             Assert.Null(room.root.transform.Find("Roof1"));
-            string ceiling = "True_ceilingSub_0";
-            Catalogue.Host.UnityFun("command=PutSkyWindow;mid=4005;url=" + run.Server.BaseUrl + "upload/unity3d/Catalogue/skylight_4005.unity3d.ec@;size=0.8,0.05,0.8"
-                + ";holeType=SkyWindow;objLayer=CasementWindow;animType=Public;position=2,2.8,1.5;homeId=" + room.root.name + ";ceilingName=" + ceiling + ";adhere=" + room.root.name + "@" + ceiling);
-            Assert.True(run.Until(() => Catalogue.Loaded("4005").Count == 1 && !Database.state.busy, 500), string.Join(", ", run.HostCalls.ToArray()));
+            PutSkylight(run, room, "True_ceilingSub_0");
             Assert.Equal(HoleType.SkyWindow, room.holes[1].type);
             Assert.Null(room.root.transform.Find("Roof1"));
         }
